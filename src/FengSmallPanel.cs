@@ -1,0 +1,222 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+[AddComponentMenu("JMF/Panels/FengSmallPanel")]
+public class FengSmallPanel : PanelDefinition
+{
+    List<BoardPanel> bpList = new List<BoardPanel>();
+    Vector3 OriginScale = Vector3.one;
+
+    [HideInInspector]
+    public GameManager gm
+    {
+        get
+        {
+            return JMFUtils.gm;
+        }
+    }
+    public override bool splashDamage(BoardPanel bp)
+    {
+        // Each hit lowers durability by one until it reaches -1; further hits below that leave it
+        // unchanged.
+        if (bp.durability > -1)
+        {
+            bp.durability--;
+            playAudioVisuals(bp);
+            // The scale is captured before the pulse starts so the tile can be restored to it
+            // after the tween is cancelled.
+            OriginScale = bp.frontPanel.transform.localScale;
+        }
+
+        if (bp.durability == -1)
+        {
+            // bpList is never cleared, so each BoardPanel can trigger its attack only once per
+            // component instance, even if hit again while it is still at -1.
+            if (!bpList.Contains(bp))
+            {
+                // Incremented here and decremented only at the end of AttackEvent, so the counter
+                // stays raised for the whole staggered clear.
+                MonoSingleton<GameManager1>.inst.gm.SpecialGimmickCount++;
+                bpList.Add(bp);
+                StartCoroutine("AttackEvent", bp);
+            }
+            // Returning false once spent; true while the tile still had durability left to absorb
+            // the hit.
+            return false;
+        }
+        else
+        {
+            return true;
+        }
+    }
+    IEnumerator AttackEvent(BoardPanel bp)
+    {
+        // Registered as playing until the final cleanup below; removing it earlier would let the
+        // game treat the board as idle mid-clear.
+        MonoSingleton<GameManager1>.inst.isPlaying.Add(this);
+        LeanTween.scale(bp.frontPanel.gameObject, OriginScale * 1.4f, 0.1f).setLoopPingPong().setUseEstimatedTime(true);
+
+        while (!bp.master.gm.checkedPossibleMove) // wait until possible moves have been checked
+        {
+            yield return new WaitForSeconds(0.3f);
+        }
+
+        // One character of GameType per mission slot; slots marked "?" receive progress from this
+        // tile.
+        for (int i = 0; i < LevelManager.inst.MissionObjectNum; ++i)
+        {
+            if (LevelManager.inst.GameType.Substring(i, 1) == "?")
+            {
+                MonoSingleton<GameManager1>.inst.DesEventCount(30, i, bp.master.position);
+            }
+        }
+
+
+        bp.master.gm.animScript.doAnim(animType.RunSmall, bp.master.arrayRef[0], bp.master.arrayRef[1]);
+
+        int posX = bp.master.arrayRef[0];
+        int posY = bp.master.arrayRef[1];
+
+        float delayPerPiece = .2f;
+        // Offset 0 hits the tile's own cell from both the left and right branches. Each step adds
+        // 0.2 s, so on a 9-wide board the farthest cell (offset 8) is struck after 1.6 s.
+        for (int offset = 0; offset < bp.master.gm.boardWidth; offset++)
+        {
+            if (posX - offset >= 0)
+            {
+                if (bp.master.gm.board[posX - offset, posY].panel.pnd is BasicPanel)
+                {
+                    StartCoroutine(bp.master.gm.destroyInTime(posX - offset, posY, delayPerPiece * offset, 10));
+                    StartCoroutine(_destroySound(delayPerPiece * offset));
+                }
+                else if (bp.master.gm.board[posX - offset, posY].panel.pnd is LockedPanel || bp.master.gm.board[posX - offset, posY].panel.pnd is WaterPanel || bp.master.gm.board[posX - offset, posY].panel.pnd is StonePanel)
+                {
+                    StartCoroutine(_PanelHit(posX - offset, posY, delayPerPiece * offset));
+                }
+                else if (bp.master.gm.board[posX - offset, posY].panel.pnd is BlockPanel)
+                {
+                    StartCoroutine(_PanelChange(posX - offset, posY, delayPerPiece * offset));
+                }
+                else if (bp.master.gm.board[posX - offset, posY].panel.pnd is EmptyPanel)
+                {
+                    // empty panels take no damage
+                }
+                else
+                {
+                    StartCoroutine(_SplashDamage(posX - offset, posY, delayPerPiece * offset));
+                }
+            }
+
+            if (posX + offset < bp.master.gm.boardWidth)
+            {
+                // RIGHT SIDE
+                if (bp.master.gm.board[posX + offset, posY].panel.pnd is BasicPanel)
+                {
+                    StartCoroutine(bp.master.gm.destroyInTime(posX + offset, posY, delayPerPiece * offset, 10));
+                    StartCoroutine(_destroySound(delayPerPiece * offset));
+                }
+                else if (bp.master.gm.board[posX + offset, posY].panel.pnd is LockedPanel || bp.master.gm.board[posX + offset, posY].panel.pnd is WaterPanel || bp.master.gm.board[posX + offset, posY].panel.pnd is StonePanel)
+                {
+                    StartCoroutine(_PanelHit(posX + offset, posY, delayPerPiece * offset));
+                }
+                else if (bp.master.gm.board[posX + offset, posY].panel.pnd is BlockPanel)
+                {
+                    StartCoroutine(_PanelChange(posX + offset, posY, delayPerPiece * offset));
+                }
+                else if (bp.master.gm.board[posX + offset, posY].panel.pnd is EmptyPanel)
+                {
+                    // This continue only skips the rest of this iteration, which is already its
+                    // end, so an empty cell does not stop the sweep.
+                    continue;
+                }
+                else
+                {
+                    StartCoroutine(_SplashDamage(posX + offset, posY, delayPerPiece * offset));
+                }
+            }
+        }
+
+        int cntCount = bp.master.panel.frontPanel.transform.childCount;
+        // Hides the tile's decorations before it is converted, so they do not show through during
+        // the 0.5 s wait.
+        for (int i = 0; i < cntCount; ++i)
+        {
+            bp.master.panel.frontPanel.transform.GetChild(i).gameObject.SetActive(false);
+        }
+        // The 0.5 s wait ends before the slower staggered hits finish, so cleanup runs while far
+        // cells are still pending.
+        yield return new WaitForSeconds(0.5f);
+
+        LeanTween.cancel(bp.frontPanel.gameObject);
+        bp.frontPanel.transform.localScale = OriginScale;
+        gm.isCheckingPossibleMoves = false;
+        MonoSingleton<GameManager1>.inst.isPlaying.Remove(this);
+        // Converting to panelTypes[0] is what turns the tile plain; the gimmick count drops only
+        // afterwards.
+        bp.setType(bp.master.gm.panelTypes[0], 0);
+        MonoSingleton<GameManager1>.inst.gm.SpecialGimmickCount--;
+    }
+
+    public override bool allowsGravity(BoardPanel bp)
+    {
+        return false;
+    }
+    public override bool isMatchable(BoardPanel bp)
+    {
+        return false;
+    }
+    public override bool isSwitchable(BoardPanel bp)
+    {
+        return false;
+    }
+    public override bool isDestructible(BoardPanel bp)
+    {
+        return false;
+    }
+    public override bool isStealable(BoardPanel bp)
+    {
+        return false;
+    }
+    public override bool isFillable(BoardPanel bp)
+    {
+        return true;
+    }
+    public override bool isSolid(BoardPanel bp)
+    {
+        return true;
+    }
+
+    public override void playAudioVisuals(BoardPanel bp)
+    {
+        bp.master.gm.audioScript.playSound(PlayFx.PUMKINDESTROY);
+        bp.master.gm.audioScript.playSound(PlayFx.PUMKINDESTROY);
+        bp.master.gm.animScript.doAnim(animType.PUMKINSMALL, bp.master.arrayRef[0], bp.master.arrayRef[1]);
+    }
+
+    IEnumerator _SplashDamage(int _posX, int _posY, float _delay)
+    {
+        yield return new WaitForSeconds(_delay);
+        gm.board[_posX, _posY].SplashDamage();
+    }
+
+    IEnumerator _PanelHit(int _posX, int _posY, float _delay)
+    {
+        yield return new WaitForSeconds(_delay);
+        gm.board[_posX, _posY].panelHit();
+    }
+
+    IEnumerator _PanelChange(int _posX, int _posY, float _delay)
+    {
+        yield return new WaitForSeconds(_delay);
+        gm.board[_posX, _posY].panel.setType(gm.panelTypes[0], 0);
+        gm.animScript.doAnim(animType.NBOXPANEL, _posX, _posY);
+        gm.audioScript.playSound(PlayFx.ROCKP);
+    }
+
+    IEnumerator _destroySound(float _delay)
+    {
+        yield return new WaitForSeconds(_delay);
+        gm.audioScript.playSound(PlayFx.ROCKP);
+    }
+}

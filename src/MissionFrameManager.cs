@@ -1,0 +1,37 @@
+using UnityEngine;
+
+/// <summary>
+/// Builds the sixteen-level selection grid from a template at run time.
+/// </summary>
+public class MissionFrameManager : MonoBehaviour {
+
+	public tk2dSprite ThemeImg;
+	
+	public GameObject pf_MissionTemplate;
+	public GameObject TOP_OBJECT;
+	public GameObject BOTTOM_OBJECT;
+	
+	private tk2dUIItem[]	MissionButton;
+	
+	void Start() {
+		MissionButton = new tk2dUIItem[16];
+		for(int i = 0; i < 16; i++){
+			GameObject _pf_Mission = (GameObject)Instantiate(pf_MissionTemplate, BOTTOM_OBJECT.transform);
+			_pf_Mission.name = i.ToString();
+			// Four columns and four rows, 4.6 units apart: i = 5 lands at column 1, row 1, so
+			// (-2.3, 1.1).
+			_pf_Mission.transform.localPosition = new Vector3(-6.9f + (i % 4) * 4.6f, 5.7f +(i / 4) * -4.6f, 0.0f);
+			_pf_Mission.SetActive(true);
+			// The clone's name holds its zero-based index; MissionClick parses it back, so
+			// renaming the clones breaks selection.
+			MissionButton[i] = _pf_Mission.GetComponent<tk2dUIItem>();
+			MissionButton[i].OnClickUIItem += MissionClick;
+		}
+	}	
+	void MissionClick(tk2dUIItem _item) {
+		Debug.Log("MissionClick : " + _item.name);
+		// Levels are one-based: the button named "0" starts level 1.
+		MonoSingleton<MainSystem>.inst.Level = int.Parse(_item.name) + 1;
+		MonoSingleton<ThemeSystem>.inst.PreStartPopupOn();
+	}	
+}

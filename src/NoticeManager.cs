@@ -1,0 +1,426 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using System.Collections;
+using UnityEngine;
+
+public class NoticeManager : ScriptableObject
+{
+	public class NoticeInfo
+	{
+		private long _index;
+
+		private bool _showEventImage;
+
+		private int _eventImage;
+
+		private string _title = string.Empty;
+		private string _content = string.Empty;
+
+		public bool IsRubyEvent
+		{
+			get;
+			set;
+		}
+
+		public bool IsNeedToShow
+		{
+			get;
+			private set;
+		}
+
+		public long Index
+		{
+			get
+			{
+				return this._index;
+			}
+		}
+
+		public string Title
+		{
+			get
+			{
+				return this._title;
+			}
+		}
+
+		public string Content
+		{
+			get
+			{
+				return this._content;
+			}
+		}
+
+		public bool ShowEvent
+		{
+			get
+			{
+				return this._showEventImage;
+			}
+		}
+
+		public int EventImage
+		{
+			get
+			{
+				return this._eventImage;
+			}
+		}
+
+		public void Parse(Hashtable json)
+		{
+			this.IsNeedToShow = true;
+			// seq is required and must parse as a whole number; a missing key or non-numeric value
+			// throws and aborts the whole notice list parse.
+			this._index = Convert.ToInt64(json["seq"].ToString());
+			if (json["event"] != null)
+			{
+				this._eventImage = Convert.ToInt32(json["event"].ToString());
+			}
+			// Title and message arrive Base64Url-encoded UTF-8, so both keys must be present.
+			byte[] bytes = ZioUtils.Utils.Base64UrlDecode(json["title"].ToString());
+			this._title = Encoding.UTF8.GetString(bytes);
+			byte[] bytes2 = ZioUtils.Utils.Base64UrlDecode(json["message"].ToString());
+			this._content = Encoding.UTF8.GetString(bytes2);
+			// A title starting with one of these prefixes carries a server setting rather than
+			// display text; the first matching prefix wins, so order matters only where one prefix
+			// starts another.
+			if (this._title.StartsWith("theme_open:"))
+			{
+				// 11 is the length of "theme_open:". Each comma-separated integer becomes one
+				// flag, nonzero meaning open; "1,0,1" gives three flags and a ThemeLock of 2.
+				string[] array = this._title.Substring(11).Split(new char[]
+				{
+					','
+				});
+				MonoSingleton<MainSystem>.inst.bThemeOpen = new bool[array.Length];
+				MonoSingleton<MainSystem>.inst.ThemeLock = 0;
+				for (int i = 0; i < array.Length; i++)
+				{
+					int obj = Convert.ToInt32(array[i]);
+					MonoSingleton<MainSystem>.inst.bThemeOpen[i] = Convert.ToBoolean(obj);
+					if (MonoSingleton<MainSystem>.inst.bThemeOpen[i])
+					{
+						MonoSingleton<MainSystem>.inst.ThemeLock++;
+					}
+				}
+				PlayerPrefs.SetInt("themelock", MonoSingleton<MainSystem>.inst.ThemeLock);
+			}
+			else if (this._title.StartsWith("ads_order:"))
+			{
+				// Reads exactly one character after the 10-character prefix, so only single-digit
+				// values fit; a shorter title throws.
+				int nAdsOrder = Convert.ToInt32(this._title.Substring(10, 1));
+				MonoSingleton<MainSystem>.inst.nAdsOrder = nAdsOrder;
+			}
+			else if (this._title.StartsWith("ingame_reward:"))
+			{
+				// One character after the 14-character prefix; "0" turns the reward off, any other
+				// digit turns it on.
+				int obj2 = Convert.ToInt32(this._title.Substring(14, 1));
+				MonoSingleton<MainSystem>.inst.bInGameRewardUse = Convert.ToBoolean(obj2);
+			}
+			else if (this._title.StartsWith("bomb_bonus:"))
+			{
+				// Takes exactly two characters, so a single-digit value must be zero-padded, as in
+				// "bomb_bonus:05".
+				int value = Convert.ToInt32(this._title.Substring(11, 2));
+				PlayerPrefs.SetInt("bomb_bonus", value);
+			}
+			else if (this._title.StartsWith("max_level:"))
+			{
+				// Takes exactly three characters after the prefix, for example "max_level:120".
+				int value2 = Convert.ToInt32(this._title.Substring(10, 3));
+				PlayerPrefs.SetInt("max_level", value2);
+			}
+			else if (this._title.StartsWith("ads_percent:"))
+			{
+				string[] array2 = this._title.Substring(12).Split(new char[]
+				{
+					','
+				});
+				for (int j = 0; j < array2.Length; j++)
+				{
+					// Values are stored under ads_value1, ads_value2 and so on, in the order they
+					// are listed.
+					int value3 = Convert.ToInt32(array2[j]);
+					string key = "ads_value" + (j + 1).ToString();
+					PlayerPrefs.SetInt(key, value3);
+				}
+			}
+			else if (this._title.StartsWith("theme1score"))
+			{
+				PlayerPrefs.SetString("theme1score", this._content.ToString());
+			}
+			else if (this._title.StartsWith("theme2score"))
+			{
+				PlayerPrefs.SetString("theme2score", this._content.ToString());
+			}
+			else if (this._title.StartsWith("theme3score"))
+			{
+				PlayerPrefs.SetString("theme3score", this._content.ToString());
+			}
+			else if (this._title.StartsWith("theme4score"))
+			{
+				PlayerPrefs.SetString("theme4score", this._content.ToString());
+			}
+			else if (this._title.StartsWith("theme5score"))
+			{
+				PlayerPrefs.SetString("theme5score", this._content.ToString());
+			}
+			else if (this._title.StartsWith("theme6score"))
+			{
+				PlayerPrefs.SetString("theme6score", this._content.ToString());
+			}
+			else if (this._title.StartsWith("theme7score"))
+			{
+				PlayerPrefs.SetString("theme7score", this._content.ToString());
+			}
+			else if (this._title.StartsWith("theme8score"))
+			{
+				PlayerPrefs.SetString("theme8score", this._content.ToString());
+			}
+			else if (this._title.StartsWith("theme9score"))
+			{
+				PlayerPrefs.SetString("theme9score", this._content.ToString());
+			}
+			else if (this._title.StartsWith("theme10score"))
+			{
+				PlayerPrefs.SetString("theme10score", this._content.ToString());
+			}
+		}
+	}
+
+	/// <summary>
+	/// Sorts notices by ascending seq, so older notices come first.
+	/// </summary>
+	protected class NoticeComparer : IComparer<NoticeManager.NoticeInfo>
+	{
+		public int Compare(NoticeManager.NoticeInfo x, NoticeManager.NoticeInfo y)
+		{
+			return x.Index.CompareTo(y.Index);
+		}
+	}
+
+	private static NoticeManager _instance;
+
+	private bool _show;
+
+	private int _daycode;
+
+	private GameObject _template;
+
+	private bool _noticeshow;
+
+	private List<NoticeManager.NoticeInfo> _noticeList = new List<NoticeManager.NoticeInfo>();
+
+	private List<NoticeManager.NoticeInfo> _optionNoticeList = new List<NoticeManager.NoticeInfo>();
+
+	private List<long> _checkedList = new List<long>();
+
+	private Stack<GameObject> _noticeBoardStack = new Stack<GameObject>();
+
+	/// <summary>
+	/// Lazily creates the shared instance on first access and loads the saved read-state once.
+	/// </summary>
+	public static NoticeManager sharedInstance
+	{
+		get
+		{
+			if (NoticeManager._instance == null)
+			{
+				NoticeManager._instance = ScriptableObject.CreateInstance<NoticeManager>();
+				NoticeManager._instance.Initialize();
+			}
+			return NoticeManager._instance;
+		}
+	}
+
+	public bool ReShow
+	{
+		get
+		{
+			return this._show;
+		}
+		set
+		{
+			this._show = value;
+		}
+	}
+
+	public bool Noticeshow
+	{
+		get
+		{
+			return this._noticeshow;
+		}
+		set
+		{
+			this._noticeshow = value;
+		}
+	}
+
+	private void Initialize()
+	{
+		this._template = (Resources.Load("NoticeTemplate") as GameObject);
+		// Read marks only last for the current UTC day. Saved marks from any other day are
+		// dropped, and the new day's code takes their place.
+		int dayCode = ZioUtils.Time.GetDayCode(DateTime.UtcNow);
+		string @string = PlayerPrefs.GetString("Notice", string.Empty);
+		if (@string != string.Empty)
+		{
+			Hashtable hashtable = ZioUtils.JSON.JsonDecode(@string) as Hashtable;
+			this._daycode = Convert.ToInt32(hashtable["daycode"].ToString());
+			if (this._daycode == dayCode)
+			{
+				string[] array = hashtable["checked"].ToString().Split(new char[]
+				{
+					','
+				});
+				for (int i = 0; i < array.Length; i++)
+				{
+					// Each id is parsed as a 32-bit integer even though the stored type is long,
+					// so an index beyond the int range throws here.
+					this._checkedList.Add((long)Convert.ToInt32(array[i]));
+				}
+			}
+			else
+			{
+				this._daycode = dayCode;
+			}
+		}
+		else
+		{
+			this._daycode = dayCode;
+		}
+	}
+
+	public void ShowNotice()
+	{
+		// Guards against stacking a second set of boards until ReShow is cleared again.
+		if (this._show)
+		{
+			return;
+		}
+		this._show = true;
+		int num = 0;
+		if (!this._noticeshow)
+		{
+			Debug.Log("_notice Count? : " + this._noticeList.Count);
+			foreach (NoticeManager.NoticeInfo current in this._noticeList)
+			{
+				GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this._template);
+				// Each board sits 0.5 units farther along z than the one before, starting at -50,
+				// so boards do not share a depth.
+				gameObject.transform.position = new Vector3(0f, Camera.main.transform.position.y, -50f - num++ * 0.5f);
+				gameObject.GetComponent<NoticeBoardScript>().Initialize(current);
+				gameObject.GetComponent<NoticeBoardScript>().Show();
+				this._noticeBoardStack.Push(gameObject);
+			}
+		}
+		else
+		{
+			foreach (NoticeManager.NoticeInfo current2 in this._optionNoticeList)
+			{
+				GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(this._template);
+				gameObject2.transform.position = new Vector3(0f, Camera.main.transform.position.y, -50f - num++ * 0.5f);
+				gameObject2.GetComponent<NoticeBoardScript>().Initialize(current2);
+				gameObject2.GetComponent<NoticeBoardScript>().Show();
+				this._noticeBoardStack.Push(gameObject2);
+			}
+		}
+	}
+
+	public int GetBoardCount()
+	{
+		return this._noticeBoardStack.Count;
+	}
+
+	public void PopNoticeBoard()
+	{
+		this._noticeBoardStack.Pop();
+	}
+
+	public void BackButtonClicked()
+	{
+		// Pop throws on an empty stack, so callers must check GetBoardCount first.
+		GameObject gameObject = this._noticeBoardStack.Pop();
+		if (gameObject != null)
+		{
+			gameObject.GetComponent<NoticeBoardScript>().BackButtonClicked();
+		}
+	}
+
+	public void Parse(Hashtable root)
+	{
+		// Only notices whose title begins with the player's language prefix and that have not been
+		// read today are kept. Setting notices are parsed and applied even when they are filtered
+		// out here.
+		this._noticeList.Clear();
+		this._optionNoticeList.Clear();
+		ArrayList arrayList = root["notice"] as ArrayList;
+		foreach (Hashtable current in arrayList)
+		{
+			NoticeManager.NoticeInfo noticeInfo = new NoticeManager.NoticeInfo();
+			noticeInfo.Parse(current);
+			if (noticeInfo.Title.StartsWith(MonoSingleton<MainSystem>.inst.strNoticeLanguage) && !this._checkedList.Contains(noticeInfo.Index))
+			{
+				this._noticeList.Add(noticeInfo);
+			}
+		}
+		this._noticeList.Sort(new NoticeManager.NoticeComparer());
+	}
+
+	public void AddChecked(long index)
+	{
+		// Marking the same notice twice throws instead of being ignored.
+		if (this._checkedList.Contains(index))
+		{
+			throw new InvalidOperationException("Duplicated chekced notice index");
+		}
+		this._checkedList.Add(index);
+		this.Save();
+	}
+
+	public void RemoveList(long index)
+	{
+		if (this._noticeList.Count > 0)
+		{
+			foreach (NoticeManager.NoticeInfo current in this._noticeList)
+			{
+				if (current.Index == index)
+				{
+					// Breaking right after Remove is required, because continuing the foreach
+					// after changing the list would throw.
+					this._noticeList.Remove(current);
+					break;
+				}
+			}
+		}
+	}
+
+	public void Save()
+	{
+		Hashtable hashtable = new Hashtable();
+		hashtable.Add("daycode", this._daycode);
+		int count = this._checkedList.Count;
+		StringBuilder stringBuilder = new StringBuilder(64);
+		for (int i = 0; i < count; i++)
+		{
+			if (i < count - 1)
+			{
+				// Writes the ids comma-separated with no trailing comma, for example "12,15,20".
+				// This is the format Initialize splits on.
+				stringBuilder.Append(string.Format("{0},", this._checkedList[i]));
+			}
+			else
+			{
+				stringBuilder.Append(this._checkedList[i].ToString());
+			}
+		}
+		hashtable.Add("checked", stringBuilder.ToString());
+		PlayerPrefs.SetString("Notice", ZioUtils.JSON.JsonEncode(hashtable));
+	}
+}

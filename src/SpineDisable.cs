@@ -1,0 +1,32 @@
+using UnityEngine;
+using Spine.Unity;
+
+/// <summary>
+/// Plays the "animation" clip once each time the object is enabled and disables the object when it
+/// ends.
+/// </summary>
+public class SpineDisable : MonoBehaviour {
+
+	SkeletonAnimation _Spine;
+	// Use this for initialization
+	void Start () {
+
+	}
+
+	void OnEnable()
+	{
+		if(_Spine == null)
+		{
+			_Spine = GetComponent<SkeletonAnimation>();
+		}
+		_Spine.state.SetAnimation(0, "animation", false);
+		// This handler is added again on every enable, so after n enables the End event calls
+		// State_End n times.
+		_Spine.state.End += State_End;
+	}
+	
+	void State_End (Spine.TrackEntry trackEntry)
+	{
+		this.gameObject.SetActive(false);
+	}
+}

@@ -1,0 +1,52 @@
+using System.Collections.Generic;
+using System.Xml;
+using UnityEngine;
+
+public static class StringBag
+{
+	private static bool isInitialized = false;
+	private static Dictionary<string, string> key2string = null;
+
+	/// <summary>
+	/// Loads the whole table on first call. An unknown key returns an empty string, never null.
+	/// </summary>
+	public static string GetString(string key)
+	{
+		if (!StringBag.isInitialized)
+		{
+			// Chinese, Japanese and Korean map to their attribute names; every other language uses
+			// "en".
+			string text = "en";
+			if (Application.systemLanguage == SystemLanguage.Chinese)
+			{
+				text = "cn";
+			}
+			else if (Application.systemLanguage == SystemLanguage.Japanese)
+			{
+				text = "jp";
+			}
+			else if (Application.systemLanguage == SystemLanguage.Korean)
+			{
+				text = "kr";
+			}
+			StringBag.key2string = new Dictionary<string, string>();
+			TextAsset textAsset = Resources.Load("stringBag") as TextAsset;
+			XmlDocument xmlDocument = new XmlDocument();
+			xmlDocument.LoadXml(textAsset.text);
+			foreach (XmlElement xmlElement in xmlDocument.GetElementsByTagName("string"))
+			{
+				// Entries with no attribute for the current language fall back to their "en" text.
+				string name = (!xmlElement.HasAttribute(text)) ? "en" : text;
+				// Dictionary.Add throws on a duplicate key, so every key in the resource must be
+				// unique.
+				StringBag.key2string.Add(xmlElement.GetAttribute("key"), xmlElement.GetAttribute(name));
+			}
+			StringBag.isInitialized = true;
+		}
+		if (!StringBag.key2string.ContainsKey(key))
+		{
+			return string.Empty;
+		}
+		return StringBag.key2string[key];
+	}
+}

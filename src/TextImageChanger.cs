@@ -1,0 +1,33 @@
+using UnityEngine;
+
+public class TextImageChanger : MonoBehaviour
+{
+	/// <summary>
+	/// Swaps in a localized variant of the current sprite by name suffix, trying "_zh_cn" first and
+	/// then "_zh".
+	/// </summary>
+	void OnEnable()
+	{
+		tk2dSprite Image = GetComponent<tk2dSprite>();
+		if (Image != null)
+		{
+			int iSpriteIndex_ = 0;
+			string name = Image.CurrentSprite.name;
+			name += "_zh_cn";
+			iSpriteIndex_ = Image.Collection.GetSpriteIdByName(name, -1);
+			if (iSpriteIndex_ == -1)
+			{
+				name = Image.CurrentSprite.name + "_zh";
+			}
+			iSpriteIndex_ = Image.Collection.GetSpriteIdByName(name, -1);
+			// If neither variant exists, the original sprite is left as is and only a log line is
+			// written.
+			if (iSpriteIndex_ == -1)
+			{
+				GalsafenDebug.Log(string.Format("[{0}] can't find sprite [{1}]", Image.gameObject.name, name));
+				return;
+			}
+			Image.spriteId = Image.GetSpriteIdByName(name);
+		}
+	}
+}

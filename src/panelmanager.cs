@@ -1,0 +1,56 @@
+using UnityEngine;
+
+/// <summary>
+/// Hides the background tile under each board cell that the level data marks as unused.
+/// </summary>
+public class panelmanager : MonoBehaviour {
+
+	public GameObject [] BGPanel;
+
+	void Awake()
+	{
+		int size = LevelManager.inst.GetBoardSize();
+
+		BGPanel = new GameObject[size * size];
+	}
+
+
+	// Use this for initialization
+	void Start () {
+		int[,] levelData = LevelManager.inst.GetLevelObjectList ();
+
+		if(levelData != null && levelData.Length > 0 )
+		{
+			// Each row of levelData holds a flag and two cell coordinates, so the length divided
+			// by 3 gives the row count.
+			for(int i = 0; i < levelData.Length / 3; i++)
+			{
+				if(levelData[i, 0] == 1)
+				{
+					for(int k = 0; k < 8; k++)
+					{
+						if(levelData[i,1] == k)
+						{
+							for(int j = 0; j < 8; j++)
+							{
+								if(levelData[i,2] == j)
+								{
+									// The index assumes a board 8 wide, so (k, j) = (2, 3) becomes
+									// 26. It only matches BGPanel when the board size is 8.
+									BGPanel[k + j * 8].SetActive(false);
+								}
+							}
+						}
+					}
+				}
+			}
+		}
+	}
+	
+	// Update is called once per frame
+	void Update ()
+	{
+	
+	}
+
+}
