@@ -38,8 +38,8 @@ public class ItemManager : MonoSingleton<ItemManager>
     void ItemManager_OnClickUIItem(tk2dUIItem obj)
     {
 
-        // Item clicks count only while the game is in the eErase state.
-        if (MonoSingleton<GameManager1>.inst.nEndingState != GameState.eErase)
+        // Item clicks count only while the game is still being played (INIT).
+        if (MonoSingleton<GameManager1>.inst.nEndingState != EndState.INIT)
             return;
 
         MonoSingleton<AudioSystem>.inst.AudioPlayer(SoundFx.CLICK);

@@ -1742,7 +1742,7 @@ public class MainSystem : MonoSingleton<MainSystem>
 
     void ADBalloonCLICK()
     {
-        if (MonoSingleton<GameManager1>.inst.nEndingState != GameManager1.enumEndingState.eGaming)
+        if (MonoSingleton<GameManager1>.inst.nEndingState != EndState.INIT)
             return;
 
         for (int i = 0; i < MonoSingleton<GameManager1>.inst.gm.boardWidth; ++i)
