@@ -1,0 +1,27 @@
+// Scene and prefab builders. Each file of this partial class registers its own builders in a static
+// method named Register...() taking no arguments; RegisterAll calls every one of them.
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+namespace Host
+{
+	public static partial class Scenes
+	{
+		public static void RegisterAll()
+		{
+			foreach (var m in typeof(Scenes).GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
+				.Where(m => m.Name.StartsWith("Register") && m.Name != nameof(RegisterAll) && m.GetParameters().Length == 0)
+				.OrderBy(m => m.Name))
+				m.Invoke(null, null);
+		}
+
+		// A new object under parent, or a root.
+		static GameObject Make(string name, Transform parent = null)
+		{
+			var go = new GameObject(name);
+			if (parent != null) go.transform.parent = parent;
+			return go;
+		}
+	}
+}

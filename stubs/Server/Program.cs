@@ -1,0 +1,22 @@
+// Stands in for the game's servers on this machine: the map server (MapServer.cs) and the game server (GameServer.cs).
+// Options: --url URL (env SERVER_URL, default http://127.0.0.1:8089); --map-prefix PATH (env SERVER_MAP_PREFIX,
+// default /maptest/matchearth_new/); --map-folder DIR (env SERVER_MAP_FOLDER, default map/ beside the program,
+// a copy of the bundled map src/Resources/MapInfo.json).
+using System;
+using System.IO;
+using Microsoft.AspNetCore.Builder;
+
+WebApplication app = WebApplication.CreateBuilder().Build();
+
+MapServer.Map(app, Option("--map-prefix", "SERVER_MAP_PREFIX", "/maptest/matchearth_new/"),
+	Option("--map-folder", "SERVER_MAP_FOLDER", Path.Combine(AppContext.BaseDirectory, "map")));
+// GameServer.Map(app);	// the game server's POST routes, to be added in GameServer.cs
+
+app.Run(Option("--url", "SERVER_URL", "http://127.0.0.1:8089"));
+
+string Option(string name, string env, string fallback)
+{
+	int i = Array.IndexOf(args, name);
+	if (i >= 0 && i + 1 < args.Length) return args[i + 1];
+	return Environment.GetEnvironmentVariable(env) ?? fallback;
+}

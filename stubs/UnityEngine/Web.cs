@@ -1,0 +1,42 @@
+// Stands in for UnityEngine.WWW and WWWForm: real HTTP on a background task.
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+	public sealed class WWWForm
+	{
+		internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
+		public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
+	}
+
+	public sealed class WWW
+	{
+		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+		volatile bool done;
+		string body = "", failure;
+
+		public WWW(string url) : this(url, null) { }
+		public WWW(string url, WWWForm form)
+		{
+			if (Engine.Setting("network") == "off") { failure = "Cannot resolve destination host"; done = true; return; }
+			Task.Run(async () =>
+			{
+				try
+				{
+					var response = form == null ? await client.GetAsync(url) : await client.PostAsync(url, new FormUrlEncodedContent(form.fields));
+					body = await response.Content.ReadAsStringAsync();
+					if (!response.IsSuccessStatusCode) failure = (int)response.StatusCode + " " + response.ReasonPhrase;
+				}
+				catch (Exception e) { failure = e.InnerException?.Message ?? e.Message; }
+				done = true;
+			});
+		}
+
+		public bool isDone { get { return done; } }
+		public string text { get { return done ? body : ""; } }
+		public string error { get { return done ? failure : null; } }
+	}
+}
