@@ -1400,7 +1400,7 @@ public class MainSystem : MonoSingleton<MainSystem>
         }
     }
 
-    private string mapMainURL = "http://svr1.example:8080/maptest/matchearth_new/";
+    private string mapMainURL = GalsafenUtils.Utils.GetSetting("mapServerUrl");
 
     private void GetMapDataFromServer(string fileName)
     {

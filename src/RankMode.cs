@@ -1,0 +1,6 @@
+public enum RankMode
+{
+	eNone,
+	eStep,
+	eTime,
+}
