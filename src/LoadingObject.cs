@@ -7,6 +7,11 @@ public class LoadingObject : MonoBehaviour {
 
 	void OnEnable() {
 		StartCoroutine("Jumping");
+		Waiting.inst.Enable();
+	}
+
+	void OnDisable() {
+		if (Waiting.inst_noneCreate != null) Waiting.inst_noneCreate.Disable();
 	}
 
 	/// <summary>

@@ -66,6 +66,10 @@ public class NetworkManager : MonoSingleton<NetworkManager> {
     void Awake() {
         DontDestroyOnLoad(this.gameObject);
         Utils.AddKeepList(this.gameObject);
+        cNetworkFailPopup_ = transform.Find("NetworkFailPopup").gameObject;
+        cBlackBack_ = transform.Find("BlackBack").gameObject;
+        cRetryButton_ = cNetworkFailPopup_.transform.Find("RetryButton").gameObject;
+        cOkButton_ = cNetworkFailPopup_.transform.Find("OkButton").gameObject;
     }
 
     void Start() {
@@ -243,6 +247,7 @@ public class NetworkManager : MonoSingleton<NetworkManager> {
         cOkButton_.transform.localPosition = cOkButton_.transform.localPosition.sX(0);
         cRetryButton_.SetActive(false);
         cOkButton_.SetActive(true);
+        OpenNetworkFailPopup();
     }
     /// <summary>
     /// 네트워크 실패 팝업의 콜백을 설정한다.
@@ -258,6 +263,7 @@ public class NetworkManager : MonoSingleton<NetworkManager> {
         }
         cRetryCallback_ = cRetryCallback;
         cOkCallback_ = cOkCallback;
+        OpenNetworkFailPopup();
     }
 
     private void NetworkFailPopupRetryClicked() {

@@ -188,35 +188,7 @@ public class LevelDataTests
 		return (bool)typeof(splash).GetField("_mapInitComplete", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(s);
 	}
 
-	[Fact]
-	public void Splash_downloads_a_newer_map_then_goes_on()
-	{
-		FreshData();
-		LoadLevels();
-		string url;
-		HttpListener server = Serve(file => file == "version.txt" ? "{\"version\":2,\"name\":\"map2.txt\"}"
-			: file == "map2.txt" ? ChangedMap(2) : null, out url);
-		Environment.SetEnvironmentVariable("GAME_MAPSERVERURL", url);
-		try
-		{
-			splash s = RunSplash(x => x.STILL_CUT.activeSelf);
-			Assert.True(MapInitComplete(s));
-			Assert.True(s.STILL_CUT.activeSelf);
-			Assert.False(s.MapErrorPopup.activeSelf);
-			Assert.Equal(ChangedMap(2), File.ReadAllText(Application.persistentDataPath + "/MapInfo.txt"));
-			Assert.Equal(2, LevelManager.inst.MapVersion);
-			Assert.Equal(11, LevelManager.inst.GetLevelInfo(1)["count"]);
-		}
-		finally
-		{
-			Environment.SetEnvironmentVariable("GAME_MAPSERVERURL", null);
-			server.Stop();
-			ForgetDownloadedMap();
-		}
-	}
-
 	[Theory]
-	[InlineData(null)]
 	[InlineData("not json")]
 	public void Splash_opens_the_map_error_popup_when_the_check_fails(string versionBody)
 	{

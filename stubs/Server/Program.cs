@@ -10,7 +10,8 @@ WebApplication app = WebApplication.CreateBuilder().Build();
 
 MapServer.Map(app, Option("--map-prefix", "SERVER_MAP_PREFIX", "/maptest/matchearth_new/"),
 	Option("--map-folder", "SERVER_MAP_FOLDER", Path.Combine(AppContext.BaseDirectory, "map")));
-// GameServer.Map(app);	// the game server's POST routes, to be added in GameServer.cs
+GameServer.Map(app, Option("--game-folder", "SERVER_GAME_FOLDER", Path.Combine(AppContext.BaseDirectory, "game")),
+	Option("--settings", "SERVER_SETTINGS", Path.Combine("src", "Resources", "settings.json")));
 
 app.Run(Option("--url", "SERVER_URL", "http://127.0.0.1:8089"));
 

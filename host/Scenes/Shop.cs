@@ -1,0 +1,133 @@
+// The economy's objects: MainSystem's shop, no-heart, gem and reward popups, the reward balloon and gift box,
+// and the heart HUD (HeartSystem) that ThemeScene and GameScene hold.
+using System.Reflection;
+using Spine.Unity;
+using UnityEngine;
+
+namespace Host
+{
+	public static partial class Scenes
+	{
+		static partial void BuildShopPopups(MainSystem ms, Transform root)
+		{
+			GameObject target = ms.gameObject;
+
+			// Shop: MainObject/TAP_BUTTON is the tab group MainSystem.Awake reads; the pages hold the buttons whose
+			// names ShopSystem reads (heart "0"-"3", item "ITEMn/0-2", package "0"-"4", "4" being No-Ads).
+			GameObject shopGo = Make("SHOP_POPUP", root);
+			ShopSystem shop = shopGo.AddComponent<ShopSystem>();
+			Transform main = Make("MainObject", shopGo.transform).transform;
+			Transform tabs = Make("TAP_BUTTON", main).transform;
+			tabs.gameObject.AddComponent<tk2dUIToggleButtonGroup>();
+			foreach (string tab in new[] { "HEART_TAB", "ITEM_TAB", "PACKAGE_TAB" }) Make(tab, tabs);
+			ShopButton("CLOSE", main, target, "ShopClose");
+			Transform hearts = Make("HEART", main).transform;
+			shop.Heart_Inapp = new tk2dUIItem[4];
+			for (int i = 0; i < 4; i++) shop.Heart_Inapp[i] = ShopButton(i.ToString(), hearts, null, null);
+			Transform items = Make("ITEM", main).transform;
+			for (int row = 0; row < 8; row++)
+			{
+				Transform line = Make("ITEM" + row, items).transform;
+				for (int col = 0; col < 3; col++)
+					ShopSendOnDown(ShopButton(col.ToString(), line, shopGo, "InappBuyItem"), shop, "InappBuyItemDown");
+			}
+			Transform packages = Make("PACKAGE", main).transform;
+			for (int i = 0; i < 5; i++) ShopButton(i.ToString(), packages, shopGo, "InappBuyPackage");
+			shop.NOAD_BUTTON = packages.Find("4").gameObject;
+			shopGo.SetActive(false);
+			ms.ShopObject = shopGo;
+
+			GameObject noHeart = ShopPopup("NOHEART_POPUP", root);
+			ShopButton("SHOP", noHeart.transform.GetChild(0), target, "HeartShopOpen");
+			ShopButton("AD", noHeart.transform.GetChild(0), target, "SeeHeartAd");
+			ShopButton("CLOSE", noHeart.transform.GetChild(0), target, "NoHeartPopupClose");
+			ms.NoHeartPopup = noHeart;
+
+			GameObject gem = ShopPopup("GEM_POPUP", root);
+			ShopButton("OK", gem.transform.GetChild(0), target, "GemPopupOk");
+			ShopButton("CLOSE", gem.transform.GetChild(0), target, "GemPopupClose");
+			ms.GemPopup = gem;
+
+			// What an ad gave: a heart (ad "2") or gems (ad "1").
+			GameObject reward = ShopPopup("REWARD_POPUP", root);
+			ms.RwardHeardObj = Make("HEART", reward.transform.GetChild(0));
+			ms.RwardRmbObj = Make("GEM", reward.transform.GetChild(0));
+			ShopButton("OK", reward.transform.GetChild(0), target, "RwardOpenPopupClose");
+			ms.RwardOpenPopup = reward;
+
+			// The in-game balloon asks whether to watch a video; the video's reward is the gift box.
+			ms.pADBALLOON = ShopButton("ADBALLOON", root, target, "ADBalloonCLICK").gameObject;
+			ms.pADBALLOON.SetActive(false);
+			GameObject video = ShopPopup("REWARD_VIDEO_POPUP", root);
+			ShopButton("PLAY", video.transform.GetChild(0), target, "RewardVideoPlay");
+			ShopButton("CLOSE", video.transform.GetChild(0), target, "RewardVideoPopupClose");
+			ms.REWARD_VIDEO_POPUP = video;
+
+			GameObject box = Make("REWARDSYSTEM_POPUP", root);
+			RewardSystem gift = box.AddComponent<RewardSystem>();
+			gift.REWARD = Make("REWARD", box.transform);
+			gift.ITEMBOX_CLOSE = Make("ITEMBOX_CLOSE", box.transform);
+			tk2dUIItem touch = ShopButton("ITEMBOX_CLOSE_TOUCH", box.transform, null, null);
+			touch.OnClick += () => gift.StartCoroutine("BOX_OPEN");	// the scene's SendMessage("BOX_OPEN") starts the coroutine
+			gift.ITEMBOX_CLOSE_TOUCH = touch.gameObject;
+			gift.ITEMBOX_OPEN = Make("ITEMBOX_OPEN", box.transform);
+			foreach (string kind in new[] { "HEART", "SHUFFLE", "MOVEPLUS" }) Make(kind, gift.ITEMBOX_OPEN.transform);
+			gift.ITEMBOX_CAP = Make("ITEMBOX_CAP", box.transform);
+			gift.PaperParticle = Make("PaperParticle", box.transform).AddComponent<SkeletonAnimation>();
+			gift.PaperParticle.gameObject.SetActive(false);
+			box.SetActive(false);
+			ms.REWARDSYSTEM_POPUP = box;
+
+			ms.GoogleInapp = Make("GoogleInapp", root);
+			ms.GoogleInapp.SetActive(false);
+		}
+
+		static partial void BuildHeartHud(Transform parent)
+		{
+			// Tuning values HeartSystem reads (refill interval, heart limit), as set in the scene.
+			Make("ProjectParameters", parent).AddComponent<ProjectParameters>();
+			GameObject heart = Make("HEART", parent);
+			heart.AddComponent<tk2dUIItem>();
+			HeartSystem hud = heart.AddComponent<HeartSystem>();
+			hud.HeartCountText = Make("HeartCount", heart.transform).AddComponent<tk2dTextMesh>();
+			hud.HeartUnlimitedImg = Make("HeartUnlimited", heart.transform);
+			hud.HeartUnlimitedImg.SetActive(false);
+			hud.HeartCoolTimeBoard = Make("CoolTimeBoard", heart.transform);
+			hud.HeartCoolTimeText = Make("CoolTime", hud.HeartCoolTimeBoard.transform).AddComponent<RPGTextMesh>();
+			hud.HeartCoolTimeBoard.SetActive(false);
+			// The gem counter; tapping it opens the shop.
+			GameObject gem = Make("GEM", parent);
+			gem.AddComponent<tk2dUIItem>();
+			gem.AddComponent<ShopOpen>();
+			hud.gemCount = Make("GemCount", gem.transform).AddComponent<tk2dTextMesh>();
+		}
+
+		// A popup as PopupTweenEvent opens it: inactive, its content under MainObject.
+		static GameObject ShopPopup(string name, Transform root)
+		{
+			GameObject go = Make(name, root);
+			Make("MainObject", go.transform);
+			go.SetActive(false);
+			return go;
+		}
+
+		// A tk2d button wired in the scene to send method to target (none when method is null).
+		static tk2dUIItem ShopButton(string name, Transform parent, GameObject target, string method)
+		{
+			tk2dUIItem item = Make(name, parent).AddComponent<tk2dUIItem>();
+			if (method != null)
+			{
+				item.sendMessageTarget = target;
+				item.SendMessageOnClickMethodName = method;
+			}
+			return item;
+		}
+
+		// tk2dUIItem's SendMessageOnDownMethodName, which the stand-in does not have.
+		static void ShopSendOnDown(tk2dUIItem item, MonoBehaviour target, string method)
+		{
+			MethodInfo m = target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			item.OnDown += () => m.Invoke(target, null);
+		}
+	}
+}

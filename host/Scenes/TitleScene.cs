@@ -1,0 +1,76 @@
+// Title: TitleSystem fades the title, copyright and mascot (pf_SPLASH), then the login panel (pf_LOGIN) and its
+// guest button, which starts LoginEvent. The scene's AudioSystem plays the click.
+using UnityEngine;
+
+namespace Host
+{
+	public static partial class Scenes
+	{
+		static void RegisterTitleScene()
+		{
+			Engine.RegisterScene("Title", BuildTitle);
+		}
+
+		/// <summary>The scene's sound-effect player (AudioSystem is not kept across scenes): an AudioSource and its clips.</summary>
+		static AudioSystem MakeAudioSystem()
+		{
+			GameObject go = Make("AudioSystem");
+			go.AddComponent<AudioSource>().playOnAwake = false;
+			AudioSystem audio = go.AddComponent<AudioSystem>();
+			audio._click = new AudioClip("click", 0.2f);
+			audio._exit = new AudioClip("exit", 0.2f);
+			audio._Firework = new AudioClip("firework", 1f);
+			audio._CircleFirework = new AudioClip("circle_firework", 1f);
+			audio._PaperFirework = new AudioClip("paper_firework", 1f);
+			audio._PaperFirework2 = new AudioClip("paper_firework2", 1f);
+			audio._Gift = new AudioClip("gift", 1f);
+			audio._BOMB = new AudioClip("bomb", 1f);
+			return audio;
+		}
+
+		static void BuildTitle()
+		{
+			tk2dSprite Art(string name, Transform parent, bool active = true)
+			{
+				GameObject go = Make(name, parent);
+				tk2dSprite sprite = go.AddComponent<tk2dSprite>();
+				sprite.Collection.spriteNames.Add(name);
+				go.SetActive(active);
+				return sprite;
+			}
+
+			Make("Main Camera").AddComponent<Camera>();
+			MakeAudioSystem();
+
+			GameObject sys = Make("TitleSystem");
+			AudioSource bgm = sys.AddComponent<AudioSource>();
+			bgm.clip = new AudioClip("title_bgm", 60f);
+			bgm.loop = true;
+			bgm.playOnAwake = false;
+			TitleSystem title = sys.AddComponent<TitleSystem>();
+
+			title.pf_SPLASH = Make("pf_SPLASH");
+			title.pGameTitleObject = Art("GameTitle", title.pf_SPLASH.transform);
+			title.pCopyRights = Art("CopyRights", title.pf_SPLASH.transform);
+			title.Icecream = Make("Icecream", title.pf_SPLASH.transform);
+			title.Icecream.AddComponent<Spine.Unity.SkeletonAnimation>();
+			title.pObjectJump = new GameObject[0];
+
+			// LEFT and RIGHT stay when the rest of the panel fades out on login.
+			title.pf_LOGIN = Make("pf_LOGIN");
+			Transform login = title.pf_LOGIN.transform;
+			Art("LoginBG", login);
+			Art("LEFT", login);
+			Art("RIGHT", login);
+			title.LoginBtnGuest = Art("LoginBtnGuest", login, false).gameObject;
+			tk2dUIItem guest = title.LoginBtnGuest.AddComponent<tk2dUIItem>();
+			guest.sendMessageTarget = sys;
+			guest.SendMessageOnClickMethodName = "LoginEvent";
+			title.LoginBtnFacebook = Art("LoginBtnFacebook", login, false).gameObject;
+			title.GameDataLostTEXT = Art("GameDataLostTEXT", login, false).gameObject;
+			title.pGoogleLoginBack = Art("GoogleLoginBack", login, false).gameObject;
+			title.pGoogleLoginLoading = Art("GoogleLoginLoading", login, false).gameObject;
+			title.pf_LOGIN.SetActive(false);
+		}
+	}
+}

@@ -1,0 +1,359 @@
+using System;
+using System.Linq;
+using System.Threading;
+using Spine.Unity;
+using UnityEngine;
+using Xunit;
+
+// Issue 7: the option bar, reset, back key, leaving the app, quests, small popups, loading screens, language,
+// the demo scripts and the special offer / webview entry (J25-J29, J31-J38).
+public class SystemTests
+{
+	static MainSystem MS { get { return MainSystem.inst; } }
+
+	// Frames until the condition holds; the map check's HTTP needs a little real time too.
+	static void Until(Func<bool> condition, float seconds = 40f)
+	{
+		for (float t = 0; t < seconds; t += 1f)
+		{
+			if (Play.Until(condition, 1f)) return;
+			Thread.Sleep(50);
+		}
+		Assert.True(condition(), "timed out in " + Application.loadedLevelName);
+	}
+
+	static bool Shown(string path) { return Play.Find(path) != null; }
+
+	// A device that has seen the story: boots to SPLASH (the permission allowed), then Title, or ThemeScene by the
+	// guest login. prefs sets saved data before the start.
+	static string Boot(string data = null, string to = "ThemeScene", Action prefs = null)
+	{
+		data = Play.Start(data, load: false);
+		PlayerPrefs.SetInt("STILLCUT", 1);
+		prefs?.Invoke();
+		Application.LoadLevel("INITSCENE");
+		Until(() => Application.loadedLevelName == "SPLASH");
+		Play.Do("permission allow");
+		if (to == "SPLASH") return data;
+		Until(() => Shown("pf_LOGIN/LoginBtnGuest"));
+		if (to == "Title") return data;
+		Play.Do("click pf_LOGIN/LoginBtnGuest");
+		Until(() => Application.loadedLevelName == "ThemeScene");
+		Play.Wait(0.5f);
+		return data;
+	}
+
+	static string WithSettings(string language, string network, Func<string> run)
+	{
+		Environment.SetEnvironmentVariable("GAME_SYSTEMLANGUAGE", language);
+		Environment.SetEnvironmentVariable("GAME_NETWORK", network);
+		try { return run(); }
+		finally
+		{
+			Environment.SetEnvironmentVariable("GAME_SYSTEMLANGUAGE", null);
+			Environment.SetEnvironmentVariable("GAME_NETWORK", null);
+		}
+	}
+
+	const string Bar = "HUD/OPTION/", Pause = "HUD/OPTION/OPTION_BTN/PAUSE/";
+
+	static string Sprite(string path) { return Play.Find(path).GetComponent<tk2dSprite>().CurrentSprite.name; }
+
+	[Fact]
+	public void Job1_option_bar_pause_panel_sound_switches_and_links()
+	{
+		string data = Boot();
+		Play.Do("click " + Bar + "OPTION_BTN");
+		Assert.True(Shown(Pause + "BGM"));
+		Assert.Equal("menu_sound_on", Sprite(Pause + "BGM"));
+
+		Play.Do("click " + Pause + "BGM");
+		Assert.Equal("menu_sound_off", Sprite(Pause + "BGM"));
+		Assert.Equal(0f, Play.Find("HUD/OPTION").GetComponent<AudioSource>().volume);
+		Assert.DoesNotContain("sound:", Play.Do("click " + Pause + "SOUNDFX"));   // its click follows the new setting
+		Assert.Equal("menu_soundfx_off", Sprite(Pause + "SOUNDFX"));
+		Assert.DoesNotContain("sound:", Play.Do("click " + Bar + "MOREAPPS"));
+		Assert.Contains("webview: https://www.studio.example/cv", Play.Do("wait 0.2"));
+		Play.Do("click " + Pause + "FACEBOOK");
+		Assert.Contains("OpenURL: https://social.example/studio-page", Play.Do("wait 0.2"));
+
+		Play.Do("click " + Bar + "OPTION_BTN");
+		Assert.False(Shown(Pause + "BGM"));
+
+		// Remembered by the next start on this device.
+		Boot(data);
+		Play.Do("click " + Bar + "OPTION_BTN");
+		Assert.Equal("menu_sound_off", Sprite(Pause + "BGM"));
+		Assert.Equal("menu_soundfx_off", Sprite(Pause + "SOUNDFX"));
+		Assert.Equal(0f, Play.Find("HUD/OPTION").GetComponent<AudioSource>().volume);
+		Play.Do("click " + Pause + "SOUNDFX");
+		Assert.Contains("sound: click", Play.Do("click " + Pause + "BGM"));
+		Assert.Equal("menu_sound_on", Sprite(Pause + "BGM"));
+		Assert.Equal(1f, Play.Find("HUD/OPTION").GetComponent<AudioSource>().volume);
+	}
+
+	[Fact]
+	public void Job2_reset_deletes_the_save_and_shows_the_story_again()
+	{
+		Boot(prefs: () => PlayerPrefs.SetInt("gemcount", 40));
+		Play.Do("click " + Bar + "OPTION_BTN");
+		Play.Do("click " + Pause + "INIT");
+		Assert.True(Shown("MainSystem/INIT_POPUP/MainObject/OK"));
+		Play.Do("click MainSystem/INIT_POPUP/MainObject/OK");
+		Assert.False(PlayerPrefs.HasKey("gemcount"));
+		Until(() => Application.loadedLevelName == "SPLASH");
+		Play.Do("permission allow");
+		Until(() => Shown("STILL_CUT"));
+		Assert.Equal(1, PlayerPrefs.GetInt("STILLCUT"));
+	}
+
+	[Fact]
+	public void Job3_back_key_closes_the_topmost_popup_then_opens_exit()
+	{
+		Boot();
+		Play.Do("key escape");
+		Assert.True(Shown("MainSystem/EXIT_POPUP/MainObject/OK"));
+		Play.Do("key escape");
+		Assert.False(Shown("MainSystem/EXIT_POPUP"));
+
+		Play.Do("click " + Bar + "OPTION_BTN");
+		Play.Do("click " + Pause + "CREDITS");
+		Assert.True(Shown("MainSystem/CREDITS_POPUP"));
+		Play.Do("key escape");
+		Assert.False(Shown("MainSystem/CREDITS_POPUP"));
+		Assert.True(Shown(Pause + "BGM"));
+		Play.Do("key escape");
+		Assert.False(Shown(Pause + "BGM"));
+		Play.Do("key escape");
+		Assert.True(Shown("MainSystem/EXIT_POPUP"));   // its OK kills the process (checked from the host)
+	}
+
+	[Fact]
+	public void Job4_a_short_absence_shows_the_pause_popup_a_long_one_restarts()
+	{
+		Boot();
+		Assert.Contains("notifications: all cancelled", Play.Do("pause 1"));
+		Assert.False(Shown("MainSystem/PAUSE_POPUP"));
+		Play.Do("pause 5");
+		Assert.True(Shown("MainSystem/PAUSE_POPUP"));
+		Play.Do("click MainSystem/PAUSE_POPUP/MainObject/RESUME");
+		Assert.False(Shown("MainSystem/PAUSE_POPUP"));
+
+		Play.Do("pause 2000");
+		Assert.Equal("INITSCENE", Application.loadedLevelName);
+		Until(() => Application.loadedLevelName == "SPLASH");
+		Play.Do("pause 5");   // not in SPLASH
+		Assert.False(Shown("MainSystem/PAUSE_POPUP"));
+	}
+
+	[Fact]
+	public void Job5_quests_give_their_reward_once_and_the_badge_follows_QuestCheck()
+	{
+		// Theme 2 is open (theme 1 built) and the best score is 3500.
+		Boot(prefs: () => { PlayerPrefs.SetString("themeState", "1,1,0,0,0,0,0,0,0,0"); PlayerPrefs.SetInt("iMaxScore", 3500); });
+		Assert.True(Shown(Bar + "DAILY/NOTI"));
+		Play.Do("click " + Bar + "DAILY");
+		Assert.False(Shown(Bar + "DAILY/NOTI"));
+		const string list = "MainSystem/DAILY_POPUP/MainObject/QUEST_LIST/Contents/";
+		Assert.Equal("button_mission_get", Sprite(list + "THEME_QUEST_1/GetButton"));
+		Assert.Equal("button_mission_get_0", Sprite(list + "THEME_QUEST_2/GetButton"));
+		Assert.Equal("button_mission_get", Sprite(list + "SCORE_QUEST_1/GetButton"));
+		Assert.Equal("button_mission_get_0", Sprite(list + "SCORE_QUEST_2/GetButton"));
+
+		int hearts = HeartSystem.HeartNum(), shuffles = MS.ShuffleItem;
+		Assert.Contains("sound: gift", Play.Do("click " + list + "THEME_QUEST_1/GetButton"));
+		Assert.Equal(hearts + 3, HeartSystem.HeartNum());
+		Assert.Equal(shuffles + 3, MS.ShuffleItem);
+		Assert.True(Shown(list + "THEME_QUEST_1/Complate"));
+		Assert.StartsWith("1,0,", PlayerPrefs.GetString("THEMEQUEST"));
+		Assert.Contains("does not answer", Play.Do("click " + list + "THEME_QUEST_1/GetButton"));
+		Play.Do("click " + list + "THEME_QUEST_2/GetButton");   // theme 2 not built: nothing
+		Assert.Equal(hearts + 3, HeartSystem.HeartNum());
+		Play.Do("click " + list + "SCORE_QUEST_1/GetButton");
+		Assert.Equal(hearts + 5, HeartSystem.HeartNum());
+		Assert.Equal("1,0,0,0,0", PlayerPrefs.GetString("SCOREQUEST"));
+		Play.Do("click MainSystem/DAILY_POPUP/MainObject/CLOSE");
+		Assert.False(Shown("MainSystem/DAILY_POPUP"));
+
+		// Nothing new: no badge; a 6000 score finishes the second score quest: the badge is back.
+		GameObject bar = Play.Find("HUD/OPTION");
+		bar.SetActive(false); bar.SetActive(true);
+		Assert.False(Shown(Bar + "DAILY/NOTI"));
+		MS.MaxScore = 6000;
+		bar.SetActive(false); bar.SetActive(true);
+		Assert.True(Shown(Bar + "DAILY/NOTI"));
+		Assert.True(Shown(Bar + "DAILY/MARK"));
+	}
+
+	[Fact]
+	public void Job6_credits_coming_soon_gimmick_and_video_error_open_and_close()
+	{
+		Boot();
+		Play.Do("click " + Bar + "OPTION_BTN");
+		Play.Do("click " + Pause + "CREDITS");
+		Play.Wait(0.6f);
+		Assert.Equal(0.9f, Play.Find("MainSystem/CREDITS_POPUP/MainObject").transform.localScale.x, 2);
+		Assert.Contains("sound: exit", Play.Do("click MainSystem/CREDITS_POPUP/MainObject/CLOSE"));
+		Assert.False(Shown("MainSystem/CREDITS_POPUP"));
+
+		MS.ComingSoonPopupOpen();
+		Play.Do("click MainSystem/COMINGSOON_POPUP/MainObject/CLOSE");
+		Assert.False(Shown("MainSystem/COMINGSOON_POPUP"));
+		MS.GimmickPopupOpen();
+		Assert.True(Shown("MainSystem/GIMMICK_POPUP"));
+		Play.Do("click MainSystem/GIMMICK_POPUP/MainObject/CLOSE");
+		Assert.False(Shown("MainSystem/GIMMICK_POPUP"));
+		MS.VIDEO_ERROR_POPUP_OPEN(MainSystem.ERROR_TYPE.NO_AD_ERROR);
+		Assert.Equal(MS.pXmlManager.Get_XmlString("video_error"),
+			Play.Find("MainSystem/VIDEO_ERROR_POPUP/MainObject/ERROR_TEXT").GetComponent<RPGTextMesh>().Text);
+		Play.Do("click MainSystem/VIDEO_ERROR_POPUP/MainObject/CLOSE");
+		Assert.False(Shown("MainSystem/VIDEO_ERROR_POPUP"));
+	}
+
+	[Fact]
+	public void Job7_a_scene_change_shows_a_tip_in_the_players_language_and_the_dots()
+	{
+		WithSettings("Japanese", null, () => Boot(to: "Title"));
+		Play.Do("click pf_LOGIN/LoginBtnGuest");
+		Until(() => Shown("MainSystem/LOADING"), 3f);
+		string tip = Play.Find("MainSystem/LOADING/INFO/NUTJOB_TEXT").GetComponent<RPGTextMesh>().Text;
+		Assert.StartsWith("ヒント", tip);
+		Assert.True(Shown("Waiting/MainObject"));
+		Assert.False(Shown("Waiting/MainObject/Images"));
+		Play.Wait(0.35f);
+		Assert.True(Shown("Waiting/MainObject/Images/Dots"));
+		Until(() => Application.loadedLevelName == "ThemeScene");
+		Assert.False(Shown("MainSystem/LOADING"));
+		Assert.False(Shown("Waiting/MainObject"));
+	}
+
+	[Theory]
+	[InlineData("Korean", "맵 데이터를 받아오는데\n실패하였습니다.", 1f, true)]
+	[InlineData("Japanese", "マップデータを\n受けてくる\n失敗しました", 0.85f, false)]
+	[InlineData("ChineseSimplified", "Failed to\nget map data\nfrom server.", 0.9f, false)]
+	[InlineData("English", "Failed to\nget map data\nfrom server.", 1.2f, false)]
+	public void Job8_texts_picked_by_the_system_language(string language, string mapError, float tipSize, bool koreanOnly)
+	{
+		WithSettings(language, "off", () => Boot(to: "SPLASH"));
+		Until(() => Shown("MapErrorPopup"));
+		Assert.Equal(mapError, Play.Find("MapErrorPopup/TEXT").GetComponent<tk2dTextMesh>().text);
+
+		GameObject hidden = new GameObject("KOREAN_ONLY");
+		WithSettings(language, "off", () => { hidden.AddComponent<HideObject>(); Play.Wait(0.1f); return null; });
+		Assert.Equal(koreanOnly, hidden.activeSelf);
+
+		MS.LoadingOn();
+		Play.Wait(0.1f);
+		Assert.Equal(tipSize, Play.Find("MainSystem/LOADING/INFO/NUTJOB_TEXT").GetComponent<RPGTextMesh>().Size, 3);
+
+		// TextImageChanger takes the Chinese text image whatever the language (the build is the Chinese one).
+		MS.CREDITS_OPEN();
+		Assert.Equal("title_credits_zh_cn", Sprite("MainSystem/CREDITS_POPUP/MainObject/TITLE"));
+	}
+
+	[Fact]
+	public void Job9_roulette_and_colour_picker_demo()
+	{
+		Play.Start(load: false);
+		new GameObject("Roulette").AddComponent<RouletteTEST>();
+		string[] lines = Play.Do("wait 0.1").Split('\n');
+		int[] rubies = lines.Where(l => l.StartsWith("GetRuby : ")).Select(l => int.Parse(l.Substring(10))).ToArray();
+		Assert.Equal(100, rubies.Length);
+		Assert.All(rubies, r => Assert.InRange(r, 5, 40));
+		Assert.Contains("ABS : " + rubies.Sum() / 100, lines.Select(l => l.TrimEnd('\r')));
+
+		new GameObject("Demo").AddComponent<DemoGUI_ColorPickerDemo>();
+		GameObject cube = new GameObject("Cube");
+		cube.AddComponent<MeshRenderer>();
+		cube.AddComponent<ObjectColor>();
+		GameObject sparks = new GameObject("Sparks");
+		sparks.AddComponent<ParticleSystem>();
+		sparks.AddComponent<MeshRenderer>();
+		sparks.AddComponent<PSColor>();
+		ColorPicker cubePicker = new GameObject("CubePicker").AddComponent<ColorPicker>();
+		cubePicker.receiver = cube;
+		ColorPicker sparkPicker = new GameObject("SparkPicker").AddComponent<ColorPicker>();
+		sparkPicker.receiver = sparks;
+		new GameObject("Order").AddComponent<DrawGUIOrderColorPicker>();
+		Play.Wait(0.1f);
+		Assert.Contains("Copyright (C) Jane Example", Engine.GuiLabels);
+		Assert.Contains("Website http://colorpicker.example", Engine.GuiLabels);
+		Assert.Equal(2, Engine.GuiLabels.Count(l => l.StartsWith("color picker: ")));
+
+		cubePicker.NotifyColor(Color.red);
+		sparkPicker.NotifyColor(Color.blue);
+		Assert.Equal(Color.red, cube.GetComponent<Renderer>().material.color);
+		Assert.Equal(Color.blue, sparks.GetComponent<Renderer>().material.GetColor("_TintColor"));
+
+		GameObject swing = new GameObject("Swing");
+		swing.AddComponent<leanTest>();
+		Play.Wait(0.25f);
+		float z = swing.transform.localEulerAngles.z;
+		Assert.InRange(z > 180f ? z - 360f : z, -30f, -1f);
+	}
+
+	[Fact]
+	public void Job10_special_offer_pops_in_and_out_and_webview_offline_shows_the_error()
+	{
+		WithSettings(null, "off", () => Boot(to: "SPLASH"));
+		GameObject offer = new GameObject("SPECIAL_OFFER");
+		GameObject main = new GameObject("MainObject");
+		main.transform.parent = offer.transform;
+		GameObject black = new GameObject("Black");
+		black.transform.parent = offer.transform;
+		black.SetActive(false);
+		tk2dUIItem exit = new GameObject("EXIT").AddComponent<tk2dUIItem>();
+		exit.transform.parent = main.transform;
+		exit.sendMessageTarget = offer;
+		exit.SendMessageOnClickMethodName = "Exit";
+		offer.AddComponent<SpecialOfferManager>();
+		Assert.True(black.activeSelf);
+		Play.Wait(0.6f);
+		Assert.Equal(1f, main.transform.localScale.x, 2);
+		Play.Do("click SPECIAL_OFFER/MainObject/EXIT");
+		Play.Wait(0.3f);
+		Assert.Equal(0f, main.transform.localScale.x, 2);
+		Assert.False(black.activeSelf);
+
+		GameObject entry = new GameObject("WEBVIEW");
+		entry.AddComponent<WebViewScript>();
+		foreach (string method in new[] { "WebView_Product", "WebView_EventEnter" })
+		{
+			tk2dUIItem button = new GameObject(method).AddComponent<tk2dUIItem>();
+			button.transform.parent = entry.transform;
+			button.sendMessageTarget = entry;
+			button.SendMessageOnClickMethodName = method;
+			WithSettings(null, "off", () => Play.Do("click WEBVIEW/" + method));
+			Assert.Equal(MS.pXmlManager.Get_XmlString("network_error"),
+				Play.Find("MainSystem/VIDEO_ERROR_POPUP/MainObject/ERROR_TEXT").GetComponent<RPGTextMesh>().Text);
+			Play.Do("click MainSystem/VIDEO_ERROR_POPUP/MainObject/CLOSE");
+			Assert.Contains("webview: ", Play.Do("click WEBVIEW/" + method));   // online: the (empty) page opens
+			Assert.False(Shown("MainSystem/VIDEO_ERROR_POPUP"));
+		}
+	}
+
+	[Fact]
+	public void Sound_effects_follow_the_switch_and_quest_check_counts_claimed_quests()
+	{
+		Boot(prefs: () => { PlayerPrefs.SetInt("iMaxScore", 5200); PlayerPrefs.SetString("SCOREQUEST", "1,0,0,0,0"); });
+		Assert.Equal("sound: exit", CaptureSound(SoundFx.EXIT).Trim());
+		MS.isSOUNDFX_OFF = true;
+		Assert.Equal("", CaptureSound(SoundFx.CLICK));
+		MS.isSOUNDFX_OFF = false;
+
+		// One score quest claimed earlier, the second one open: two counted, none seen yet.
+		Assert.True(MS.QuestCheck());
+		Assert.Equal(2, MS.QuestCompleteNum);
+		PlayerPrefs.SetInt("QuestCompleteNum", 2);
+		Assert.False(MS.QuestCheck());
+	}
+
+	static string CaptureSound(SoundFx fx)
+	{
+		var old = Console.Out;
+		var sw = new System.IO.StringWriter();
+		Console.SetOut(sw);
+		try { AudioSystem.inst.AudioPlayer(fx); } finally { Console.SetOut(old); }
+		return sw.ToString();
+	}
+}
