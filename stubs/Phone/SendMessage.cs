@@ -34,7 +34,12 @@ internal static class Messages
 			MethodInfo m = Find(c.GetType(), methodName, arg);
 			if (m == null) continue;
 			found = true;
-			try { m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { arg }); }
+			try
+			{
+				// As Unity's SendMessage, a method that returns IEnumerator runs as a coroutine.
+				object result = m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { arg });
+				if (result is System.Collections.IEnumerator routine) ((MonoBehaviour)c).StartCoroutine(routine);
+			}
 			catch (TargetInvocationException e) { Engine.LogException(e.InnerException); }
 		}
 		return found;

@@ -112,6 +112,7 @@ namespace UnityEngine
 		/// <summary>Runs one frame.</summary>
 		public static void Step()
 		{
+			if (WWW.inFlight > 0) System.Threading.Thread.Sleep((int)(FrameStep * 1000));
 			frame++;
 			realTime += FrameStep;
 			deltaTime = FrameStep * timeScale;

@@ -17,11 +17,14 @@ namespace UnityEngine
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 		volatile bool done;
 		string body = "", failure;
+		// Requests still waiting for their answer: the clock waits for real time to pass while there are any.
+		internal static int inFlight;
 
 		public WWW(string url) : this(url, null) { }
 		public WWW(string url, WWWForm form)
 		{
 			if (Engine.Setting("network") == "off") { failure = "Cannot resolve destination host"; done = true; return; }
+			System.Threading.Interlocked.Increment(ref inFlight);
 			Task.Run(async () =>
 			{
 				try
@@ -32,6 +35,7 @@ namespace UnityEngine
 				}
 				catch (Exception e) { failure = e.InnerException?.Message ?? e.Message; }
 				done = true;
+				System.Threading.Interlocked.Decrement(ref inFlight);
 			});
 		}
 
