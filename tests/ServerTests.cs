@@ -21,17 +21,11 @@ public class ServerTests
 		return MonoSingleton<MainSystem>.inst;
 	}
 
-	// Frames at a phone's pace, so that the server's answer can come within the game's 2 s timeout.
-	static bool Answered(Func<bool> done)
-	{
-		return Play.Until(() => { Thread.Sleep((int)(Engine.FrameStep * 1000)); return done(); }, 10f);
-	}
-
 	static NetworkManager.NetworkProcess Send(Hashtable packet)
 	{
 		NetworkManager.NetworkProcess answered = null;
 		MonoSingleton<NetworkManager>.inst.StartProcess(new NetworkManager.NetworkProcess("galsafen", packet, p => answered = p));
-		Answered(() => answered != null);
+		Play.Until(() => answered != null, 10f);
 		return answered;
 	}
 
@@ -51,7 +45,7 @@ public class ServerTests
 		HeartSystem.SetUnlimitedHeart();
 		NetworkManager.NetworkProcess answered = null;
 		ms.SaveGoodsInfo(p => answered = p);
-		Assert.True(Answered(() => answered != null));
+		Assert.True(Play.Until(() => answered != null));
 		Assert.True((bool)answered._responseJson["result"]);
 
 		// Asked again (the login answer carries the kept userdata): the same hearts and time.
@@ -68,14 +62,14 @@ public class ServerTests
 		// A request type the server does not take.
 		var process = new NetworkManager.NetworkProcess("galsafen", NetworkManager.CreatePacket(NetworkStringKeys.Rank.rankingresult));
 		MonoSingleton<NetworkManager>.inst.StartProcess(process);
-		Assert.True(Answered(() => Shown("NetworkManager/NetworkFailPopup")));
+		Assert.True(Play.Until(() => Shown("NetworkManager/NetworkFailPopup")));
 		Assert.Equal("unknown type", process._responseJson["failreason"]);
 		Assert.True(Shown("NetworkManager/BlackBack") && Shown("NetworkManager/NetworkFailPopup/RetryButton"));
 
 		process._responseJson = null;
 		Assert.Contains("clicked", Play.Do("click NetworkManager/NetworkFailPopup/RetryButton"));
 		Assert.True(Play.Until(() => !Shown("NetworkManager/NetworkFailPopup"), 1f));
-		Assert.True(Answered(() => process._responseJson != null && Shown("NetworkManager/NetworkFailPopup")));
+		Assert.True(Play.Until(() => process._responseJson != null && Shown("NetworkManager/NetworkFailPopup")));
 
 		Play.Do("click NetworkManager/NetworkFailPopup/OkButton");
 		Assert.True(Play.Until(() => Application.loadedLevelName == "splash", 2f));
@@ -90,7 +84,7 @@ public class ServerTests
 		Assert.True((bool)Send(NetworkManager.CreatePacket(NetworkStringKeys.Common.quitgame))._responseJson["result"]);
 
 		ms.SaveGoodsInfo();
-		Assert.True(Answered(() => Shown("NetworkManager/NetworkFailPopup")));
+		Assert.True(Play.Until(() => Shown("NetworkManager/NetworkFailPopup")));
 		Assert.False(Shown("NetworkManager/NetworkFailPopup/RetryButton"));
 		Assert.Equal(0f, Play.Find("NetworkManager/NetworkFailPopup/OkButton").transform.localPosition.x);
 		Play.Do("click NetworkManager/NetworkFailPopup/OkButton");
@@ -101,24 +95,55 @@ public class ServerTests
 	public void Job2_no_answer_in_time_retries_once_silently_then_shows_the_popup()
 	{
 		MainSystem ms = Started();
+		// A server that takes the connection and never answers.
 		var silent = new TcpListener(IPAddress.Loopback, 0);
+		var taken = new System.Collections.Generic.List<TcpClient>();
 		silent.Start();
 		try
 		{
 			Environment.SetEnvironmentVariable("GAME_GAMESERVERURL", "http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port + "/");
-			int requests = 0;
-			Func<int> Count = () => { Thread.Sleep(300); while (silent.Pending()) { silent.AcceptTcpClient(); requests++; } return requests; };
+			// The requests that reached it, given up to a second to come to n.
+			Func<int, int> Requests = n =>
+			{
+				for (int i = 0; i < 20 && taken.Count < n; i++, Thread.Sleep(50))
+					while (silent.Pending()) taken.Add(silent.AcceptTcpClient());
+				return taken.Count;
+			};
 			ms.SaveGoodsInfo();
 			Play.Wait(1.9f);
-			Assert.Equal(1, Count());
+			Assert.Equal(1, Requests(1));
 			Play.Wait(0.2f);
-			Assert.Equal(2, Count());
+			Assert.Equal(2, Requests(2));
 			Assert.False(Shown("NetworkManager/NetworkFailPopup"));
 			Play.Wait(5f);
 			Assert.True(Shown("NetworkManager/NetworkFailPopup"));
-			Assert.Equal(2, Count());
+			Assert.Equal(2, Requests(3));
 		}
-		finally { silent.Stop(); }
+		finally
+		{
+			taken.ForEach(c => c.Close());
+			silent.Stop();
+		}
+	}
+
+	[Fact]
+	public void The_server_refuses_a_packet_without_UDID_and_data_it_cannot_read()
+	{
+		Started();
+		Hashtable packet = NetworkManager.CreatePacket(NetworkStringKeys.Common.userdata);
+		packet.Remove("UDID");
+		packet["userdata"] = new Hashtable { { "gold", 1 } };
+		var process = new NetworkManager.NetworkProcess("galsafen", packet);
+		MonoSingleton<NetworkManager>.inst.StartProcess(process);
+		Assert.True(Play.Until(() => process._responseJson != null));
+		Assert.Equal("missing UDID", process._responseJson["failreason"]);
+
+		using (var http = new System.Net.Http.HttpClient())
+		{
+			var form = new System.Net.Http.FormUrlEncodedContent(new[] { new System.Collections.Generic.KeyValuePair<string, string>("data", "not-a-packet") });
+			string reply = http.PostAsync(Play.ServerUrl + "/galsafen", form).Result.Content.ReadAsStringAsync().Result;
+			Assert.Equal("{\"result\":false,\"failreason\":\"bad data\"}", GalsafenUtils.Utils.DecryptAES(reply));
+		}
 	}
 
 	static string Url64(string text)
@@ -161,9 +186,8 @@ public class ServerTests
 	[Fact]
 	public void Job3_notices_in_the_players_language_show_sorted_and_a_checked_one_stays_hidden_after_a_restart()
 	{
-		string data = Play.Start();
-		Started(data);
-		MainSystem ms = MonoSingleton<MainSystem>.inst;
+		string data = Path.Combine(Path.GetTempPath(), "m3test-" + Guid.NewGuid().ToString("N"));
+		MainSystem ms = Started(data);
 		NoticeManager notices = NewRun();
 		notices.Parse(Notices());
 		Assert.Equal(2, ms.ThemeLock);
