@@ -22,14 +22,22 @@ public class SystemTests
 		Assert.True(condition(), "timed out in " + Application.loadedLevelName);
 	}
 
-	static bool Shown(string path) { return Play.Find(path) != null; }
+	// On screen: found, and it and its parents active.
+	static bool Shown(string path)
+	{
+		GameObject go = Play.Find(path);
+		for (Transform t = go == null ? null : go.transform; t != null; t = t.parent) if (!t.gameObject.activeSelf) return false;
+		return go != null;
+	}
 
-	// A device that has seen the story: boots to SPLASH (the permission allowed), then Title, or ThemeScene by the
-	// guest login. prefs sets saved data before the start.
+	// A device that has seen the story, the welcome and today's bonus: boots to SPLASH (the permission allowed), then
+	// Title, or ThemeScene by the guest login. prefs sets saved data before the start.
 	static string Boot(string data = null, string to = "ThemeScene", Action prefs = null)
 	{
 		data = Play.Start(data, load: false);
 		PlayerPrefs.SetInt("STILLCUT", 1);
+		PlayerPrefs.SetInt("WelcomePopup", 1);
+		PlayerPrefs.SetString("daily_reward_date", DateTime.UtcNow.AddDays(1).ToBinary().ToString());
 		prefs?.Invoke();
 		Application.LoadLevel("INITSCENE");
 		Until(() => Application.loadedLevelName == "SPLASH");
@@ -43,16 +51,26 @@ public class SystemTests
 		return data;
 	}
 
-	static string WithSettings(string language, string network, Func<string> run)
+	// From ThemeScene: level 1's start.
+	static void ToGame()
 	{
-		Environment.SetEnvironmentVariable("GAME_SYSTEMLANGUAGE", language);
-		Environment.SetEnvironmentVariable("GAME_NETWORK", network);
-		try { return run(); }
-		finally
+		Play.Do("click THEME_SCROLL/BOTTOM/LEVELS/BOTTOM/0");
+		Until(() => Shown("PRESTART/BOTTOM/StartButton"));
+		Play.Do("click PRESTART/BOTTOM/StartButton");
+		Until(() => Application.loadedLevelName == "GameScene");
+		Play.Wait(0.5f);
+	}
+
+	// The engine's settings GAME_SYSTEMLANGUAGE and GAME_NETWORK for the test's duration.
+	sealed class Settings : IDisposable
+	{
+		public Settings(string language, string network)
 		{
-			Environment.SetEnvironmentVariable("GAME_SYSTEMLANGUAGE", null);
-			Environment.SetEnvironmentVariable("GAME_NETWORK", null);
+			Environment.SetEnvironmentVariable("GAME_SYSTEMLANGUAGE", language);
+			Environment.SetEnvironmentVariable("GAME_NETWORK", network);
 		}
+		public static void Network(string value) { Environment.SetEnvironmentVariable("GAME_NETWORK", value); }
+		public void Dispose() { Network(null); Environment.SetEnvironmentVariable("GAME_SYSTEMLANGUAGE", null); }
 	}
 
 	const string Bar = "HUD/OPTION/", Pause = "HUD/OPTION/OPTION_BTN/PAUSE/";
@@ -90,6 +108,11 @@ public class SystemTests
 		Assert.Contains("sound: click", Play.Do("click " + Pause + "BGM"));
 		Assert.Equal("menu_sound_on", Sprite(Pause + "BGM"));
 		Assert.Equal(1f, Play.Find("HUD/OPTION").GetComponent<AudioSource>().volume);
+
+		// In a level the bar holds the lobby button.
+		ToGame();
+		Play.Do("click TOP/OPTION/LOBBY");
+		Until(() => Application.loadedLevelName == "ThemeScene");
 	}
 
 	[Fact]
@@ -126,6 +149,15 @@ public class SystemTests
 		Assert.False(Shown(Pause + "BGM"));
 		Play.Do("key escape");
 		Assert.True(Shown("MainSystem/EXIT_POPUP"));   // its OK kills the process (checked from the host)
+		Play.Do("key escape");
+
+		// In a level the back key pauses, and again resumes.
+		ToGame();
+		Play.Do("key escape");
+		Assert.True(Shown("RESULT/PAUSE_OPTION"));
+		Play.Do("key escape");
+		Assert.False(Shown("RESULT/PAUSE_OPTION"));
+		Assert.False(Shown("MainSystem/EXIT_POPUP"));
 	}
 
 	[Fact]
@@ -213,18 +245,21 @@ public class SystemTests
 	[Fact]
 	public void Job7_a_scene_change_shows_a_tip_in_the_players_language_and_the_dots()
 	{
-		WithSettings("Japanese", null, () => Boot(to: "Title"));
-		Play.Do("click pf_LOGIN/LoginBtnGuest");
-		Until(() => Shown("MainSystem/LOADING"), 3f);
-		string tip = Play.Find("MainSystem/LOADING/INFO/NUTJOB_TEXT").GetComponent<RPGTextMesh>().Text;
-		Assert.StartsWith("ヒント", tip);
-		Assert.True(Shown("Waiting/MainObject"));
-		Assert.False(Shown("Waiting/MainObject/Images"));
-		Play.Wait(0.35f);
-		Assert.True(Shown("Waiting/MainObject/Images/Dots"));
-		Until(() => Application.loadedLevelName == "ThemeScene");
-		Assert.False(Shown("MainSystem/LOADING"));
-		Assert.False(Shown("Waiting/MainObject"));
+		using (new Settings("Japanese", null))
+		{
+			Boot(to: "Title");
+			Play.Do("click pf_LOGIN/LoginBtnGuest");
+			Until(() => Shown("MainSystem/LOADING"), 3f);
+			Assert.True(Shown("Waiting/MainObject"));
+			Assert.False(Shown("Waiting/MainObject/Images"));
+			Play.Wait(0.35f);
+			Assert.True(Shown("Waiting/MainObject/Images/Dots"));
+			Assert.StartsWith("ヒント", Play.Find("MainSystem/LOADING/INFO/NUTJOB_TEXT").GetComponent<RPGTextMesh>().Text);
+			Until(() => Application.loadedLevelName == "ThemeScene");
+			Play.Wait(0.1f);
+			Assert.False(Shown("MainSystem/LOADING"));
+			Assert.False(Shown("Waiting/MainObject"));
+		}
 	}
 
 	[Theory]
@@ -234,21 +269,25 @@ public class SystemTests
 	[InlineData("English", "Failed to\nget map data\nfrom server.", 1.2f, false)]
 	public void Job8_texts_picked_by_the_system_language(string language, string mapError, float tipSize, bool koreanOnly)
 	{
-		WithSettings(language, "off", () => Boot(to: "SPLASH"));
-		Until(() => Shown("MapErrorPopup"));
-		Assert.Equal(mapError, Play.Find("MapErrorPopup/TEXT").GetComponent<tk2dTextMesh>().text);
+		using (new Settings(language, "off"))
+		{
+			Boot(to: "SPLASH");
+			Until(() => Shown("MapErrorPopup"));
+			Assert.Equal(mapError, Play.Find("MapErrorPopup/TEXT").GetComponent<tk2dTextMesh>().text);
 
-		GameObject hidden = new GameObject("KOREAN_ONLY");
-		WithSettings(language, "off", () => { hidden.AddComponent<HideObject>(); Play.Wait(0.1f); return null; });
-		Assert.Equal(koreanOnly, hidden.activeSelf);
+			GameObject koreanOnlyObject = new GameObject("KOREAN_ONLY");
+			koreanOnlyObject.AddComponent<HideObject>();
+			Play.Wait(0.1f);
+			Assert.Equal(koreanOnly, koreanOnlyObject.activeSelf);
 
-		MS.LoadingOn();
-		Play.Wait(0.1f);
-		Assert.Equal(tipSize, Play.Find("MainSystem/LOADING/INFO/NUTJOB_TEXT").GetComponent<RPGTextMesh>().Size, 3);
+			MS.LoadingOn();
+			Play.Wait(0.1f);
+			Assert.Equal(tipSize, Play.Find("MainSystem/LOADING/INFO/NUTJOB_TEXT").GetComponent<RPGTextMesh>().Size, 3);
 
-		// TextImageChanger takes the Chinese text image whatever the language (the build is the Chinese one).
-		MS.CREDITS_OPEN();
-		Assert.Equal("title_credits_zh_cn", Sprite("MainSystem/CREDITS_POPUP/MainObject/TITLE"));
+			// TextImageChanger takes the Chinese text image whatever the language (the build is the Chinese one).
+			MS.CREDITS_OPEN();
+			Assert.Equal("title_credits_zh_cn", Sprite("MainSystem/CREDITS_POPUP/MainObject/TITLE"));
+		}
 	}
 
 	[Fact]
@@ -280,10 +319,10 @@ public class SystemTests
 		Assert.Contains("Website http://colorpicker.example", Engine.GuiLabels);
 		Assert.Equal(2, Engine.GuiLabels.Count(l => l.StartsWith("color picker: ")));
 
-		cubePicker.NotifyColor(Color.red);
-		sparkPicker.NotifyColor(Color.blue);
-		Assert.Equal(Color.red, cube.GetComponent<Renderer>().material.color);
-		Assert.Equal(Color.blue, sparks.GetComponent<Renderer>().material.GetColor("_TintColor"));
+		cubePicker.NotifyColor(new Color(1f, 0f, 0f, 1f));
+		sparkPicker.NotifyColor(new Color(0f, 0f, 1f, 1f));
+		Assert.Equal(new Color(1f, 0f, 0f, 1f), cube.GetComponent<Renderer>().material.color);
+		Assert.Equal(new Color(0f, 0f, 1f, 1f), sparks.GetComponent<Renderer>().material.GetColor("_TintColor"));
 
 		GameObject swing = new GameObject("Swing");
 		swing.AddComponent<leanTest>();
@@ -295,40 +334,46 @@ public class SystemTests
 	[Fact]
 	public void Job10_special_offer_pops_in_and_out_and_webview_offline_shows_the_error()
 	{
-		WithSettings(null, "off", () => Boot(to: "SPLASH"));
-		GameObject offer = new GameObject("SPECIAL_OFFER");
-		GameObject main = new GameObject("MainObject");
-		main.transform.parent = offer.transform;
-		GameObject black = new GameObject("Black");
-		black.transform.parent = offer.transform;
-		black.SetActive(false);
-		tk2dUIItem exit = new GameObject("EXIT").AddComponent<tk2dUIItem>();
-		exit.transform.parent = main.transform;
-		exit.sendMessageTarget = offer;
-		exit.SendMessageOnClickMethodName = "Exit";
-		offer.AddComponent<SpecialOfferManager>();
-		Assert.True(black.activeSelf);
-		Play.Wait(0.6f);
-		Assert.Equal(1f, main.transform.localScale.x, 2);
-		Play.Do("click SPECIAL_OFFER/MainObject/EXIT");
-		Play.Wait(0.3f);
-		Assert.Equal(0f, main.transform.localScale.x, 2);
-		Assert.False(black.activeSelf);
-
-		GameObject entry = new GameObject("WEBVIEW");
-		entry.AddComponent<WebViewScript>();
-		foreach (string method in new[] { "WebView_Product", "WebView_EventEnter" })
+		using (new Settings(null, "off"))
 		{
-			tk2dUIItem button = new GameObject(method).AddComponent<tk2dUIItem>();
-			button.transform.parent = entry.transform;
-			button.sendMessageTarget = entry;
-			button.SendMessageOnClickMethodName = method;
-			WithSettings(null, "off", () => Play.Do("click WEBVIEW/" + method));
-			Assert.Equal(MS.pXmlManager.Get_XmlString("network_error"),
-				Play.Find("MainSystem/VIDEO_ERROR_POPUP/MainObject/ERROR_TEXT").GetComponent<RPGTextMesh>().Text);
-			Play.Do("click MainSystem/VIDEO_ERROR_POPUP/MainObject/CLOSE");
-			Assert.Contains("webview: ", Play.Do("click WEBVIEW/" + method));   // online: the (empty) page opens
-			Assert.False(Shown("MainSystem/VIDEO_ERROR_POPUP"));
+			Boot(to: "SPLASH");
+			Until(() => Shown("MapErrorPopup"));   // stays in SPLASH, MainSystem built
+			GameObject offer = new GameObject("SPECIAL_OFFER");
+			GameObject main = new GameObject("MainObject");
+			main.transform.parent = offer.transform;
+			GameObject black = new GameObject("Black");
+			black.transform.parent = offer.transform;
+			black.SetActive(false);
+			tk2dUIItem exit = new GameObject("EXIT").AddComponent<tk2dUIItem>();
+			exit.transform.parent = main.transform;
+			exit.sendMessageTarget = offer;
+			exit.SendMessageOnClickMethodName = "Exit";
+			offer.AddComponent<SpecialOfferManager>();
+			Assert.True(black.activeSelf);
+			Play.Wait(0.6f);
+			Assert.Equal(1f, main.transform.localScale.x, 2);
+			Play.Do("click SPECIAL_OFFER/MainObject/EXIT");
+			Play.Wait(0.3f);
+			Assert.Equal(0f, main.transform.localScale.x, 2);
+			Assert.False(black.activeSelf);
+
+			GameObject entry = new GameObject("WEBVIEW");
+			entry.AddComponent<WebViewScript>();
+			foreach (string method in new[] { "WebView_Product", "WebView_EventEnter" })
+			{
+				tk2dUIItem button = new GameObject(method).AddComponent<tk2dUIItem>();
+				button.transform.parent = entry.transform;
+				button.sendMessageTarget = entry;
+				button.SendMessageOnClickMethodName = method;
+				Play.Do("click WEBVIEW/" + method);
+				Assert.Equal(MS.pXmlManager.Get_XmlString("network_error"),
+					Play.Find("MainSystem/VIDEO_ERROR_POPUP/MainObject/ERROR_TEXT").GetComponent<RPGTextMesh>().Text);
+				Play.Do("click MainSystem/VIDEO_ERROR_POPUP/MainObject/CLOSE");
+				Settings.Network(null);
+				Assert.Contains("webview: ", Play.Do("click WEBVIEW/" + method));   // online: the (empty) page opens
+				Settings.Network("off");
+				Assert.False(Shown("MainSystem/VIDEO_ERROR_POPUP"));
+			}
 		}
 	}
 
