@@ -83,6 +83,21 @@ public class ThemeSceneTests
 	}
 
 	[Fact]
+	public void Job1_a_drag_over_a_theme_does_not_select_it()
+	{
+		ToThemeScene(() => { Seen(); PlayerPrefs.SetString("themeState", "1,1,0,0,0,0,0,0,0,0"); });
+		Play.Wait(1.5f);
+		Assert.Contains("dragged StartButton", Play.Do("drag 360 600 360 700"));	// THEME_1, at world (0, -1)
+		Play.Wait(1.2f);
+		Assert.True(Shown(Themes + "THEME_1/Select"));
+		Tap(0);
+		Play.Wait(1.2f);
+		Assert.Contains("dragged StartButton", Play.Do("drag 360 600 360 700"));
+		Assert.False(Shown(Themes + "THEME_1/Select"));
+		Assert.Equal("森林", ThemeName());
+	}
+
+	[Fact]
 	public void Job2_level_grid_and_pre_start()
 	{
 		ToThemeScene(() =>
@@ -232,7 +247,7 @@ public class ThemeSceneTests
 	}
 
 	[Fact]
-	public void Job7_theme_viewer_shows_the_built_objects()
+	public void Job7_theme_viewer_shows_the_built_objects_and_turns_them()
 	{
 		ToThemeScene(() =>
 		{
@@ -240,10 +255,45 @@ public class ThemeSceneTests
 			PlayerPrefs.SetString("themeindex", "2,0,0,0,0,0,0,0,0,0");
 		});
 		Play.Wait(1.5f);
-		const string model = "THEME_SCROLL/TOP/THEME_TOP/THEME_0(Clone)/THEME/";
+		const string model = "THEME_SCROLL/TOP/THEME_TOP/THEME_0(Clone)/AXIS/THEME/";
 		Assert.True(Shown(model + "0") && Shown(model + "1"));
 		Assert.False(Shown(model + "2") || Shown(model + "4"));
 		Assert.False(Shown(model + "Earth/0") || Shown(model + "Earth/1"));
 		Assert.True(Shown(model + "Earth/2"));
+
+		Transform turned = Play.Find("THEME_SCROLL/TOP/THEME_TOP/THEME_0(Clone)/AXIS").transform;
+		float before = turned.localEulerAngles.y;
+		Assert.Contains("dragged THEME_0(Clone)", Play.Do("drag 300 1000 420 1000"));	// the model sits at world (0, 9)
+		float turn = turned.localEulerAngles.y - before;
+		Assert.NotEqual(0f, turn);
+		Play.Wait(0.5f);
+		Assert.Equal(turn, turned.localEulerAngles.y - before);	// it stops when the finger lifts
+	}
+
+	[Fact]
+	public void Rules_selection_scrolls_to_its_row_and_a_theme_score_notice_replaces_the_bundled_data()
+	{
+		ToThemeScene(() =>
+		{
+			Seen();
+			PlayerPrefs.SetString("themeState", "2,2,2,2,2,2,2,1,0,0");
+			PlayerPrefs.SetString("theme8score", "3,100,200,300");
+		});
+		Play.Wait(1.5f);
+		Assert.Equal(9f, Play.Find("THEME_SCROLL/BOTTOM/THEMES").transform.localPosition.y, 3);
+		Assert.Equal(3, Ms.pThemeData.ObjectCount);
+		Assert.Equal(new[] { 100, 200, 300 }, Ms.pThemeData.Objects);
+		Assert.Equal("0/3", Play.Find(Themes + "THEME_7/StartButton/TextMesh").GetComponent<tk2dTextMesh>().text);
+	}
+
+	[Fact]
+	public void Rules_daily_cards_0_and_2_give_two_hearts()
+	{
+		ToThemeScene(() => PlayerPrefs.SetInt("WelcomePopup", 1));
+		Play.Wait(0.5f);
+		int hearts = HeartSystem.HeartNum();
+		Play.Do("click " + PathOf(Ms.DailyCard[2].gameObject));
+		Play.Wait(1.2f);
+		Assert.Equal(hearts + 2, HeartSystem.HeartNum());
 	}
 }

@@ -32,7 +32,7 @@ namespace Host
 			ts.THEME_TOP.localPosition = new Vector3(0f, 9f, 0f);
 			ts.TextThemeName = ThemeText("ThemeName", top, 8f, 1.5f);
 			ts.TextThemeName.transform.localPosition = new Vector3(0f, 13f, 0f);
-			ts.ThemeStartButton = ThemeButton("StartButton", top, target, "PlayGameStart").gameObject;
+			ts.ThemeStartButton = ThemeCoroutineButton("StartButton", top, ts, "PlayGameStart").gameObject;
 			ts.ThemeLockOpenButton = ThemeButton("LockOpenButton", top, target, "ThemePopupOn").gameObject;
 			ts.ThemeClearButton = Make("ClearButton", top);	// a badge: nothing is wired to it
 			ts.ThemeStartButton.SetActive(false);
@@ -60,8 +60,8 @@ namespace Host
 			Make("TOP", pre.transform);
 			Transform preBottom = Make("BOTTOM", pre.transform).transform;
 			Make("AdRoot", preBottom);
-			ThemeButton("StartButton", preBottom, target, "PlayGameStart");
-			ThemeButton("BackButton", preBottom, target, "BackButtonClick");
+			ThemeCoroutineButton("StartButton", preBottom, ts, "PlayGameStart");
+			ThemeCoroutineButton("BackButton", preBottom, ts, "BackButtonClick");
 			pre.SetActive(false);
 			ts.PreStart = pre;
 
@@ -98,6 +98,7 @@ namespace Host
 			entry.transform.localPosition = new Vector3(-4.6f + 4.6f * (i % 3), -1f - 3.2f * (i / 3), 0f);
 			entry.AddComponent<tk2dSprite>().Collection = icons;
 			var button = Make("StartButton", entry.transform);
+			button.AddComponent<BoxCollider>().size = new Vector3(3f, 3f, 1f);
 			button.AddComponent<tk2dUIItem>();
 			Make("TextMesh", button.transform).AddComponent<tk2dTextMesh>();
 			Make("CLEAR", button.transform);
@@ -112,6 +113,14 @@ namespace Host
 			var item = Make(name, parent).AddComponent<tk2dUIItem>();
 			item.sendMessageTarget = target;
 			item.SendMessageOnClickMethodName = method;
+			return item;
+		}
+
+		// A button wired to a coroutine method: the scene's SendMessage starts it, as Unity does for an IEnumerator.
+		static tk2dUIItem ThemeCoroutineButton(string name, Transform parent, MonoBehaviour target, string method)
+		{
+			var item = Make(name, parent).AddComponent<tk2dUIItem>();
+			item.OnClick += () => target.StartCoroutine(method);
 			return item;
 		}
 
