@@ -56,7 +56,14 @@ namespace Host
 		{
 			float seconds;
 			if (!float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds) || seconds < 0) { Console.WriteLine("usage: wait SECONDS"); return; }
-			Engine.Run(seconds);
+			// The phone's wall clock passes too (the hearts' refill reads it), so frames run at their real pace.
+			var clock = System.Diagnostics.Stopwatch.StartNew();
+			for (int i = 1; i <= Math.Max(1, (int)Math.Round(seconds / Engine.FrameStep)) && !Engine.Quitting; i++)
+			{
+				Engine.Step();
+				int ahead = (int)(i * Engine.FrameStep * 1000 - clock.ElapsedMilliseconds);
+				if (ahead > 0) System.Threading.Thread.Sleep(ahead);
+			}
 			Console.WriteLine("waited " + rest + " s (" + Application.loadedLevelName + ")");
 		}
 

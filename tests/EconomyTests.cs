@@ -40,8 +40,9 @@ public class EconomyTests
 	// times back is the clock moving on by that much.
 	static void ClockForward(TimeSpan span)
 	{
-		HeartSystem.local_heart_profile.next_life_time -= span;
-		HeartSystem.local_heart_profile.unlimited_heart -= span;
+		UserHeartProfile profile = HeartSystem.local_heart_profile;
+		profile.next_life_time -= span;
+		if (profile.unlimited_heart != default(DateTime)) profile.unlimited_heart -= span;
 	}
 
 	static string Click(string path) { string said = Play.Do("click " + path); Assert.Contains("clicked", said); return said; }

@@ -67,9 +67,7 @@ namespace Host
 			RewardSystem gift = box.AddComponent<RewardSystem>();
 			gift.REWARD = Make("REWARD", box.transform);
 			gift.ITEMBOX_CLOSE = Make("ITEMBOX_CLOSE", box.transform);
-			tk2dUIItem touch = ShopButton("ITEMBOX_CLOSE_TOUCH", box.transform, null, null);
-			touch.OnClick += () => gift.StartCoroutine("BOX_OPEN");	// the scene's SendMessage("BOX_OPEN") starts the coroutine
-			gift.ITEMBOX_CLOSE_TOUCH = touch.gameObject;
+			gift.ITEMBOX_CLOSE_TOUCH = ShopButton("ITEMBOX_CLOSE_TOUCH", box.transform, box, "BOX_OPEN").gameObject;
 			gift.ITEMBOX_OPEN = Make("ITEMBOX_OPEN", box.transform);
 			foreach (string kind in new[] { "HEART", "SHUFFLE", "MOVEPLUS" }) Make(kind, gift.ITEMBOX_OPEN.transform);
 			gift.ITEMBOX_CAP = Make("ITEMBOX_CAP", box.transform);
