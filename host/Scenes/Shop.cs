@@ -1,6 +1,5 @@
 // The economy's objects: MainSystem's shop, no-heart, gem and reward popups, the reward balloon and gift box,
 // and the heart HUD (HeartSystem) that ThemeScene and GameScene hold.
-using System.Reflection;
 using Spine.Unity;
 using UnityEngine;
 
@@ -29,7 +28,7 @@ namespace Host
 			{
 				Transform line = Make("ITEM" + row, items).transform;
 				for (int col = 0; col < 3; col++)
-					ShopSendOnDown(ShopButton(col.ToString(), line, shopGo, "InappBuyItem"), shop, "InappBuyItemDown");
+					ShopButton(col.ToString(), line, shopGo, "InappBuyItem").SendMessageOnDownMethodName = "InappBuyItemDown";
 			}
 			Transform packages = Make("PACKAGE", main).transform;
 			for (int i = 0; i < 5; i++) ShopButton(i.ToString(), packages, shopGo, "InappBuyPackage");
@@ -119,13 +118,6 @@ namespace Host
 				item.SendMessageOnClickMethodName = method;
 			}
 			return item;
-		}
-
-		// tk2dUIItem's SendMessageOnDownMethodName, which the stand-in does not have.
-		static void ShopSendOnDown(tk2dUIItem item, MonoBehaviour target, string method)
-		{
-			MethodInfo m = target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			item.OnDown += () => m.Invoke(target, null);
 		}
 	}
 }
