@@ -57,7 +57,7 @@ public class GameManager : MonoBehaviour
 	bool built, playing, settling, swapping, shuffling;
 	int busy;      // timed hits and merges still running
 	int changes;   // grows with every change of a piece or panel
-	int combo, gearJobs;
+	int combo, gearJobs, beesDown;
 	Board movedA, movedB;   // the cells of the last swap: a special made by it appears there
 	Board webPick;          // the first cell picked with the web item
 
@@ -82,6 +82,16 @@ public class GameManager : MonoBehaviour
 	{
 		foreach (Board c in board)
 			c.panel.pnd.onGameStart(c);
+	}
+
+	// Out of moves with no ending under way (GameManager1 may call a fail off and leave the result to
+	// the board): GameManager1 is asked for the result again.
+	void Update()
+	{
+		GameManager1 g = gm1;
+		if (playing && !isGameOver && g != null && !g.isBeeUpFailed && g.nEndingState == EndState.INIT
+			&& g.m_moveCheck != null && g.m_moveCheck.MoveCount <= 0 && checkedPossibleMove && LastCheck())
+			g.GameSuccess();
 	}
 
 	#region Building
@@ -737,7 +747,7 @@ public class GameManager : MonoBehaviour
 		isCheckingPossibleMoves = false;
 		RecountPanels();
 		GameManager1 g = gm1;
-		if (g != null && !isGameOver)
+		if (g != null && !isGameOver && !g.isBeeUpFailed)
 		{
 			g.LastMissionCheck();
 			g.GameSuccess();
@@ -1055,11 +1065,12 @@ public class GameManager : MonoBehaviour
 			}
 	}
 
-	// The goal of a panel kind whose definition does not report itself when it breaks.
+	// A panel broke: the goal of a kind whose definition does not report itself, and the bees brought down.
 	internal void ReportPanelGoal(PanelDefinition pd, Vector3 position)
 	{
 		switch (Array.IndexOf(panelTypes, pd))
 		{
+			case BEE: case BEE_CLIMBED: beesDown++; break;
 			case BOX: ReportGoal('B', position); break;
 			case ICE: ReportGoal('I', position); break;
 			case WEB: ReportGoal('W', position); break;
@@ -1120,8 +1131,11 @@ public class GameManager : MonoBehaviour
 		g.DustPieceCount = dustLeft;
 		for (int i = 0; i < Slots() && g.MissionCount1 != null && g.DesCount1 != null; i++)
 		{
-			int left = Left(LevelManager.inst.GameType[i], n);
-			if (left >= 0) g.DesCount1[i] = Math.Max(0, g.MissionCount1[i] - left);
+			char goal = LevelManager.inst.GameType[i];
+			int left = Left(goal, n);
+			// a bee that got away is not one of the goal's
+			if (goal == 'q') g.DesCount1[i] = beesDown;
+			else if (left >= 0) g.DesCount1[i] = Math.Max(0, g.MissionCount1[i] - left);
 		}
 	}
 

@@ -52,16 +52,16 @@ public class WinningConditions : MonoBehaviour
 		GameManager1 g = gm1;
 		while (g != null && g.m_moveCheck != null && g.m_moveCheck.MoveCount > 0 && LevelManager.inst.eRankMode != RankMode.eTime)
 		{
-			while (!gm.LastCheck()) yield return new WaitForSeconds(0.2f);
 			g.MoveCheck();
 			Board c = gm.BasicPanelCheck();
 			if (c != null)
 			{
 				c.convertToSpecial(gm.pieceTypes[Random.Range(1, 3)]);
+				GamePiece p = c.piece;
 				yield return new WaitForSeconds(0.2f);
-				if (c.piece != null) c.piece.destroy(true);
+				if (p.master.piece == p) p.destroy(true);
 			}
-			yield return new WaitForSeconds(0.3f);
+			yield return new WaitForSeconds(0.1f);
 		}
 		while (!gm.LastCheck()) yield return new WaitForSeconds(0.2f);
 		gm.EndingEvent = true;
