@@ -74,6 +74,9 @@ public class GameManager : MonoBehaviour
 		audioScript = GetComponent<AudioScript>();
 		if (audioScript == null) audioScript = gameObject.AddComponent<AudioScript>();
 		if (GetComponent<BoardLayout>() == null) gameObject.AddComponent<BoardLayout>();
+		// The level the player chose (level grid, next, level select) is the one the board is built from.
+		MainSystem main = MonoSingleton<MainSystem>.inst_noneCreate;
+		if (main != null) LevelManager.inst.SetLevel(main.Level);
 		BuildTables();
 		BuildBoard();
 	}
@@ -570,6 +573,8 @@ public class GameManager : MonoBehaviour
 	// A move that stays: GameManager1 counts it, and every panel hears of it.
 	void OnPlayerMoved()
 	{
+		// The first move ends the level's tutorial overlay.
+		if (TutorialObject != null) { TutorialObject.SetActive(false); TutorialObject = null; }
 		combo = 0;
 		GameManager1 g = gm1;
 		if (g != null) g.MoveCheck();

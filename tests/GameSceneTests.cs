@@ -1,0 +1,334 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// GameScene (J39, J42-J45, J68) and the host's view of the core (issue 8): a level is reached the real way, from
+// ThemeScene's level button and the pre-start Start (levels 1-16); levels past the grid are loaded as GameManager1
+// loads the next level (MainSystem.Level set, GameScene loaded). Played through the builders and typed commands.
+public class GameSceneTests
+{
+	const string Goal0 = "TOP/MISSION/MISSION_0/", Moves = "TOP/MOVES/COUNT", Items = "BOTTOM/ITEMS/", TopItems = "TOP/TOP_ITEMS/";
+	static MainSystem Ms { get { return MonoSingleton<MainSystem>.inst; } }
+	static GameManager1 Game { get { return MonoSingleton<GameManager1>.inst; } }
+
+	static void ToGameScene(int level, Action prefs = null)
+	{
+		Play.Start(null, false);
+		PlayerPrefs.SetInt("STILLCUT", 1);
+		PlayerPrefs.SetInt("WelcomePopup", 1);
+		PlayerPrefs.SetString("daily_reward_date", DateTime.UtcNow.AddDays(1).ToBinary().ToString());
+		if (prefs != null) prefs();
+		PlayerPrefs.Save();
+		Application.LoadLevel("INITSCENE");
+		Assert.True(Play.Until(() => MonoSingleton<MainSystem>.inst_noneCreate != null, 5f));
+		Ms.DataLoadInit();
+		Application.LoadLevel("ThemeScene");
+		Assert.True(Play.Until(() => Application.loadedLevelName == "ThemeScene", 2f));
+		Play.Wait(1.5f);
+		Assert.Contains("clicked", Play.Do("click THEME_SCROLL/BOTTOM/LEVELS/BOTTOM/" + (level - 1)));
+		Play.Wait(2.2f);
+		Assert.Contains("clicked", Play.Do("click PRESTART/BOTTOM/StartButton"));
+		Assert.True(Play.Until(() => Application.loadedLevelName == "GameScene", 5f));
+		Assert.Equal(level, LevelManager.inst.Level());
+	}
+
+	static string Text(string path) { return Play.Find(path).GetComponent<tk2dTextMesh>().text; }
+
+	// On screen: found, and it and its parents active.
+	static bool Shown(string path)
+	{
+		GameObject go = Play.Find(path);
+		for (Transform t = go == null ? null : go.transform; t != null; t = t.parent) if (!t.gameObject.activeSelf) return false;
+		return go != null;
+	}
+
+	// The loading screen is gone and the board is still and waits for the player.
+	static bool Playable()
+	{
+		return Play.Until(() => !Shown("MainSystem/LOADING") && Game.gm.checkedPossibleMove && Game.gm.LastCheck(), 10f);
+	}
+
+	// What `board` prints, as tokens [x, y]: the rows under its header, each "y token token ...".
+	static string[,] Grid()
+	{
+		var rows = Play.Do("board").Split('\n').SkipWhile(l => !l.StartsWith("board ")).Skip(1)
+			.Select(l => l.Split(' ', StringSplitOptions.RemoveEmptyEntries)).TakeWhile(t => t.Length > 1 && !int.TryParse(t[1], out _)).ToList();
+		var grid = new string[rows[0].Length - 1, rows.Count];
+		foreach (string[] t in rows)
+			for (int x = 0; x < t.Length - 1; x++) grid[x, int.Parse(t[0])] = t[x + 1];
+		return grid;
+	}
+
+	static string Colour(string token) { return token.StartsWith(".") ? null : token.Substring(0, 3); }
+
+	// The colour lined up three or more through (x, y), or null.
+	static string LineAt(string[,] g, int x, int y)
+	{
+		string c = Colour(g[x, y]);
+		if (c == null) return null;
+		foreach (var d in new[] { new[] { 1, 0 }, new[] { 0, 1 } })
+		{
+			int n = 1;
+			foreach (int s in new[] { -1, 1 })
+				for (int i = 1; x + s * i * d[0] >= 0 && x + s * i * d[0] < g.GetLength(0) && y + s * i * d[1] >= 0 && y + s * i * d[1] < g.GetLength(1)
+					&& Colour(g[x + s * i * d[0], y + s * i * d[1]]) == c; i++) n++;
+			if (n >= 3) return c;
+		}
+		return null;
+	}
+
+	// A swap of neighbours that lines up three (of that colour, when given), or one that lines up nothing.
+	static string FindSwap(string[,] g, bool match, string colour = null)
+	{
+		for (int y = 0; y < g.GetLength(1); y++)
+			for (int x = 0; x < g.GetLength(0); x++)
+				foreach (var d in new[] { new[] { 1, 0 }, new[] { 0, 1 } })
+				{
+					int x2 = x + d[0], y2 = y + d[1];
+					if (x2 >= g.GetLength(0) || y2 >= g.GetLength(1) || Colour(g[x, y]) == null || Colour(g[x2, y2]) == null || g[x, y].Contains('[') || g[x2, y2].Contains('[')) continue;
+					var s = (string[,])g.Clone();
+					s[x, y] = g[x2, y2];
+					s[x2, y2] = g[x, y];
+					string a = LineAt(s, x, y), b = LineAt(s, x2, y2);
+					bool lined = a != null || b != null;
+					if (lined == match && (colour == null || a == colour || b == colour)) return string.Join(" ", x, y, x2, y2);
+				}
+		return null;
+	}
+
+	static bool AnyLine(string[,] g)
+	{
+		for (int y = 0; y < g.GetLength(1); y++)
+			for (int x = 0; x < g.GetLength(0); x++)
+				if (LineAt(g, x, y) != null) return true;
+		return false;
+	}
+
+	[Fact]
+	public void Job1_game_start_shows_goals_moves_score_and_the_tutorial()
+	{
+		ToGameScene(1);
+		Play.Wait(0.5f);
+		Assert.True(Shown("GameManager/TUTO_START"));
+		Assert.True(Shown("GameManager/LEVEL1"));
+		Assert.True(Shown("MainSystem/LOADING"));
+		Assert.Equal(1, PlayerPrefs.GetInt("TUTO_1"));
+		Assert.Equal("10", Text(Goal0 + "S/COUNT"));
+		Assert.Equal("goal_6", Play.Find(Goal0 + "ICON").GetComponent<tk2dSprite>().CurrentSprite.name);
+		Assert.False(Shown("TOP/MISSION/MISSION_1"));
+		Assert.Equal("26", Text(Moves));
+		Assert.Equal("0", Text("TOP/SCORE"));
+		string swap = FindSwap(Grid(), true);
+		Assert.Contains("does not take", Play.Do("swap " + swap));
+
+		Assert.Contains("clicked", Play.Do("click GameManager/TUTO_START/OK"));
+		Assert.False(Shown("GameManager/TUTO_START"));
+		Assert.False(Shown("MainSystem/LOADING"));
+		Assert.True(Playable());
+		Assert.Contains("stayed", Play.Do("swap " + FindSwap(Grid(), true)));
+
+		// Three goals, and a tutorial seen before is not shown again.
+		ToGameScene(11, () => PlayerPrefs.SetInt("ITEMTUTO_11", 1));
+		Assert.True(Playable());
+		for (int i = 0; i < 3; i++) Assert.Equal("18", Text("TOP/MISSION/MISSION_" + i + "/S/COUNT"));
+		Assert.False(Shown("TOP/MISSION/MISSION_3"));
+		Assert.False(Shown("ITEM_TUTO"));
+	}
+
+	[Fact]
+	public void Job2_each_move_takes_one_off_except_in_the_timed_mode()
+	{
+		ToGameScene(2);
+		Assert.True(Playable());
+		Assert.True(Shown("GameManager/LEVEL2"));
+		Assert.Contains("went back", Play.Do("swap " + FindSwap(Grid(), false)));
+		Assert.Equal("26", Text(Moves));
+		Assert.Contains("stayed", Play.Do("swap " + FindSwap(Grid(), true)));
+		Assert.Equal("25", Text(Moves));
+		Assert.True(int.Parse(Text("TOP/SCORE")) >= 30);
+
+		LevelManager.inst.SetRankMode(RankMode.eTime);
+		Assert.Contains("stayed", Play.Do("swap " + FindSwap(Grid(), true)));
+		Assert.Equal("25", Text(Moves));
+	}
+
+	[Fact]
+	public void Job3_a_goal_counts_down_and_shows_its_check_mark()
+	{
+		ToGameScene(1, () => PlayerPrefs.SetInt("TUTO_1", 1));
+		Assert.True(Playable());
+		string yellow = "yel";	// level 1: ten yellow pieces
+		int left = 10;
+		for (int move = 0; move < 20 && !Shown(Goal0 + "CHECK"); move++)
+		{
+			string[,] g = Grid();
+			Assert.Contains("stayed", Play.Do("swap " + (FindSwap(g, true, yellow) ?? FindSwap(g, true))));
+			Play.Wait(1f);	// the goal pieces fly to the slot
+			if (Shown(Goal0 + "CHECK")) break;
+			int now = int.Parse(Text(Goal0 + "S/COUNT"));
+			Assert.True(now <= left);
+			left = now;
+		}
+		Assert.True(left < 10);
+		Assert.True(Shown(Goal0 + "CHECK"));
+		Assert.False(Shown(Goal0 + "S"));
+	}
+
+	[Fact]
+	public void Job4_board_items_select_use_cancel_and_the_shop()
+	{
+		ToGameScene(4, () => { PlayerPrefs.SetInt("TUTO_4", 1); PlayerPrefs.SetString("ITEMINFO", "0,1,0,0,2,0"); });
+		Assert.True(Playable());
+		Assert.Equal("2", Text(Items + "4/TextMesh"));
+
+		Game.nEndingState = EndState.EndingStart;	// the level is ending: items do not answer
+		Play.Do("click " + Items + "4");
+		Assert.Equal(-1, Ms.iSelectedItem);
+		Game.nEndingState = EndState.INIT;
+
+		Play.Do("click " + Items + "4");
+		Assert.Equal(4, Ms.iSelectedItem);
+		Assert.True(Shown(Items + "ITEM_HELPER/INFO_4"));
+		Assert.True(Shown(Items + "SELECT_MARK"));
+		Assert.Contains("used item 4 at (3, 3)", Play.Do("tap 3 3"));
+		Assert.Equal(-1, Ms.iSelectedItem);
+		Assert.False(Shown(Items + "ITEM_HELPER"));
+		Assert.Equal("1", Text(Items + "4/TextMesh"));
+		Assert.Equal("0,1,0,0,1,0", PlayerPrefs.GetString("ITEMINFO"));
+		Assert.Equal("26", Text(Moves));	// an item is not a move
+
+		Play.Do("click " + Items + "4");
+		Play.Do("click " + Items + "ITEM_HELPER/CANCEL");
+		Assert.Equal(-1, Ms.iSelectedItem);
+		Assert.False(Shown(Items + "SELECT_MARK"));
+		Assert.Contains("nothing happens", Play.Do("tap 3 3"));
+
+		Play.Do("click " + Items + "0");	// none left
+		Assert.Equal(-1, Ms.iSelectedItem);
+		Assert.True(Play.Until(() => Shown("MainSystem/SHOP_POPUP"), 1f));
+		Assert.Equal((int)MainSystem.ShopTapType.eItem, Play.Find("MainSystem/SHOP_POPUP/MainObject/TAP_BUTTON").GetComponent<tk2dUIToggleButtonGroup>().SelectedIndex);
+	}
+
+	[Fact]
+	public void Job5_shuffle_and_five_more_moves_with_stock_else_the_shop()
+	{
+		ToGameScene(4, () => { PlayerPrefs.SetInt("TUTO_4", 1); PlayerPrefs.SetInt("ShuffleItem", 1); PlayerPrefs.SetInt("MoveUpItem", 1); });
+		Assert.True(Playable());
+		Assert.Equal("1", Text(TopItems + "SHUFFLE/COUNT/Count_Text"));
+		string before = Play.Do("board");
+		Play.Do("click " + TopItems + "SHUFFLE");
+		Assert.True(Playable());
+		Assert.NotEqual(before, Play.Do("board"));
+		Assert.False(AnyLine(Grid()));
+		Assert.Equal("0", Text(TopItems + "SHUFFLE/COUNT/Count_Text"));
+		Assert.Equal(0, PlayerPrefs.GetInt("ShuffleItem"));
+
+		Play.Do("click " + TopItems + "MOVEUP");
+		Play.Wait(1f);
+		Assert.Equal("31", Text(Moves));
+		Assert.Equal(31, Game.gm.wc.allowedMoves);
+		Assert.Equal("0", Text(TopItems + "MOVEUP/COUNT/Count_Text"));
+		Assert.Equal(0, PlayerPrefs.GetInt("MoveUpItem"));
+
+		Play.Do("click " + TopItems + "SHUFFLE");
+		Assert.True(Play.Until(() => Shown("MainSystem/SHOP_POPUP"), 1f));
+		Assert.Equal((int)MainSystem.ShopTapType.eItem, Play.Find("MainSystem/SHOP_POPUP/MainObject/TAP_BUTTON").GetComponent<tk2dUIToggleButtonGroup>().SelectedIndex);
+	}
+
+	[Fact]
+	public void Job5_the_top_item_tutorial_gives_a_free_shuffle()
+	{
+		ToGameScene(13);
+		Assert.True(Playable());
+		Assert.True(Shown("TOP_ITEM_TUTO"));
+		Assert.Equal(Ms.pXmlManager.Get_XmlString("shufflehelp"), Play.Find("TOP_ITEM_TUTO/TEXT").GetComponent<RPGTextMesh>().Text);
+		string before = Play.Do("board");
+		Play.Do("click TOP_ITEM_TUTO/POINT");
+		Assert.False(Shown("TOP_ITEM_TUTO"));
+		Assert.True(Playable());
+		Assert.NotEqual(before, Play.Do("board"));
+		Assert.False(Shown("MainSystem/SHOP_POPUP"));
+		Assert.Equal(0, Ms.ShuffleItem);
+	}
+
+	[Fact]
+	public void Job6_an_obstacle_card_shows_once()
+	{
+		ToGameScene(15);	// glass at the corners
+		Play.Wait(0.5f);
+		Assert.True(Shown("OBJECT_INFO/MainObject/gimmick_5"));
+		Assert.False(Shown("OBJECT_INFO/MainObject/gimmick_1"));
+		Assert.Equal(Ms.pXmlManager.Get_XmlString("gimmick_5"), Play.Find("OBJECT_INFO/MainObject/TEXT").GetComponent<RPGTextMesh>().Text);
+		Assert.Equal(1, PlayerPrefs.GetInt("SelectObject5"));
+
+		Ms.Level = 16;	// the next level, with glass again
+		Application.LoadLevel("GameScene");
+		Play.Wait(0.5f);
+		Assert.Equal(16, LevelManager.inst.Level());
+		Assert.False(Shown("OBJECT_INFO"));
+	}
+
+	[Fact]
+	public void Core_a_level_starts_full_still_and_with_a_move()
+	{
+		ToGameScene(2);
+		Assert.True(Playable());
+		string[,] g = Grid();
+		Assert.Equal(8, g.GetLength(0));
+		Assert.Equal(8, g.GetLength(1));
+		Assert.DoesNotContain(g.Cast<string>(), t => t.StartsWith("."));
+		Assert.False(AnyLine(g));
+		Assert.NotNull(FindSwap(g, true));
+		Assert.Contains("does not take", Play.Do("swap 0 0 2 0"));
+		Assert.Contains("does not take", Play.Do("swap 0 0 0 -1"));
+
+		Ms.Level = 23;	// webs hold their pieces
+		Application.LoadLevel("GameScene");
+		Play.Wait(0.5f);
+		Assert.True(Playable());
+		Assert.Contains("[web:0]", Grid()[1, 5]);
+		Assert.Contains("does not take", Play.Do("swap 1 5 1 6"));
+	}
+
+	// The board of level 2 dealt again by hand: colours that line up nothing and leave no swap, then the cells of one
+	// scenario; colour 6 (purple) is not among them.
+	static void Deal(params (int x, int y, int colour, int kind)[] cells)
+	{
+		GameManager gm = Game.gm;
+		foreach (Board c in gm.board) c.createObject(gm.pieceTypes[0], (c.arrayRef[0] + 2 * c.arrayRef[1]) % 5 + 1);
+		foreach (var c in cells) gm.board[c.x, c.y].createObject(gm.pieceTypes[c.kind], c.colour);
+		Assert.True(Playable());
+		Assert.False(AnyLine(Grid()));
+	}
+
+	[Fact]
+	public void Core_four_in_a_line_makes_a_line_piece_and_its_power_clears_the_column()
+	{
+		ToGameScene(2);
+		Assert.True(Playable());
+		Deal((0, 0, 6, 0), (1, 0, 6, 0), (3, 0, 6, 0), (2, 1, 6, 0));
+		Assert.Contains("stayed", Play.Do("swap 2 1 2 0"));
+		Assert.Equal("pur|", Grid()[2, 0]);
+
+		int score = int.Parse(Text("TOP/SCORE"));
+		Deal((0, 0, 6, 0), (1, 0, 6, 0), (2, 1, 6, 2));
+		Assert.Equal("pur|", Grid()[2, 1]);
+		Assert.Contains("stayed", Play.Do("swap 2 1 2 0"));
+		Assert.True(int.Parse(Text("TOP/SCORE")) >= score + 20 + 7 * 50);	// two pieces of the line, the column at 50 each
+	}
+
+	[Fact]
+	public void Core_falls_that_line_up_resolve_on_their_own()
+	{
+		ToGameScene(2);
+		Assert.True(Playable());
+		// Row 0 reads 6 6 5 with a 6 above the 5; row 1 starts 5 5: once row 0 goes, those fall into a line.
+		Deal((0, 0, 6, 0), (1, 0, 6, 0), (2, 1, 6, 0), (2, 0, 5, 0), (0, 1, 5, 0), (1, 1, 5, 0));
+		int score = int.Parse(Text("TOP/SCORE"));
+		Assert.Contains("stayed", Play.Do("swap 2 1 2 0"));
+		Assert.Equal("25", Text(Moves));
+		Assert.True(int.Parse(Text("TOP/SCORE")) >= score + 60);
+	}
+}
