@@ -22,11 +22,11 @@ namespace Host
 			game.SUCCESS_Score_Current = Make("SCORE", game.SUCCESS_SCOREBOARD.transform).AddComponent<tk2dTextMesh>();
 			game.ClearBonusObject = EndPlaced("CLEAR_BONUS", game.SUCCESS_SCOREBOARD.transform, -30f, -3f);
 			game.ClearBonusNumObject = EndPlaced("CLEAR_BONUS_NUM", game.SUCCESS_SCOREBOARD.transform, 30f, -3f);
-			game.SuccessADButtonObject = ThemeButton("AD", game.SUCCESS_SCOREBOARD.transform, target, "SuccessGetScoreButtonAD").gameObject;
+			game.SuccessADButtonObject = Button("AD", game.SUCCESS_SCOREBOARD.transform, target, "SuccessGetScoreButtonAD").gameObject;
 			game.SUCCESS_BOTTOM = Make("BOTTOM", game.SUCCESS_PANEL.transform);
-			game.SUCCESS_NEXT_BUTTON = ThemeButton("NEXT", game.SUCCESS_BOTTOM.transform, target, "ProtoScene_Next").gameObject;
+			game.SUCCESS_NEXT_BUTTON = Button("NEXT", game.SUCCESS_BOTTOM.transform, target, "ProtoScene_Next").gameObject;
 			game.SUCCESS_NEXT_BUTTON.SetActive(false);
-			ThemeButton("BACK", game.SUCCESS_BOTTOM.transform, target, "BackButton_GoThemeScene");
+			Button("BACK", game.SUCCESS_BOTTOM.transform, target, "BackButton_GoThemeScene");
 			game.SUCCESS_PANEL.SetActive(false);
 
 			// Fail: RETRY plays the level again, BACK goes to the lobby.
@@ -35,16 +35,16 @@ namespace Host
 			game.FAIL_IMG = EndPlaced("FAIL_IMG", top, 0f, 2.5f);
 			game.FAIL_THEME = EndThemeStage("FAIL_THEME", top, target);
 			game.FAIL_SCOREBOARD = Make("FAIL_SCOREBOARD", top);
-			game.FailADButtonObject = ThemeButton("AD", game.FAIL_SCOREBOARD.transform, target, "FailGetScoreButtonAD").gameObject;
+			game.FailADButtonObject = Button("AD", game.FAIL_SCOREBOARD.transform, target, "FailGetScoreButtonAD").gameObject;
 			game.FAIL_BOTTOM = Make("BOTTOM", game.FAIL_PANEL.transform);
-			game.FAIL_RETRY_BUTTON = EndCoroutineButton("RETRY", game.FAIL_BOTTOM.transform, game, "ProtoScene_Replay").gameObject;
+			game.FAIL_RETRY_BUTTON = Button("RETRY", game.FAIL_BOTTOM.transform, game.gameObject, "ProtoScene_Replay").gameObject;
 			game.FAIL_RETRY_BUTTON.SetActive(false);
-			ThemeButton("BACK", game.FAIL_BOTTOM.transform, target, "BackButton_GoThemeScene");
+			Button("BACK", game.FAIL_BOTTOM.transform, target, "BackButton_GoThemeScene");
 			game.FAIL_PANEL.SetActive(false);
 
 			// The building being raised: a tap on it turns it and takes a shield piece off for the points scored.
 			game.THEME_OBJECT_MAIN = Make("THEME_OBJECT_MAIN", root);
-			ThemeButton("TOUCH", game.THEME_OBJECT_MAIN.transform, target, "RotateObject");
+			Button("TOUCH", game.THEME_OBJECT_MAIN.transform, target, "RotateObject");
 			game.THEME_SHIELD = Make("THEME_SHIELD", game.THEME_OBJECT_MAIN.transform);
 			for (int i = 0; i < 31; i++) Make(i.ToString(), game.THEME_SHIELD.transform).AddComponent<tk2dSprite>().Collection.spriteNames.Add("shield");
 			game.EXP_BOARD = Make("EXP_BOARD", game.THEME_OBJECT_MAIN.transform);
@@ -74,17 +74,17 @@ namespace Host
 
 			// The last building of the theme: the theme is complete, OK goes to the lobby.
 			game.CompletePopup = Make("COMPLETE_POPUP", root);
-			ThemeButton("OK", game.CompletePopup.transform, target, "CompleteClick");
+			Button("OK", game.CompletePopup.transform, target, "CompleteClick");
 			game.CompletePopup.SetActive(false);
 
 			// Pause: the button opens a backdrop and the panel; RESUME closes them, RETRY and HOME leave the level.
-			ThemeButton("PAUSE", root, target, "PauseOn");
+			Button("PAUSE", root, target, "PauseOn");
 			game.PauseBack = Make("PAUSE_BACK", root);
 			game.PauseBack.SetActive(false);
 			game.PauseOption = Make("PAUSE_OPTION", root);
-			ThemeButton("RESUME", game.PauseOption.transform, target, "PauseOff");
-			ThemeButton("RETRY", game.PauseOption.transform, target, "GameRetry");
-			ThemeButton("HOME", game.PauseOption.transform, target, "SceneChange2");
+			Button("RESUME", game.PauseOption.transform, target, "PauseOff");
+			Button("RETRY", game.PauseOption.transform, target, "GameRetry");
+			Button("HOME", game.PauseOption.transform, target, "SceneChange2");
 			game.PauseOption.SetActive(false);
 		}
 
@@ -94,7 +94,7 @@ namespace Host
 		{
 			GameObject stage = EndPlaced(name, parent, 0f, 40f);
 			ThemeText("THEME_COMPLETE_TEXT", stage.transform, 12f, 1.5f);
-			ThemeButton("NEXT", stage.transform, target, "BuildUpEvent").gameObject.SetActive(false);
+			Button("NEXT", stage.transform, target, "BuildUpEvent").gameObject.SetActive(false);
 			return stage;
 		}
 
@@ -103,14 +103,6 @@ namespace Host
 			GameObject go = Make(name, parent);
 			go.transform.localPosition = new Vector3(x, y, 0f);
 			return go;
-		}
-
-		// A button wired to a coroutine method: the scene's SendMessage starts it, as Unity does for an IEnumerator.
-		static tk2dUIItem EndCoroutineButton(string name, Transform parent, MonoBehaviour target, string method)
-		{
-			tk2dUIItem item = Make(name, parent).AddComponent<tk2dUIItem>();
-			item.OnClick += () => target.StartCoroutine(method);
-			return item;
 		}
 	}
 }

@@ -11,9 +11,9 @@ namespace Host
 			GameObject popup = Make("MOVESUP_POPUP", root);
 			MovesUpSystem moves = popup.AddComponent<MovesUpSystem>();
 			Transform main = Make("MainObject", popup.transform).transform;
-			moves.OK_Btn = ThemeButton("OK", main, popup, "OKButtonClick").gameObject;
-			moves.AD_Btn = ThemeButton("AD", main, popup, "ADButtonClick").gameObject;
-			ThemeButton("NO", main, popup, "NOButtonClick");
+			moves.OK_Btn = Button("OK", main, popup, "OKButtonClick").gameObject;
+			moves.AD_Btn = Button("AD", main, popup, "ADButtonClick").gameObject;
+			Button("NO", main, popup, "NOButtonClick");
 			moves.CountBoard = Make("COUNT", main);
 			moves.CountText = Make("CountText", moves.CountBoard.transform).AddComponent<tk2dTextMesh>();
 			popup.SetActive(false);

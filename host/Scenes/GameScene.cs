@@ -49,7 +49,7 @@ namespace Host
 			// Level 1's first-time start screen (TutoOFF closes it and starts play), each tutorial level's overlay,
 			// the great-combo confetti and the sparkles.
 			GameObject tutoStart = Make("TUTO_START", board.transform);
-			ThemeButton("OK", tutoStart.transform, target, "TutoOFF");
+			Button("OK", tutoStart.transform, target, "TutoOFF");
 			tutoStart.SetActive(false);
 			for (int i = 1; i <= 6; i++) Make("LEVEL" + i, board.transform).SetActive(false);
 			foreach (string name in new[] { "Confetti_3_1", "Confetti_3_2", "SpineParticle" })
@@ -139,7 +139,7 @@ namespace Host
 			items.ItemSelectMark.SetActive(false);
 			items.ITEM_HELPER = Make("ITEM_HELPER", items.transform);
 			items.ITEM_HELPER.transform.localPosition = new Vector3(0f, 3f, 0f);
-			ThemeButton("CANCEL", items.ITEM_HELPER.transform, items.gameObject, "ITEM_CANCEL");
+			Button("CANCEL", items.ITEM_HELPER.transform, items.gameObject, "ITEM_CANCEL");
 			items.ITEM_INFO = new GameObject[6];
 			for (int i = 0; i < 6; i++)
 			{
@@ -153,13 +153,13 @@ namespace Host
 			// The item tutorials (levels 7-14): a ring on the item to tap, then the item is selected or used free.
 			GameObject tuto = Make("ITEM_TUTO");
 			game.ItemTutoPopup = tuto;
-			game.ItemTutoTransform = ThemeButton("POINT", tuto.transform, target, "ItemSelect").gameObject;
+			game.ItemTutoTransform = Button("POINT", tuto.transform, target, "ItemSelect").gameObject;
 			Make("ItemSelectMark", game.ItemTutoTransform.transform);
 			tuto.SetActive(false);
 			tuto = Make("TOP_ITEM_TUTO");
 			game.TopItemTutoPopup = tuto;
 			game.TopItemText = SysText("TEXT", tuto.transform, 1f, new Vector2(14f, 3f));
-			game.TopItemTutoTransform = ThemeButton("POINT", tuto.transform, target, "TopItemSelect").gameObject;
+			game.TopItemTutoTransform = Button("POINT", tuto.transform, target, "TopItemSelect").gameObject;
 			Make("ItemSelectMark", game.TopItemTutoTransform.transform);
 			tuto.SetActive(false);
 
@@ -223,7 +223,7 @@ namespace Host
 		// Shuffle or +5 moves: the button, its stock on COUNT/Count_Text, and Move (the ad offer, hidden).
 		static GameObject TopItemButton(string name, Transform parent, GameObject target, string method, float x)
 		{
-			GameObject go = ThemeButton(name, parent, target, method).gameObject;
+			GameObject go = Button(name, parent, target, method).gameObject;
 			go.transform.localPosition = new Vector3(x, 0f, 0f);
 			Make("Move", go.transform);
 			Make("Count_Text", Make("COUNT", go.transform).transform).AddComponent<tk2dTextMesh>();

@@ -16,6 +16,15 @@ namespace Host
 				m.Invoke(null, null);
 		}
 
+		// A button that sends method to target when tapped, as a scene wires a tk2dUIItem.
+		static tk2dUIItem Button(string name, Transform parent, GameObject target, string method)
+		{
+			tk2dUIItem item = Make(name, parent).AddComponent<tk2dUIItem>();
+			item.sendMessageTarget = target;
+			item.SendMessageOnClickMethodName = method ?? "";
+			return item;
+		}
+
 		// A new object under parent, or a root.
 		static GameObject Make(string name, Transform parent = null)
 		{

@@ -19,54 +19,54 @@ namespace Host
 			Transform tabs = Make("TAP_BUTTON", main).transform;
 			tabs.gameObject.AddComponent<tk2dUIToggleButtonGroup>();
 			foreach (string tab in new[] { "HEART_TAB", "ITEM_TAB", "PACKAGE_TAB" }) Make(tab, tabs);
-			ShopButton("CLOSE", main, target, "ShopClose");
+			Button("CLOSE", main, target, "ShopClose");
 			Transform hearts = Make("HEART", main).transform;
 			shop.Heart_Inapp = new tk2dUIItem[4];
-			for (int i = 0; i < 4; i++) shop.Heart_Inapp[i] = ShopButton(i.ToString(), hearts, null, null);
+			for (int i = 0; i < 4; i++) shop.Heart_Inapp[i] = Button(i.ToString(), hearts, null, null);
 			Transform items = Make("ITEM", main).transform;
 			for (int row = 0; row < 8; row++)
 			{
 				Transform line = Make("ITEM" + row, items).transform;
 				for (int col = 0; col < 3; col++)
-					ShopButton(col.ToString(), line, shopGo, "InappBuyItem").SendMessageOnDownMethodName = "InappBuyItemDown";
+					Button(col.ToString(), line, shopGo, "InappBuyItem").SendMessageOnDownMethodName = "InappBuyItemDown";
 			}
 			Transform packages = Make("PACKAGE", main).transform;
-			for (int i = 0; i < 5; i++) ShopButton(i.ToString(), packages, shopGo, "InappBuyPackage");
+			for (int i = 0; i < 5; i++) Button(i.ToString(), packages, shopGo, "InappBuyPackage");
 			shop.NOAD_BUTTON = packages.Find("4").gameObject;
 			shopGo.SetActive(false);
 			ms.ShopObject = shopGo;
 
 			GameObject noHeart = ShopPopup("NOHEART_POPUP", root);
-			ShopButton("SHOP", noHeart.transform.GetChild(0), target, "HeartShopOpen");
-			ShopButton("AD", noHeart.transform.GetChild(0), target, "SeeHeartAd");
-			ShopButton("CLOSE", noHeart.transform.GetChild(0), target, "NoHeartPopupClose");
+			Button("SHOP", noHeart.transform.GetChild(0), target, "HeartShopOpen");
+			Button("AD", noHeart.transform.GetChild(0), target, "SeeHeartAd");
+			Button("CLOSE", noHeart.transform.GetChild(0), target, "NoHeartPopupClose");
 			ms.NoHeartPopup = noHeart;
 
 			GameObject gem = ShopPopup("GEM_POPUP", root);
-			ShopButton("OK", gem.transform.GetChild(0), target, "GemPopupOk");
-			ShopButton("CLOSE", gem.transform.GetChild(0), target, "GemPopupClose");
+			Button("OK", gem.transform.GetChild(0), target, "GemPopupOk");
+			Button("CLOSE", gem.transform.GetChild(0), target, "GemPopupClose");
 			ms.GemPopup = gem;
 
 			// What an ad gave: a heart (ad "2") or gems (ad "1").
 			GameObject reward = ShopPopup("REWARD_POPUP", root);
 			ms.RwardHeardObj = Make("HEART", reward.transform.GetChild(0));
 			ms.RwardRmbObj = Make("GEM", reward.transform.GetChild(0));
-			ShopButton("OK", reward.transform.GetChild(0), target, "RwardOpenPopupClose");
+			Button("OK", reward.transform.GetChild(0), target, "RwardOpenPopupClose");
 			ms.RwardOpenPopup = reward;
 
 			// The in-game balloon asks whether to watch a video; the video's reward is the gift box.
-			ms.pADBALLOON = ShopButton("ADBALLOON", root, target, "ADBalloonCLICK").gameObject;
+			ms.pADBALLOON = Button("ADBALLOON", root, target, "ADBalloonCLICK").gameObject;
 			ms.pADBALLOON.SetActive(false);
 			GameObject video = ShopPopup("REWARD_VIDEO_POPUP", root);
-			ShopButton("PLAY", video.transform.GetChild(0), target, "RewardVideoPlay");
-			ShopButton("CLOSE", video.transform.GetChild(0), target, "RewardVideoPopupClose");
+			Button("PLAY", video.transform.GetChild(0), target, "RewardVideoPlay");
+			Button("CLOSE", video.transform.GetChild(0), target, "RewardVideoPopupClose");
 			ms.REWARD_VIDEO_POPUP = video;
 
 			GameObject box = Make("REWARDSYSTEM_POPUP", root);
 			RewardSystem gift = box.AddComponent<RewardSystem>();
 			gift.REWARD = Make("REWARD", box.transform);
 			gift.ITEMBOX_CLOSE = Make("ITEMBOX_CLOSE", box.transform);
-			gift.ITEMBOX_CLOSE_TOUCH = ShopButton("ITEMBOX_CLOSE_TOUCH", box.transform, box, "BOX_OPEN").gameObject;
+			gift.ITEMBOX_CLOSE_TOUCH = Button("ITEMBOX_CLOSE_TOUCH", box.transform, box, "BOX_OPEN").gameObject;
 			gift.ITEMBOX_OPEN = Make("ITEMBOX_OPEN", box.transform);
 			foreach (string kind in new[] { "HEART", "SHUFFLE", "MOVEPLUS" }) Make(kind, gift.ITEMBOX_OPEN.transform);
 			gift.ITEMBOX_CAP = Make("ITEMBOX_CAP", box.transform);
@@ -106,18 +106,6 @@ namespace Host
 			Make("MainObject", go.transform);
 			go.SetActive(false);
 			return go;
-		}
-
-		// A tk2d button wired in the scene to send method to target (none when method is null).
-		static tk2dUIItem ShopButton(string name, Transform parent, GameObject target, string method)
-		{
-			tk2dUIItem item = Make(name, parent).AddComponent<tk2dUIItem>();
-			if (method != null)
-			{
-				item.sendMessageTarget = target;
-				item.SendMessageOnClickMethodName = method;
-			}
-			return item;
 		}
 	}
 }

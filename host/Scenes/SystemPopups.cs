@@ -38,39 +38,39 @@ namespace Host
 
 			GameObject credits = SysPopup("CREDITS_POPUP", root);
 			SysTitle("TITLE", credits.transform.GetChild(0), "title_credits");
-			SysButton("CLOSE", credits.transform.GetChild(0), target, "CREDITS_CLOSE");
+			Button("CLOSE", credits.transform.GetChild(0), target, "CREDITS_CLOSE");
 			ms.CREDITS_POPUP = credits;
 
 			GameObject exit = SysPopup("EXIT_POPUP", root);
 			SysTitle("TITLE", exit.transform.GetChild(0), "title_exit");
-			SysButton("OK", exit.transform.GetChild(0), target, "EXIT_CLICK");
-			SysButton("CANCEL", exit.transform.GetChild(0), target, "EXIT_CLOSE");
+			Button("OK", exit.transform.GetChild(0), target, "EXIT_CLICK");
+			Button("CANCEL", exit.transform.GetChild(0), target, "EXIT_CLOSE");
 			ms.EXIT_POPUP = exit;
 
 			GameObject init = SysPopup("INIT_POPUP", root);
 			SysTitle("TITLE", init.transform.GetChild(0), "title_init");
-			SysButton("OK", init.transform.GetChild(0), target, "InitPopupOk");
-			SysButton("CANCEL", init.transform.GetChild(0), target, "InitPopupClose");
+			Button("OK", init.transform.GetChild(0), target, "InitPopupOk");
+			Button("CANCEL", init.transform.GetChild(0), target, "InitPopupClose");
 			ms.InitPopup = init;
 
 			GameObject soon = SysPopup("COMINGSOON_POPUP", root);
 			SysTitle("TITLE", soon.transform.GetChild(0), "title_comingsoon");
-			SysButton("CLOSE", soon.transform.GetChild(0), target, "ComingSoonPopupClose");
+			Button("CLOSE", soon.transform.GetChild(0), target, "ComingSoonPopupClose");
 			ms.ComingSoonPopup = soon;
 
 			// Shown on coming back to the app; a tap goes on.
 			GameObject pause = SysPopup("PAUSE_POPUP", root);
 			SysTitle("TITLE", pause.transform.GetChild(0), "title_pause");
-			SysButton("RESUME", pause.transform.GetChild(0), target, "PausePopupClose");
+			Button("RESUME", pause.transform.GetChild(0), target, "PausePopupClose");
 			ms.PAUSEPOPUP = pause;
 
 			GameObject gimmick = SysPopup("GIMMICK_POPUP", root);
-			SysButton("CLOSE", gimmick.transform.GetChild(0), target, "GimmickPopupClose");
+			Button("CLOSE", gimmick.transform.GetChild(0), target, "GimmickPopupClose");
 			ms.GimmickPopup = gimmick;
 
 			GameObject video = SysPopup("VIDEO_ERROR_POPUP", root);
 			SysText("ERROR_TEXT", video.transform.GetChild(0), 1f, new Vector2(12, 3));
-			SysButton("CLOSE", video.transform.GetChild(0), target, "VIDEO_ERROR_POPUP_CLOSE");
+			Button("CLOSE", video.transform.GetChild(0), target, "VIDEO_ERROR_POPUP_CLOSE");
 			ms.VIDEO_ERROR_POPUP = video;
 
 			ms.DailyPopup = BuildQuestPopup(root, target);
@@ -82,7 +82,7 @@ namespace Host
 			questEvent.Character = Make("CHARACTER", success.transform);
 			questEvent.TextBoard = Make("TEXTBOARD", success.transform);
 			questEvent.TextBoard.transform.localScale = Vector3.zero;
-			SysButton("OK", success.transform, target, "QuestSuccess_popupClose");
+			Button("OK", success.transform, target, "QuestSuccess_popupClose");
 			success.SetActive(false);
 			ms.QUESTSUCCESS_POPUP = success;
 
@@ -95,7 +95,7 @@ namespace Host
 			GameObject popup = SysPopup("DAILY_POPUP", root);
 			Transform main = popup.transform.GetChild(0);
 			SysTitle("TITLE", main, "title_quest");
-			SysButton("CLOSE", main, target, "DailyPopupClose");
+			Button("CLOSE", main, target, "DailyPopupClose");
 			MissionSystem missions = popup.AddComponent<MissionSystem>();
 			missions.tContents = Make("Contents", Make("QUEST_LIST", main).transform).transform;
 			missions.pThemeMission = new GameObject[10];
@@ -112,7 +112,7 @@ namespace Host
 		{
 			GameObject entry = Make(name, parent);
 			SysText("NUTJOB_TEXT", entry.transform, 1f, new Vector2(10, 1.5f));
-			tk2dUIItem get = SysButton("GetButton", entry.transform, null, null);
+			tk2dUIItem get = Button("GetButton", entry.transform, null, null);
 			SysSprite(get.gameObject, "button_mission_get", "button_mission_get_0");
 			Make("Complate", entry.transform).SetActive(false);
 			return entry;
@@ -154,20 +154,20 @@ namespace Host
 			bool inGame = Application.loadedLevelName == "GameScene";
 			GameObject bar = Make("OPTION", parent);
 			MatchEarth_OPTION option = bar.AddComponent<MatchEarth_OPTION>();
-			SysButton("SHOP", bar.transform, null, null);
-			Transform daily = SysButton("DAILY", bar.transform, null, null).transform;
-			SysButton("TUTO", daily, null, null).gameObject.SetActive(false);
+			Button("SHOP", bar.transform, null, null);
+			Transform daily = Button("DAILY", bar.transform, null, null).transform;
+			Button("TUTO", daily, null, null).gameObject.SetActive(false);
 			Make("NOTI", daily).SetActive(false);
 			Make("MARK", daily).SetActive(false);
-			SysButton("ACHIEVEMENT", bar.transform, null, null);
-			SysButton("RANK", bar.transform, null, null);
-			SysButton("MOREAPPS", bar.transform, null, null);
-			if (inGame) SysButton("LOBBY", bar.transform, null, null);
-			Transform optionButton = SysButton("OPTION_BTN", bar.transform, null, null).transform;
-			Transform pause = SysButton("PAUSE", optionButton, null, null).transform;
-			foreach (string name in new[] { "CREDITS", "EXIT", "FACEBOOK", "INIT" }) SysButton(name, pause, null, null);
-			SysSprite(SysButton("BGM", pause, null, null).gameObject, "menu_sound_on", "menu_sound_off");
-			SysSprite(SysButton("SOUNDFX", pause, null, null).gameObject, "menu_soundfx_on", "menu_soundfx_off");
+			Button("ACHIEVEMENT", bar.transform, null, null);
+			Button("RANK", bar.transform, null, null);
+			Button("MOREAPPS", bar.transform, null, null);
+			if (inGame) Button("LOBBY", bar.transform, null, null);
+			Transform optionButton = Button("OPTION_BTN", bar.transform, null, null).transform;
+			Transform pause = Button("PAUSE", optionButton, null, null).transform;
+			foreach (string name in new[] { "CREDITS", "EXIT", "FACEBOOK", "INIT" }) Button(name, pause, null, null);
+			SysSprite(Button("BGM", pause, null, null).gameObject, "menu_sound_on", "menu_sound_off");
+			SysSprite(Button("SOUNDFX", pause, null, null).gameObject, "menu_soundfx_on", "menu_soundfx_off");
 			pause.gameObject.SetActive(false);
 
 			GameManager1 game = inGame ? Object.FindObjectOfType<GameManager1>() : null;
@@ -189,15 +189,6 @@ namespace Host
 			Make("MainObject", go.transform);
 			go.SetActive(false);
 			return go;
-		}
-
-		// A tk2d button wired in the scene to send method to target (nothing when target is null).
-		static tk2dUIItem SysButton(string name, Transform parent, GameObject target, string method)
-		{
-			tk2dUIItem item = Make(name, parent).AddComponent<tk2dUIItem>();
-			item.sendMessageTarget = target;
-			item.SendMessageOnClickMethodName = method ?? "";
-			return item;
 		}
 
 		// A sprite whose collection holds these names, showing the first.

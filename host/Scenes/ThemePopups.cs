@@ -16,14 +16,14 @@ namespace Host
 			ThemeText("RewardText", main, 12f, 1.5f);
 			for (int i = 0; i < 4; i++)
 			{
-				var card = ThemeButton(i.ToString(), main, target, "SelectCard");
+				var card = Button(i.ToString(), main, target, "SelectCard");
 				card.transform.localPosition = new Vector3(-6.3f + 4.2f * i, 0f, -1f);
 				ms.DailyCard[i] = card.transform;
 			}
 			ms.CardSelectText = Make("CARD_SELECT", main);
 			ThemeText("NUTJOB_TEXT", ms.CardSelectText.transform, 10f, 1.5f);
-			ms.DailyBonusOKBtn = ThemeButton("OKButton", main, target, "DailyClose").gameObject;
-			ThemeButton("CloseButton", main, target, "DailyClose");
+			ms.DailyBonusOKBtn = Button("OKButton", main, target, "DailyClose").gameObject;
+			Button("CloseButton", main, target, "DailyClose");
 			ms.DailySpineParticle = Make("DailySpineParticle", daily.transform).AddComponent<SkeletonAnimation>();
 			ms.DailySpineParticle.gameObject.SetActive(false);
 			daily.SetActive(false);
@@ -35,8 +35,8 @@ namespace Host
 			var input = Make("InputBox", box.transform);
 			input.transform.localScale = new Vector3(8f, 1.5f, 1f);
 			select.cInputFrameBox_ = input.AddComponent<BoxCollider2D>();
-			ThemeButton("OKButton", box.transform, box, "OnInputOkBtnClicked");
-			ThemeButton("CloseButton", box.transform, box, "PopupClose");
+			Button("OKButton", box.transform, box, "OnInputOkBtnClicked");
+			Button("CloseButton", box.transform, box, "PopupClose");
 			box.SetActive(false);
 			ms.LevelSelect = box;
 		}

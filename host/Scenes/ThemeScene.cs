@@ -32,8 +32,8 @@ namespace Host
 			ts.THEME_TOP.localPosition = new Vector3(0f, 9f, 0f);
 			ts.TextThemeName = ThemeText("ThemeName", top, 8f, 1.5f);
 			ts.TextThemeName.transform.localPosition = new Vector3(0f, 13f, 0f);
-			ts.ThemeStartButton = ThemeCoroutineButton("StartButton", top, ts, "PlayGameStart").gameObject;
-			ts.ThemeLockOpenButton = ThemeButton("LockOpenButton", top, target, "ThemePopupOn").gameObject;
+			ts.ThemeStartButton = Button("StartButton", top, ts.gameObject, "PlayGameStart").gameObject;
+			ts.ThemeLockOpenButton = Button("LockOpenButton", top, target, "ThemePopupOn").gameObject;
 			ts.ThemeClearButton = Make("ClearButton", top);	// a badge: nothing is wired to it
 			ts.ThemeStartButton.SetActive(false);
 			ts.ThemeLockOpenButton.SetActive(false);
@@ -60,8 +60,8 @@ namespace Host
 			Make("TOP", pre.transform);
 			Transform preBottom = Make("BOTTOM", pre.transform).transform;
 			Make("AdRoot", preBottom);
-			ThemeCoroutineButton("StartButton", preBottom, ts, "PlayGameStart");
-			ThemeCoroutineButton("BackButton", preBottom, ts, "BackButtonClick");
+			Button("StartButton", preBottom, ts.gameObject, "PlayGameStart");
+			Button("BackButton", preBottom, ts.gameObject, "BackButtonClick");
 			pre.SetActive(false);
 			ts.PreStart = pre;
 
@@ -73,15 +73,15 @@ namespace Host
 			we.Character.transform.localPosition = new Vector3(-20f, 0f, 0f);
 			we.TextBoard = Make("TextBoard", welcome.transform);
 			we.TextBoard.transform.localScale = Vector3.zero;
-			we.YesBtn = ThemeButton("YesBtn", welcome.transform, target, "WelcomePopupClose").gameObject;
+			we.YesBtn = Button("YesBtn", welcome.transform, target, "WelcomePopupClose").gameObject;
 			we.YesBtn.transform.localPosition = new Vector3(0f, -40f, 0f);
 			welcome.SetActive(false);
 			ts.WelcomePopup = welcome;
 
 			var open = Make("THEME_OPEN_POPUP");
 			Transform openMain = Make("MainObject", open.transform).transform;
-			ThemeButton("OKButton", openMain, target, "ThemePurchease");
-			ThemeButton("CloseButton", openMain, target, "ThemePopupClose");
+			Button("OKButton", openMain, target, "ThemePurchease");
+			Button("CloseButton", openMain, target, "ThemePopupClose");
 			open.SetActive(false);
 			ts.ThemeOpenPopup = open;
 
@@ -105,23 +105,6 @@ namespace Host
 			Make("Lock", entry.transform).AddComponent<tk2dSprite>().Collection = icons;
 			Make("Mark", Make("Select", entry.transform).transform);
 			return entry;
-		}
-
-		// A button wired in the scene: a tap sends method to target.
-		static tk2dUIItem ThemeButton(string name, Transform parent, GameObject target, string method)
-		{
-			var item = Make(name, parent).AddComponent<tk2dUIItem>();
-			item.sendMessageTarget = target;
-			item.SendMessageOnClickMethodName = method;
-			return item;
-		}
-
-		// A button wired to a coroutine method: the scene's SendMessage starts it, as Unity does for an IEnumerator.
-		static tk2dUIItem ThemeCoroutineButton(string name, Transform parent, MonoBehaviour target, string method)
-		{
-			var item = Make(name, parent).AddComponent<tk2dUIItem>();
-			item.OnClick += () => target.StartCoroutine(method);
-			return item;
 		}
 
 		// A text that ClampContentText fits into its draw area.
