@@ -13,17 +13,7 @@ public class EconomyTests
 	// loaded as the title's guest button does.
 	static string ToThemeScene(Action prefs = null, string data = null)
 	{
-		data = Play.Start(data, false);
-		PlayerPrefs.SetInt("STILLCUT", 1);
-		PlayerPrefs.SetInt("WelcomePopup", 1);
-		PlayerPrefs.SetString("daily_reward_date", DateTime.UtcNow.AddDays(1).ToBinary().ToString());
-		if (prefs != null) prefs();
-		PlayerPrefs.Save();
-		Application.LoadLevel("INITSCENE");
-		Assert.True(Play.Until(() => MonoSingleton<MainSystem>.inst_noneCreate != null, 5f));
-		Ms.DataLoadInit();
-		Application.LoadLevel("ThemeScene");
-		Assert.True(Play.Until(() => Application.loadedLevelName == "ThemeScene", 2f));
+		data = Play.ToThemeScene(prefs, data);
 		Play.Wait(1.5f);
 		return data;
 	}
@@ -46,12 +36,6 @@ public class EconomyTests
 	}
 
 	static string Click(string path) { string said = Play.Do("click " + path); Assert.Contains("clicked", said); return said; }
-	static bool Shown(string path)
-	{
-		var go = Play.Find(path);
-		for (Transform t = go == null ? null : go.transform; t != null; t = t.parent) if (!t.gameObject.activeSelf) return false;
-		return go != null;
-	}
 	// The heart HUD of the scene on screen.
 	static string HeartText() { return HeartSystem.instance.HeartCountText.text; }
 	static string GemText() { return HeartSystem.instance.gemCount.text; }
@@ -91,12 +75,12 @@ public class EconomyTests
 		ToThemeScene(() => Hearts(0));
 		Assert.Equal("0", HeartText());
 		StartLevel();
-		Assert.True(Shown("MainSystem/NOHEART_POPUP"));
+		Assert.True(Play.Shown("MainSystem/NOHEART_POPUP"));
 		Assert.Equal("ThemeScene", Application.loadedLevelName);
 
 		Click("MainSystem/NOHEART_POPUP/MainObject/SHOP");
-		Assert.False(Shown("MainSystem/NOHEART_POPUP"));
-		Assert.True(Shown("MainSystem/SHOP_POPUP"));
+		Assert.False(Play.Shown("MainSystem/NOHEART_POPUP"));
+		Assert.True(Play.Shown("MainSystem/SHOP_POPUP"));
 		Assert.Equal((int)MainSystem.ShopTapType.eHeart, Play.Find(Shop + "TAP_BUTTON").GetComponent<tk2dUIToggleButtonGroup>().SelectedIndex);
 		Click(Shop + "CLOSE");
 
@@ -105,10 +89,10 @@ public class EconomyTests
 		Assert.Contains("ad watched", Play.Do("ad watched"));
 		Play.Wait(0.5f);
 		Assert.Equal("1", HeartText());
-		Assert.True(Shown("MainSystem/REWARD_POPUP/MainObject/HEART"));
+		Assert.True(Play.Shown("MainSystem/REWARD_POPUP/MainObject/HEART"));
 		Click("MainSystem/REWARD_POPUP/MainObject/OK");
 		Click("MainSystem/NOHEART_POPUP/MainObject/CLOSE");
-		Assert.False(Shown("MainSystem/NOHEART_POPUP"));
+		Assert.False(Play.Shown("MainSystem/NOHEART_POPUP"));
 	}
 
 	[Fact]
@@ -117,7 +101,7 @@ public class EconomyTests
 		ToThemeScene(() => PlayerPrefs.SetInt("gemcount", 400));
 		Click("HUD/HEART");
 		Play.Wait(0.5f);
-		Assert.True(Shown("MainSystem/SHOP_POPUP"));
+		Assert.True(Play.Shown("MainSystem/SHOP_POPUP"));
 
 		Click(Shop + "HEART/0");		// 5 hearts for 50
 		Click(Shop + "ITEM/ITEM0/0");		// 3 of item 0 for 25
@@ -135,7 +119,7 @@ public class EconomyTests
 		Click(Shop + "HEART/1");		// 150: too few gems, the gem popup instead
 		Click(Shop + "ITEM/ITEM1/0");		// 50
 		Play.Wait(0.5f);
-		Assert.True(Shown("MainSystem/GEM_POPUP"));
+		Assert.True(Play.Shown("MainSystem/GEM_POPUP"));
 		Assert.Equal(25, PlayerPrefs.GetInt("gemcount"));
 		Assert.Equal("15", HeartText());
 		Assert.Equal("4,1,1,1,1,1", PlayerPrefs.GetString("ITEMINFO"));
@@ -149,10 +133,10 @@ public class EconomyTests
 		Click("HUD/HEART");
 		Click(Shop + "HEART/0");
 		Assert.Contains("ad: showing 1", Click("MainSystem/GEM_POPUP/MainObject/OK"));
-		Assert.False(Shown("MainSystem/GEM_POPUP"));
+		Assert.False(Play.Shown("MainSystem/GEM_POPUP"));
 		Assert.Contains("ad watched", Play.Do("ad watched"));
 		Assert.Equal("15", GemText());
-		Assert.True(Shown("MainSystem/REWARD_POPUP/MainObject/GEM"));
+		Assert.True(Play.Shown("MainSystem/REWARD_POPUP/MainObject/GEM"));
 		Click("MainSystem/REWARD_POPUP/MainObject/OK");
 
 		Click(Shop + "HEART/0");
@@ -170,14 +154,14 @@ public class EconomyTests
 		Click("HUD/HEART");
 		Play.Wait(0.5f);
 		Click(Shop + "PACKAGE/4");
-		Assert.False(Shown(Shop + "PACKAGE/4"));
+		Assert.False(Play.Shown(Shop + "PACKAGE/4"));
 		Assert.Equal(1, PlayerPrefs.GetInt("noad"));
 		Assert.Equal(0, PlayerPrefs.GetInt("gemcount"));		// the code charges nothing for it (§9)
 
 		ToThemeScene(null, data);
 		Click("HUD/HEART");
 		Play.Wait(0.5f);
-		Assert.False(Shown(Shop + "PACKAGE/4"));
+		Assert.False(Play.Shown(Shop + "PACKAGE/4"));
 	}
 
 	[Fact]

@@ -16,19 +16,12 @@ public class GameEndTests
 	// Start button into GameScene at this level, and waits for the board to settle.
 	static void ToGame(int level, Action prefs = null)
 	{
-		Play.Start(null, false);
-		PlayerPrefs.SetInt("STILLCUT", 1);
-		PlayerPrefs.SetInt("WelcomePopup", 1);
-		PlayerPrefs.SetString("daily_reward_date", DateTime.UtcNow.AddDays(1).ToBinary().ToString());
-		PlayerPrefs.SetInt("iLevel", level);
-		for (int i = 1; i <= 6; i++) PlayerPrefs.SetInt("TUTO_" + i, 1);
-		if (prefs != null) prefs();
-		PlayerPrefs.Save();
-		Application.LoadLevel("INITSCENE");
-		Assert.True(Play.Until(() => MonoSingleton<MainSystem>.inst_noneCreate != null, 5f));
-		Ms.DataLoadInit();
-		Application.LoadLevel("ThemeScene");
-		Assert.True(Play.Until(() => Application.loadedLevelName == "ThemeScene", 2f));
+		Play.ToThemeScene(() =>
+		{
+			PlayerPrefs.SetInt("iLevel", level);
+			for (int i = 1; i <= 6; i++) PlayerPrefs.SetInt("TUTO_" + i, 1);
+			if (prefs != null) prefs();
+		});
 		Play.Wait(1.5f);
 		Click("THEME_SCROLL/TOP/StartButton");
 		InGame();
@@ -44,12 +37,6 @@ public class GameEndTests
 	}
 
 	static void Click(string path) { Assert.Contains("clicked", Play.Do("click " + path)); }
-	static bool Shown(string path)
-	{
-		var go = Play.Find(path);
-		for (Transform t = go == null ? null : go.transform; t != null; t = t.parent) if (!t.gameObject.activeSelf) return false;
-		return go != null;
-	}
 	static string Text(string path) { return Play.Find(path).GetComponent<tk2dTextMesh>().text; }
 
 	// Plays one swap that lines up three of a colour that `wanted` accepts, else any swap that stays; the top rows
@@ -103,7 +90,7 @@ public class GameEndTests
 		for (int i = 0; i < 20 && Game.DesCount1[0] < Game.MissionCount1[0]; i++) SwapFor(c => c == Yellow);
 		Assert.True(Game.DesCount1[0] >= Game.MissionCount1[0]);
 		Game.m_moveCheck.MoveCount = Math.Min(1, Game.m_moveCheck.MoveCount);
-		Assert.True(Play.Until(() => Shown(Result + "SUCCESS_PANEL"), 30f));
+		Assert.True(Play.Until(() => Play.Shown(Result + "SUCCESS_PANEL"), 30f));
 	}
 
 	static bool NoGoal(int colour) { return colour != Yellow && colour != Blue; }
@@ -121,7 +108,7 @@ public class GameEndTests
 	{
 		RunOut();
 		Click("MainSystem/MOVESUP_POPUP/MainObject/NO");
-		Assert.True(Play.Until(() => Shown(Result + "FAIL_PANEL"), 5f));
+		Assert.True(Play.Until(() => Play.Shown(Result + "FAIL_PANEL"), 5f));
 	}
 
 	static int Hearts() { return HeartSystem.HeartNum(); }
@@ -142,7 +129,7 @@ public class GameEndTests
 		Assert.True(Play.Until(() => Text(score) != "", 5f));
 		Assert.InRange(int.Parse(Text(score)), total / 2, total - 1);	// counting up from the base score
 		Assert.True(Play.Until(() => Text(score) == total.ToString(), 10f));
-		Assert.True(Play.Until(() => Shown(Result + "SUCCESS_PANEL/BOTTOM/NEXT"), 20f));
+		Assert.True(Play.Until(() => Play.Shown(Result + "SUCCESS_PANEL/BOTTOM/NEXT"), 20f));
 		Assert.Equal(15000 - total, Ms.pThemeScore.GetThemeScore(0));
 	}
 
@@ -151,7 +138,7 @@ public class GameEndTests
 	{
 		ToGame(1, () => PlayerPrefs.SetInt("MoveUpItem", 1));
 		RunOut();
-		Assert.True(Shown("MainSystem/MOVESUP_POPUP/MainObject/OK"));
+		Assert.True(Play.Shown("MainSystem/MOVESUP_POPUP/MainObject/OK"));
 		Assert.Equal("1", Text("MainSystem/MOVESUP_POPUP/MainObject/COUNT/CountText"));
 		Click("MainSystem/MOVESUP_POPUP/MainObject/OK");
 		Play.Wait(1f);
@@ -162,15 +149,15 @@ public class GameEndTests
 		Assert.Equal(4, Game.m_moveCheck.MoveCount);
 
 		RunOut();		// no stock left: the ad is offered
-		Assert.False(Shown("MainSystem/MOVESUP_POPUP/MainObject/OK"));
+		Assert.False(Play.Shown("MainSystem/MOVESUP_POPUP/MainObject/OK"));
 		Click("MainSystem/MOVESUP_POPUP/MainObject/AD");
 		Assert.EndsWith("ad watched", Play.Do("ad watched").Trim());	// paid as gems: MoveAD_Finish has no caller
 		Play.Wait(1f);
 
 		Click("MainSystem/MOVESUP_POPUP/MainObject/NO");
-		Assert.True(Play.Until(() => Shown(Result + "FAIL_PANEL"), 5f));
+		Assert.True(Play.Until(() => Play.Shown(Result + "FAIL_PANEL"), 5f));
 		Assert.Equal(0f, Game.EXP_FILL.Value);
-		Assert.True(Play.Until(() => Shown(Result + "FAIL_PANEL/BOTTOM/RETRY"), 20f));
+		Assert.True(Play.Until(() => Play.Shown(Result + "FAIL_PANEL/BOTTOM/RETRY"), 20f));
 		Assert.Equal(1, Ms.Level);
 		int points = Game.nDestroyCount * 10;
 		Assert.InRange(int.Parse(Text(Result + "THEME_OBJECT_MAIN/EXP_BOARD/EXP_TEXT")), Math.Max(1, points * 100 / 15000 - 1), points * 100 / 15000 + 1);
@@ -184,12 +171,12 @@ public class GameEndTests
 		// Building 0 of theme 0 lacks 10 points; then the last building (4) lacks 10 points.
 		ToGame(1, () => PlayerPrefs.SetString("themeScore", Themes("10")));
 		Lose();
-		Assert.True(Play.Until(() => Shown(Theme + "0"), 15f));		// the finished building, waiting for a tap
-		Assert.False(Shown(Theme + "Earth/0"));
+		Assert.True(Play.Until(() => Play.Shown(Theme + "0"), 15f));		// the finished building, waiting for a tap
+		Assert.False(Play.Shown(Theme + "Earth/0"));
 		Play.Wait(2f);
-		Assert.True(Shown(Result + "FAIL_PANEL/TOP/FAIL_THEME/NEXT"));
+		Assert.True(Play.Shown(Result + "FAIL_PANEL/TOP/FAIL_THEME/NEXT"));
 		Click(Result + "FAIL_PANEL/TOP/FAIL_THEME/NEXT");
-		Assert.True(Play.Until(() => Shown(Result + "FAIL_PANEL/BOTTOM/RETRY"), 20f));
+		Assert.True(Play.Until(() => Play.Shown(Result + "FAIL_PANEL/BOTTOM/RETRY"), 20f));
 		Assert.Equal(1, Ms.pThemeIndex.GetThemeIndex(0));
 		Assert.Equal(19000 - (Game.nDestroyCount * 10 - 10), Ms.pThemeScore.GetThemeScore(0));
 		Assert.StartsWith("1,", PlayerPrefs.GetString("themeindex"));
@@ -197,17 +184,17 @@ public class GameEndTests
 
 		ToGame(1, () => { PlayerPrefs.SetString("themeindex", Themes("4")); PlayerPrefs.SetString("themeScore", Themes("10")); });
 		Lose();
-		Assert.True(Play.Until(() => Shown(Theme + "4"), 15f));
+		Assert.True(Play.Until(() => Play.Shown(Theme + "4"), 15f));
 		Play.Wait(2f);
 		Click(Result + "FAIL_PANEL/TOP/FAIL_THEME/NEXT");
-		Assert.True(Play.Until(() => Shown(Result + "COMPLETE_POPUP"), 20f));
+		Assert.True(Play.Until(() => Play.Shown(Result + "COMPLETE_POPUP"), 20f));
 		Assert.StartsWith("5,", PlayerPrefs.GetString("themeindex"));
 		Assert.StartsWith("2,1,0,", PlayerPrefs.GetString("themeState"));
 		Click(Result + "COMPLETE_POPUP/OK");
 		Assert.True(Play.Until(() => Application.loadedLevelName == "ThemeScene", 5f));
 		Play.Wait(1.5f);
-		Assert.True(Shown("THEME_SCROLL/BOTTOM/THEMES/THEME_0/StartButton/CLEAR"));
-		Assert.False(Shown("THEME_SCROLL/BOTTOM/THEMES/THEME_1/Lock"));
+		Assert.True(Play.Shown("THEME_SCROLL/BOTTOM/THEMES/THEME_0/StartButton/CLEAR"));
+		Assert.False(Play.Shown("THEME_SCROLL/BOTTOM/THEMES/THEME_1/Lock"));
 		Assert.Equal("0/5", Text("THEME_SCROLL/BOTTOM/THEMES/THEME_1/StartButton/TextMesh"));
 	}
 
@@ -216,14 +203,14 @@ public class GameEndTests
 	{
 		ToGame(1);
 		Win();
-		Assert.True(Play.Until(() => Shown(Result + "SUCCESS_PANEL/BOTTOM/NEXT"), 20f));
+		Assert.True(Play.Until(() => Play.Shown(Result + "SUCCESS_PANEL/BOTTOM/NEXT"), 20f));
 		Click(Result + "SUCCESS_PANEL/BOTTOM/NEXT");		// level 2, a heart spent
 		InGame();
 		Assert.Equal(2, LevelManager.inst.Level());
 		Assert.Equal(4, Hearts());
 
 		Lose();
-		Assert.True(Play.Until(() => Shown(Result + "FAIL_PANEL/BOTTOM/RETRY"), 20f));
+		Assert.True(Play.Until(() => Play.Shown(Result + "FAIL_PANEL/BOTTOM/RETRY"), 20f));
 		Click(Result + "FAIL_PANEL/BOTTOM/RETRY");		// the same level again
 		InGame();
 		Assert.Equal(2, LevelManager.inst.Level());
@@ -238,7 +225,7 @@ public class GameEndTests
 		Assert.Equal(2, Hearts());
 
 		Lose();
-		Assert.True(Play.Until(() => Shown(Result + "FAIL_PANEL/BOTTOM/RETRY"), 20f));
+		Assert.True(Play.Until(() => Play.Shown(Result + "FAIL_PANEL/BOTTOM/RETRY"), 20f));
 		Click(Result + "FAIL_PANEL/BOTTOM/BACK");
 		Assert.True(Play.Until(() => Application.loadedLevelName == "ThemeScene", 5f));
 
@@ -246,9 +233,9 @@ public class GameEndTests
 		ToGame(1, () => PlayerPrefs.SetInt("iLevel", 1));
 		while (Hearts() > 0) HeartSystem.HeartMinus();
 		Lose();
-		Assert.True(Play.Until(() => Shown(Result + "FAIL_PANEL/BOTTOM/RETRY"), 20f));
+		Assert.True(Play.Until(() => Play.Shown(Result + "FAIL_PANEL/BOTTOM/RETRY"), 20f));
 		Click(Result + "FAIL_PANEL/BOTTOM/RETRY");
-		Assert.True(Play.Until(() => Shown("MainSystem/NOHEART_POPUP"), 2f));
+		Assert.True(Play.Until(() => Play.Shown("MainSystem/NOHEART_POPUP"), 2f));
 		Assert.Equal("GameScene", Application.loadedLevelName);
 	}
 
@@ -257,15 +244,15 @@ public class GameEndTests
 	{
 		ToGame(1);
 		Click(Result + "PAUSE");
-		Assert.True(Shown(Result + "PAUSE_BACK"));
-		Assert.True(Shown(Result + "PAUSE_OPTION"));
+		Assert.True(Play.Shown(Result + "PAUSE_BACK"));
+		Assert.True(Play.Shown(Result + "PAUSE_OPTION"));
 		Click(Result + "PAUSE_OPTION/RESUME");
-		Assert.False(Shown(Result + "PAUSE_OPTION"));
-		Assert.False(Shown(Result + "PAUSE_BACK"));
+		Assert.False(Play.Shown(Result + "PAUSE_OPTION"));
+		Assert.False(Play.Shown(Result + "PAUSE_BACK"));
 		Play.Do("key escape");		// the back key pauses too, and resumes
-		Assert.True(Shown(Result + "PAUSE_OPTION"));
+		Assert.True(Play.Shown(Result + "PAUSE_OPTION"));
 		Play.Do("key escape");
-		Assert.False(Shown(Result + "PAUSE_OPTION"));
+		Assert.False(Play.Shown(Result + "PAUSE_OPTION"));
 		Click(Result + "PAUSE");
 		Click(Result + "PAUSE_OPTION/HOME");
 		Assert.True(Play.Until(() => Application.loadedLevelName == "ThemeScene", 5f));
@@ -293,12 +280,12 @@ public class GameEndTests
 	{
 		ToGame(1);
 		string shield = Result + "THEME_OBJECT_MAIN/THEME_SHIELD/";
-		Assert.True(Shown(shield + "0"));
+		Assert.True(Play.Shown(shield + "0"));
 		SwapFor(c => true);
 		int paid = 30 - 31 * (15000 - Game.nDestroyCount * 10) / 15000;	// 31 pieces, one per 1/31 of the 15000 points
-		Assert.True(Shown(shield + paid));
+		Assert.True(Play.Shown(shield + paid));
 		Click(Result + "THEME_OBJECT_MAIN/TOUCH");
-		Assert.False(Shown(shield + paid));
-		Assert.True(Shown(shield + "30"));
+		Assert.False(Play.Shown(shield + paid));
+		Assert.True(Play.Shown(shield + "30"));
 	}
 }

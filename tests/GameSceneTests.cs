@@ -15,17 +15,7 @@ public class GameSceneTests
 
 	static void ToGameScene(int level, Action prefs = null)
 	{
-		Play.Start(null, false);
-		PlayerPrefs.SetInt("STILLCUT", 1);
-		PlayerPrefs.SetInt("WelcomePopup", 1);
-		PlayerPrefs.SetString("daily_reward_date", DateTime.UtcNow.AddDays(1).ToBinary().ToString());
-		if (prefs != null) prefs();
-		PlayerPrefs.Save();
-		Application.LoadLevel("INITSCENE");
-		Assert.True(Play.Until(() => MonoSingleton<MainSystem>.inst_noneCreate != null, 5f));
-		Ms.DataLoadInit();
-		Application.LoadLevel("ThemeScene");
-		Assert.True(Play.Until(() => Application.loadedLevelName == "ThemeScene", 2f));
+		Play.ToThemeScene(prefs);
 		Play.Wait(1.5f);
 		Assert.Contains("clicked", Play.Do("click THEME_SCROLL/BOTTOM/LEVELS/BOTTOM/" + (level - 1)));
 		Play.Wait(2.2f);
@@ -36,18 +26,11 @@ public class GameSceneTests
 
 	static string Text(string path) { return Play.Find(path).GetComponent<tk2dTextMesh>().text; }
 
-	// On screen: found, and it and its parents active.
-	static bool Shown(string path)
-	{
-		GameObject go = Play.Find(path);
-		for (Transform t = go == null ? null : go.transform; t != null; t = t.parent) if (!t.gameObject.activeSelf) return false;
-		return go != null;
-	}
 
 	// The loading screen is gone and the board is still and waits for the player.
 	static bool Playable()
 	{
-		return Play.Until(() => !Shown("MainSystem/LOADING") && Game.gm.checkedPossibleMove && Game.gm.LastCheck(), 10f);
+		return Play.Until(() => !Play.Shown("MainSystem/LOADING") && Game.gm.checkedPossibleMove && Game.gm.LastCheck(), 10f);
 	}
 
 	// What `board` prints, as tokens [x, y]: the rows under its header, each "y token token ...".
@@ -111,21 +94,21 @@ public class GameSceneTests
 	{
 		ToGameScene(1);
 		Play.Wait(0.5f);
-		Assert.True(Shown("GameManager/TUTO_START"));
-		Assert.True(Shown("GameManager/LEVEL1"));
-		Assert.True(Shown("MainSystem/LOADING"));
+		Assert.True(Play.Shown("GameManager/TUTO_START"));
+		Assert.True(Play.Shown("GameManager/LEVEL1"));
+		Assert.True(Play.Shown("MainSystem/LOADING"));
 		Assert.Equal(1, PlayerPrefs.GetInt("TUTO_1"));
 		Assert.Equal("10", Text(Goal0 + "S/COUNT"));
 		Assert.Equal("goal_6", Play.Find(Goal0 + "ICON").GetComponent<tk2dSprite>().CurrentSprite.name);
-		Assert.False(Shown("TOP/MISSION/MISSION_1"));
+		Assert.False(Play.Shown("TOP/MISSION/MISSION_1"));
 		Assert.Equal("26", Text(Moves));
 		Assert.Equal("0", Text("TOP/SCORE"));
 		string swap = FindSwap(Grid(), true);
 		Assert.Contains("does not take", Play.Do("swap " + swap));
 
 		Assert.Contains("clicked", Play.Do("click GameManager/TUTO_START/OK"));
-		Assert.False(Shown("GameManager/TUTO_START"));
-		Assert.False(Shown("MainSystem/LOADING"));
+		Assert.False(Play.Shown("GameManager/TUTO_START"));
+		Assert.False(Play.Shown("MainSystem/LOADING"));
 		Assert.True(Playable());
 		Assert.Contains("stayed", Play.Do("swap " + FindSwap(Grid(), true)));
 
@@ -133,8 +116,8 @@ public class GameSceneTests
 		ToGameScene(11, () => PlayerPrefs.SetInt("ITEMTUTO_11", 1));
 		Assert.True(Playable());
 		for (int i = 0; i < 3; i++) Assert.Equal("18", Text("TOP/MISSION/MISSION_" + i + "/S/COUNT"));
-		Assert.False(Shown("TOP/MISSION/MISSION_3"));
-		Assert.False(Shown("ITEM_TUTO"));
+		Assert.False(Play.Shown("TOP/MISSION/MISSION_3"));
+		Assert.False(Play.Shown("ITEM_TUTO"));
 	}
 
 	[Fact]
@@ -142,7 +125,7 @@ public class GameSceneTests
 	{
 		ToGameScene(2);
 		Assert.True(Playable());
-		Assert.True(Shown("GameManager/LEVEL2"));
+		Assert.True(Play.Shown("GameManager/LEVEL2"));
 		Assert.Contains("went back", Play.Do("swap " + FindSwap(Grid(), false)));
 		Assert.Equal("26", Text(Moves));
 		Assert.Contains("stayed", Play.Do("swap " + FindSwap(Grid(), true)));
@@ -161,19 +144,19 @@ public class GameSceneTests
 		Assert.True(Playable());
 		string yellow = "yel";	// level 1: ten yellow pieces
 		int left = 10;
-		for (int move = 0; move < 20 && !Shown(Goal0 + "CHECK"); move++)
+		for (int move = 0; move < 20 && !Play.Shown(Goal0 + "CHECK"); move++)
 		{
 			string[,] g = Grid();
 			Assert.Contains("stayed", Play.Do("swap " + (FindSwap(g, true, yellow) ?? FindSwap(g, true))));
 			Play.Wait(1f);	// the goal pieces fly to the slot
-			if (Shown(Goal0 + "CHECK")) break;
+			if (Play.Shown(Goal0 + "CHECK")) break;
 			int now = int.Parse(Text(Goal0 + "S/COUNT"));
 			Assert.True(now <= left);
 			left = now;
 		}
 		Assert.True(left < 10);
-		Assert.True(Shown(Goal0 + "CHECK"));
-		Assert.False(Shown(Goal0 + "S"));
+		Assert.True(Play.Shown(Goal0 + "CHECK"));
+		Assert.False(Play.Shown(Goal0 + "S"));
 	}
 
 	[Fact]
@@ -190,11 +173,11 @@ public class GameSceneTests
 
 		Play.Do("click " + Items + "4");
 		Assert.Equal(4, Ms.iSelectedItem);
-		Assert.True(Shown(Items + "ITEM_HELPER/INFO_4"));
-		Assert.True(Shown(Items + "SELECT_MARK"));
+		Assert.True(Play.Shown(Items + "ITEM_HELPER/INFO_4"));
+		Assert.True(Play.Shown(Items + "SELECT_MARK"));
 		Assert.Contains("used item 4 at (3, 3)", Play.Do("tap 3 3"));
 		Assert.Equal(-1, Ms.iSelectedItem);
-		Assert.False(Shown(Items + "ITEM_HELPER"));
+		Assert.False(Play.Shown(Items + "ITEM_HELPER"));
 		Assert.Equal("1", Text(Items + "4/TextMesh"));
 		Assert.Equal("0,1,0,0,1,0", PlayerPrefs.GetString("ITEMINFO"));
 		Assert.Equal("26", Text(Moves));	// an item is not a move
@@ -202,12 +185,12 @@ public class GameSceneTests
 		Play.Do("click " + Items + "4");
 		Play.Do("click " + Items + "ITEM_HELPER/CANCEL");
 		Assert.Equal(-1, Ms.iSelectedItem);
-		Assert.False(Shown(Items + "SELECT_MARK"));
+		Assert.False(Play.Shown(Items + "SELECT_MARK"));
 		Assert.Contains("nothing happens", Play.Do("tap 3 3"));
 
 		Play.Do("click " + Items + "0");	// none left
 		Assert.Equal(-1, Ms.iSelectedItem);
-		Assert.True(Play.Until(() => Shown("MainSystem/SHOP_POPUP"), 1f));
+		Assert.True(Play.Until(() => Play.Shown("MainSystem/SHOP_POPUP"), 1f));
 		Assert.Equal((int)MainSystem.ShopTapType.eItem, Play.Find("MainSystem/SHOP_POPUP/MainObject/TAP_BUTTON").GetComponent<tk2dUIToggleButtonGroup>().SelectedIndex);
 	}
 
@@ -233,7 +216,7 @@ public class GameSceneTests
 		Assert.Equal(0, PlayerPrefs.GetInt("MoveUpItem"));
 
 		Play.Do("click " + TopItems + "SHUFFLE");
-		Assert.True(Play.Until(() => Shown("MainSystem/SHOP_POPUP"), 1f));
+		Assert.True(Play.Until(() => Play.Shown("MainSystem/SHOP_POPUP"), 1f));
 		Assert.Equal((int)MainSystem.ShopTapType.eItem, Play.Find("MainSystem/SHOP_POPUP/MainObject/TAP_BUTTON").GetComponent<tk2dUIToggleButtonGroup>().SelectedIndex);
 	}
 
@@ -242,14 +225,14 @@ public class GameSceneTests
 	{
 		ToGameScene(13);
 		Assert.True(Playable());
-		Assert.True(Shown("TOP_ITEM_TUTO"));
+		Assert.True(Play.Shown("TOP_ITEM_TUTO"));
 		Assert.Equal(Ms.pXmlManager.Get_XmlString("shufflehelp"), Play.Find("TOP_ITEM_TUTO/TEXT").GetComponent<RPGTextMesh>().Text);
 		string before = Play.Do("board");
 		Play.Do("click TOP_ITEM_TUTO/POINT");
-		Assert.False(Shown("TOP_ITEM_TUTO"));
+		Assert.False(Play.Shown("TOP_ITEM_TUTO"));
 		Assert.True(Playable());
 		Assert.NotEqual(before, Play.Do("board"));
-		Assert.False(Shown("MainSystem/SHOP_POPUP"));
+		Assert.False(Play.Shown("MainSystem/SHOP_POPUP"));
 		Assert.Equal(0, Ms.ShuffleItem);
 	}
 
@@ -258,8 +241,8 @@ public class GameSceneTests
 	{
 		ToGameScene(15);	// glass at the corners
 		Play.Wait(0.5f);
-		Assert.True(Shown("OBJECT_INFO/MainObject/gimmick_5"));
-		Assert.False(Shown("OBJECT_INFO/MainObject/gimmick_1"));
+		Assert.True(Play.Shown("OBJECT_INFO/MainObject/gimmick_5"));
+		Assert.False(Play.Shown("OBJECT_INFO/MainObject/gimmick_1"));
 		Assert.Equal(Ms.pXmlManager.Get_XmlString("gimmick_5"), Play.Find("OBJECT_INFO/MainObject/TEXT").GetComponent<RPGTextMesh>().Text);
 		Assert.Equal(1, PlayerPrefs.GetInt("SelectObject5"));
 
@@ -267,7 +250,7 @@ public class GameSceneTests
 		Application.LoadLevel("GameScene");
 		Play.Wait(0.5f);
 		Assert.Equal(16, LevelManager.inst.Level());
-		Assert.False(Shown("OBJECT_INFO"));
+		Assert.False(Play.Shown("OBJECT_INFO"));
 	}
 
 	[Fact]

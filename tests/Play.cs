@@ -62,6 +62,37 @@ static class Play
 
 	public static GameObject Find(string path) { return Host.Commands.FindPath(path); }
 
+	/// <summary>On screen: found, and it and its parents active.</summary>
+	public static bool Shown(string path)
+	{
+		GameObject go = Find(path);
+		for (Transform t = go == null ? null : go.transform; t != null; t = t.parent) if (!t.gameObject.activeSelf) return false;
+		return go != null;
+	}
+
+	/// <summary>
+	/// A device with these prefs saved (the story seen; when seen, the welcome and today's bonus too) goes from the start
+	/// to ThemeScene once the persistent objects exist, loading the profile as the title's guest button does.
+	/// </summary>
+	public static string ToThemeScene(Action prefs = null, string data = null, bool seen = true)
+	{
+		data = Start(data, false);
+		PlayerPrefs.SetInt("STILLCUT", 1);
+		if (seen)
+		{
+			PlayerPrefs.SetInt("WelcomePopup", 1);
+			PlayerPrefs.SetString("daily_reward_date", DateTime.UtcNow.AddDays(1).ToBinary().ToString());
+		}
+		if (prefs != null) prefs();
+		PlayerPrefs.Save();
+		Application.LoadLevel("INITSCENE");
+		Xunit.Assert.True(Until(() => MonoSingleton<MainSystem>.inst_noneCreate != null, 5f));
+		MonoSingleton<MainSystem>.inst.DataLoadInit();
+		Application.LoadLevel("ThemeScene");
+		Xunit.Assert.True(Until(() => Application.loadedLevelName == "ThemeScene", 2f));
+		return data;
+	}
+
 	/// <summary>Runs frames until the condition holds or the time is up; true when it held.</summary>
 	public static bool Until(Func<bool> condition, float seconds = 30f)
 	{

@@ -29,12 +29,6 @@ public class ServerTests
 		return answered;
 	}
 
-	static bool Shown(string path)
-	{
-		GameObject go = Play.Find(path);
-		for (Transform t = go == null ? null : go.transform; t != null; t = t.parent) if (!t.gameObject.activeSelf) return false;
-		return go != null;
-	}
 
 	[Fact]
 	public void Job1_SaveGoodsInfo_keeps_hearts_and_unlimited_time_on_the_server()
@@ -52,7 +46,7 @@ public class ServerTests
 		Hashtable kept = (Hashtable)Send(NetworkManager.CreatePacket(NetworkStringKeys.Game.login))._responseJson["userdata"];
 		Assert.Equal(ms.nGold.ToString(), kept["gold"].ToString());
 		Assert.Equal(ms.strUnlimitedHeart, kept["unlimited"]);
-		Assert.False(Shown("NetworkManager/NetworkFailPopup"));
+		Assert.False(Play.Shown("NetworkManager/NetworkFailPopup"));
 	}
 
 	[Fact]
@@ -62,19 +56,19 @@ public class ServerTests
 		// A request type the server does not take.
 		var process = new NetworkManager.NetworkProcess("galsafen", NetworkManager.CreatePacket(NetworkStringKeys.Rank.rankingresult));
 		MonoSingleton<NetworkManager>.inst.StartProcess(process);
-		Assert.True(Play.Until(() => Shown("NetworkManager/NetworkFailPopup")));
+		Assert.True(Play.Until(() => Play.Shown("NetworkManager/NetworkFailPopup")));
 		Assert.Equal("unknown type", process._responseJson["failreason"]);
-		Assert.True(Shown("NetworkManager/BlackBack") && Shown("NetworkManager/NetworkFailPopup/RetryButton"));
+		Assert.True(Play.Shown("NetworkManager/BlackBack") && Play.Shown("NetworkManager/NetworkFailPopup/RetryButton"));
 
 		process._responseJson = null;
 		Assert.Contains("clicked", Play.Do("click NetworkManager/NetworkFailPopup/RetryButton"));
-		Assert.True(Play.Until(() => !Shown("NetworkManager/NetworkFailPopup"), 1f));
-		Assert.True(Play.Until(() => process._responseJson != null && Shown("NetworkManager/NetworkFailPopup")));
+		Assert.True(Play.Until(() => !Play.Shown("NetworkManager/NetworkFailPopup"), 1f));
+		Assert.True(Play.Until(() => process._responseJson != null && Play.Shown("NetworkManager/NetworkFailPopup")));
 
 		Play.Do("click NetworkManager/NetworkFailPopup/OkButton");
 		Assert.True(Play.Until(() => Application.loadedLevelName == "splash", 2f));
 		Assert.True(Play.Until(() => Play.Find("NetworkManager") != null, 2f));
-		Assert.False(Shown("NetworkManager/NetworkFailPopup"));
+		Assert.False(Play.Shown("NetworkManager/NetworkFailPopup"));
 	}
 
 	[Fact]
@@ -84,8 +78,8 @@ public class ServerTests
 		Assert.True((bool)Send(NetworkManager.CreatePacket(NetworkStringKeys.Common.quitgame))._responseJson["result"]);
 
 		ms.SaveGoodsInfo();
-		Assert.True(Play.Until(() => Shown("NetworkManager/NetworkFailPopup")));
-		Assert.False(Shown("NetworkManager/NetworkFailPopup/RetryButton"));
+		Assert.True(Play.Until(() => Play.Shown("NetworkManager/NetworkFailPopup")));
+		Assert.False(Play.Shown("NetworkManager/NetworkFailPopup/RetryButton"));
 		Assert.Equal(0f, Play.Find("NetworkManager/NetworkFailPopup/OkButton").transform.localPosition.x);
 		Play.Do("click NetworkManager/NetworkFailPopup/OkButton");
 		Assert.True(Play.Until(() => Application.loadedLevelName == "splash", 2f));
@@ -114,9 +108,9 @@ public class ServerTests
 			Assert.Equal(1, Requests(1));
 			Play.Wait(0.2f);
 			Assert.Equal(2, Requests(2));
-			Assert.False(Shown("NetworkManager/NetworkFailPopup"));
+			Assert.False(Play.Shown("NetworkManager/NetworkFailPopup"));
 			Play.Wait(5f);
-			Assert.True(Shown("NetworkManager/NetworkFailPopup"));
+			Assert.True(Play.Shown("NetworkManager/NetworkFailPopup"));
 			Assert.Equal(2, Requests(3));
 		}
 		finally
@@ -231,21 +225,21 @@ public class ServerTests
 		board.OpenBoard(true, "");
 		Play.Wait(0.5f);
 		Assert.Equal("A new version is available.\nPlease update the game.", main.Find("Message/NUTJOB_TEXT").GetComponent<RPGTextMesh>().Text);
-		Assert.True(Shown("NewVersionBoard/MainObject/OkButton") && !Shown("NewVersionBoard/MainObject/CancelButton"));
+		Assert.True(Play.Shown("NewVersionBoard/MainObject/OkButton") && !Play.Shown("NewVersionBoard/MainObject/CancelButton"));
 		Assert.Equal(0f, main.Find("OkButton").localPosition.x);
 		Assert.Equal(Vector3.one, main.localScale);
 		Play.Do("click NewVersionBoard/MainObject/OkButton");
 		Play.Wait(0.5f);
-		Assert.False(Shown("NewVersionBoard/BlackBack"));
+		Assert.False(Play.Shown("NewVersionBoard/BlackBack"));
 		Assert.Equal(Vector3.zero, main.localScale);
 
 		board.OpenBoard(false, "");
 		Play.Wait(0.5f);
-		Assert.True(Shown("NewVersionBoard/MainObject/OkButton") && Shown("NewVersionBoard/MainObject/CancelButton"));
+		Assert.True(Play.Shown("NewVersionBoard/MainObject/OkButton") && Play.Shown("NewVersionBoard/MainObject/CancelButton"));
 		Assert.Equal(new[] { -4f, 4f }, new[] { main.Find("OkButton").localPosition.x, main.Find("CancelButton").localPosition.x });
 		Play.Do("click NewVersionBoard/MainObject/CancelButton");
 		Play.Wait(0.5f);
-		Assert.False(Shown("NewVersionBoard/BlackBack"));
+		Assert.False(Play.Shown("NewVersionBoard/BlackBack"));
 		Assert.Equal(Vector3.zero, main.localScale);
 	}
 }

@@ -22,13 +22,6 @@ public class SystemTests
 		Assert.True(condition(), "timed out in " + Application.loadedLevelName);
 	}
 
-	// On screen: found, and it and its parents active.
-	static bool Shown(string path)
-	{
-		GameObject go = Play.Find(path);
-		for (Transform t = go == null ? null : go.transform; t != null; t = t.parent) if (!t.gameObject.activeSelf) return false;
-		return go != null;
-	}
 
 	// A device that has seen the story, the welcome and today's bonus: boots to SPLASH (the permission allowed), then
 	// Title, or ThemeScene by the guest login. prefs sets saved data before the start.
@@ -43,7 +36,7 @@ public class SystemTests
 		Until(() => Application.loadedLevelName == "SPLASH");
 		Play.Do("permission allow");
 		if (to == "SPLASH") return data;
-		Until(() => Shown("pf_LOGIN/LoginBtnGuest"));
+		Until(() => Play.Shown("pf_LOGIN/LoginBtnGuest"));
 		if (to == "Title") return data;
 		Play.Do("click pf_LOGIN/LoginBtnGuest");
 		Until(() => Application.loadedLevelName == "ThemeScene");
@@ -55,7 +48,7 @@ public class SystemTests
 	static void ToGame()
 	{
 		Play.Do("click THEME_SCROLL/BOTTOM/LEVELS/BOTTOM/0");
-		Until(() => Shown("PRESTART/BOTTOM/StartButton"));
+		Until(() => Play.Shown("PRESTART/BOTTOM/StartButton"));
 		Play.Do("click PRESTART/BOTTOM/StartButton");
 		Until(() => Application.loadedLevelName == "GameScene");
 		Play.Wait(0.5f);
@@ -82,7 +75,7 @@ public class SystemTests
 	{
 		string data = Boot();
 		Play.Do("click " + Bar + "OPTION_BTN");
-		Assert.True(Shown(Pause + "BGM"));
+		Assert.True(Play.Shown(Pause + "BGM"));
 		Assert.Equal("menu_sound_on", Sprite(Pause + "BGM"));
 
 		Play.Do("click " + Pause + "BGM");
@@ -96,7 +89,7 @@ public class SystemTests
 		Assert.Contains("OpenURL: https://social.example/studio-page", Play.Do("wait 0.2"));
 
 		Play.Do("click " + Bar + "OPTION_BTN");
-		Assert.False(Shown(Pause + "BGM"));
+		Assert.False(Play.Shown(Pause + "BGM"));
 
 		// Remembered by the next start on this device.
 		Boot(data);
@@ -121,12 +114,12 @@ public class SystemTests
 		Boot(prefs: () => PlayerPrefs.SetInt("gemcount", 40));
 		Play.Do("click " + Bar + "OPTION_BTN");
 		Play.Do("click " + Pause + "INIT");
-		Assert.True(Shown("MainSystem/INIT_POPUP/MainObject/OK"));
+		Assert.True(Play.Shown("MainSystem/INIT_POPUP/MainObject/OK"));
 		Play.Do("click MainSystem/INIT_POPUP/MainObject/OK");
 		Assert.False(PlayerPrefs.HasKey("gemcount"));
 		Until(() => Application.loadedLevelName == "SPLASH");
 		Play.Do("permission allow");
-		Until(() => Shown("STILL_CUT"));
+		Until(() => Play.Shown("STILL_CUT"));
 		Assert.Equal(1, PlayerPrefs.GetInt("STILLCUT"));
 	}
 
@@ -135,29 +128,29 @@ public class SystemTests
 	{
 		Boot();
 		Play.Do("key escape");
-		Assert.True(Shown("MainSystem/EXIT_POPUP/MainObject/OK"));
+		Assert.True(Play.Shown("MainSystem/EXIT_POPUP/MainObject/OK"));
 		Play.Do("key escape");
-		Assert.False(Shown("MainSystem/EXIT_POPUP"));
+		Assert.False(Play.Shown("MainSystem/EXIT_POPUP"));
 
 		Play.Do("click " + Bar + "OPTION_BTN");
 		Play.Do("click " + Pause + "CREDITS");
-		Assert.True(Shown("MainSystem/CREDITS_POPUP"));
+		Assert.True(Play.Shown("MainSystem/CREDITS_POPUP"));
 		Play.Do("key escape");
-		Assert.False(Shown("MainSystem/CREDITS_POPUP"));
-		Assert.True(Shown(Pause + "BGM"));
+		Assert.False(Play.Shown("MainSystem/CREDITS_POPUP"));
+		Assert.True(Play.Shown(Pause + "BGM"));
 		Play.Do("key escape");
-		Assert.False(Shown(Pause + "BGM"));
+		Assert.False(Play.Shown(Pause + "BGM"));
 		Play.Do("key escape");
-		Assert.True(Shown("MainSystem/EXIT_POPUP"));   // its OK kills the process (checked from the host)
+		Assert.True(Play.Shown("MainSystem/EXIT_POPUP"));   // its OK kills the process (checked from the host)
 		Play.Do("key escape");
 
 		// In a level the back key pauses, and again resumes.
 		ToGame();
 		Play.Do("key escape");
-		Assert.True(Shown("RESULT/PAUSE_OPTION"));
+		Assert.True(Play.Shown("RESULT/PAUSE_OPTION"));
 		Play.Do("key escape");
-		Assert.False(Shown("RESULT/PAUSE_OPTION"));
-		Assert.False(Shown("MainSystem/EXIT_POPUP"));
+		Assert.False(Play.Shown("RESULT/PAUSE_OPTION"));
+		Assert.False(Play.Shown("MainSystem/EXIT_POPUP"));
 	}
 
 	[Fact]
@@ -165,17 +158,17 @@ public class SystemTests
 	{
 		Boot();
 		Assert.Contains("notifications: all cancelled", Play.Do("pause 1"));
-		Assert.False(Shown("MainSystem/PAUSE_POPUP"));
+		Assert.False(Play.Shown("MainSystem/PAUSE_POPUP"));
 		Play.Do("pause 5");
-		Assert.True(Shown("MainSystem/PAUSE_POPUP"));
+		Assert.True(Play.Shown("MainSystem/PAUSE_POPUP"));
 		Play.Do("click MainSystem/PAUSE_POPUP/MainObject/RESUME");
-		Assert.False(Shown("MainSystem/PAUSE_POPUP"));
+		Assert.False(Play.Shown("MainSystem/PAUSE_POPUP"));
 
 		Play.Do("pause 2000");
 		Assert.Equal("INITSCENE", Application.loadedLevelName);
 		Until(() => Application.loadedLevelName == "SPLASH");
 		Play.Do("pause 5");   // not in SPLASH
-		Assert.False(Shown("MainSystem/PAUSE_POPUP"));
+		Assert.False(Play.Shown("MainSystem/PAUSE_POPUP"));
 	}
 
 	[Fact]
@@ -183,9 +176,9 @@ public class SystemTests
 	{
 		// Theme 2 is open (theme 1 built) and the best score is 3500.
 		Boot(prefs: () => { PlayerPrefs.SetString("themeState", "1,1,0,0,0,0,0,0,0,0"); PlayerPrefs.SetInt("iMaxScore", 3500); });
-		Assert.True(Shown(Bar + "DAILY/NOTI"));
+		Assert.True(Play.Shown(Bar + "DAILY/NOTI"));
 		Play.Do("click " + Bar + "DAILY");
-		Assert.False(Shown(Bar + "DAILY/NOTI"));
+		Assert.False(Play.Shown(Bar + "DAILY/NOTI"));
 		const string list = "MainSystem/DAILY_POPUP/MainObject/QUEST_LIST/Contents/";
 		Assert.Equal("button_mission_get", Sprite(list + "THEME_QUEST_1/GetButton"));
 		Assert.Equal("button_mission_get_0", Sprite(list + "THEME_QUEST_2/GetButton"));
@@ -196,7 +189,7 @@ public class SystemTests
 		Assert.Contains("sound: gift", Play.Do("click " + list + "THEME_QUEST_1/GetButton"));
 		Assert.Equal(hearts + 3, HeartSystem.HeartNum());
 		Assert.Equal(shuffles + 3, MS.ShuffleItem);
-		Assert.True(Shown(list + "THEME_QUEST_1/Complate"));
+		Assert.True(Play.Shown(list + "THEME_QUEST_1/Complate"));
 		Assert.StartsWith("1,0,", PlayerPrefs.GetString("THEMEQUEST"));
 		Assert.Contains("does not answer", Play.Do("click " + list + "THEME_QUEST_1/GetButton"));
 		Play.Do("click " + list + "THEME_QUEST_2/GetButton");   // theme 2 not built: nothing
@@ -205,16 +198,16 @@ public class SystemTests
 		Assert.Equal(hearts + 5, HeartSystem.HeartNum());
 		Assert.Equal("1,0,0,0,0", PlayerPrefs.GetString("SCOREQUEST"));
 		Play.Do("click MainSystem/DAILY_POPUP/MainObject/CLOSE");
-		Assert.False(Shown("MainSystem/DAILY_POPUP"));
+		Assert.False(Play.Shown("MainSystem/DAILY_POPUP"));
 
 		// Nothing new: no badge; a 6000 score finishes the second score quest: the badge is back.
 		GameObject bar = Play.Find("HUD/OPTION");
 		bar.SetActive(false); bar.SetActive(true);
-		Assert.False(Shown(Bar + "DAILY/NOTI"));
+		Assert.False(Play.Shown(Bar + "DAILY/NOTI"));
 		MS.MaxScore = 6000;
 		bar.SetActive(false); bar.SetActive(true);
-		Assert.True(Shown(Bar + "DAILY/NOTI"));
-		Assert.True(Shown(Bar + "DAILY/MARK"));
+		Assert.True(Play.Shown(Bar + "DAILY/NOTI"));
+		Assert.True(Play.Shown(Bar + "DAILY/MARK"));
 	}
 
 	[Fact]
@@ -226,20 +219,20 @@ public class SystemTests
 		Play.Wait(0.6f);
 		Assert.Equal(0.9f, Play.Find("MainSystem/CREDITS_POPUP/MainObject").transform.localScale.x, 2);
 		Assert.Contains("sound: exit", Play.Do("click MainSystem/CREDITS_POPUP/MainObject/CLOSE"));
-		Assert.False(Shown("MainSystem/CREDITS_POPUP"));
+		Assert.False(Play.Shown("MainSystem/CREDITS_POPUP"));
 
 		MS.ComingSoonPopupOpen();
 		Play.Do("click MainSystem/COMINGSOON_POPUP/MainObject/CLOSE");
-		Assert.False(Shown("MainSystem/COMINGSOON_POPUP"));
+		Assert.False(Play.Shown("MainSystem/COMINGSOON_POPUP"));
 		MS.GimmickPopupOpen();
-		Assert.True(Shown("MainSystem/GIMMICK_POPUP"));
+		Assert.True(Play.Shown("MainSystem/GIMMICK_POPUP"));
 		Play.Do("click MainSystem/GIMMICK_POPUP/MainObject/CLOSE");
-		Assert.False(Shown("MainSystem/GIMMICK_POPUP"));
+		Assert.False(Play.Shown("MainSystem/GIMMICK_POPUP"));
 		MS.VIDEO_ERROR_POPUP_OPEN(MainSystem.ERROR_TYPE.NO_AD_ERROR);
 		Assert.Equal(MS.pXmlManager.Get_XmlString("video_error"),
 			Play.Find("MainSystem/VIDEO_ERROR_POPUP/MainObject/ERROR_TEXT").GetComponent<RPGTextMesh>().Text);
 		Play.Do("click MainSystem/VIDEO_ERROR_POPUP/MainObject/CLOSE");
-		Assert.False(Shown("MainSystem/VIDEO_ERROR_POPUP"));
+		Assert.False(Play.Shown("MainSystem/VIDEO_ERROR_POPUP"));
 	}
 
 	[Fact]
@@ -249,16 +242,16 @@ public class SystemTests
 		{
 			Boot(to: "Title");
 			Play.Do("click pf_LOGIN/LoginBtnGuest");
-			Until(() => Shown("MainSystem/LOADING"), 3f);
-			Assert.True(Shown("Waiting/MainObject"));
-			Assert.False(Shown("Waiting/MainObject/Images"));
+			Until(() => Play.Shown("MainSystem/LOADING"), 3f);
+			Assert.True(Play.Shown("Waiting/MainObject"));
+			Assert.False(Play.Shown("Waiting/MainObject/Images"));
 			Play.Wait(0.35f);
-			Assert.True(Shown("Waiting/MainObject/Images/Dots"));
+			Assert.True(Play.Shown("Waiting/MainObject/Images/Dots"));
 			Assert.StartsWith("ヒント", Play.Find("MainSystem/LOADING/INFO/NUTJOB_TEXT").GetComponent<RPGTextMesh>().Text);
 			Until(() => Application.loadedLevelName == "ThemeScene");
 			Play.Wait(0.1f);
-			Assert.False(Shown("MainSystem/LOADING"));
-			Assert.False(Shown("Waiting/MainObject"));
+			Assert.False(Play.Shown("MainSystem/LOADING"));
+			Assert.False(Play.Shown("Waiting/MainObject"));
 		}
 	}
 
@@ -272,7 +265,7 @@ public class SystemTests
 		using (new Settings(language, "off"))
 		{
 			Boot(to: "SPLASH");
-			Until(() => Shown("MapErrorPopup"));
+			Until(() => Play.Shown("MapErrorPopup"));
 			Assert.Equal(mapError, Play.Find("MapErrorPopup/TEXT").GetComponent<tk2dTextMesh>().text);
 
 			GameObject koreanOnlyObject = new GameObject("KOREAN_ONLY");
@@ -337,7 +330,7 @@ public class SystemTests
 		using (new Settings(null, "off"))
 		{
 			Boot(to: "SPLASH");
-			Until(() => Shown("MapErrorPopup"));   // stays in SPLASH, MainSystem built
+			Until(() => Play.Shown("MapErrorPopup"));   // stays in SPLASH, MainSystem built
 			GameObject offer = new GameObject("SPECIAL_OFFER");
 			GameObject main = new GameObject("MainObject");
 			main.transform.parent = offer.transform;
@@ -372,7 +365,7 @@ public class SystemTests
 				Settings.Network(null);
 				Assert.Contains("webview: ", Play.Do("click WEBVIEW/" + method));   // online: the (empty) page opens
 				Settings.Network("off");
-				Assert.False(Shown("MainSystem/VIDEO_ERROR_POPUP"));
+				Assert.False(Play.Shown("MainSystem/VIDEO_ERROR_POPUP"));
 			}
 		}
 	}

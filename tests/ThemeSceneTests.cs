@@ -12,19 +12,7 @@ public class ThemeSceneTests
 
 	// A device with these prefs saved goes from the start to ThemeScene once the persistent objects exist (SPLASH),
 	// loading the profile as the title's guest button does.
-	static string ToThemeScene(Action prefs = null, string data = null)
-	{
-		data = Play.Start(data, false);
-		PlayerPrefs.SetInt("STILLCUT", 1);
-		if (prefs != null) prefs();
-		PlayerPrefs.Save();
-		Application.LoadLevel("INITSCENE");
-		Assert.True(Play.Until(() => MonoSingleton<MainSystem>.inst_noneCreate != null, 5f));
-		Ms.DataLoadInit();
-		Application.LoadLevel("ThemeScene");
-		Assert.True(Play.Until(() => Application.loadedLevelName == "ThemeScene", 2f));
-		return data;
-	}
+	static string ToThemeScene(Action prefs = null, string data = null) { return Play.ToThemeScene(prefs, data, false); }
 
 	// The welcome and daily bonus popups out of the way.
 	static void Seen()
