@@ -17,7 +17,6 @@ namespace Host
 			var cam = Make("Main Camera").AddComponent<Camera>();
 			cam.orthographicSize = 16f;
 			cam.transform.position = new Vector3(0f, 0f, -10f);
-			MakeAudioSystem();	// before ThemeSystem: its Start plays a click
 			var ts = Make("ThemeSystem").AddComponent<ThemeSystem>();
 			GameObject target = ts.gameObject;
 

@@ -11,23 +11,6 @@ namespace Host
 			Engine.RegisterScene("Title", BuildTitle);
 		}
 
-		/// <summary>The scene's sound-effect player (AudioSystem is not kept across scenes): an AudioSource and its clips.</summary>
-		static AudioSystem MakeAudioSystem()
-		{
-			GameObject go = Make("AudioSystem");
-			go.AddComponent<AudioSource>().playOnAwake = false;
-			AudioSystem audio = go.AddComponent<AudioSystem>();
-			audio._click = new AudioClip("click", 0.2f);
-			audio._exit = new AudioClip("exit", 0.2f);
-			audio._Firework = new AudioClip("firework", 1f);
-			audio._CircleFirework = new AudioClip("circle_firework", 1f);
-			audio._PaperFirework = new AudioClip("paper_firework", 1f);
-			audio._PaperFirework2 = new AudioClip("paper_firework2", 1f);
-			audio._Gift = new AudioClip("gift", 1f);
-			audio._BOMB = new AudioClip("bomb", 1f);
-			return audio;
-		}
-
 		static void BuildTitle()
 		{
 			tk2dSprite Art(string name, Transform parent, bool active = true)
@@ -40,7 +23,6 @@ namespace Host
 			}
 
 			Make("Main Camera").AddComponent<Camera>();
-			MakeAudioSystem();
 
 			GameObject sys = Make("TitleSystem");
 			AudioSource bgm = sys.AddComponent<AudioSource>();
