@@ -425,6 +425,13 @@ public class GameManager : MonoBehaviour
 			mouse.StarB = NewObject("StarB", go.transform, Vector3.zero).AddComponent<Spine.Unity.SkeletonAnimation>();
 			mouse.StarC = NewObject("StarC", go.transform, Vector3.zero).AddComponent<Spine.Unity.SkeletonAnimation>();
 		}
+		else if (kind == CAVE)
+		{
+			NewObject("GaugeColor", go.transform, Vector3.zero);
+			GameObject eye = NewObject("Eye", go.transform, Vector3.zero);
+			eye.AddComponent<tk2dSpriteAnimator>();
+			eye.AddComponent<SpiderCaveEye>();
+		}
 		else if (kind == HEATHER || kind == MAYOR)
 		{
 			GameObject frame = NewObject("Frame", NewObject("Body", go.transform, Vector3.zero).transform, Vector3.zero);
