@@ -1373,6 +1373,17 @@ public class GameManager : MonoBehaviour
 		if (bp.frontPanel != null) LeanTween.scale(bp.frontPanel, Vector3.zero, 1f);
 		GameManager1 g = gm1;
 		if (g != null) g.CameraShake();
+		PanelDefinition boss = bp.pnd;
+		StartCoroutine(Hold(() => bp.pnd == boss));
+	}
+
+	// The board waits while a gimmick plays out on it (a boss leaving, a mouse on the move).
+	internal IEnumerator Hold(Func<bool> playing)
+	{
+		busy++;
+		while (playing()) yield return null;
+		busy--;
+		RequestSettle();
 	}
 
 	// The fire launchers: A shoots up the column, B down, C left along the row, D right.

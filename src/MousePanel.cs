@@ -11,7 +11,10 @@ public class MousePanel : PanelDefinition
 	{
 		MouseSpineAnim mouse = bp.frontPanel != null ? bp.frontPanel.GetComponent<MouseSpineAnim>() : null;
 		if (mouse != null && !mouse.isPlay)
+		{
 			mouse.MouseAnim(bp);
+			StartCoroutine(bp.master.gm.Hold(() => mouse.isPlay));
+		}
 		return false;
 	}
 

@@ -83,17 +83,17 @@ public class PanelTests
 	public void J56_five_hits_fire_the_line_and_D_turns_each_move()
 	{
 		ToLevel(45);
-		GamePiece[] row = Enumerable.Range(1, 6).Select(x => Gm.board[x, 5].piece).ToArray();
-		Hit(0, 5, 5);	// A: its row
-		Assert.All(Enumerable.Range(1, 6), x => Assert.NotSame(row[x - 1], Gm.board[x, 5].piece));
 		TurnPanelManager d = Gm.transform.Find("ATTACK_D(Clone)").GetComponent<TurnPanelManager>();
 		Assert.True(d.isHorizontal);
-		Move();
+		Move();	// D turns as the move is made, before anything falls
 		Assert.False(d.isHorizontal);
 		GamePiece bottom = Gm.board[7, 0].piece, top = Gm.board[7, 7].piece;
 		Hit(7, 2, 5);	// D, turned: its column
 		Assert.NotSame(bottom, Gm.board[7, 0].piece);
 		Assert.NotSame(top, Gm.board[7, 7].piece);
+		GamePiece[] row = Enumerable.Range(1, 6).Select(x => Gm.board[x, 5].piece).ToArray();
+		Hit(0, 5, 5);	// A: its row
+		Assert.All(Enumerable.Range(1, 6), x => Assert.NotSame(row[x - 1], Gm.board[x, 5].piece));
 	}
 
 	[Fact]
@@ -219,9 +219,7 @@ public class PanelTests
 			Assert.Equal(".[" + boss + ":13]", Cell(3, 5));
 			Assert.Equal(locks + 1, Count(lockKind));	// the Mayor freezes a cell, Heather webs one
 			P(3, 5).durability = 0;
-			Hit(3, 5);
-			Play.Wait(1.2f);
-			Assert.True(Still());
+			Hit(3, 5);	// the board waits for it to leave
 			Assert.All(new[] { (3, 5), (4, 5), (3, 4), (4, 4) }, c => Assert.Equal(0, Kind(c.Item1, c.Item2)));
 			Assert.Equal(1, Goal(0));
 		}
@@ -286,7 +284,7 @@ public class PanelTests
 			Board at = Gm.board.Cast<Board>().Single(c => Array.IndexOf(Gm.panelTypes, c.panel.pnd) == 17);
 			int durability = at.panel.durability;
 			at.SplashDamage();
-			Assert.True(Play.Until(() => Gm.canMove && Still(), 5f));
+			Assert.True(Still());	// the board waits for the mouse's jump
 			Assert.Equal(0, Array.IndexOf(Gm.panelTypes, at.panel.pnd));	// it left the cell
 			Assert.True(Count(17) == 0 || Gm.board.Cast<Board>().Single(c => Array.IndexOf(Gm.panelTypes, c.panel.pnd) == 17).panel.durability < durability);
 		}
