@@ -9,7 +9,7 @@ using Xunit;
 // loads the next level (MainSystem.Level set, GameScene loaded). Played through the builders and typed commands.
 public class GameSceneTests
 {
-	const string Goal0 = "TOP/MISSION/MISSION_0/", Moves = "TOP/MOVES/COUNT", Items = "BOTTOM/ITEMS/", TopItems = "TOP/TOP_ITEMS/";
+	const string Goal0 = "PLAY/TOP/MISSION/MISSION_0/", Moves = "PLAY/TOP/MOVES/COUNT", Items = "PLAY/BOTTOM/ITEMS/", TopItems = "PLAY/TOP/TOP_ITEMS/";
 	static MainSystem Ms { get { return MonoSingleton<MainSystem>.inst; } }
 	static GameManager1 Game { get { return MonoSingleton<GameManager1>.inst; } }
 
@@ -100,9 +100,9 @@ public class GameSceneTests
 		Assert.Equal(1, PlayerPrefs.GetInt("TUTO_1"));
 		Assert.Equal("10", Text(Goal0 + "S/COUNT"));
 		Assert.Equal("goal_6", Play.Find(Goal0 + "ICON").GetComponent<tk2dSprite>().CurrentSprite.name);
-		Assert.False(Play.Shown("TOP/MISSION/MISSION_1"));
+		Assert.False(Play.Shown("PLAY/TOP/MISSION/MISSION_1"));
 		Assert.Equal("26", Text(Moves));
-		Assert.Equal("0", Text("TOP/SCORE"));
+		Assert.Equal("0", Text("PLAY/TOP/SCORE"));
 		string swap = FindSwap(Grid(), true);
 		Assert.Contains("does not take", Play.Do("swap " + swap));
 
@@ -115,8 +115,8 @@ public class GameSceneTests
 		// Three goals, and a tutorial seen before is not shown again.
 		ToGameScene(11, () => PlayerPrefs.SetInt("ITEMTUTO_11", 1));
 		Assert.True(Playable());
-		for (int i = 0; i < 3; i++) Assert.Equal("18", Text("TOP/MISSION/MISSION_" + i + "/S/COUNT"));
-		Assert.False(Play.Shown("TOP/MISSION/MISSION_3"));
+		for (int i = 0; i < 3; i++) Assert.Equal("18", Text("PLAY/TOP/MISSION/MISSION_" + i + "/S/COUNT"));
+		Assert.False(Play.Shown("PLAY/TOP/MISSION/MISSION_3"));
 		Assert.False(Play.Shown("ITEM_TUTO"));
 	}
 
@@ -130,7 +130,7 @@ public class GameSceneTests
 		Assert.Equal("26", Text(Moves));
 		Assert.Contains("stayed", Play.Do("swap " + FindSwap(Grid(), true)));
 		Assert.Equal("25", Text(Moves));
-		Assert.True(int.Parse(Text("TOP/SCORE")) >= 30);
+		Assert.True(int.Parse(Text("PLAY/TOP/SCORE")) >= 30);
 
 		LevelManager.inst.SetRankMode(RankMode.eTime);
 		Assert.Contains("stayed", Play.Do("swap " + FindSwap(Grid(), true)));
@@ -295,11 +295,11 @@ public class GameSceneTests
 		Assert.Contains("stayed", Play.Do("swap 2 1 2 0"));
 		Assert.Equal("pur|", Grid()[2, 0]);
 
-		int score = int.Parse(Text("TOP/SCORE"));
+		int score = int.Parse(Text("PLAY/TOP/SCORE"));
 		Deal((0, 0, 6, 0), (1, 0, 6, 0), (2, 1, 6, 2));
 		Assert.Equal("pur|", Grid()[2, 1]);
 		Assert.Contains("stayed", Play.Do("swap 2 1 2 0"));
-		Assert.True(int.Parse(Text("TOP/SCORE")) >= score + 20 + 7 * 50);	// two pieces of the line, the column at 50 each
+		Assert.True(int.Parse(Text("PLAY/TOP/SCORE")) >= score + 20 + 7 * 50);	// two pieces of the line, the column at 50 each
 	}
 
 	[Fact]
@@ -309,9 +309,9 @@ public class GameSceneTests
 		Assert.True(Playable());
 		// Row 0 reads 6 6 5 with a 6 above the 5; row 1 starts 5 5: once row 0 goes, those fall into a line.
 		Deal((0, 0, 6, 0), (1, 0, 6, 0), (2, 1, 6, 0), (2, 0, 5, 0), (0, 1, 5, 0), (1, 1, 5, 0));
-		int score = int.Parse(Text("TOP/SCORE"));
+		int score = int.Parse(Text("PLAY/TOP/SCORE"));
 		Assert.Contains("stayed", Play.Do("swap 2 1 2 0"));
 		Assert.Equal("25", Text(Moves));
-		Assert.True(int.Parse(Text("TOP/SCORE")) >= score + 60);
+		Assert.True(int.Parse(Text("PLAY/TOP/SCORE")) >= score + 60);
 	}
 }

@@ -217,6 +217,7 @@ public class PanelTests
 			int locks = Count(lockKind);
 			Hit(3, 5);
 			Assert.Equal(".[" + boss + ":13]", Cell(3, 5));
+			Assert.Equal(13 / 14f, P(3, 5).frontPanel.transform.Find("Body/Frame").GetComponent<tk2dUIProgressBar>().Value);
 			Assert.Equal(locks + 1, Count(lockKind));	// the Mayor freezes a cell, Heather webs one
 			P(3, 5).durability = 0;
 			Hit(3, 5);	// the board waits for it to leave
@@ -268,7 +269,7 @@ public class PanelTests
 		Turn();	// out at the top
 		Assert.True(Play.Until(() => Play.Find("MainSystem/MOVESUP_POPUP") != null, 10f));	// lost: the offer of more moves
 		Assert.True(Game.isBeeUpFailed);
-		Assert.Equal("0", Play.Find("TOP/MOVES/COUNT").GetComponent<tk2dTextMesh>().text);
+		Assert.Equal("0", Play.Find("PLAY/TOP/MOVES/COUNT").GetComponent<tk2dTextMesh>().text);
 	}
 
 	[Fact]

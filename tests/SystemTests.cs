@@ -104,7 +104,7 @@ public class SystemTests
 
 		// In a level the bar holds the lobby button.
 		ToGame();
-		Play.Do("click TOP/OPTION/LOBBY");
+		Play.Do("click PLAY/TOP/OPTION/LOBBY");
 		Until(() => Application.loadedLevelName == "ThemeScene");
 	}
 

@@ -96,9 +96,11 @@ namespace Host
 			game.NoMatchItem.SetActive(false);
 
 			// The top bar: the goals, the moves, the score, shuffle and +5 moves, hearts, gems and options.
-			GameObject top = Make("TOP");
+			// PLAY holds the top bar and the board items: the result boards move its TOP and BOTTOM out.
+			GameObject play = Make("PLAY");
+			game.TOP_PANEL = play;
+			GameObject top = Make("TOP", play.transform);
 			top.transform.localPosition = new Vector3(0f, 13f, 0f);
-			game.TOP_PANEL = top;
 			BuildMissionBar(game, top.transform);
 
 			Moves moves = Make("MOVES", top.transform).AddComponent<Moves>();
@@ -122,7 +124,7 @@ namespace Host
 
 			// The six board items below the board, named by index, each with its stock; the helper shown while one is
 			// selected tells what it does and cancels it.
-			GameObject bottom = Make("BOTTOM");
+			GameObject bottom = Make("BOTTOM", play.transform);
 			bottom.transform.localPosition = new Vector3(0f, -15f, 0f);
 			ItemManager items = Make("ITEMS", bottom.transform).AddComponent<ItemManager>();
 			items.ItemObjectArray = new GameObject[6];
