@@ -47,6 +47,9 @@ public class BoardPanel
 			return;
 		BEEUP_Manager bee = frontPanel != null ? frontPanel.GetComponent<BEEUP_Manager>() : null;
 		if (bee != null) bee.Damage();
+		// a boss's frame shows what it has left, as its frame manager does when it starts
+		Transform frame = frontPanel != null && (pnd is MayorPanel || pnd is HeatherPanel) ? frontPanel.transform.Find("Body/Frame") : null;
+		if (frame != null) frame.GetComponent<tk2dUIProgressBar>().Value = durability / 14f;
 		master.gm.BoardChanged();
 		if (pnd == before && durability < 0 && !(pnd is BasicPanel))
 			Break();

@@ -1148,6 +1148,10 @@ public class GameManager : MonoBehaviour
 			// a bee that got away is not one of the goal's
 			if (goal == 'q') g.DesCount1[i] = beesDown;
 			else if (left >= 0) g.DesCount1[i] = Math.Max(0, g.MissionCount1[i] - left);
+			else continue;
+			// the goal's count on the top bar shows what is left of it
+			tk2dTextMesh count = new[] { g.DesMissionCount01, g.DesMissionCount02, g.DesMissionCount03, g.DesMissionCount04 }[i];
+			if (count != null) count.SetText(Math.Max(0, g.MissionCount1[i] - g.DesCount1[i]).ToString());
 		}
 	}
 

@@ -166,6 +166,7 @@ public class PanelTests
 		Assert.Contains("touched", Play.Do("tap 2 5"));
 		Assert.Equal(0, Kind(2, 5));
 		Assert.Equal(1, Goal(0));
+		Assert.Equal("3", Game.DesMissionCount01.text);	// the goal's count on the top bar
 		Hit(5, 5, 2);
 		Game.m_moveCheck.MoveCount = 1;
 		Move();
