@@ -44,7 +44,7 @@ namespace Host
 		static GameObject NoticeArt(string name, Transform parent)
 		{
 			GameObject go = Make(name, parent);
-			go.AddComponent<tk2dSprite>().Collection.spriteNames.Add(name);
+			Sprite(go, name);
 			return go;
 		}
 

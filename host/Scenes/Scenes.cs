@@ -25,6 +25,14 @@ namespace Host
 			return item;
 		}
 
+		// A sprite whose collection holds these names, showing the first.
+		static tk2dSprite Sprite(GameObject go, params string[] names)
+		{
+			tk2dSprite sprite = go.AddComponent<tk2dSprite>();
+			sprite.Collection.spriteNames.AddRange(names);
+			return sprite;
+		}
+
 		// A new object under parent, or a root.
 		static GameObject Make(string name, Transform parent = null)
 		{

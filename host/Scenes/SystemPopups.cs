@@ -113,7 +113,7 @@ namespace Host
 			GameObject entry = Make(name, parent);
 			SysText("NUTJOB_TEXT", entry.transform, 1f, new Vector2(10, 1.5f));
 			tk2dUIItem get = Button("GetButton", entry.transform, null, null);
-			SysSprite(get.gameObject, "button_mission_get", "button_mission_get_0");
+			Sprite(get.gameObject, "button_mission_get", "button_mission_get_0");
 			Make("Complate", entry.transform).SetActive(false);
 			return entry;
 		}
@@ -130,7 +130,7 @@ namespace Host
 
 			GameObject info = Make("INFO", loading.transform);
 			LoadingInfo tip = info.AddComponent<LoadingInfo>();
-			tip.InfoImg = SysSprite(Make("ITEM", info.transform), "item_02", "item_03", "item_04", "item_05", "item_06", "item_08");
+			tip.InfoImg = Sprite(Make("ITEM", info.transform), "item_02", "item_03", "item_04", "item_05", "item_06", "item_08");
 			tip.InfoText = SysText("NUTJOB_TEXT", info.transform, 1.2f, new Vector2(14, 2));
 
 			GameObject theme = Make("THEME", loading.transform);
@@ -140,7 +140,7 @@ namespace Host
 
 			GameObject noad = Make("NOAD", loading.transform);
 			noadScript message = noad.AddComponent<noadScript>();
-			message.text = SysSprite(Make("TEXT_IMG", noad.transform), "text_loading");
+			message.text = Sprite(Make("TEXT_IMG", noad.transform), "text_loading");
 			message.fontText = Make("TEXT", noad.transform).AddComponent<tk2dTextMesh>();
 			loading.SetActive(false);
 			return loading;
@@ -166,8 +166,8 @@ namespace Host
 			Transform optionButton = Button("OPTION_BTN", bar.transform, null, null).transform;
 			Transform pause = Button("PAUSE", optionButton, null, null).transform;
 			foreach (string name in new[] { "CREDITS", "EXIT", "FACEBOOK", "INIT" }) Button(name, pause, null, null);
-			SysSprite(Button("BGM", pause, null, null).gameObject, "menu_sound_on", "menu_sound_off");
-			SysSprite(Button("SOUNDFX", pause, null, null).gameObject, "menu_soundfx_on", "menu_soundfx_off");
+			Sprite(Button("BGM", pause, null, null).gameObject, "menu_sound_on", "menu_sound_off");
+			Sprite(Button("SOUNDFX", pause, null, null).gameObject, "menu_soundfx_on", "menu_soundfx_off");
 			pause.gameObject.SetActive(false);
 
 			GameManager1 game = inGame ? Object.FindObjectOfType<GameManager1>() : null;
@@ -191,19 +191,11 @@ namespace Host
 			return go;
 		}
 
-		// A sprite whose collection holds these names, showing the first.
-		static tk2dSprite SysSprite(GameObject go, params string[] names)
-		{
-			tk2dSprite sprite = go.AddComponent<tk2dSprite>();
-			sprite.Collection.spriteNames.AddRange(names);
-			return sprite;
-		}
-
 		// A text image with its Chinese version beside it, swapped in by TextImageChanger.
 		static tk2dSprite SysTitle(string name, Transform parent, string sprite)
 		{
 			GameObject go = Make(name, parent);
-			tk2dSprite image = SysSprite(go, sprite, sprite + "_zh_cn");
+			tk2dSprite image = Sprite(go, sprite, sprite + "_zh_cn");
 			go.AddComponent<TextImageChanger>();
 			return image;
 		}

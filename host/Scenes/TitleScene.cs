@@ -16,10 +16,8 @@ namespace Host
 			tk2dSprite Art(string name, Transform parent, bool active = true)
 			{
 				GameObject go = Make(name, parent);
-				tk2dSprite sprite = go.AddComponent<tk2dSprite>();
-				sprite.Collection.spriteNames.Add(name);
 				go.SetActive(active);
-				return sprite;
+				return Sprite(go, name);
 			}
 
 			Make("Main Camera").AddComponent<Camera>();
