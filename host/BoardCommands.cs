@@ -18,6 +18,7 @@ namespace Host
 			GameManager gm = UnityEngine.Object.FindObjectOfType<GameManager>();
 			if (n == null) { Console.WriteLine("usage: swap X1 Y1 X2 Y2"); return; }
 			if (gm == null) { Console.WriteLine("no board on screen"); return; }
+			if (Covered(gm, n[0], n[1])) return;
 			GamePiece a = PieceAt(gm, n[0], n[1]), b = PieceAt(gm, n[2], n[3]);
 			if (!gm.DragPiece(n[0], n[1], n[2], n[3])) { Console.WriteLine("the board does not take that swap"); return; }
 			WatchBoard(gm);
@@ -32,6 +33,7 @@ namespace Host
 			GameManager gm = UnityEngine.Object.FindObjectOfType<GameManager>();
 			if (n == null) { Console.WriteLine("usage: tap X Y"); return; }
 			if (gm == null) { Console.WriteLine("no board on screen"); return; }
+			if (Covered(gm, n[0], n[1])) return;
 			MainSystem ms = MonoSingleton<MainSystem>.inst_noneCreate;
 			int item = ms != null ? ms.iSelectedItem : -1;
 			if (!gm.TapCell(n[0], n[1])) { Console.WriteLine("nothing happens"); return; }
@@ -40,6 +42,17 @@ namespace Host
 			if (item < 0) Console.WriteLine("touched " + cell);
 			else if (ms.iSelectedItem == item) Console.WriteLine("item " + item + " took " + cell + ": it waits for another touch");
 			else Console.WriteLine("used item " + item + " at " + cell);
+		}
+
+		// A button in front of the cell (a popup's backdrop) takes the finger instead of the board.
+		static bool Covered(GameManager gm, int x, int y)
+		{
+			if (x < 0 || y < 0 || x >= gm.boardWidth || y >= gm.boardHeight) return false;
+			Vector3 cell = gm.board[x, y].position;
+			tk2dUIItem item = ItemAt(cell);
+			if (item == null || item.transform.position.z >= cell.z) return false;
+			Console.WriteLine("the touch lands on " + item.name);
+			return true;
 		}
 
 		[Command("board")]

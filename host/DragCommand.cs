@@ -35,8 +35,12 @@ namespace Host
 		static tk2dUIItem ItemAt(float x, float y)
 		{
 			Camera cam = Camera.main;
-			if (cam == null) return null;
-			Vector3 w = cam.ScreenToWorldPoint(new Vector3(x, y, 0f));
+			return cam == null ? null : ItemAt(cam.ScreenToWorldPoint(new Vector3(x, y, 0f)));
+		}
+
+		// The front-most button whose box holds the world point w (x and y).
+		static tk2dUIItem ItemAt(Vector3 w)
+		{
 			tk2dUIItem best = null;
 			float bestZ = float.MaxValue;
 			foreach (var item in UnityEngine.Object.FindObjectsOfType<tk2dUIItem>())

@@ -244,11 +244,12 @@ public class GameEndTests
 	{
 		ToGame(1);
 		Click(Result + "PAUSE");
-		Assert.True(Play.Shown(Result + "PAUSE_BACK"));
 		Assert.True(Play.Shown(Result + "PAUSE_OPTION"));
+		Assert.Contains("lands on PAUSE_BACK", Play.Do("swap 0 0 1 0"));	// the board takes no touch while paused
 		Click(Result + "PAUSE_OPTION/RESUME");
 		Assert.False(Play.Shown(Result + "PAUSE_OPTION"));
 		Assert.False(Play.Shown(Result + "PAUSE_BACK"));
+		Assert.Matches("stayed|went back", Play.Do("swap 0 0 1 0"));
 		Play.Do("key escape");		// the back key pauses too, and resumes
 		Assert.True(Play.Shown(Result + "PAUSE_OPTION"));
 		Play.Do("key escape");

@@ -77,9 +77,12 @@ namespace Host
 			Button("OK", game.CompletePopup.transform, target, "CompleteClick");
 			game.CompletePopup.SetActive(false);
 
-			// Pause: the button opens a backdrop and the panel; RESUME closes them, RETRY and HOME leave the level.
+			// Pause: the button opens a backdrop and the panel; RESUME closes them, RETRY and HOME leave the level. The
+			// backdrop covers the screen in front of the board and takes its touches.
 			Button("PAUSE", root, target, "PauseOn");
-			game.PauseBack = Make("PAUSE_BACK", root);
+			game.PauseBack = Button("PAUSE_BACK", root, null, null).gameObject;
+			game.PauseBack.transform.localPosition = new Vector3(0f, 0f, -50f);
+			game.PauseBack.AddComponent<BoxCollider>().size = new Vector3(1000f, 1000f, 1f);
 			game.PauseBack.SetActive(false);
 			game.PauseOption = Make("PAUSE_OPTION", root);
 			Button("RESUME", game.PauseOption.transform, target, "PauseOff");
