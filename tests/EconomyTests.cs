@@ -102,11 +102,15 @@ public class EconomyTests
 		Click("HUD/HEART");
 		Play.Wait(0.5f);
 		Assert.True(Play.Shown("MainSystem/SHOP_POPUP"));
+		Assert.False(Play.Shown(Shop + "ITEM") || Play.Shown(Shop + "PACKAGE"));	// the heart tab's page only
 
 		Click(Shop + "HEART/0");		// 5 hearts for 50
+		Click(Shop + "TAP_BUTTON/ITEM_TAB");
+		Assert.False(Play.Shown(Shop + "HEART"));
 		Click(Shop + "ITEM/ITEM0/0");		// 3 of item 0 for 25
 		Click(Shop + "ITEM/ITEM6/1");		// 7 Shuffle for 50
 		Click(Shop + "ITEM/ITEM7/2");		// 12 MoveUp for 150
+		Click(Shop + "TAP_BUTTON/PACKAGE_TAB");
 		Click(Shop + "PACKAGE/0");		// 5 hearts and 1 of items 0-5 for 100
 		Play.Wait(0.5f);
 		Assert.Equal(25, PlayerPrefs.GetInt("gemcount"));
@@ -116,7 +120,9 @@ public class EconomyTests
 		Assert.Equal(7, PlayerPrefs.GetInt("ShuffleItem"));
 		Assert.Equal(12, PlayerPrefs.GetInt("MoveUpItem"));
 
+		Click(Shop + "TAP_BUTTON/HEART_TAB");
 		Click(Shop + "HEART/1");		// 150: too few gems, the gem popup instead
+		Click(Shop + "TAP_BUTTON/ITEM_TAB");
 		Click(Shop + "ITEM/ITEM1/0");		// 50
 		Play.Wait(0.5f);
 		Assert.True(Play.Shown("MainSystem/GEM_POPUP"));
@@ -153,6 +159,7 @@ public class EconomyTests
 		string data = ToThemeScene();
 		Click("HUD/HEART");
 		Play.Wait(0.5f);
+		Click(Shop + "TAP_BUTTON/PACKAGE_TAB");
 		Click(Shop + "PACKAGE/4");
 		Assert.False(Play.Shown(Shop + "PACKAGE/4"));
 		Assert.Equal(1, PlayerPrefs.GetInt("noad"));
@@ -161,6 +168,7 @@ public class EconomyTests
 		ToThemeScene(null, data);
 		Click("HUD/HEART");
 		Play.Wait(0.5f);
+		Click(Shop + "TAP_BUTTON/PACKAGE_TAB");
 		Assert.False(Play.Shown(Shop + "PACKAGE/4"));
 	}
 

@@ -17,8 +17,7 @@ namespace Host
 			ShopSystem shop = shopGo.AddComponent<ShopSystem>();
 			Transform main = Make("MainObject", shopGo.transform).transform;
 			Transform tabs = Make("TAP_BUTTON", main).transform;
-			tabs.gameObject.AddComponent<tk2dUIToggleButtonGroup>();
-			foreach (string tab in new[] { "HEART_TAB", "ITEM_TAB", "PACKAGE_TAB" }) Make(tab, tabs);
+			tk2dUIToggleButtonGroup group = tabs.gameObject.AddComponent<tk2dUIToggleButtonGroup>();
 			Button("CLOSE", main, target, "ShopClose");
 			Transform hearts = Make("HEART", main).transform;
 			shop.Heart_Inapp = new tk2dUIItem[4];
@@ -33,6 +32,14 @@ namespace Host
 			Transform packages = Make("PACKAGE", main).transform;
 			for (int i = 0; i < 5; i++) Button(i.ToString(), packages, shopGo, "InappBuyPackage");
 			shop.NOAD_BUTTON = packages.Find("4").gameObject;
+			// One tab a page, in ShopTapType's order; a tab's on-state is its page.
+			string[] pages = { "HEART", "ITEM", "PACKAGE" };
+			group.toggleBtns = new tk2dUIToggleButton[pages.Length];
+			for (int i = 0; i < pages.Length; i++)
+			{
+				group.toggleBtns[i] = Button(pages[i] + "_TAB", tabs, null, null).gameObject.AddComponent<tk2dUIToggleButton>();
+				group.toggleBtns[i].onStateGO = main.Find(pages[i]).gameObject;
+			}
 			shopGo.SetActive(false);
 			ms.ShopObject = shopGo;
 
