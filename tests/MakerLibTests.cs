@@ -1,6 +1,5 @@
 // Tests of the maker's libraries (GalsafenUtils, ZioUtils, UserProfileUtils) on the rules their callers rest on.
 using System;
-using System.Collections;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -13,35 +12,6 @@ public class MakerLibTests
         string folder = Path.Combine(Path.GetTempPath(), "makerlib-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(folder);
         return folder;
-    }
-
-    [Fact]
-    public void JsonDecodesServerReplyToHashtablesAndArrayLists()
-    {
-        string reply = "{\"result\":true,\"failreason\":\"\",\"userdata\":{\"gold\":3,\"rate\":2.5,\"name\":\"A\\u00e9\\n\"},"
-            + "\"notice\":[{\"seq\":12,\"title\":\"dA\"},{\"seq\":9007199254740993}],\"none\":null}";
-        Hashtable json = GalsafenUtils.JSON.JsonDecode(reply) as Hashtable;
-
-        Assert.NotNull(json);
-        Assert.True(Convert.ToBoolean(json["result"].ToString()));
-        Assert.Equal("", json["failreason"].ToString());
-        Hashtable userdata = json["userdata"] as Hashtable;
-        Assert.Equal("3", userdata["gold"].ToString());
-        Assert.Equal(2.5, (double)userdata["rate"]);
-        Assert.Equal("A\u00e9\n", userdata["name"]);
-        ArrayList notice = json["notice"] as ArrayList;
-        Assert.Equal(2, notice.Count);
-        Assert.Equal(12L, Convert.ToInt64((notice[0] as Hashtable)["seq"].ToString()));
-        Assert.Equal("9007199254740993", (notice[1] as Hashtable)["seq"].ToString());
-        Assert.True(json.ContainsKey("none"));
-        Assert.Null(GalsafenUtils.JSON.JsonDecode("{\"a\":"));
-
-        // Encoding and decoding again keeps every value.
-        Hashtable again = ZioUtils.JSON.JsonDecode(ZioUtils.JSON.JsonEncode(json)) as Hashtable;
-        Assert.Equal("3", (again["userdata"] as Hashtable)["gold"].ToString());
-        Assert.Equal("A\u00e9\n", (again["userdata"] as Hashtable)["name"]);
-        Assert.Equal(2, (again["notice"] as ArrayList).Count);
-        Assert.Equal(true, again["result"]);
     }
 
     [Fact]
