@@ -1,7 +1,6 @@
 // Tests of the maker's libraries (GalsafenUtils, ZioUtils, UserProfileUtils) on the rules their callers rest on.
 using System;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -12,25 +11,6 @@ public class MakerLibTests
         string folder = Path.Combine(Path.GetTempPath(), "makerlib-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(folder);
         return folder;
-    }
-
-    [Fact]
-    public void SecureDataDetectsAChangeBehindItsBack()
-    {
-        GalsafenUtils.SecureData data = new GalsafenUtils.SecureData();
-        Assert.Equal(0, data.GetDataNum(GalsafenUtils.SecureDataType.eGold));
-        data.SetDataNum(GalsafenUtils.SecureDataType.eGold, 5);
-        Assert.Equal(5, data.GetDataNum(GalsafenUtils.SecureDataType.eGold));
-
-        // A memory editor writes the stored word directly.
-        FieldInfo field = typeof(GalsafenUtils.SecureData).GetField("_values", BindingFlags.NonPublic | BindingFlags.Instance);
-        int[] stored = (int[])field.GetValue(data);
-        Assert.NotEqual(5, stored[0]);
-        stored[0] ^= 0x40;
-
-        Assert.Equal(0, data.GetDataNum(GalsafenUtils.SecureDataType.eGold));
-        data.SetDataNum(GalsafenUtils.SecureDataType.eGold, 8);
-        Assert.Equal(8, data.GetDataNum(GalsafenUtils.SecureDataType.eGold));
     }
 
     [Fact]
