@@ -2336,7 +2336,7 @@ public class GameManager1 : MonoSingleton<GameManager1>
 	private void ReGame()
 	{
         Time.timeScale = 1.0f;
-        StartCoroutine("StartLoading", "GameScene");
+        MonoSingleton<MainSystem>.inst.StartCoroutine("StartLoad", "GameScene");
 	}
 
 	/// <summary>
@@ -2349,7 +2349,7 @@ public class GameManager1 : MonoSingleton<GameManager1>
 
         yield return new WaitForSeconds(1.0f);
 
-		StartCoroutine("StartLoading", "GameScene");
+		MonoSingleton<MainSystem>.inst.StartCoroutine("StartLoad", "GameScene");
 	}
 
     void OnFinishRetryAd(bool bSuccess)

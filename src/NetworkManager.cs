@@ -82,7 +82,6 @@ public class NetworkManager : MonoSingleton<NetworkManager> {
 
     public bool IsRetryPopupOpen()
     {
-        // Throws if the fail popup reference was never assigned.
         return cNetworkFailPopup_.activeSelf;
     }
 
@@ -250,7 +249,7 @@ public class NetworkManager : MonoSingleton<NetworkManager> {
         OpenNetworkFailPopup();
     }
     /// <summary>
-    /// 네트워크 실패 팝업의 콜백을 설정한다.
+    /// 네트워크 실패 팝업의 콜백을 설정하고 팝업을 연다.
     /// </summary>
     public void OpenNetworkFailPopup(Callback cRetryCallback, Callback cOkCallback)
     {
