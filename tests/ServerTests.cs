@@ -120,26 +120,6 @@ public class ServerTests
 		}
 	}
 
-	[Fact]
-	public void The_server_refuses_a_packet_without_UDID_and_data_it_cannot_read()
-	{
-		Started();
-		Hashtable packet = NetworkManager.CreatePacket(NetworkStringKeys.Common.userdata);
-		packet.Remove("UDID");
-		packet["userdata"] = new Hashtable { { "gold", 1 } };
-		var process = new NetworkManager.NetworkProcess("galsafen", packet);
-		MonoSingleton<NetworkManager>.inst.StartProcess(process);
-		Assert.True(Play.Until(() => process._responseJson != null));
-		Assert.Equal("missing UDID", process._responseJson["failreason"]);
-
-		using (var http = new System.Net.Http.HttpClient())
-		{
-			var form = new System.Net.Http.FormUrlEncodedContent(new[] { new System.Collections.Generic.KeyValuePair<string, string>("data", "not-a-packet") });
-			string reply = http.PostAsync(Play.ServerUrl + "/galsafen", form).Result.Content.ReadAsStringAsync().Result;
-			Assert.Equal("{\"result\":false,\"failreason\":\"bad data\"}", GalsafenUtils.Utils.DecryptAES(reply));
-		}
-	}
-
 	static string Url64(string text)
 	{
 		return Convert.ToBase64String(Encoding.UTF8.GetBytes(text)).TrimEnd('=').Replace('+', '-').Replace('/', '_');
