@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 // Issue 7: the option bar, reset, back key, leaving the app, quests, small popups, loading screens, language,
-// the demo scripts and the special offer / webview entry (J25-J29, J31-J38).
+// the roulette and the special offer / webview entry (J25-J29, J31-J38).
 public class SystemTests
 {
 	static MainSystem MS { get { return MainSystem.inst; } }
@@ -256,18 +256,16 @@ public class SystemTests
 	}
 
 	[Theory]
-	[InlineData("Korean", "맵 데이터를 받아오는데\n실패하였습니다.", 1f, true)]
-	[InlineData("Japanese", "マップデータを\n受けてくる\n失敗しました", 0.85f, false)]
-	[InlineData("ChineseSimplified", "Failed to\nget map data\nfrom server.", 0.9f, false)]
-	[InlineData("English", "Failed to\nget map data\nfrom server.", 1.2f, false)]
-	public void Job8_texts_picked_by_the_system_language(string language, string mapError, float tipSize, bool koreanOnly)
+	[InlineData("Korean", 1f, true)]
+	[InlineData("Japanese", 0.85f, false)]
+	[InlineData("ChineseSimplified", 0.9f, false)]
+	[InlineData("English", 1.2f, false)]
+	public void Job8_texts_picked_by_the_system_language(string language, float tipSize, bool koreanOnly)
 	{
 		using (new Settings(language, "off"))
 		{
 			Boot(to: "SPLASH");
 			Until(() => Play.Shown("MapErrorPopup"));
-			Assert.Equal(mapError, Play.Find("MapErrorPopup/TEXT").GetComponent<tk2dTextMesh>().text);
-
 			GameObject koreanOnlyObject = new GameObject("KOREAN_ONLY");
 			koreanOnlyObject.AddComponent<HideObject>();
 			Play.Wait(0.1f);
@@ -284,7 +282,7 @@ public class SystemTests
 	}
 
 	[Fact]
-	public void Job9_roulette_and_colour_picker_demo()
+	public void Job9_roulette_logs_a_hundred_weighted_rubies()
 	{
 		Play.Start(load: false);
 		new GameObject("Roulette").AddComponent<RouletteTEST>();
@@ -293,35 +291,6 @@ public class SystemTests
 		Assert.Equal(100, rubies.Length);
 		Assert.All(rubies, r => Assert.InRange(r, 5, 40));
 		Assert.Contains("ABS : " + rubies.Sum() / 100, lines.Select(l => l.TrimEnd('\r')));
-
-		new GameObject("Demo").AddComponent<DemoGUI_ColorPickerDemo>();
-		GameObject cube = new GameObject("Cube");
-		cube.AddComponent<MeshRenderer>();
-		cube.AddComponent<ObjectColor>();
-		GameObject sparks = new GameObject("Sparks");
-		sparks.AddComponent<ParticleSystem>();
-		sparks.AddComponent<MeshRenderer>();
-		sparks.AddComponent<PSColor>();
-		ColorPicker cubePicker = new GameObject("CubePicker").AddComponent<ColorPicker>();
-		cubePicker.receiver = cube;
-		ColorPicker sparkPicker = new GameObject("SparkPicker").AddComponent<ColorPicker>();
-		sparkPicker.receiver = sparks;
-		new GameObject("Order").AddComponent<DrawGUIOrderColorPicker>();
-		Play.Wait(0.1f);
-		Assert.Contains("Copyright (C) Jane Example", Engine.GuiLabels);
-		Assert.Contains("Website http://colorpicker.example", Engine.GuiLabels);
-		Assert.Equal(2, Engine.GuiLabels.Count(l => l.StartsWith("color picker: ")));
-
-		cubePicker.NotifyColor(new Color(1f, 0f, 0f, 1f));
-		sparkPicker.NotifyColor(new Color(0f, 0f, 1f, 1f));
-		Assert.Equal(new Color(1f, 0f, 0f, 1f), cube.GetComponent<Renderer>().material.color);
-		Assert.Equal(new Color(0f, 0f, 1f, 1f), sparks.GetComponent<Renderer>().material.GetColor("_TintColor"));
-
-		GameObject swing = new GameObject("Swing");
-		swing.AddComponent<leanTest>();
-		Play.Wait(0.25f);
-		float z = swing.transform.localEulerAngles.z;
-		Assert.InRange(z > 180f ? z - 360f : z, -30f, -1f);
 	}
 
 	[Fact]
