@@ -1,17 +1,11 @@
-// Stands in for the ColorPicker asset: an on-screen picker that tells its receiver object the colour chosen.
+// Stands in for the ColorPicker asset: an on-screen picker showing the colour it holds.
 using UnityEngine;
 
 public class ColorPicker : MonoBehaviour
 {
-	public GameObject receiver;   // gets OnSetColor(Color); at start it is asked OnGetColor(ColorPicker) for its colour
 	public bool useExternalDrawer;
 	public int drawOrder;
 	Color setColor = Color.white;
-
-	void Start()
-	{
-		if (receiver != null) Messages.Send(receiver, "OnGetColor", this);
-	}
 
 	void OnGUI()
 	{
@@ -27,6 +21,5 @@ public class ColorPicker : MonoBehaviour
 	public void NotifyColor(Color color)
 	{
 		setColor = color;
-		if (receiver != null) Messages.Send(receiver, "OnSetColor", color);
 	}
 }

@@ -49,10 +49,9 @@ namespace Spine
 	public class Skeleton
 	{
 		internal readonly SkeletonAnimation owner;
-		internal Color color = Color.white;
 		internal Skeleton(SkeletonAnimation owner) { this.owner = owner; }
 
-		public void SetColor(Color color) { this.color = color; }
+		public void SetColor(Color color) { }
 	}
 
 	public class AnimationState

@@ -6,7 +6,6 @@ using UnityEngine;
 public class tk2dUIItem : MonoBehaviour
 {
 	public event Action OnDown;
-	public event Action OnRelease;
 	public event Action OnClick;
 	public event Action<tk2dUIItem> OnClickUIItem;
 	public event Action<tk2dUIItem> OnReleaseUIItem;
@@ -46,7 +45,6 @@ public class tk2dUIItem : MonoBehaviour
 			if (OnClick != null) OnClick();
 			if (OnClickUIItem != null) OnClickUIItem(this);
 			Wired(SendMessageOnClickMethodName);
-			if (OnRelease != null) OnRelease();
 			if (OnReleaseUIItem != null) OnReleaseUIItem(this);
 			Wired(SendMessageOnReleaseMethodName);
 		}
