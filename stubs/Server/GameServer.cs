@@ -4,8 +4,8 @@
 // "quitdate" once the user withdrew. Types: "userdata" (merges the sent userdata), "kakaologin" (answers the kept
 // userdata), "quitgame" (drops the userdata, keeps the quit date). A withdrawn user's next requests get
 // "rejoin block period" with that quitdate; the client computes nothing from it, so the block has no end here.
-// Program.cs options: --game-folder DIR (env SERVER_GAME_FOLDER, default game/ beside the program); --settings FILE
-// (env SERVER_SETTINGS, default src/Resources/settings.json under the working directory, the repository root).
+// Program.cs options: --game-folder DIR (env SERVER_GAME_FOLDER, default game/ beside the program); the settings are
+// src/Resources/settings.json under the working directory, the repository root.
 using System;
 using System.IO;
 using System.Security.Cryptography;
