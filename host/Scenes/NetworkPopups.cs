@@ -9,25 +9,19 @@ namespace Host
 		static partial void BuildNetworkPopups(NetworkManager nm, Transform root)
 		{
 			GameObject popup = Make("NetworkFailPopup", root);
-			popup.AddComponent<tk2dSprite>().Collection.spriteNames.Add("NetworkFailPopup");
+			Sprite(popup, "NetworkFailPopup");
 			popup.transform.localScale = Vector3.zero;
-			NetworkButton("RetryButton", popup.transform, -4f, nm.gameObject, "NetworkFailPopupRetryClicked");
-			NetworkButton("OkButton", popup.transform, 4f, nm.gameObject, "NetworkFailPopupOkClicked");
+			Transform retry = Button("RetryButton", popup.transform, nm.gameObject, "NetworkFailPopupRetryClicked").transform;
+			Sprite(retry.gameObject, "RetryButton");
+			retry.localPosition = new Vector3(-4f, 0, 0);
+			Transform ok = Button("OkButton", popup.transform, nm.gameObject, "NetworkFailPopupOkClicked").transform;
+			Sprite(ok.gameObject, "OkButton");
+			ok.localPosition = new Vector3(4f, 0, 0);
 			popup.SetActive(false);
 			Make("BlackBack", root).SetActive(false);
 
 			// The version board lives in the same scene (SPLASH), as its own root (Notices.cs).
 			BuildNewVersionBoard();
-		}
-
-		static void NetworkButton(string name, Transform parent, float x, GameObject target, string method)
-		{
-			GameObject go = Make(name, parent);
-			go.transform.localPosition = new Vector3(x, 0, 0);
-			go.AddComponent<tk2dSprite>().Collection.spriteNames.Add(name);
-			tk2dUIItem item = go.AddComponent<tk2dUIItem>();
-			item.sendMessageTarget = target;
-			item.SendMessageOnClickMethodName = method;
 		}
 	}
 }

@@ -11,15 +11,16 @@ namespace Host
 			Engine.RegisterPrefab("NoticeTemplate", () =>
 			{
 				GameObject board = Make("NoticeTemplate");
-				Transform main = NoticeArt("MainObject", board.transform).transform;
+				Transform main = Sprite(Make("MainObject", board.transform), "MainObject").transform;
 				Make("Images", main);
 				GameObject area = Make("ScrollArea", main);
 				tk2dUIScrollableArea scroll = area.AddComponent<tk2dUIScrollableArea>();
 				scroll.contentContainer = Make("Container", area.transform);
 				Make("NUTJOB_TEXT", Make("Content", scroll.contentContainer.transform).transform).AddComponent<RPGTextMesh>();
-				GameObject check = NoticeButton("CheckBox", main, board, "OnCheckButtonClicked");
-				NoticeArt("Check", check.transform);
-				NoticeButton("OkButton", main, board, "OnOkButtonClicked");
+				Transform check = Button("CheckBox", main, board, "OnCheckButtonClicked").transform;
+				Sprite(check.gameObject, "CheckBox");
+				Sprite(Make("Check", check), "Check");
+				Sprite(Button("OkButton", main, board, "OnOkButtonClicked").gameObject, "OkButton");
 				Make("BlackBack", board.transform);
 				board.AddComponent<NoticeBoardScript>();
 				return board;
@@ -30,31 +31,15 @@ namespace Host
 		static void BuildNewVersionBoard()
 		{
 			GameObject board = Make("NewVersionBoard");
-			Transform main = NoticeArt("MainObject", board.transform).transform;
+			Transform main = Sprite(Make("MainObject", board.transform), "MainObject").transform;
 			GameObject text = Make("NUTJOB_TEXT", Make("Message", main).transform);
 			text.AddComponent<RPGTextMesh>();
 			text.AddComponent<MeshRenderer>();
 			text.AddComponent<ClampContentText>();
-			NoticeButton("OkButton", main, board, "CloseBoard");
-			NoticeButton("CancelButton", main, board, "CloseBoard");
+			Sprite(Button("OkButton", main, board, "CloseBoard").gameObject, "OkButton");
+			Sprite(Button("CancelButton", main, board, "CloseBoard").gameObject, "CancelButton");
 			Make("BlackBack", board.transform);
 			board.AddComponent<NewVersionBoard>();
-		}
-
-		static GameObject NoticeArt(string name, Transform parent)
-		{
-			GameObject go = Make(name, parent);
-			Sprite(go, name);
-			return go;
-		}
-
-		static GameObject NoticeButton(string name, Transform parent, GameObject target, string method)
-		{
-			GameObject go = NoticeArt(name, parent);
-			tk2dUIItem item = go.AddComponent<tk2dUIItem>();
-			item.sendMessageTarget = target;
-			item.SendMessageOnClickMethodName = method;
-			return go;
 		}
 	}
 }
