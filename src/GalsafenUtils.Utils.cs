@@ -86,9 +86,7 @@ namespace GalsafenUtils
 
         public static string DecryptAES(string text)
         {
-            string base64 = text.Trim().Replace('-', '+').Replace('_', '/');
-            base64 = base64.PadRight(base64.Length + (4 - base64.Length % 4) % 4, '=');
-            byte[] packet = Convert.FromBase64String(base64);
+            byte[] packet = ZioUtils.Utils.Base64UrlDecode(text.Trim());
             using (Aes aes = CreateAes())
             {
                 byte[] iv = new byte[16];
