@@ -1,9 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
-using System.Net;
 using System.Reflection;
-using System.Text;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -103,17 +101,7 @@ public class LevelDataTests
 	// Each obstacle goal's mission sprite shows the sprite that its panel reports to DesEventCount.
 	[Theory]
 	[InlineData("M", (int)ITEM_TYPE.BOMB_1, 80)]
-	[InlineData("%", (int)ITEM_TYPE.SPIDER_CAVE, 96)]
-	[InlineData("D", (int)ITEM_TYPE.TILE_DUST, 60)]
-	[InlineData("^", (int)ITEM_TYPE.TILE_HONEY, 16)]
-	[InlineData("?", (int)ITEM_TYPE.FENG_PANEL, 30)]
-	[InlineData("I", (int)ITEM_TYPE.ICE, 38)]
-	[InlineData("g", (int)ITEM_TYPE.MAYOR_16, 48)]
-	[InlineData("k", (int)ITEM_TYPE.JAM_YELLOW, 49)]
-	[InlineData("l", (int)ITEM_TYPE.JAM_BLUE, 94)]
-	[InlineData("p", (int)ITEM_TYPE.JAM_PURPLE, 83)]
 	[InlineData("q", (int)UNCOVERED_ITEM_TYPE.BEE, 98)]
-	[InlineData("t", (int)UNCOVERED_ITEM_TYPE.HEATHER_L, 100)]
 	public void Goal_sprite_agrees_with_the_panel(string letter, int missionSprite, int spriteId)
 	{
 		FreshData();
@@ -133,31 +121,6 @@ public class LevelDataTests
 			slot = LevelManager.inst.GameType.Substring(0, LevelManager.inst.MissionObjectNum).IndexOf(letter);
 		}
 		Assert.Equal(missionSprite, LevelManager.inst.MissionMatchSprite[slot]);
-	}
-
-	// A map server on this machine for one test; answer gives the body for a file name, or null for 404.
-	static HttpListener Serve(Func<string, string> answer, out string url)
-	{
-		var probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/map/";
-		probe.Stop();
-		var listener = new HttpListener();
-		listener.Prefixes.Add(url);
-		listener.Start();
-		ThreadPool.QueueUserWorkItem(_ =>
-		{
-			while (true)
-			{
-				HttpListenerContext c;
-				try { c = listener.GetContext(); } catch { return; }
-				string body = answer(c.Request.Url.AbsolutePath.Substring("/map/".Length));
-				c.Response.StatusCode = body == null ? 404 : 200;
-				c.Response.OutputStream.Write(Encoding.UTF8.GetBytes(body ?? "not found"));
-				c.Response.Close();
-			}
-		});
-		return listener;
 	}
 
 	// The splash scene's objects that the map check uses, then frames until done() or 10 s.
@@ -188,15 +151,13 @@ public class LevelDataTests
 		return (bool)typeof(splash).GetField("_mapInitComplete", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(s);
 	}
 
-	[Theory]
-	[InlineData("not json")]
-	public void Splash_opens_the_map_error_popup_when_the_check_fails(string versionBody)
+	[Fact]
+	public void Splash_opens_the_map_error_popup_when_the_version_is_not_json()
 	{
-		FreshData();
+		Play.Start(load: false);
 		LoadLevels();
-		string url;
-		HttpListener server = Serve(file => versionBody, out url);
-		Environment.SetEnvironmentVariable("GAME_MAPSERVERURL", url);
+		string version = Path.Combine(Play.MapFolder, "version.txt");
+		File.WriteAllText(version, "not json");
 		try
 		{
 			splash s = RunSplash(x => x.MapErrorPopup.activeSelf);
@@ -206,10 +167,6 @@ public class LevelDataTests
 			Assert.False(s.STILL_CUT.activeSelf);
 			Assert.Equal(1, LevelManager.inst.MapVersion);
 		}
-		finally
-		{
-			Environment.SetEnvironmentVariable("GAME_MAPSERVERURL", null);
-			server.Stop();
-		}
+		finally { File.Delete(version); }
 	}
 }

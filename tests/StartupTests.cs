@@ -14,24 +14,18 @@ public class StartupTests
 		return Play.Until(() => { Thread.Sleep(1); return condition(); }, seconds);
 	}
 
-	static bool Shown(string path)
-	{
-		GameObject go = Play.Find(path);
-		return go != null && go.activeSelf;
-	}
-
 	[Fact]
 	public void First_start_plays_the_story_then_goes_to_Title()
 	{
 		Play.Start();
 		Assert.Contains("movie: google_play_intro.mp4", Play.Do("wait 0.5"));
-		Assert.True(Shown("Main Camera/MyLogo"));
-		Assert.True(Until(() => Shown("STILL_CUT")));
+		Assert.True(Play.Shown("Main Camera/MyLogo"));
+		Assert.True(Until(() => Play.Shown("STILL_CUT")));
 		Assert.Equal(1, PlayerPrefs.GetInt("STILLCUT"));
 		// Five taps over four pages; the last page goes on by itself after 2 s.
 		for (int tap = 0; tap < 5; tap++)
 		{
-			Assert.True(Until(() => Shown("STILL_CUT/Hand")));
+			Assert.True(Until(() => Play.Shown("STILL_CUT/Hand")));
 			Assert.Contains("sound: stillcut_page", Play.Do("click STILL_CUT/NEXT") + Play.Do("wait 0.3"));
 		}
 		Assert.True(Until(() => Application.loadedLevelName == "Title"));
@@ -41,10 +35,10 @@ public class StartupTests
 	public void Second_start_goes_straight_to_Title()
 	{
 		string folder = Play.Start();
-		Assert.True(Until(() => Shown("STILL_CUT")));
+		Assert.True(Until(() => Play.Shown("STILL_CUT")));
 		Play.Start(folder);
 		bool story = false;
-		Assert.True(Until(() => { story |= Shown("STILL_CUT"); return Application.loadedLevelName == "Title"; }));
+		Assert.True(Until(() => { story |= Play.Shown("STILL_CUT"); return Application.loadedLevelName == "Title"; }));
 		Assert.False(story);
 	}
 
@@ -59,7 +53,7 @@ public class StartupTests
 		try
 		{
 			Play.Start();
-			Assert.True(Until(() => Shown("STILL_CUT")));
+			Assert.True(Until(() => Play.Shown("STILL_CUT")));
 			Assert.Equal(newer, File.ReadAllText(Application.persistentDataPath + "/MapInfo.txt"));
 			Assert.Equal(2, LevelManager.inst.MapVersion);
 			Assert.Equal(11, LevelManager.inst.GetLevelInfo(1)["count"]);
@@ -87,17 +81,17 @@ public class StartupTests
 		try
 		{
 			Application.LoadLevel("INITSCENE");
-			Assert.True(Until(() => Shown("MapErrorPopup")));
+			Assert.True(Until(() => Play.Shown("MapErrorPopup")));
 			Assert.Equal(text, Play.Find("MapErrorPopup/TEXT").GetComponent<tk2dTextMesh>().text);
 			Assert.Equal(button, Play.Find("MapErrorPopup/Button/TEXT").GetComponent<tk2dTextMesh>().text);
-			Assert.False(Shown("STILL_CUT"));
+			Assert.False(Play.Shown("STILL_CUT"));
 
 			GameObject mainSystem = Play.Find("MainSystem");
 			Assert.Contains("clicked", Play.Do("click MapErrorPopup/Button"));
 			Assert.Equal("splash", Application.loadedLevelName);
 			Assert.True(mainSystem == null);
 			Assert.NotNull(Play.Find("MainSystem"));
-			Assert.True(Until(() => Shown("MapErrorPopup")));
+			Assert.True(Until(() => Play.Shown("MapErrorPopup")));
 		}
 		finally
 		{
@@ -111,50 +105,40 @@ public class StartupTests
 	public void Title_ends_on_the_guest_button_which_loads_the_profile_and_ThemeScene()
 	{
 		string folder = Play.Start();
-		Assert.True(Until(() => Shown("STILL_CUT")));
+		Assert.True(Until(() => Play.Shown("STILL_CUT")));
 		Play.Start(folder);
-		Assert.True(Until(() => Shown("pf_LOGIN/LoginBtnGuest")));
-		Assert.False(Shown("pf_SPLASH"));
+		Assert.True(Until(() => Play.Shown("pf_LOGIN/LoginBtnGuest")));
+		Assert.False(Play.Shown("pf_SPLASH"));
 
-		var errors = new StringWriter();
-		TextWriter old = Console.Error;
-		Console.SetError(errors);
-		try
-		{
-			Assert.Contains("sound: click", Play.Do("click pf_LOGIN/LoginBtnGuest"));
-			Assert.False(Shown("pf_LOGIN/LoginBtnGuest"));
-			Play.Wait(3f);
-		}
-		finally { Console.SetError(old); }
+		Assert.Contains("sound: click", Play.Do("click pf_LOGIN/LoginBtnGuest"));
+		Assert.False(Play.Shown("pf_LOGIN/LoginBtnGuest"));
+		Play.Wait(3f);
 		// DataLoadInit read the profile's ad shares.
 		Assert.Equal(new[] { 10, 90, 0 }, MonoSingleton<MainSystem>.inst.lsAds_Percent.ToArray());
-		if (Application.CanStreamedLevelBeLoaded("ThemeScene"))
-			Assert.Equal("ThemeScene", Application.loadedLevelName);
-		else
-			Assert.Contains("Scene 'ThemeScene' couldn't be loaded", errors.ToString());
+		Assert.Equal("ThemeScene", Application.loadedLevelName);
 	}
 
 	[Fact]
 	public void Storage_permission_is_asked_on_the_splash_until_allowed()
 	{
 		string folder = Play.Start();
-		Assert.True(Until(() => Shown("PermissionPopup/BlackBack")));
-		Assert.True(Shown("PermissionPopup/MainObject"));
+		Assert.True(Until(() => Play.Shown("PermissionPopup/BlackBack")));
+		Assert.True(Play.Shown("PermissionPopup/MainObject"));
 		Assert.Contains("toast: Storage permission is needed to save the game data.", Play.Do("permission deny"));
-		Assert.True(Shown("PermissionPopup/MainObject"));
-		Assert.False(Shown("PermissionPopup/PermissionNeverCheck"));
+		Assert.True(Play.Shown("PermissionPopup/MainObject"));
+		Assert.False(Play.Shown("PermissionPopup/PermissionNeverCheck"));
 
 		// A second denial blocks the permission: the popup tells the player to allow it in the settings.
 		Assert.Contains("permission: asking", Play.Do("click PermissionPopup/MainObject/OKButton"));
 		Play.Do("permission deny");
-		Assert.True(Shown("PermissionPopup/PermissionNeverCheck"));
+		Assert.True(Play.Shown("PermissionPopup/PermissionNeverCheck"));
 
 		folder = Play.Start();
-		Assert.True(Until(() => Shown("PermissionPopup/BlackBack")));
+		Assert.True(Until(() => Play.Shown("PermissionPopup/BlackBack")));
 		Assert.Contains("permission allow", Play.Do("permission allow"));
-		Assert.False(Shown("PermissionPopup/MainObject") || Shown("PermissionPopup/BlackBack"));
+		Assert.False(Play.Shown("PermissionPopup/MainObject") || Play.Shown("PermissionPopup/BlackBack"));
 		Play.Start(folder);
 		Assert.True(Until(() => Play.Find("PermissionPopup") != null));
-		Assert.False(Shown("PermissionPopup/MainObject"));
+		Assert.False(Play.Shown("PermissionPopup/MainObject"));
 	}
 }

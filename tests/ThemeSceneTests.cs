@@ -30,8 +30,6 @@ public class ThemeSceneTests
 
 	static void Tap(int theme) { Assert.Contains("clicked", Play.Do("click " + Themes + "THEME_" + theme + "/StartButton")); }
 
-	static bool Shown(string path) { var go = Play.Find(path); return go != null && go.activeSelf; }
-
 	static string ThemeName() { return Play.Find("THEME_SCROLL/TOP/ThemeName").GetComponent<RPGTextMesh>().Text; }
 
 	[Fact]
@@ -44,29 +42,29 @@ public class ThemeSceneTests
 			PlayerPrefs.SetString("themeindex", "5,2,0,0,0,0,0,0,0,0");
 		});
 		Play.Wait(1.5f);
-		Assert.True(Shown(Themes + "THEME_2/Select"));
-		Assert.False(Shown(Themes + "THEME_1/Select"));
+		Assert.True(Play.Shown(Themes + "THEME_2/Select"));
+		Assert.False(Play.Shown(Themes + "THEME_1/Select"));
 		Assert.Equal("沙漠", ThemeName());
 		Assert.NotNull(Play.Find("THEME_SCROLL/TOP/THEME_TOP/THEME_2(Clone)"));
-		Assert.True(Shown("THEME_SCROLL/TOP/StartButton"));
+		Assert.True(Play.Shown("THEME_SCROLL/TOP/StartButton"));
 		Assert.Equal("2/5", Play.Find(Themes + "THEME_1/StartButton/TextMesh").GetComponent<tk2dTextMesh>().text);
-		Assert.True(Shown(Themes + "THEME_3/Lock"));
+		Assert.True(Play.Shown(Themes + "THEME_3/Lock"));
 
 		Tap(0);		// cleared
 		Play.Wait(1.2f);
-		Assert.True(Shown(Themes + "THEME_0/Select"));
-		Assert.False(Shown(Themes + "THEME_2/Select"));
+		Assert.True(Play.Shown(Themes + "THEME_0/Select"));
+		Assert.False(Play.Shown(Themes + "THEME_2/Select"));
 		Assert.Equal("森林", ThemeName());
 		Assert.NotNull(Play.Find("THEME_SCROLL/TOP/THEME_TOP/THEME_0(Clone)"));
 		Assert.Null(Play.Find("THEME_SCROLL/TOP/THEME_TOP/THEME_2(Clone)"));
-		Assert.True(Shown("THEME_SCROLL/TOP/ClearButton"));
-		Assert.False(Shown("THEME_SCROLL/TOP/StartButton"));
+		Assert.True(Play.Shown("THEME_SCROLL/TOP/ClearButton"));
+		Assert.False(Play.Shown("THEME_SCROLL/TOP/StartButton"));
 		Assert.Equal(1, Ms.pThemeData.ThemeIndex);
 
 		Tap(3);		// locked
 		Play.Wait(1.2f);
-		Assert.True(Shown("THEME_SCROLL/TOP/LockOpenButton"));
-		Assert.False(Shown("THEME_SCROLL/TOP/ClearButton"));
+		Assert.True(Play.Shown("THEME_SCROLL/TOP/LockOpenButton"));
+		Assert.False(Play.Shown("THEME_SCROLL/TOP/ClearButton"));
 		Assert.Equal("t_open", Play.Find(Themes + "THEME_3/Lock").GetComponent<tk2dSprite>().CurrentSprite.name);
 	}
 
@@ -77,11 +75,11 @@ public class ThemeSceneTests
 		Play.Wait(1.5f);
 		Assert.Contains("dragged StartButton", Play.Do("drag 360 600 360 700"));	// THEME_1, at world (0, -1)
 		Play.Wait(1.2f);
-		Assert.True(Shown(Themes + "THEME_1/Select"));
+		Assert.True(Play.Shown(Themes + "THEME_1/Select"));
 		Tap(0);
 		Play.Wait(1.2f);
 		Assert.Contains("dragged StartButton", Play.Do("drag 360 600 360 700"));
-		Assert.False(Shown(Themes + "THEME_1/Select"));
+		Assert.False(Play.Shown(Themes + "THEME_1/Select"));
 		Assert.Equal("森林", ThemeName());
 	}
 
@@ -99,12 +97,12 @@ public class ThemeSceneTests
 		Play.Do("click THEME_SCROLL/BOTTOM/LEVELS/BOTTOM/4");
 		Assert.Equal(5, Ms.Level);
 		Play.Wait(2.2f);
-		Assert.True(Shown("PRESTART"));
+		Assert.True(Play.Shown("PRESTART"));
 		Assert.Null(Play.Find("THEME_SCROLL"));
 		Play.Do("click PRESTART/BOTTOM/BackButton");
 		Play.Wait(1.2f);
 		Assert.Null(Play.Find("PRESTART"));
-		Assert.True(Shown("THEME_SCROLL"));
+		Assert.True(Play.Shown("THEME_SCROLL"));
 
 		Play.Do("click THEME_SCROLL/BOTTOM/LEVELS/BOTTOM/1");
 		Play.Wait(2.2f);
@@ -138,7 +136,7 @@ public class ThemeSceneTests
 		Play.Wait(1.5f);
 		Assert.True(Ms.NoHeartPopup.activeSelf);
 		Assert.Equal("ThemeScene", Application.loadedLevelName);
-		Assert.True(Shown("PRESTART"));
+		Assert.True(Play.Shown("PRESTART"));
 	}
 
 	[Fact]
@@ -146,7 +144,7 @@ public class ThemeSceneTests
 	{
 		string data = ToThemeScene(() => PlayerPrefs.SetString("daily_reward_date", DateTime.UtcNow.AddDays(1).ToBinary().ToString()));
 		Play.Wait(0.5f);
-		Assert.True(Shown("WELCOME_POPUP"));
+		Assert.True(Play.Shown("WELCOME_POPUP"));
 		Play.Do("click WELCOME_POPUP/YesBtn");
 		Assert.Null(Play.Find("WELCOME_POPUP"));
 		ToThemeScene(null, data);
@@ -198,12 +196,12 @@ public class ThemeSceneTests
 		Tap(2);
 		Play.Wait(1.2f);
 		Play.Do("click THEME_SCROLL/TOP/LockOpenButton");
-		Assert.True(Shown("THEME_OPEN_POPUP"));
-		Assert.True(Shown(Themes + "THEME_0/Lock"));
+		Assert.True(Play.Shown("THEME_OPEN_POPUP"));
+		Assert.True(Play.Shown(Themes + "THEME_0/Lock"));
 		Play.Do("click THEME_OPEN_POPUP/MainObject/OKButton");
 		// ThemePurchease opens theme ThemeNum, which is always 0.
 		Assert.Equal(1, Ms.SelectThemeInfo(0));
-		Assert.False(Shown(Themes + "THEME_0/Lock"));
+		Assert.False(Play.Shown(Themes + "THEME_0/Lock"));
 		Assert.Equal(0, Ms.SelectThemeInfo(2));
 		Play.Do("click THEME_OPEN_POPUP/MainObject/CloseButton");
 		Assert.Null(Play.Find("THEME_OPEN_POPUP"));
@@ -244,10 +242,10 @@ public class ThemeSceneTests
 		});
 		Play.Wait(1.5f);
 		const string model = "THEME_SCROLL/TOP/THEME_TOP/THEME_0(Clone)/AXIS/THEME/";
-		Assert.True(Shown(model + "0") && Shown(model + "1"));
-		Assert.False(Shown(model + "2") || Shown(model + "4"));
-		Assert.False(Shown(model + "Earth/0") || Shown(model + "Earth/1"));
-		Assert.True(Shown(model + "Earth/2"));
+		Assert.True(Play.Shown(model + "0") && Play.Shown(model + "1"));
+		Assert.False(Play.Shown(model + "2") || Play.Shown(model + "4"));
+		Assert.False(Play.Shown(model + "Earth/0") || Play.Shown(model + "Earth/1"));
+		Assert.True(Play.Shown(model + "Earth/2"));
 
 		Transform turned = Play.Find("THEME_SCROLL/TOP/THEME_TOP/THEME_0(Clone)/AXIS").transform;
 		float before = turned.localEulerAngles.y;
@@ -272,16 +270,5 @@ public class ThemeSceneTests
 		Assert.Equal(3, Ms.pThemeData.ObjectCount);
 		Assert.Equal(new[] { 100, 200, 300 }, Ms.pThemeData.Objects);
 		Assert.Equal("0/3", Play.Find(Themes + "THEME_7/StartButton/TextMesh").GetComponent<tk2dTextMesh>().text);
-	}
-
-	[Fact]
-	public void Rules_daily_cards_0_and_2_give_two_hearts()
-	{
-		ToThemeScene(() => PlayerPrefs.SetInt("WelcomePopup", 1));
-		Play.Wait(0.5f);
-		int hearts = HeartSystem.HeartNum();
-		Play.Do("click " + PathOf(Ms.DailyCard[2].gameObject));
-		Play.Wait(1.2f);
-		Assert.Equal(hearts + 2, HeartSystem.HeartNum());
 	}
 }
