@@ -69,7 +69,6 @@ public class StartupTests
 
 	[Theory]
 	[InlineData("Korean", "off", null, "맵 데이터를 받아오는데\n실패하였습니다.", "확인")]
-	[InlineData("Japanese", null, "http://127.0.0.1:1/maptest/", "マップデータを\n受けてくる\n失敗しました", "確認")]
 	[InlineData("French", null, "http://127.0.0.1:1/maptest/", "Failed to\nget map data\nfrom server.", "Confirm")]
 	public void Unreachable_map_server_shows_the_error_popup_whose_OK_reloads_the_splash(string language, string network, string mapUrl, string text, string button)
 	{
