@@ -1080,8 +1080,8 @@ public class GameManager1 : MonoSingleton<GameManager1>
 		// the current theme uses nThemeIndex - 1.
 		Current_Opening_Object_Index = MonoSingleton<MainSystem>.inst.pThemeIndex.GetThemeIndex(nThemeIndex - 1);
 		Current_Opening_Object_Score = MonoSingleton<MainSystem>.inst.pThemeScore.GetThemeScore(nThemeIndex - 1);
-		// The saved index must lie inside World_Object_Open_Score. A theme that is already fully
-		// opened, where the index equals nMapObjectCount, would go past the end here.
+		// The saved index lies inside World_Object_Open_Score: the level grid starts no level for a
+		// theme that is already fully opened (MissionFrameManager.MissionClick).
 		Current_Object_Max_Score = World_Object_Open_Score[Current_Opening_Object_Index];
 
 		if (Current_Opening_Object_Score > Current_Object_Max_Score)

@@ -30,6 +30,8 @@ public class MissionFrameManager : MonoBehaviour {
 	}	
 	void MissionClick(tk2dUIItem _item) {
 		Debug.Log("MissionClick : " + _item.name);
+		// A cleared theme has nothing left to build, so its grid starts no level.
+		if (MonoSingleton<ThemeSystem>.inst.ThemeObjectInfo[MonoSingleton<MainSystem>.inst.pThemeData.ThemeIndex - 1].ClearCheck()) return;
 		// Levels are one-based: the button named "0" starts level 1.
 		MonoSingleton<MainSystem>.inst.Level = int.Parse(_item.name) + 1;
 		MonoSingleton<ThemeSystem>.inst.PreStartPopupOn();

@@ -62,6 +62,9 @@ public class ThemeSceneTests
 		Assert.True(Shown("THEME_SCROLL/TOP/ClearButton"));
 		Assert.False(Shown("THEME_SCROLL/TOP/StartButton"));
 		Assert.Equal(1, Ms.pThemeData.ThemeIndex);
+		Play.Do("click THEME_SCROLL/BOTTOM/LEVELS/BOTTOM/1");	// a cleared theme's grid starts no level
+		Play.Wait(2.2f);
+		Assert.False(Shown("PRESTART"));
 
 		Tap(3);		// locked
 		Play.Wait(1.2f);
