@@ -27,6 +27,7 @@ namespace Host
 			game.SUCCESS_NEXT_BUTTON = Button("NEXT", game.SUCCESS_BOTTOM.transform, target, "ProtoScene_Next").gameObject;
 			game.SUCCESS_NEXT_BUTTON.SetActive(false);
 			Button("BACK", game.SUCCESS_BOTTOM.transform, target, "BackButton_GoThemeScene");
+			BuildOptionBar(game.SUCCESS_BOTTOM.transform);
 			game.SUCCESS_PANEL.SetActive(false);
 
 			// Fail: RETRY plays the level again, BACK goes to the lobby.
@@ -40,6 +41,7 @@ namespace Host
 			game.FAIL_RETRY_BUTTON = Button("RETRY", game.FAIL_BOTTOM.transform, game.gameObject, "ProtoScene_Replay").gameObject;
 			game.FAIL_RETRY_BUTTON.SetActive(false);
 			Button("BACK", game.FAIL_BOTTOM.transform, target, "BackButton_GoThemeScene");
+			BuildOptionBar(game.FAIL_BOTTOM.transform);
 			game.FAIL_PANEL.SetActive(false);
 
 			// The building being raised: a tap on it turns it and takes a shield piece off for the points scored.
