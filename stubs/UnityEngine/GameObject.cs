@@ -46,6 +46,15 @@ namespace UnityEngine
 		{
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.gameObject = this;
+			// As Unity's serializer does: public array and list fields of serializable elements start empty, not null.
+			foreach (var f in type.GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance))
+			{
+				Type e = f.FieldType.IsArray && f.FieldType.GetArrayRank() == 1 ? f.FieldType.GetElementType()
+					: f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>) ? f.FieldType.GetGenericArguments()[0] : null;
+				if (e != null && f.GetValue(c) == null && !f.IsInitOnly && !f.IsNotSerialized
+					&& (e.IsSerializable || typeof(Object).IsAssignableFrom(e) || e.Namespace == "UnityEngine"))
+					f.SetValue(c, Activator.CreateInstance(f.FieldType, 0));
+			}
 			components.Add(c);
 			if (c is Behaviour b) Engine.Refresh(b);
 			return c;
