@@ -62,7 +62,7 @@ public class ThemeSceneTests
 		Assert.Equal(1, Ms.pThemeData.ThemeIndex);
 		Play.Do("click THEME_SCROLL/BOTTOM/LEVELS/BOTTOM/1");	// a cleared theme's grid starts no level
 		Play.Wait(2.2f);
-		Assert.False(Shown("PRESTART"));
+		Assert.False(Play.Shown("PRESTART"));
 
 		Tap(3);		// locked
 		Play.Wait(1.2f);
