@@ -273,14 +273,14 @@ public class GameManager : MonoBehaviour
 		if (g.m_moveCheck != null) g.m_moveCheck.MoveCount = lm.GetMoveCount();
 	}
 
-	// Colours of the level: those of the colour goals first, then the level's colour row up to its count.
+	// Colours of the level: those of the colour and jam goals first, then the level's colour row up to its count.
 	void SetupColours()
 	{
 		LevelManager lm = LevelManager.inst;
 		colours.Clear();
 		for (int i = 0; lm.MissionMatchSprite != null && i < lm.MissionMatchSprite.Length; i++)
 			for (int c = 1; c <= 6; c++)
-				if (lm.MissionMatchSprite[i] != 0 && lm.MissionMatchSprite[i] == GoalOfColour(c) && !colours.Contains(c)) colours.Add(c);
+				if ((lm.MissionMatchSprite[i] != 0 && lm.MissionMatchSprite[i] == GoalOfColour(c) || i < lm.GameType.Length && lm.GameType[i] == 'k' + c - 1) && !colours.Contains(c)) colours.Add(c);
 		NewLevelInfo info = lm.GetLevelInfo();
 		int count = Math.Min(6, Math.Max(Math.Max(3, colours.Count), info != null ? info.ColorCount : lm.NumOfActiveTypeCheck()));
 		for (int i = 0; i < 6 && colours.Count < count; i++)
@@ -1152,6 +1152,13 @@ public class GameManager : MonoBehaviour
 			// the goal's count on the top bar shows what is left of it
 			tk2dTextMesh count = new[] { g.DesMissionCount01, g.DesMissionCount02, g.DesMissionCount03, g.DesMissionCount04 }[i];
 			if (count != null) count.SetText(Math.Max(0, g.MissionCount1[i] - g.DesCount1[i]).ToString());
+			// a goal that grew again (the webs of a broken cave) shows its count in place of its check mark
+			if (count != null && g.DesCount1[i] < g.MissionCount1[i] && g.MissionCheck[i].activeSelf)
+			{
+				g.MissionCheck[i].SetActive(false);
+				count.gameObject.SetActive(true);
+				count.transform.parent.gameObject.SetActive(true);
+			}
 		}
 	}
 
@@ -1256,8 +1263,8 @@ public class GameManager : MonoBehaviour
 		RequestSettle();
 	}
 
-	// Deals the coloured pieces out again until no line is made and a swap exists, then makes sure of
-	// a swap with AtLeastOneSuggestedPieces.
+	// Deals the coloured pieces out again until no line is made, then makes sure of a swap with
+	// AtLeastOneSuggestedPieces.
 	IEnumerator Shuffle(bool noMove)
 	{
 		shuffling = true;
@@ -1265,7 +1272,7 @@ public class GameManager : MonoBehaviour
 		if (noMove && g != null && g.NoMatchItem != null) g.NoMatchItem.SetActive(true);
 		yield return new WaitForSeconds(noMove ? 1f : 0.2f);
 		List<Board> cells = ShuffleCells();
-		for (int t = 0; t < 20 && cells.Count > 1; t++)
+		while (cells.Count > 1)
 		{
 			List<GamePiece> pieces = cells.ConvertAll(c => c.piece);
 			foreach (Board c in cells)
@@ -1275,7 +1282,7 @@ public class GameManager : MonoBehaviour
 				c.piece.master = c;
 				pieces.RemoveAt(r);
 			}
-			if (Cells(HasMatchAt).Count == 0 && findSuggestedPiecesCount() > 0) break;
+			if (Cells(HasMatchAt).Count == 0) break;
 		}
 		foreach (Board c in cells) ShowPiece(c.piece);
 		new AtLeastOneSuggestedPieces().check(this, FindSuggestedPieces);
@@ -1378,15 +1385,16 @@ public class GameManager : MonoBehaviour
 		GameManager1 g = gm1;
 		if (g != null) g.CameraShake();
 		PanelDefinition boss = bp.pnd;
-		StartCoroutine(Hold(() => bp.pnd == boss));
+		StartCoroutine(Hold(() => bp.pnd == boss, () => boss.onPanelDestroy(bp)));
 	}
 
-	// The board waits while a gimmick plays out on it (a boss leaving, a mouse on the move).
-	internal IEnumerator Hold(Func<bool> playing)
+	// The board waits while a gimmick plays out on it (a boss leaving, a mouse on the move); then done runs.
+	internal IEnumerator Hold(Func<bool> playing, Action done = null)
 	{
 		busy++;
 		while (playing()) yield return null;
 		busy--;
+		if (done != null) done();
 		RequestSettle();
 	}
 

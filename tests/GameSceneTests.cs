@@ -200,11 +200,11 @@ public class GameSceneTests
 		ToGameScene(4, () => { PlayerPrefs.SetInt("TUTO_4", 1); PlayerPrefs.SetInt("ShuffleItem", 1); PlayerPrefs.SetInt("MoveUpItem", 1); });
 		Assert.True(Playable());
 		Assert.Equal("1", Text(TopItems + "SHUFFLE/COUNT/Count_Text"));
-		string before = Play.Do("board");
+		string before = Play.Do("board"), score = Text("PLAY/TOP/SCORE");
 		Play.Do("click " + TopItems + "SHUFFLE");
 		Assert.True(Playable());
 		Assert.NotEqual(before, Play.Do("board"));
-		Assert.False(AnyLine(Grid()));
+		Assert.Equal(score, Text("PLAY/TOP/SCORE"));	// the deal made no line to clear for free
 		Assert.Equal("0", Text(TopItems + "SHUFFLE/COUNT/Count_Text"));
 		Assert.Equal(0, PlayerPrefs.GetInt("ShuffleItem"));
 

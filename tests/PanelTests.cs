@@ -114,10 +114,12 @@ public class PanelTests
 	[Fact]
 	public void J58_a_jam_bottle_takes_its_colour_from_above_and_counts_when_full()
 	{
-		ToLevel(38);	// yellow is not among the level's colours, so a yellow piece lines up nothing
+		ToLevel(38);
+		Assert.Contains(" yel", Play.Do("board"));	// the bottles' colours come, though the level's colour row leaves yellow out
 		foreach (string shown in new[] { "bottle_corn_02:1", "bottle_corn_03:0", null })
 		{
-			Gm.board[0, 2].createObject(Gm.pieceTypes[0], 1);
+			foreach (var (x, y, colour) in new[] { (1, 2, 4), (0, 3, 4), (0, 2, 1) })	// green beside it: not among the colours
+				Gm.board[x, y].createObject(Gm.pieceTypes[0], colour);
 			Assert.True(Still());
 			if (shown != null) Assert.Equal(".[" + shown + "]", Cell(0, 1));
 		}
@@ -224,6 +226,7 @@ public class PanelTests
 			Hit(3, 5);	// the board waits for it to leave
 			Assert.All(new[] { (3, 5), (4, 5), (3, 4), (4, 4) }, c => Assert.Equal(0, Kind(c.Item1, c.Item2)));
 			Assert.Equal(1, Goal(0));
+			Assert.True(Play.Until(() => Play.Shown("PLAY/TOP/MISSION/MISSION_0/CHECK"), 2f));	// the boss's own count
 		}
 	}
 
@@ -237,6 +240,8 @@ public class PanelTests
 		Assert.Equal(1, Goal(0));
 		Assert.Equal(9, Game.MissionCount1[1]);
 		Assert.Equal(9, LevelManager.inst.MissionMatchCount[1]);
+		Assert.Equal("9", Game.DesMissionCount02.text);	// the web goal shows its count again
+		Assert.True(Play.Shown("PLAY/TOP/MISSION/MISSION_1/S/COUNT") && !Play.Shown("PLAY/TOP/MISSION/MISSION_1/CHECK"));
 	}
 
 	// A move as the bees see it: one move less, and the board settles again (a purple piece put in the top left
