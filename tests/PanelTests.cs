@@ -116,15 +116,16 @@ public class PanelTests
 	{
 		ToLevel(38);
 		Assert.Contains(" yel", Play.Do("board"));	// the bottles' colours come, though the level's colour row leaves yellow out
-		foreach (string shown in new[] { "bottle_corn_02:1", "bottle_corn_03:0", null })
+		for (int i = 0; i < 3 && Kind(0, 1) == 30; i++)	// (a yellow that came on its own may have filled it a step already)
 		{
+			int before = P(0, 1).durability;
 			foreach (var (x, y, colour) in new[] { (1, 2, 4), (0, 3, 4), (0, 2, 1) })	// green beside it: not among the colours
 				Gm.board[x, y].createObject(Gm.pieceTypes[0], colour);
 			Assert.True(Still());
-			if (shown != null) Assert.Equal(".[" + shown + "]", Cell(0, 1));
+			if (before > 0) Assert.Equal(".[bottle_corn_0" + (4 - before) + ":" + (before - 1) + "]", Cell(0, 1));
 		}
 		Assert.Equal(0, Kind(0, 1));
-		Assert.Equal(1, Goal(0));
+		Assert.Equal(2 - Count(30), Goal(0));
 	}
 
 	[Fact]
