@@ -13,7 +13,8 @@ using Random = UnityEngine.Random;
 public class GameManager : MonoBehaviour
 {
 	public Board[,] board;
-	public int boardWidth, boardHeight;
+	public int boardWidth;
+	public int boardHeight;
 	public PanelDefinition[] panelTypes;
 	public PieceDefinition[] pieceTypes;
 	public AnimScript animScript;
@@ -29,19 +30,58 @@ public class GameManager : MonoBehaviour
 	public bool EndingEvent;
 	public bool GearMoveEnd = true;
 	public bool isGearDelay;
-	public bool isChocoPanel, isChocoInstance, isChocoEndInstance;
+	public bool isChocoPanel;
+	public bool isChocoInstance;
+	public bool isChocoEndInstance;
 	public GameObject TutorialObject;
 	public float gemSwitchSpeed = 0.2f;
 	public float fallTime = 0.1f;
 
 	// panelTypes indices; 0, 3, 17, 18, 23 and 59 are the ones the panels name themselves.
-	const int BASIC = 0, BOX = 1, ICE = 2, WEB = 3, WATER = 4, STONE = 5, ATTACK_A = 6, ATTACK_D = 9, GEAR = 10,
-		BOMB = 11, DUNGS = 12, GHOST = 13, CHOCO = 14, CAVE = 15, HONEY = 16, MOUSE = 17, DUNGS_BROKEN = 18,
-		FENG = 19, FENG_V = 20, FENG_SMALL = 21, FENG_V_SMALL = 22, GHOST_BROKEN = 23, FROST = 24, MAYOR = 25,
-		HEATHER = 26, ICEBAG = 27, ICEBAG_SMALL = 28, ICE_EMPTY = 29, JAM = 30, BEE = 36, FIRE = 37, FIRE_A = 38,
-		EMPTY = 42, MAYOR_SMALL = 43, HEATHER_SMALL = 44, GLASS = 45, GRASS = 46, BEE_CLIMBED = 59;
+	const int BASIC = 0;
+	const int BOX = 1;
+	const int ICE = 2;
+	const int WEB = 3;
+	const int WATER = 4;
+	const int STONE = 5;
+	const int ATTACK_A = 6;
+	const int ATTACK_D = 9;
+	const int GEAR = 10;
+	const int BOMB = 11;
+	const int DUNGS = 12;
+	const int GHOST = 13;
+	const int CHOCO = 14;
+	const int CAVE = 15;
+	const int HONEY = 16;
+	const int MOUSE = 17;
+	const int DUNGS_BROKEN = 18;
+	const int FENG = 19;
+	const int FENG_V = 20;
+	const int FENG_SMALL = 21;
+	const int FENG_V_SMALL = 22;
+	const int GHOST_BROKEN = 23;
+	const int FROST = 24;
+	const int MAYOR = 25;
+	const int HEATHER = 26;
+	const int ICEBAG = 27;
+	const int ICEBAG_SMALL = 28;
+	const int ICE_EMPTY = 29;
+	const int JAM = 30;
+	const int BEE = 36;
+	const int FIRE = 37;
+	const int FIRE_A = 38;
+	const int EMPTY = 42;
+	const int MAYOR_SMALL = 43;
+	const int HEATHER_SMALL = 44;
+	const int GLASS = 45;
+	const int GRASS = 46;
+	const int BEE_CLIMBED = 59;
 	// pieceTypes indices
-	const int NORMAL = 0, HORIZONTAL = 1, VERTICAL = 2, DUST = 3, TREASURE = 4;
+	const int NORMAL = 0;
+	const int HORIZONTAL = 1;
+	const int VERTICAL = 2;
+	const int DUST = 3;
+	const int TREASURE = 4;
 	// a treasure's slotNum is this plus its treasure goal (0 or 1)
 	const int TREASURE_SLOT = 10;
 
@@ -54,29 +94,62 @@ public class GameManager : MonoBehaviour
 	readonly tk2dSpriteCollectionData sprites = new tk2dSpriteCollectionData();
 	readonly List<int> colours = new List<int>();
 	readonly List<int> treasureSlots = new List<int>();   // mission slot of each treasure goal
-	bool built, playing, settling, swapping, shuffling;
+	bool built;
+	bool playing;
+	bool settling;
+	bool swapping;
+	bool shuffling;
 	int busy;      // timed hits and merges still running
 	int changes;   // grows with every change of a piece or panel
-	int combo, gearJobs, beesDown;
-	Board movedA, movedB;   // the cells of the last swap: a special made by it appears there
+	int combo;
+	int gearJobs;
+	int beesDown;
+	// the cells of the last swap: a special made by it appears there
+	Board movedA;
+	Board movedB;
 	Board webPick;          // the first cell picked with the web item
 
-	GameManager1 gm1 { get { return MonoSingleton<GameManager1>.inst_noneCreate; } }
+	GameManager1 gm1
+	{
+		get
+		{
+			return MonoSingleton<GameManager1>.inst_noneCreate;
+		}
+	}
 
 	void Awake()
 	{
 		JMFUtils.gm = this;
 		wc = GetComponent<WinningConditions>();
-		if (wc == null) wc = gameObject.AddComponent<WinningConditions>();
+		if (wc == null)
+		{
+			wc = gameObject.AddComponent<WinningConditions>();
+		}
+
 		JMFUtils.wc = wc;
 		animScript = GetComponent<AnimScript>();
-		if (animScript == null) animScript = gameObject.AddComponent<AnimScript>();
+		if (animScript == null)
+		{
+			animScript = gameObject.AddComponent<AnimScript>();
+		}
+
 		audioScript = GetComponent<AudioScript>();
-		if (audioScript == null) audioScript = gameObject.AddComponent<AudioScript>();
-		if (GetComponent<BoardLayout>() == null) gameObject.AddComponent<BoardLayout>();
+		if (audioScript == null)
+		{
+			audioScript = gameObject.AddComponent<AudioScript>();
+		}
+
+		if (GetComponent<BoardLayout>() == null)
+		{
+			gameObject.AddComponent<BoardLayout>();
+		}
 		// The level the player chose (level grid, next, level select) is the one the board is built from.
 		MainSystem main = MonoSingleton<MainSystem>.inst_noneCreate;
-		if (main != null) LevelManager.inst.SetLevel(main.Level);
+		if (main != null)
+		{
+			LevelManager.inst.SetLevel(main.Level);
+		}
+
 		BuildTables();
 		BuildBoard();
 	}
@@ -84,7 +157,9 @@ public class GameManager : MonoBehaviour
 	void Start()
 	{
 		foreach (Board c in board)
+		{
 			c.panel.pnd.onGameStart(c);
+		}
 	}
 
 	// Out of moves with no ending under way (GameManager1 may call a fail off and leave the result to
@@ -92,9 +167,11 @@ public class GameManager : MonoBehaviour
 	void Update()
 	{
 		GameManager1 g = gm1;
-		if (playing && !isGameOver && g != null && !g.isBeeUpFailed && g.nEndingState == EndState.INIT
+		if (playing && !isGameOver && !g.isBeeUpFailed && g.nEndingState == EndState.INIT
 			&& g.m_moveCheck != null && g.m_moveCheck.MoveCount <= 0 && checkedPossibleMove && LastCheck())
+		{
 			g.GameSuccess();
+		}
 	}
 
 	#region Building
@@ -105,20 +182,54 @@ public class GameManager : MonoBehaviour
 		if (panelTypes == null || panelTypes.Length == 0)
 		{
 			PanelDefinition[] p = panelTypes = new PanelDefinition[BEE_CLIMBED + 1];
-			p[BASIC] = Add<BasicPanel>(); p[BOX] = Add<BlockPanel>(); p[ICE] = Add<LockedPanel>(); p[WEB] = Add<LockedPanel>();
-			p[WATER] = Add<WaterPanel>(); p[STONE] = Add<StonePanel>(); p[ATTACK_A] = Add<AttackPanelA>();
-			p[ATTACK_A + 1] = Add<AttackPanelB>(); p[ATTACK_A + 2] = Add<AttackPanelC>(); p[ATTACK_D] = Add<AttackPanelD>();
-			p[GEAR] = Add<GearPanel>(); p[BOMB] = Add<BombPanel>(); p[DUNGS] = Add<DungsPanel>(); p[GHOST] = Add<GhostPanel>();
-			p[CHOCO] = Add<BlockPanel>(); p[CAVE] = Add<SpiderCavePanel>(); p[HONEY] = Add<HoneyPanel>(); p[MOUSE] = Add<MousePanel>();
-			p[DUNGS_BROKEN] = Add<DungsPanel>(); p[FENG] = Add<FengPanel>(); p[FENG_V] = Add<FengVPanel>();
-			p[FENG_SMALL] = Add<FengSmallPanel>(); p[FENG_V_SMALL] = Add<FengVSmallPanel>(); p[GHOST_BROKEN] = Add<GhostPanel>();
-			p[FROST] = Add<FrostPanel>(); p[MAYOR] = Add<MayorPanel>(); p[HEATHER] = Add<HeatherPanel>(); p[ICEBAG] = Add<IceBagPanel>();
-			p[ICEBAG_SMALL] = Add<IceBagSmallPanel>(); p[ICE_EMPTY] = Add<IceEmptyPanel>(); p[JAM] = Add<JamYellowPanel>();
-			p[JAM + 1] = Add<JamBluePanel>(); p[JAM + 2] = Add<JamOrangePanel>(); p[JAM + 3] = Add<JamGreenPanel>();
-			p[JAM + 4] = Add<JamPinkPanel>(); p[JAM + 5] = Add<JamPurplePanel>(); p[BEE] = Add<BeeUPPanel>(); p[FIRE] = Add<FirePanel>();
-			p[FIRE_A] = Add<FirePanelA>(); p[FIRE_A + 1] = Add<FirePanelB>(); p[FIRE_A + 2] = Add<FirePanelC>();
-			p[FIRE_A + 3] = Add<FirePanelD>(); p[EMPTY] = Add<EmptyPanel>(); p[MAYOR_SMALL] = Add<StonePanel>();
-			p[HEATHER_SMALL] = Add<StonePanel>(); p[GLASS] = Add<BlockPanel>(); p[GRASS] = Add<WaterPanel>(); p[BEE_CLIMBED] = Add<BeeUPPanel>();
+			p[BASIC] = Add<BasicPanel>();
+			p[BOX] = Add<BlockPanel>();
+			p[ICE] = Add<LockedPanel>();
+			p[WEB] = Add<LockedPanel>();
+			p[WATER] = Add<WaterPanel>();
+			p[STONE] = Add<StonePanel>();
+			p[ATTACK_A] = Add<AttackPanelA>();
+			p[ATTACK_A + 1] = Add<AttackPanelB>();
+			p[ATTACK_A + 2] = Add<AttackPanelC>();
+			p[ATTACK_D] = Add<AttackPanelD>();
+			p[GEAR] = Add<GearPanel>();
+			p[BOMB] = Add<BombPanel>();
+			p[DUNGS] = Add<DungsPanel>();
+			p[GHOST] = Add<GhostPanel>();
+			p[CHOCO] = Add<BlockPanel>();
+			p[CAVE] = Add<SpiderCavePanel>();
+			p[HONEY] = Add<HoneyPanel>();
+			p[MOUSE] = Add<MousePanel>();
+			p[DUNGS_BROKEN] = Add<DungsPanel>();
+			p[FENG] = Add<FengPanel>();
+			p[FENG_V] = Add<FengVPanel>();
+			p[FENG_SMALL] = Add<FengSmallPanel>();
+			p[FENG_V_SMALL] = Add<FengVSmallPanel>();
+			p[GHOST_BROKEN] = Add<GhostPanel>();
+			p[FROST] = Add<FrostPanel>();
+			p[MAYOR] = Add<MayorPanel>();
+			p[HEATHER] = Add<HeatherPanel>();
+			p[ICEBAG] = Add<IceBagPanel>();
+			p[ICEBAG_SMALL] = Add<IceBagSmallPanel>();
+			p[ICE_EMPTY] = Add<IceEmptyPanel>();
+			p[JAM] = Add<JamYellowPanel>();
+			p[JAM + 1] = Add<JamBluePanel>();
+			p[JAM + 2] = Add<JamOrangePanel>();
+			p[JAM + 3] = Add<JamGreenPanel>();
+			p[JAM + 4] = Add<JamPinkPanel>();
+			p[JAM + 5] = Add<JamPurplePanel>();
+			p[BEE] = Add<BeeUPPanel>();
+			p[FIRE] = Add<FirePanel>();
+			p[FIRE_A] = Add<FirePanelA>();
+			p[FIRE_A + 1] = Add<FirePanelB>();
+			p[FIRE_A + 2] = Add<FirePanelC>();
+			p[FIRE_A + 3] = Add<FirePanelD>();
+			p[EMPTY] = Add<EmptyPanel>();
+			p[MAYOR_SMALL] = Add<StonePanel>();
+			p[HEATHER_SMALL] = Add<StonePanel>();
+			p[GLASS] = Add<BlockPanel>();
+			p[GRASS] = Add<WaterPanel>();
+			p[BEE_CLIMBED] = Add<BeeUPPanel>();
 		}
 		if (pieceTypes == null || pieceTypes.Length == 0)
 		{
@@ -139,50 +250,132 @@ public class GameManager : MonoBehaviour
 		durability = 0;
 		switch (type)
 		{
-			case 0: return BOX;
-			case 5: durability = 1; return BOX;
-			case 1: return GLASS;
-			case 29: durability = 1; return GLASS;
-			case 30: durability = 2; return GLASS;
-			case 63: durability = 3; return GLASS;
-			case 64: durability = 4; return GLASS;
-			case 2: return ICE;
-			case 27: durability = 1; return ICE;
-			case 3: return WEB;
-			case 61: durability = 1; return WEB;
-			case 62: durability = 2; return WEB;
-			case 9: return WATER;
-			case 32: return GRASS;
-			case 10: return STONE;
-			case 11: durability = 1; return STONE;
-			case 6: case 7: case 8: return ATTACK_A + type - 6;
-			case 12: return ATTACK_D;
-			case 13: return GEAR;
-			case (int)LevelObject.BOMB: durability = 2; return BOMB;
-			case 15: durability = 2; return MOUSE;
-			case 16: durability = 2; return DUNGS;
-			case 21: durability = 2; return GHOST;
-			case 31: return CHOCO;
-			case 33: durability = 1; return CAVE;
-			case 34: durability = 1; return HONEY;
-			case 35: durability = 2; return FENG;
-			case 36: durability = 2; return FENG_V;
-			case 41: durability = 2; return FENG_SMALL;
-			case 42: durability = 2; return FENG_V_SMALL;
-			case 40: durability = 1; return FROST;
-			case 43: durability = 3; return ICEBAG;
-			case 44: durability = 2; return ICEBAG_SMALL;
-			case 45: durability = 3; return ICE_EMPTY;
-			case 46: durability = 3; return MAYOR_SMALL;
-			case 47: durability = 14; return MAYOR;
-			case 58: case 59: durability = 3; return HEATHER_SMALL;
-			case 60: durability = 14; return HEATHER;
-			case 51: case 52: case 53: case 54: case 55: case 56: durability = 2; return JAM + type - 51;
-			case 57: durability = 1; return BEE;
-			case (int)SwitchType.FIRE: return FIRE;
-			case (int)SwitchType.A_FIRE: case (int)SwitchType.B_FIRE: case (int)SwitchType.C_FIRE: case (int)SwitchType.D_FIRE:
+			case 0:
+				return BOX;
+			case 5:
+				durability = 1;
+				return BOX;
+			case 1:
+				return GLASS;
+			case 29:
+				durability = 1;
+				return GLASS;
+			case 30:
+				durability = 2;
+				return GLASS;
+			case 63:
+				durability = 3;
+				return GLASS;
+			case 64:
+				durability = 4;
+				return GLASS;
+			case 2:
+				return ICE;
+			case 27:
+				durability = 1;
+				return ICE;
+			case 3:
+				return WEB;
+			case 61:
+				durability = 1;
+				return WEB;
+			case 62:
+				durability = 2;
+				return WEB;
+			case 9:
+				return WATER;
+			case 32:
+				return GRASS;
+			case 10:
+				return STONE;
+			case 11:
+				durability = 1;
+				return STONE;
+			case 6:
+			case 7:
+			case 8:
+				return ATTACK_A + type - 6;
+			case 12:
+				return ATTACK_D;
+			case 13:
+				return GEAR;
+			case (int)LevelObject.BOMB:
+				durability = 2;
+				return BOMB;
+			case 15:
+				durability = 2;
+				return MOUSE;
+			case 16:
+				durability = 2;
+				return DUNGS;
+			case 21:
+				durability = 2;
+				return GHOST;
+			case 31:
+				return CHOCO;
+			case 33:
+				durability = 1;
+				return CAVE;
+			case 34:
+				durability = 1;
+				return HONEY;
+			case 35:
+				durability = 2;
+				return FENG;
+			case 36:
+				durability = 2;
+				return FENG_V;
+			case 41:
+				durability = 2;
+				return FENG_SMALL;
+			case 42:
+				durability = 2;
+				return FENG_V_SMALL;
+			case 40:
+				durability = 1;
+				return FROST;
+			case 43:
+				durability = 3;
+				return ICEBAG;
+			case 44:
+				durability = 2;
+				return ICEBAG_SMALL;
+			case 45:
+				durability = 3;
+				return ICE_EMPTY;
+			case 46:
+				durability = 3;
+				return MAYOR_SMALL;
+			case 47:
+				durability = 14;
+				return MAYOR;
+			case 58:
+			case 59:
+				durability = 3;
+				return HEATHER_SMALL;
+			case 60:
+				durability = 14;
+				return HEATHER;
+			case 51:
+			case 52:
+			case 53:
+			case 54:
+			case 55:
+			case 56:
+				durability = 2;
+				return JAM + type - 51;
+			case 57:
+				durability = 1;
+				return BEE;
+			case (int)SwitchType.FIRE:
+				return FIRE;
+			case (int)SwitchType.A_FIRE:
+			case (int)SwitchType.B_FIRE:
+			case (int)SwitchType.C_FIRE:
+			case (int)SwitchType.D_FIRE:
 				return FIRE_A + type - (int)SwitchType.A_FIRE;
-			default: return BASIC;   // the floats (37-39, 48-50) play as plain tiles
+			default:
+				return BASIC;   // the floats (37-39, 48-50) play as plain tiles
 		}
 	}
 
@@ -195,37 +388,63 @@ public class GameManager : MonoBehaviour
 		// Each cell's world position is read the way the engine places a child of this object, so the
 		// gauges placed at the same local position match it exactly.
 		for (int y = 0; y < boardHeight; y++)
+		{
 			for (int x = 0; x < boardWidth; x++)
 			{
 				boardRoot.localPosition = Local(x, y, 0);
 				board[x, y] = new Board(this, x, y, boardRoot.position);
 			}
+		}
+
 		boardRoot.localPosition = Vector3.zero;
 
-		int[,] kinds = new int[boardWidth, boardHeight], durabilities = new int[boardWidth, boardHeight];
+		int[,] kinds = new int[boardWidth, boardHeight];
+		int[,] durabilities = new int[boardWidth, boardHeight];
 		bool[,] dust = new bool[boardWidth, boardHeight];
 		int[,] list = lm.GetLevelObjectList();
 		for (int i = 0; list != null && i < list.GetLength(0); i++)
 		{
-			int x = list[i, 1], y = list[i, 2];
-			if (x >= boardWidth || y >= boardHeight) continue;
-			if (list[i, 0] == 4) dust[x, y] = true;
-			else kinds[x, y] = TileKind(list[i, 0], out durabilities[x, y]);
+			int x = list[i, 1];
+			int y = list[i, 2];
+			if (x >= boardWidth || y >= boardHeight)
+			{
+				continue;
+			}
+
+			if (list[i, 0] == 4)
+			{
+				dust[x, y] = true;
+			}
+			else
+			{
+				kinds[x, y] = TileKind(list[i, 0], out durabilities[x, y]);
+			}
 		}
 		// A 2x2 gimmick also covers the cells below it and to its right.
 		for (int y = 0; y < boardHeight; y++)
+		{
 			for (int x = 0; x < boardWidth; x++)
 			{
 				int k = kinds[x, y];
-				if (k != FENG && k != FENG_V && k != MAYOR && k != HEATHER && k != ICEBAG && k != ICE_EMPTY) continue;
+				if (k != FENG && k != FENG_V && k != MAYOR && k != HEATHER && k != ICEBAG && k != ICE_EMPTY)
+				{
+					continue;
+				}
+
 				foreach (int[] d in new[] { new[] { 0, -1 }, new[] { 1, 0 }, new[] { 1, -1 } })
+				{
 					if (InBoard(x + d[0], y + d[1]) && kinds[x + d[0], y + d[1]] == BASIC)
+					{
 						kinds[x + d[0], y + d[1]] = EMPTY;
+					}
+				}
 			}
+		}
 
 		foreach (Board c in board)
 		{
-			int x = c.arrayRef[0], y = c.arrayRef[1];
+			int x = c.arrayRef[0];
+			int y = c.arrayRef[1];
 			new BoardPanel(c, panelTypes[kinds[x, y]], durabilities[x, y]);
 			MakeGauge(c, kinds[x, y]);
 			isChocoPanel |= kinds[x, y] == CHOCO;
@@ -233,13 +452,22 @@ public class GameManager : MonoBehaviour
 
 		SetupColours();
 		for (int y = 0; y < boardHeight; y++)
+		{
 			for (int x = 0; x < boardWidth; x++)
 			{
 				Board c = board[x, y];
-				int index = y * boardWidth + x, fixedColour = lm.NormalList != null && index < lm.NormalList.Count ? lm.NormalList[index] : 0;
-				if (dust[x, y]) new GamePiece(c, pieceTypes[DUST], 0);
-				else if (Receives(c)) new GamePiece(c, pieceTypes[NORMAL], fixedColour >= 1 && fixedColour <= 6 ? fixedColour : FreshColour(x, y));
+				int index = y * boardWidth + x;
+				int fixedColour = lm.NormalList != null && index < lm.NormalList.Count ? lm.NormalList[index] : 0;
+				if (dust[x, y])
+				{
+					new GamePiece(c, pieceTypes[DUST], 0);
+				}
+				else if (Receives(c))
+				{
+					new GamePiece(c, pieceTypes[NORMAL], fixedColour >= 1 && fixedColour <= 6 ? fixedColour : FreshColour(x, y));
+				}
 			}
+		}
 
 		SetupGoals();
 		built = true;
@@ -254,7 +482,13 @@ public class GameManager : MonoBehaviour
 		wc.allowedMoves = lm.GetMoveCount();
 		treasureSlots.Clear();
 		for (int i = 0; i < Slots(); i++)
-			if (lm.GameType[i] == 'T' && treasureSlots.Count < 2) treasureSlots.Add(i);
+		{
+			if (lm.GameType[i] == 'T' && treasureSlots.Count < 2)
+			{
+				treasureSlots.Add(i);
+			}
+		}
+
 		wc.numOfTreasures = new int[treasureSlots.Count];
 		wc.treasuresCollected = new int[treasureSlots.Count];
 		for (int k = 0; k < treasureSlots.Count; k++)
@@ -262,15 +496,29 @@ public class GameManager : MonoBehaviour
 			wc.numOfTreasures[k] = lm.MissionMatchCount[treasureSlots[k]];
 			List<Board> top = new List<Board>();
 			for (int x = 0; x < boardWidth; x++)
-				if (board[x, boardHeight - 1].piece != null && board[x, boardHeight - 1].panel.pnd is BasicPanel) top.Add(board[x, boardHeight - 1]);
+			{
+				if (board[x, boardHeight - 1].piece != null && board[x, boardHeight - 1].panel.pnd is BasicPanel)
+				{
+					top.Add(board[x, boardHeight - 1]);
+				}
+			}
+
 			if (top.Count > 0 && wc.numOfTreasures[k] > 0)
+			{
 				top[Random.Range(0, top.Count)].createObject(pieceTypes[TREASURE], TREASURE_SLOT + k);
+			}
 		}
 		GameManager1 g = gm1;
-		if (g == null) return;
 		g.MissionCount1 = lm.MissionMatchCount != null ? (int[])lm.MissionMatchCount.Clone() : new int[4];
-		if (g.DesCount1 == null) g.DesCount1 = new int[4];
-		if (g.m_moveCheck != null) g.m_moveCheck.MoveCount = lm.GetMoveCount();
+		if (g.DesCount1 == null)
+		{
+			g.DesCount1 = new int[4];
+		}
+
+		if (g.m_moveCheck != null)
+		{
+			g.m_moveCheck.MoveCount = lm.GetMoveCount();
+		}
 	}
 
 	// Colours of the level: those of the colour and jam goals first, then the level's colour row up to its count.
@@ -279,14 +527,25 @@ public class GameManager : MonoBehaviour
 		LevelManager lm = LevelManager.inst;
 		colours.Clear();
 		for (int i = 0; lm.MissionMatchSprite != null && i < lm.MissionMatchSprite.Length; i++)
+		{
 			for (int c = 1; c <= 6; c++)
-				if ((lm.MissionMatchSprite[i] != 0 && lm.MissionMatchSprite[i] == GoalOfColour(c) || i < lm.GameType.Length && lm.GameType[i] == 'k' + c - 1) && !colours.Contains(c)) colours.Add(c);
+			{
+				if ((lm.MissionMatchSprite[i] != 0 && lm.MissionMatchSprite[i] == GoalOfColour(c) || i < lm.GameType.Length && lm.GameType[i] == 'k' + c - 1) && !colours.Contains(c))
+				{
+					colours.Add(c);
+				}
+			}
+		}
+
 		NewLevelInfo info = lm.GetLevelInfo();
 		int count = Math.Min(6, Math.Max(Math.Max(3, colours.Count), info != null ? info.ColorCount : lm.NumOfActiveTypeCheck()));
 		for (int i = 0; i < 6 && colours.Count < count; i++)
 		{
 			int c = lm.ObjectColorList[lm.iColorSet, i];
-			if (!colours.Contains(c)) colours.Add(c);
+			if (!colours.Contains(c))
+			{
+				colours.Add(c);
+			}
 		}
 	}
 
@@ -299,15 +558,34 @@ public class GameManager : MonoBehaviour
 	int RandomColour()
 	{
 		Dictionary<int, int> weights = LevelManager.inst.ColorPercentList;
-		int total = 0, w;
+		int total = 0;
+		int w;
 		foreach (int c in colours)
-			if (weights != null && weights.TryGetValue(c - 1, out w)) total += w;
-		if (total <= 0) return colours[Random.Range(0, colours.Count)];
+		{
+			if (weights != null && weights.TryGetValue(c - 1, out w))
+			{
+				total += w;
+			}
+		}
+
+		if (total <= 0)
+		{
+			return colours[Random.Range(0, colours.Count)];
+		}
+
 		int r = Random.Range(0, total);
 		foreach (int c in colours)
 		{
-			if (!weights.TryGetValue(c - 1, out w)) continue;
-			if (r < w) return c;
+			if (!weights.TryGetValue(c - 1, out w))
+			{
+				continue;
+			}
+
+			if (r < w)
+			{
+				return c;
+			}
+
 			r -= w;
 		}
 		return colours[0];
@@ -320,7 +598,9 @@ public class GameManager : MonoBehaviour
 		{
 			int c = RandomColour();
 			if (!(x >= 2 && ColourAt(x - 1, y) == c && ColourAt(x - 2, y) == c) && !(y >= 2 && ColourAt(x, y - 1) == c && ColourAt(x, y - 2) == c))
+			{
 				return c;
+			}
 		}
 		return RandomColour();
 	}
@@ -360,7 +640,11 @@ public class GameManager : MonoBehaviour
 
 	int SpriteId(string spriteName)
 	{
-		if (!sprites.spriteNames.Contains(spriteName)) sprites.spriteNames.Add(spriteName);
+		if (!sprites.spriteNames.Contains(spriteName))
+		{
+			sprites.spriteNames.Add(spriteName);
+		}
+
 		return sprites.spriteNames.IndexOf(spriteName);
 	}
 
@@ -369,7 +653,11 @@ public class GameManager : MonoBehaviour
 	{
 		string gaugeName = kind == GEAR ? "SpinGear" : kind == FIRE ? "Fire" : kind >= ATTACK_A && kind <= ATTACK_D ? "ATTACK_" + (char)('A' + kind - ATTACK_A)
 			: kind >= FIRE_A && kind <= FIRE_A + 3 ? "FirePanel" + (char)('A' + kind - FIRE_A) : null;
-		if (gaugeName == null) return;
+		if (gaugeName == null)
+		{
+			return;
+		}
+
 		GameObject g = NewObject(gaugeName + "(Clone)", transform, Local(c.arrayRef[0], c.arrayRef[1], 0));
 		AddSprite(g, gaugeName.ToLower());
 		g.AddComponent<tk2dUIProgressBar>();
@@ -380,7 +668,9 @@ public class GameManager : MonoBehaviour
 			gear.y = c.arrayRef[1];
 		}
 		else if (kind == FIRE)
+		{
 			NewObject("Fire_SPINE", g.transform, Vector3.zero).AddComponent<Spine.Unity.SkeletonAnimation>();
+		}
 		else if (kind == ATTACK_D)
 		{
 			g.AddComponent<AudioSource>();
@@ -397,24 +687,49 @@ public class GameManager : MonoBehaviour
 	// (Re)makes the visual of a panel after its kind changed; a plain tile has none.
 	internal void ShowPanel(BoardPanel bp)
 	{
-		if (bp.frontPanel != null) Destroy(bp.frontPanel);
+		if (bp.frontPanel != null)
+		{
+			Destroy(bp.frontPanel);
+		}
+
 		bp.frontPanel = null;
 		int kind = Array.IndexOf(panelTypes, bp.pnd);
-		if (kind == BASIC) return;
-		int x = bp.master.arrayRef[0], y = bp.master.arrayRef[1];
+		if (kind == BASIC)
+		{
+			return;
+		}
+
+		int x = bp.master.arrayRef[0];
+		int y = bp.master.arrayRef[1];
 		GameObject go = NewObject(bp.pnd.GetType().Name, boardRoot, Local(x, y, 0));
 		go.SetActive(false);   // the parts below are in place before the scripts wake
 		bp.frontPanel = go;
 		if (kind >= JAM && kind < JAM + 6)
 		{
-			for (int i = 1; i <= 4; i++) SpriteId("bottle_" + jamNames[kind - JAM] + "_0" + i);
+			for (int i = 1; i <= 4; i++)
+			{
+				SpriteId("bottle_" + jamNames[kind - JAM] + "_0" + i);
+			}
+
 			AddSprite(go, "bottle_" + jamNames[kind - JAM] + "_01");
 		}
 		else
+		{
 			AddSprite(go, PanelSprite(kind, bp.pnd));
-		if (kind == BEE || kind == BEE_CLIMBED) go.AddComponent<BEEUP_Manager>();
-		else if (kind == DUNGS || kind == DUNGS_BROKEN) go.AddComponent<DungsManager>();
-		else if (kind == GHOST || kind == GHOST_BROKEN) go.AddComponent<DDUNGGhostManager>();
+		}
+
+		if (kind == BEE || kind == BEE_CLIMBED)
+		{
+			go.AddComponent<BEEUP_Manager>();
+		}
+		else if (kind == DUNGS || kind == DUNGS_BROKEN)
+		{
+			go.AddComponent<DungsManager>();
+		}
+		else if (kind == GHOST || kind == GHOST_BROKEN)
+		{
+			go.AddComponent<DDUNGGhostManager>();
+		}
 		else if (kind == MOUSE)
 		{
 			MouseSpineAnim mouse = go.AddComponent<MouseSpineAnim>();
@@ -438,8 +753,14 @@ public class GameManager : MonoBehaviour
 			frame.AddComponent<tk2dUIProgressBar>();
 			AddSprite(NewObject("Gauge", frame.transform, Vector3.zero), "gauge");
 			go.AddComponent<PieceTracker>().boardPosition = new int[] { x, y };
-			if (kind == HEATHER) go.AddComponent<Heather_Frame_Manager>();
-			else go.AddComponent<Mayor_Frame_Manager>();
+			if (kind == HEATHER)
+			{
+				go.AddComponent<Heather_Frame_Manager>();
+			}
+			else
+			{
+				go.AddComponent<Mayor_Frame_Manager>();
+			}
 		}
 		go.SetActive(true);
 	}
@@ -448,33 +769,66 @@ public class GameManager : MonoBehaviour
 	{
 		switch (kind)
 		{
-			case BOX: return "box";
-			case ICE: return "ice";
-			case WEB: return "web";
-			case WATER: return "water";
-			case STONE: return "stone";
-			case CHOCO: return "choco";
-			case MAYOR_SMALL: return "mayor_small";
-			case HEATHER_SMALL: return "heather_small";
-			case GLASS: return "glass";
-			case GRASS: return "grass";
-			case EMPTY: return "empty";
-			default: return pd.GetType().Name.Replace("Panel", "").ToLower();
+			case BOX:
+				return "box";
+			case ICE:
+				return "ice";
+			case WEB:
+				return "web";
+			case WATER:
+				return "water";
+			case STONE:
+				return "stone";
+			case CHOCO:
+				return "choco";
+			case MAYOR_SMALL:
+				return "mayor_small";
+			case HEATHER_SMALL:
+				return "heather_small";
+			case GLASS:
+				return "glass";
+			case GRASS:
+				return "grass";
+			case EMPTY:
+				return "empty";
+			default:
+				return pd.GetType().Name.Replace("Panel", "").ToLower();
 		}
 	}
 
 	// Makes or updates the visual of a piece and puts it on its cell.
 	internal void ShowPiece(GamePiece p)
 	{
-		if (p.thisPiece == null) p.thisPiece = NewObject("", boardRoot, Vector3.zero);
-		else LeanTween.cancel(p.thisPiece);
+		if (p.thisPiece == null)
+		{
+			p.thisPiece = NewObject("", boardRoot, Vector3.zero);
+		}
+		else
+		{
+			LeanTween.cancel(p.thisPiece);
+		}
+
 		p.thisPiece.name = p.pd.GetType().Name;
 		string spriteName = p.slotNum >= 1 && p.slotNum <= 6 ? colourNames[p.slotNum] : p.pd.GetType().Name.Replace("Piece", "").ToLower();
-		if (p.pd is HorizontalPiece) spriteName += "_horizontal";
-		else if (p.pd is VerticalPiece) spriteName += "_vertical";
+		if (p.pd is HorizontalPiece)
+		{
+			spriteName += "_horizontal";
+		}
+		else if (p.pd is VerticalPiece)
+		{
+			spriteName += "_vertical";
+		}
+
 		tk2dSprite sp = p.thisPiece.GetComponent<tk2dSprite>();
-		if (sp == null) sp = AddSprite(p.thisPiece, spriteName);
-		else sp.spriteId = SpriteId(spriteName);
+		if (sp == null)
+		{
+			sp = AddSprite(p.thisPiece, spriteName);
+		}
+		else
+		{
+			sp.spriteId = SpriteId(spriteName);
+		}
+
 		p.thisPiece.transform.localPosition = Local(p.master.arrayRef[0], p.master.arrayRef[1], -1);
 		p.thisPiece.transform.localScale = Vector3.one;
 	}
@@ -490,9 +844,18 @@ public class GameManager : MonoBehaviour
 	/// </summary>
 	public bool DragPiece(int x1, int y1, int x2, int y2)
 	{
-		if (!InBoard(x1, y1) || !InBoard(x2, y2) || Math.Abs(x1 - x2) + Math.Abs(y1 - y2) != 1 || !CanPlay()) return false;
-		Board a = board[x1, y1], b = board[x2, y2];
-		if (!Swappable(a) || !Swappable(b)) return false;
+		if (!InBoard(x1, y1) || !InBoard(x2, y2) || Math.Abs(x1 - x2) + Math.Abs(y1 - y2) != 1 || !CanPlay())
+		{
+			return false;
+		}
+
+		Board a = board[x1, y1];
+		Board b = board[x2, y2];
+		if (!Swappable(a) || !Swappable(b))
+		{
+			return false;
+		}
+
 		StartCoroutine(SwapRoutine(a, b));
 		return true;
 	}
@@ -503,10 +866,18 @@ public class GameManager : MonoBehaviour
 	/// </summary>
 	public bool TapCell(int x, int y)
 	{
-		if (!InBoard(x, y) || !CanPlay()) return false;
+		if (!InBoard(x, y) || !CanPlay())
+		{
+			return false;
+		}
+
 		MainSystem main = MonoSingleton<MainSystem>.inst_noneCreate;
 		Board c = board[x, y];
-		if (main != null && main.iSelectedItem >= 0) return UseItem(main.iSelectedItem, c);
+		if (main != null && main.iSelectedItem >= 0)
+		{
+			return UseItem(main.iSelectedItem, c);
+		}
+
 		if (c.panel.pnd is BombPanel && c.panel.durability == 0)
 		{
 			c.panel.durability = -1;
@@ -519,9 +890,12 @@ public class GameManager : MonoBehaviour
 	bool CanPlay()
 	{
 		if (!playing || !canMove || isGameOver || settling || swapping || shuffling || !checkedPossibleMove || SpecialGimmickCount > 0 || isGearDelay)
+		{
 			return false;
+		}
+
 		GameManager1 g = gm1;
-		return g == null || (g.nEndingState == EndState.INIT && (g.m_moveCheck == null || g.m_moveCheck.MoveCount > 0));
+		return g.nEndingState == EndState.INIT && (g.m_moveCheck == null || g.m_moveCheck.MoveCount > 0);
 	}
 
 	bool Swappable(Board c)
@@ -537,8 +911,12 @@ public class GameManager : MonoBehaviour
 		SwapPieces(a, b);
 		yield return new WaitForSeconds(gemSwitchSpeed);
 		a.isActive = b.isActive = false;
-		int x1 = a.arrayRef[0], y1 = a.arrayRef[1], x2 = b.arrayRef[0], y2 = b.arrayRef[1];
-		PieceDefinition pa = a.piece.pd, pb = b.piece.pd;
+		int x1 = a.arrayRef[0];
+		int y1 = a.arrayRef[1];
+		int x2 = b.arrayRef[0];
+		int y2 = b.arrayRef[1];
+		PieceDefinition pa = a.piece.pd;
+		PieceDefinition pb = b.piece.pd;
 		if (pa.powerMatched(x1, y1, x2, y2, false, pa, pb))
 		{
 			OnPlayerMoved();
@@ -569,11 +947,14 @@ public class GameManager : MonoBehaviour
 		a.piece = b.piece;
 		b.piece = p;
 		foreach (Board c in new[] { a, b })
+		{
 			if (c.piece != null)
 			{
 				c.piece.master = c;
 				ShowPiece(c.piece);
 			}
+		}
+
 		changes++;
 	}
 
@@ -581,12 +962,23 @@ public class GameManager : MonoBehaviour
 	void OnPlayerMoved()
 	{
 		// The first move ends the level's tutorial overlay.
-		if (TutorialObject != null) { TutorialObject.SetActive(false); TutorialObject = null; }
+		if (TutorialObject != null)
+		{
+			TutorialObject.SetActive(false);
+			TutorialObject = null;
+		}
 		combo = 0;
 		GameManager1 g = gm1;
-		if (g != null) g.MoveCheck();
-		foreach (Board c in board) c.panel.pnd.onPlayerMove(c.panel);
-		foreach (Board c in board) c.panel.pnd.TurnGaugePanel(c.panel);
+		g.MoveCheck();
+		foreach (Board c in board)
+		{
+			c.panel.pnd.onPlayerMove(c.panel);
+		}
+
+		foreach (Board c in board)
+		{
+			c.panel.pnd.TurnGaugePanel(c.panel);
+		}
 	}
 
 	// Board items 0-5 used on a touched cell: 0 the mouse clears the row, 1 the spider web swaps two
@@ -596,30 +988,36 @@ public class GameManager : MonoBehaviour
 	{
 		GameManager1 g = gm1;
 		combo = 0;
-		int x = c.arrayRef[0], y = c.arrayRef[1];
+		int x = c.arrayRef[0];
+		int y = c.arrayRef[1];
 		switch (item)
 		{
 			case 0:
-				if (g != null) g.mouseOn(c.position.y);
+				g.mouseOn(c.position.y);
 				pieceTypes[HORIZONTAL].performPower(c.arrayRef);
 				break;
 			case 1:
-				if (c.piece == null || !c.panel.isSwitchable() || c == webPick) return false;
+				if (c.piece == null || !c.panel.isSwitchable() || c == webPick)
+				{
+					return false;
+				}
+
 				if (webPick == null)
 				{
 					webPick = c;
-					if (g != null)
-					{
-						g.Spider1Pos = new Vector2(x, y);
-						g.SpiderEvent(new Vector2(c.position.x, c.position.y));
-					}
+					g.Spider1Pos = new Vector2(x, y);
+					g.SpiderEvent(new Vector2(c.position.x, c.position.y));
 					return true;
 				}
 				StartCoroutine(WebSwap(webPick, c));
 				webPick = null;
 				return true;
 			case 2:
-				if (c.piece == null || c.piece.slotNum < 1 || c.piece.slotNum > 6) return false;
+				if (c.piece == null || c.piece.slotNum < 1 || c.piece.slotNum > 6)
+				{
+					return false;
+				}
+
 				List<Board> same = Cells(o => o != c && o.piece != null && o.piece.slotNum == c.piece.slotNum && o.panel.pnd is BasicPanel);
 				List<Board> taken = new List<Board> { c };
 				while (taken.Count < 5 && same.Count > 0)
@@ -631,14 +1029,27 @@ public class GameManager : MonoBehaviour
 				for (int i = 0; i < taken.Count; i++)
 				{
 					Vector3 p = taken[i].position;
-					if (g != null)
+					if (i == 0)
 					{
-						if (i == 0) g.CheeseEvent(p.x, p.y);
-						else if (i == 1) g.Cheese1Event(p.x, p.y);
-						else if (i == 2) g.Cheese2Event(p.x, p.y);
-						else if (i == 3) g.Cheese3Event(p.x, p.y);
-						else g.Cheese4Event(p.x, p.y);
+						g.CheeseEvent(p.x, p.y);
 					}
+					else if (i == 1)
+					{
+						g.Cheese1Event(p.x, p.y);
+					}
+					else if (i == 2)
+					{
+						g.Cheese2Event(p.x, p.y);
+					}
+					else if (i == 3)
+					{
+						g.Cheese3Event(p.x, p.y);
+					}
+					else
+					{
+						g.Cheese4Event(p.x, p.y);
+					}
+
 					HitCell(taken[i].arrayRef[0], taken[i].arrayRef[1], 0.5f);
 				}
 				break;
@@ -646,16 +1057,33 @@ public class GameManager : MonoBehaviour
 				int[][] plus = { new[] { 0, 0 }, new[] { -1, 0 }, new[] { 1, 0 }, new[] { 0, 1 }, new[] { 0, -1 } };
 				for (int i = 0; i < plus.Length; i++)
 				{
-					if (!InBoard(x + plus[i][0], y + plus[i][1])) continue;
-					Vector3 p = board[x + plus[i][0], y + plus[i][1]].position;
-					if (g != null)
+					if (!InBoard(x + plus[i][0], y + plus[i][1]))
 					{
-						if (i == 0) g.ChristmasEvent(p.x, p.y);
-						else if (i == 1) g.Christmas1Event(p.x, p.y);
-						else if (i == 2) g.Christmas2Event(p.x, p.y);
-						else if (i == 3) g.Christmas3Event(p.x, p.y);
-						else g.Christmas4Event(p.x, p.y);
+						continue;
 					}
+
+					Vector3 p = board[x + plus[i][0], y + plus[i][1]].position;
+					if (i == 0)
+					{
+						g.ChristmasEvent(p.x, p.y);
+					}
+					else if (i == 1)
+					{
+						g.Christmas1Event(p.x, p.y);
+					}
+					else if (i == 2)
+					{
+						g.Christmas2Event(p.x, p.y);
+					}
+					else if (i == 3)
+					{
+						g.Christmas3Event(p.x, p.y);
+					}
+					else
+					{
+						g.Christmas4Event(p.x, p.y);
+					}
+
 					HitCell(x + plus[i][0], y + plus[i][1], 1f);
 				}
 				break;
@@ -664,10 +1092,15 @@ public class GameManager : MonoBehaviour
 				break;
 			case 5:
 				animScript.doAnim(animType.BOMBLARGE, x, y);
-				if (g != null) g.CameraShake();
+				g.CameraShake();
 				for (int dx = -1; dx <= 1; dx++)
+				{
 					for (int dy = -1; dy <= 1; dy++)
+					{
 						HitCell(x + dx, y + dy, 0.1f);
+					}
+				}
+
 				break;
 			default:
 				return false;
@@ -681,14 +1114,11 @@ public class GameManager : MonoBehaviour
 	{
 		GameManager1 g = gm1;
 		swapping = true;
-		if (g != null)
-		{
-			g.Spider2Pos = new Vector2(b.arrayRef[0], b.arrayRef[1]);
-			g.Spider2Event(new Vector2(b.position.x, b.position.y));
-			yield return new WaitForSeconds(0.3f);
-			g.SpiderEvent3();
-			g.Spider2Event3();
-		}
+		g.Spider2Pos = new Vector2(b.arrayRef[0], b.arrayRef[1]);
+		g.Spider2Event(new Vector2(b.position.x, b.position.y));
+		yield return new WaitForSeconds(0.3f);
+		g.SpiderEvent3();
+		g.Spider2Event3();
 		yield return new WaitForSeconds(0.6f);
 		SwapPieces(a, b);
 		ItemUsed();
@@ -699,14 +1129,21 @@ public class GameManager : MonoBehaviour
 	void ItemUsed()
 	{
 		ItemManager items = MonoSingleton<ItemManager>.inst_noneCreate;
-		if (items != null) items.ItemUsed();
+		if (items != null)
+		{
+			items.ItemUsed();
+		}
 	}
 
 	public void SpiderCancel()
 	{
 		webPick = null;
 		GameManager1 g = gm1;
-		if (g == null || g.Spider == null) return;
+		if (g.Spider == null)
+		{
+			return;
+		}
+
 		LeanTween.cancel(g.Spider);
 		g.Spider.SetActive(false);
 	}
@@ -719,7 +1156,11 @@ public class GameManager : MonoBehaviour
 	internal void BoardChanged()
 	{
 		changes++;
-		if (!built) return;
+		if (!built)
+		{
+			return;
+		}
+
 		RecountPanels();
 		RequestSettle();
 	}
@@ -727,7 +1168,10 @@ public class GameManager : MonoBehaviour
 	void RequestSettle()
 	{
 		changes++;
-		if (playing && !settling && board != null) StartCoroutine(Settle());
+		if (playing && !settling && board != null)
+		{
+			StartCoroutine(Settle());
+		}
 	}
 
 	// Falls, matches and refills until the board is still; then the gimmicks waiting for a still board
@@ -745,8 +1189,15 @@ public class GameManager : MonoBehaviour
 			int before = changes;
 			yield return new WaitForSeconds(fallTime);
 			while (SpecialGimmickCount > 0 || isGearDelay || busy > 0)
+			{
 				yield return new WaitForSeconds(fallTime);
-			if (changes != before) continue;
+			}
+
+			if (changes != before)
+			{
+				continue;
+			}
+
 			if (!isGameOver && shuffles < 3 && findSuggestedPiecesCount() == 0 && ShuffleCells().Count > 2)
 			{
 				shuffles++;
@@ -759,7 +1210,7 @@ public class GameManager : MonoBehaviour
 		isCheckingPossibleMoves = false;
 		RecountPanels();
 		GameManager1 g = gm1;
-		if (g != null && !isGameOver && !g.isBeeUpFailed)
+		if (!isGameOver && !g.isBeeUpFailed)
 		{
 			g.LastMissionCheck();
 			g.GameSuccess();
@@ -768,20 +1219,45 @@ public class GameManager : MonoBehaviour
 
 	IEnumerator Cascade()
 	{
-		int quiet = 0, stabilizeRounds = 0;
+		int quiet = 0;
+		int stabilizeRounds = 0;
 		while (true)
 		{
 			yield return new WaitForSeconds(fallTime);
-			foreach (Board c in board) c.isFalling = false;
-			if (busy > 0 || swapping) { quiet = 0; continue; }
-			if (Fill() || MatchRound() || CollectTreasures()) { quiet = 0; continue; }
-			if (++quiet < 2) continue;
+			foreach (Board c in board)
+			{
+				c.isFalling = false;
+			}
+
+			if (busy > 0 || swapping)
+			{
+				quiet = 0;
+				continue;
+			}
+			if (Fill() || MatchRound() || CollectTreasures())
+			{
+				quiet = 0;
+				continue;
+			}
+			if (++quiet < 2)
+			{
+				continue;
+			}
+
 			if (stabilizeRounds++ < 3)
 			{
 				int before = changes;
-				foreach (Board c in board) c.panel.pnd.onBoardStabilize(c.panel);
+				foreach (Board c in board)
+				{
+					c.panel.pnd.onBoardStabilize(c.panel);
+				}
+
 				yield return new WaitForSeconds(0.4f);
-				if (changes != before || busy > 0) { quiet = 0; continue; }
+				if (changes != before || busy > 0)
+				{
+					quiet = 0;
+					continue;
+				}
 			}
 			yield break;
 		}
@@ -803,35 +1279,67 @@ public class GameManager : MonoBehaviour
 	{
 		bool moved = false;
 		for (int x = 0; x < boardWidth; x++)
+		{
 			for (int y = 0; y < boardHeight; y++)
 			{
 				Board c = board[x, y];
-				if (!Receives(c)) continue;
+				if (!Receives(c))
+				{
+					continue;
+				}
+
 				for (int above = y + 1; ; above++)
 				{
-					if (above == boardHeight) { Spawn(c); moved = true; break; }
+					if (above == boardHeight)
+					{
+						Spawn(c);
+						moved = true;
+						break;
+					}
 					Board s = board[x, above];
 					if (s.piece != null)
 					{
-						if (Gives(s)) { MovePiece(s, c); moved = true; }
+						if (Gives(s))
+						{
+							MovePiece(s, c);
+							moved = true;
+						}
 						break;
 					}
-					if (s.panel.pnd.isSolid(s.panel)) break;
+					if (s.panel.pnd.isSolid(s.panel))
+					{
+						break;
+					}
 				}
 			}
-		if (moved) return true;
+		}
+
+		if (moved)
+		{
+			return true;
+		}
+
 		for (int y = 0; y < boardHeight - 1; y++)
+		{
 			for (int x = 0; x < boardWidth; x++)
 			{
-				if (!Receives(board[x, y])) continue;
+				if (!Receives(board[x, y]))
+				{
+					continue;
+				}
+
 				foreach (int side in new[] { x - 1, x + 1 })
+				{
 					if (InBoard(side, y + 1) && Gives(board[side, y + 1]))
 					{
 						MovePiece(board[side, y + 1], board[x, y]);
 						moved = true;
 						break;
 					}
+				}
 			}
+		}
+
 		return moved;
 	}
 
@@ -847,12 +1355,17 @@ public class GameManager : MonoBehaviour
 
 	void Spawn(Board c)
 	{
-		int x = c.arrayRef[0], y = c.arrayRef[1];
+		int x = c.arrayRef[0];
+		int y = c.arrayRef[1];
 		PieceDefinition kind = pieceTypes[NORMAL];
 		foreach (PieceDefinition pd in pieceTypes)
 		{
 			PieceDefinition k = pd.chanceToSpawnThis(x, y);
-			if (k != null) { kind = k; break; }
+			if (k != null)
+			{
+				kind = k;
+				break;
+			}
 		}
 		MainSystem main = MonoSingleton<MainSystem>.inst_noneCreate;
 		int colour = kind is TreasurePiece ? TREASURE_SLOT + TreasureDue()
@@ -871,14 +1384,26 @@ public class GameManager : MonoBehaviour
 	List<Board> Linked(Board c, int dx, int dy)
 	{
 		List<Board> list = new List<Board>();
-		if (!Matchable(c)) return list;
+		if (!Matchable(c))
+		{
+			return list;
+		}
+
 		foreach (int sign in new[] { -1, 1 })
+		{
 			for (int i = 1; ; i++)
 			{
-				int x = c.arrayRef[0] + dx * i * sign, y = c.arrayRef[1] + dy * i * sign;
-				if (!InBoard(x, y) || !Matchable(board[x, y]) || board[x, y].piece.slotNum != c.piece.slotNum) break;
+				int x = c.arrayRef[0] + dx * i * sign;
+				int y = c.arrayRef[1] + dy * i * sign;
+				if (!InBoard(x, y) || !Matchable(board[x, y]) || board[x, y].piece.slotNum != c.piece.slotNum)
+				{
+					break;
+				}
+
 				list.Add(board[x, y]);
 			}
+		}
+
 		return list;
 	}
 
@@ -895,21 +1420,44 @@ public class GameManager : MonoBehaviour
 		List<Board> origins = new List<Board>();
 		foreach (Board c in board)
 		{
-			List<Board> h = Linked(c, 1, 0), v = Linked(c, 0, 1);
-			if (h.Count >= 2) { matched.Add(c); matched.UnionWith(h); }
-			if (v.Count >= 2) { matched.Add(c); matched.UnionWith(v); }
-			if (h.Count >= 3 || v.Count >= 3) origins.Add(c);
+			List<Board> h = Linked(c, 1, 0);
+			List<Board> v = Linked(c, 0, 1);
+			if (h.Count >= 2)
+			{
+				matched.Add(c);
+				matched.UnionWith(h);
+			}
+			if (v.Count >= 2)
+			{
+				matched.Add(c);
+				matched.UnionWith(v);
+			}
+			if (h.Count >= 3 || v.Count >= 3)
+			{
+				origins.Add(c);
+			}
 		}
-		if (matched.Count == 0) return false;
+		if (matched.Count == 0)
+		{
+			return false;
+		}
+
 		combo++;
 		GameManager1 g = gm1;
-		if (combo == 4 && g != null) g.GreatAction();
+		if (combo == 4)
+		{
+			g.GreatAction();
+		}
 
 		// one special per line: the swapped cell if it is in the line, else the middle cell
 		HashSet<Board> done = new HashSet<Board>();
 		foreach (Board c in origins)
 		{
-			if (done.Contains(c)) continue;
+			if (done.Contains(c))
+			{
+				continue;
+			}
+
 			List<Board> line = Linked(c, 1, 0).Count >= 3 ? Linked(c, 1, 0) : Linked(c, 0, 1);
 			line.Add(c);
 			Board origin = line.Contains(movedA) ? movedA : line.Contains(movedB) ? movedB : null;
@@ -919,17 +1467,31 @@ public class GameManager : MonoBehaviour
 				origin = line[line.Count / 2];
 			}
 			done.UnionWith(line);
-			if (origin.piece.pd.isSpecial) continue;
-			List<Board> linkedX = Linked(origin, 1, 0), linkedY = Linked(origin, 0, 1);
+			if (origin.piece.pd.isSpecial)
+			{
+				continue;
+			}
+
+			List<Board> linkedX = Linked(origin, 1, 0);
+			List<Board> linkedY = Linked(origin, 0, 1);
 			foreach (PieceDefinition pd in pieceTypes)
-				if (pd.matchConditions(origin.arrayRef[0], origin.arrayRef[1], linkedX, linkedY)) break;
+			{
+				if (pd.matchConditions(origin.arrayRef[0], origin.arrayRef[1], linkedX, linkedY))
+				{
+					break;
+				}
+			}
 		}
 		movedA = movedB = null;
 
 		HashSet<Board> beside = new HashSet<Board>();
 		foreach (Board c in matched)
 		{
-			if (c.piece == null || c.piece.locked) continue;
+			if (c.piece == null || c.piece.locked)
+			{
+				continue;
+			}
+
 			if (c.panel.pnd.isDestructible(c.panel))
 			{
 				AddScore(10);
@@ -937,10 +1499,18 @@ public class GameManager : MonoBehaviour
 			}
 			c.panelHit();
 			foreach (int[] d in new[] { new[] { 1, 0 }, new[] { -1, 0 }, new[] { 0, 1 }, new[] { 0, -1 } })
+			{
 				if (InBoard(c.arrayRef[0] + d[0], c.arrayRef[1] + d[1]) && !matched.Contains(board[c.arrayRef[0] + d[0], c.arrayRef[1] + d[1]]))
+				{
 					beside.Add(board[c.arrayRef[0] + d[0], c.arrayRef[1] + d[1]]);
+				}
+			}
 		}
-		foreach (Board c in beside) c.SplashDamage();
+		foreach (Board c in beside)
+		{
+			c.SplashDamage();
+		}
+
 		return true;
 	}
 
@@ -949,7 +1519,10 @@ public class GameManager : MonoBehaviour
 		for (int k = 0; k < treasureSlots.Count; k++)
 		{
 			int onBoard = Cells(c => c.piece != null && c.piece.pd is TreasurePiece && c.piece.slotNum == TREASURE_SLOT + k).Count;
-			if (onBoard == 0 && wc.numOfTreasures[k] - wc.treasuresCollected[k] > 0) return k;
+			if (onBoard == 0 && wc.numOfTreasures[k] - wc.treasuresCollected[k] > 0)
+			{
+				return k;
+			}
 		}
 		return -1;
 	}
@@ -961,15 +1534,19 @@ public class GameManager : MonoBehaviour
 		bool any = false;
 		for (int i = 0; goals != null && i < goals.Length; i++)
 		{
-			int x = (int)goals[i].x, y = (int)goals[i].y;
-			if (!InBoard(x, y) || board[x, y].piece == null || !(board[x, y].piece.pd is TreasurePiece)) continue;
+			int x = (int)goals[i].x;
+			int y = (int)goals[i].y;
+			if (!InBoard(x, y) || board[x, y].piece == null || !(board[x, y].piece.pd is TreasurePiece))
+			{
+				continue;
+			}
+
 			Board c = board[x, y];
 			int k = c.piece.slotNum - TREASURE_SLOT;
 			wc.treasuresCollected[k]++;
 			audioScript.playSound(PlayFx.TREASURECOLLECTED);
 			animScript.doAnim(animType.TREASURECOLLECTED, x, y);
-			GameManager1 g = gm1;
-			if (g != null) g.DesCountUp(treasureSlots[k], GoalSprite(treasureSlots[k]), c.position);
+			gm1.DesCountUp(treasureSlots[k], GoalSprite(treasureSlots[k]), c.position);
 			c.piece.destroy(false);
 			any = true;
 		}
@@ -1002,7 +1579,11 @@ public class GameManager : MonoBehaviour
 	public IEnumerator lockJustCreated(int x, int y, float t)
 	{
 		GamePiece p = board[x, y].piece;
-		if (p == null) yield break;
+		if (p == null)
+		{
+			yield break;
+		}
+
 		p.locked = true;
 		busy++;
 		yield return new WaitForSeconds(t);
@@ -1014,7 +1595,8 @@ public class GameManager : MonoBehaviour
 	// destroyMarked (or destroyed at the end when destroyAfter is set).
 	public IEnumerator mergePieces(int x1, int y1, int x2, int y2, bool destroyAfter)
 	{
-		Board a = board[x1, y1], b = board[x2, y2];
+		Board a = board[x1, y1];
+		Board b = board[x2, y2];
 		busy++;
 		a.isActive = b.isActive = true;
 		if (a.piece != null)
@@ -1022,7 +1604,11 @@ public class GameManager : MonoBehaviour
 			a.piece.marked = true;
 			a.piece.thisPiece.transform.localPosition = Local(x2, y2, -1.5f);
 		}
-		if (b.piece != null) b.piece.marked = true;
+		if (b.piece != null)
+		{
+			b.piece.marked = true;
+		}
+
 		yield return new WaitForSeconds(gemSwitchSpeed);
 		a.isActive = b.isActive = false;
 		busy--;
@@ -1037,10 +1623,20 @@ public class GameManager : MonoBehaviour
 	// a direct hit, anything else a splash.
 	void HitCell(int x, int y, float delay)
 	{
-		if (!InBoard(x, y)) return;
+		if (!InBoard(x, y))
+		{
+			return;
+		}
+
 		PanelDefinition p = board[x, y].panel.pnd;
-		if (p is BasicPanel) StartCoroutine(destroyInTime(x, y, delay, 50));
-		else StartCoroutine(HitLater(board[x, y], delay, p is LockedPanel || p is WaterPanel || p is StonePanel));
+		if (p is BasicPanel)
+		{
+			StartCoroutine(destroyInTime(x, y, delay, 50));
+		}
+		else
+		{
+			StartCoroutine(HitLater(board[x, y], delay, p is LockedPanel || p is WaterPanel || p is StonePanel));
+		}
 	}
 
 	IEnumerator HitLater(Board c, float delay, bool direct)
@@ -1048,33 +1644,51 @@ public class GameManager : MonoBehaviour
 		busy++;
 		yield return new WaitForSeconds(delay);
 		busy--;
-		if (direct) c.panelHit();
-		else c.SplashDamage();
+		if (direct)
+		{
+			c.panelHit();
+		}
+		else
+		{
+			c.SplashDamage();
+		}
 	}
 
 	internal void AddScore(int score)
 	{
 		GameManager1 g = gm1;
-		if (g == null) return;
 		g.nDestroyCount += score / 10;
-		if (g.CurrentScore != null) Extensions.SetText(g.CurrentScore, (g.nDestroyCount * 10).ToString());
+		if (g.CurrentScore != null)
+		{
+			Extensions.SetText(g.CurrentScore, (g.nDestroyCount * 10).ToString());
+		}
 	}
 
 	// A piece left the board with its effects: its colour goal counts it.
 	internal void PieceDestroyed(GamePiece p)
 	{
-		if (p.thisPiece != null) Destroy(p.thisPiece);
+		if (p.thisPiece != null)
+		{
+			Destroy(p.thisPiece);
+		}
+
 		wc.treasureList3.Remove(p);
 		BoardChanged();
 		GameManager1 g = gm1;
 		LevelManager lm = LevelManager.inst;
-		if (g == null || p.slotNum < 1 || p.slotNum > 6 || lm.MissionMatchSprite == null) return;
+		if (p.slotNum < 1 || p.slotNum > 6 || lm.MissionMatchSprite == null)
+		{
+			return;
+		}
+
 		for (int i = 0; i < Slots(); i++)
+		{
 			if ((lm.GameType[i] == 'O' || lm.GameType[i] == 'S') && lm.MissionMatchSprite[i] == GoalOfColour(p.slotNum) && g.DesCount1[i] < g.MissionCount1[i])
 			{
 				g.DesCountUp(i, GoalSprite(i), p.master.position);
 				return;
 			}
+		}
 	}
 
 	// A panel broke: the goal of a kind whose definition does not report itself, and the bees brought down.
@@ -1082,15 +1696,34 @@ public class GameManager : MonoBehaviour
 	{
 		switch (Array.IndexOf(panelTypes, pd))
 		{
-			case BEE: case BEE_CLIMBED: beesDown++; break;
-			case BOX: ReportGoal('B', position); break;
-			case ICE: ReportGoal('I', position); break;
-			case WEB: ReportGoal('W', position); break;
-			case WATER: ReportGoal('U', position); break;
-			case STONE: ReportGoal('G', position); break;
-			case CHOCO: ReportGoal('J', position); break;
-			case MAYOR_SMALL: ReportGoal('f', position); break;
-			case HEATHER_SMALL: ReportGoal('s', position); break;
+			case BEE:
+			case BEE_CLIMBED:
+				beesDown++;
+				break;
+			case BOX:
+				ReportGoal('B', position);
+				break;
+			case ICE:
+				ReportGoal('I', position);
+				break;
+			case WEB:
+				ReportGoal('W', position);
+				break;
+			case WATER:
+				ReportGoal('U', position);
+				break;
+			case STONE:
+				ReportGoal('G', position);
+				break;
+			case CHOCO:
+				ReportGoal('J', position);
+				break;
+			case MAYOR_SMALL:
+				ReportGoal('f', position);
+				break;
+			case HEATHER_SMALL:
+				ReportGoal('s', position);
+				break;
 		}
 	}
 
@@ -1098,12 +1731,14 @@ public class GameManager : MonoBehaviour
 	internal void ReportGoal(char goal, Vector3 position)
 	{
 		GameManager1 g = gm1;
-		for (int i = 0; g != null && i < Slots(); i++)
+		for (int i = 0; i < Slots(); i++)
+		{
 			if (LevelManager.inst.GameType[i] == goal)
 			{
 				g.DesEventCount(GoalSprite(i), i, position);
 				return;
 			}
+		}
 	}
 
 	int Slots()
@@ -1122,36 +1757,76 @@ public class GameManager : MonoBehaviour
 	internal void RecountPanels()
 	{
 		GameManager1 g = gm1;
-		if (g == null || !built) return;
+		if (!built)
+		{
+			return;
+		}
+
 		int[] n = new int[panelTypes.Length];
 		int dustLeft = 0;
 		foreach (Board c in board)
 		{
 			int k = Array.IndexOf(panelTypes, c.panel.pnd);
-			if (k >= 0) n[k]++;
-			if (c.piece != null && c.piece.pd is DustPiece) dustLeft++;
+			if (k >= 0)
+			{
+				n[k]++;
+			}
+
+			if (c.piece != null && c.piece.pd is DustPiece)
+			{
+				dustLeft++;
+			}
 		}
-		g.BoxPanelCount = Left('B', n); g.IcePanelCount = Left('I', n); g.WebPanelCount = Left('W', n);
-		g.WaterPanelCount = Left('U', n); g.StonePanelCount = Left('G', n); g.BombPanelCount = Left('M', n);
-		g.MousePanelCount = Left('H', n); g.DungsPanelCount = Left('L', n); g.GhostPanelCount = Left('5', n);
-		g.IceBagPanelCount = Left('6', n); g.ChocoPanelCount = Left('J', n); g.SpiderCavePanelCount = Left('%', n);
-		g.HoneyPanelCount = Left('^', n); g.FengPanelCount = Left('?', n); g.Ice2PanelCount = Left('N', n);
-		g.MayorSmallPanelCount = Left('f', n); g.MayorLargePanelCount = Left('g', n); g.BeeUPPanelCount = Left('q', n);
-		g.HeatherSmallPanelCount = Left('s', n); g.HeatherLargePanelCount = Left('t', n);
-		g.YellowJamPanelCount = Left('k', n); g.BlueJamPanelCount = Left('l', n); g.OrangeJamPanelCount = Left('m', n);
-		g.GreenJamPanelCount = Left('n', n); g.PinkJamPanelCount = Left('o', n); g.PurpleJamPanelCount = Left('p', n);
+		g.BoxPanelCount = Left('B', n);
+		g.IcePanelCount = Left('I', n);
+		g.WebPanelCount = Left('W', n);
+		g.WaterPanelCount = Left('U', n);
+		g.StonePanelCount = Left('G', n);
+		g.BombPanelCount = Left('M', n);
+		g.MousePanelCount = Left('H', n);
+		g.DungsPanelCount = Left('L', n);
+		g.GhostPanelCount = Left('5', n);
+		g.IceBagPanelCount = Left('6', n);
+		g.ChocoPanelCount = Left('J', n);
+		g.SpiderCavePanelCount = Left('%', n);
+		g.HoneyPanelCount = Left('^', n);
+		g.FengPanelCount = Left('?', n);
+		g.Ice2PanelCount = Left('N', n);
+		g.MayorSmallPanelCount = Left('f', n);
+		g.MayorLargePanelCount = Left('g', n);
+		g.BeeUPPanelCount = Left('q', n);
+		g.HeatherSmallPanelCount = Left('s', n);
+		g.HeatherLargePanelCount = Left('t', n);
+		g.YellowJamPanelCount = Left('k', n);
+		g.BlueJamPanelCount = Left('l', n);
+		g.OrangeJamPanelCount = Left('m', n);
+		g.GreenJamPanelCount = Left('n', n);
+		g.PinkJamPanelCount = Left('o', n);
+		g.PurpleJamPanelCount = Left('p', n);
 		g.DustPieceCount = dustLeft;
 		for (int i = 0; i < Slots() && g.MissionCount1 != null && g.DesCount1 != null; i++)
 		{
 			char goal = LevelManager.inst.GameType[i];
 			int left = Left(goal, n);
 			// a bee that got away is not one of the goal's
-			if (goal == 'q') g.DesCount1[i] = beesDown;
-			else if (left >= 0) g.DesCount1[i] = Math.Max(0, g.MissionCount1[i] - left);
-			else continue;
+			if (goal == 'q')
+			{
+				g.DesCount1[i] = beesDown;
+			}
+			else if (left >= 0)
+			{
+				g.DesCount1[i] = Math.Max(0, g.MissionCount1[i] - left);
+			}
+			else
+			{
+				continue;
+			}
 			// the goal's count on the top bar shows what is left of it
 			tk2dTextMesh count = new[] { g.DesMissionCount01, g.DesMissionCount02, g.DesMissionCount03, g.DesMissionCount04 }[i];
-			if (count != null) count.SetText(Math.Max(0, g.MissionCount1[i] - g.DesCount1[i]).ToString());
+			if (count != null)
+			{
+				count.SetText(Math.Max(0, g.MissionCount1[i] - g.DesCount1[i]).ToString());
+			}
 			// a goal that grew again (the webs of a broken cave) shows its count in place of its check mark
 			if (count != null && g.DesCount1[i] < g.MissionCount1[i] && g.MissionCheck[i].activeSelf)
 			{
@@ -1167,28 +1842,56 @@ public class GameManager : MonoBehaviour
 	{
 		switch (goal)
 		{
-			case 'B': return n[BOX];
-			case 'I': return n[ICE];
-			case 'W': return n[WEB];
-			case 'U': return n[WATER];
-			case 'G': case 'F': return n[STONE];
-			case 'M': return n[BOMB];
-			case 'H': return n[MOUSE];
-			case 'L': return n[DUNGS] + n[DUNGS_BROKEN];
-			case '5': return n[GHOST] + n[GHOST_BROKEN];
-			case '6': return n[ICEBAG] + n[ICEBAG_SMALL] + n[ICE_EMPTY];
-			case 'J': return n[CHOCO];
-			case '%': return n[CAVE];
-			case '^': return n[HONEY];
-			case '?': return n[FENG] + n[FENG_V] + n[FENG_SMALL] + n[FENG_V_SMALL];
-			case 'N': return n[FROST];
-			case 'f': return n[MAYOR_SMALL];
-			case 'g': return n[MAYOR];
-			case 'q': return n[BEE] + n[BEE_CLIMBED];
-			case 's': return n[HEATHER_SMALL];
-			case 't': return n[HEATHER];
-			case 'k': case 'l': case 'm': case 'n': case 'o': case 'p': return n[JAM + goal - 'k'];
-			default: return -1;
+			case 'B':
+				return n[BOX];
+			case 'I':
+				return n[ICE];
+			case 'W':
+				return n[WEB];
+			case 'U':
+				return n[WATER];
+			case 'G':
+			case 'F':
+				return n[STONE];
+			case 'M':
+				return n[BOMB];
+			case 'H':
+				return n[MOUSE];
+			case 'L':
+				return n[DUNGS] + n[DUNGS_BROKEN];
+			case '5':
+				return n[GHOST] + n[GHOST_BROKEN];
+			case '6':
+				return n[ICEBAG] + n[ICEBAG_SMALL] + n[ICE_EMPTY];
+			case 'J':
+				return n[CHOCO];
+			case '%':
+				return n[CAVE];
+			case '^':
+				return n[HONEY];
+			case '?':
+				return n[FENG] + n[FENG_V] + n[FENG_SMALL] + n[FENG_V_SMALL];
+			case 'N':
+				return n[FROST];
+			case 'f':
+				return n[MAYOR_SMALL];
+			case 'g':
+				return n[MAYOR];
+			case 'q':
+				return n[BEE] + n[BEE_CLIMBED];
+			case 's':
+				return n[HEATHER_SMALL];
+			case 't':
+				return n[HEATHER];
+			case 'k':
+			case 'l':
+			case 'm':
+			case 'n':
+			case 'o':
+			case 'p':
+				return n[JAM + goal - 'k'];
+			default:
+				return -1;
 		}
 	}
 
@@ -1196,7 +1899,13 @@ public class GameManager : MonoBehaviour
 	{
 		List<Board> list = new List<Board>();
 		foreach (Board c in board)
-			if (which(c)) list.Add(c);
+		{
+			if (which(c))
+			{
+				list.Add(c);
+			}
+		}
+
 		return list;
 	}
 
@@ -1222,19 +1931,33 @@ public class GameManager : MonoBehaviour
 	{
 		int count = 0;
 		foreach (Board a in board)
+		{
 			foreach (int[] d in new[] { new[] { 1, 0 }, new[] { 0, 1 } })
 			{
-				int x = a.arrayRef[0] + d[0], y = a.arrayRef[1] + d[1];
-				if (!InBoard(x, y) || !Swappable(a) || !Swappable(board[x, y])) continue;
+				int x = a.arrayRef[0] + d[0];
+				int y = a.arrayRef[1] + d[1];
+				if (!InBoard(x, y) || !Swappable(a) || !Swappable(board[x, y]))
+				{
+					continue;
+				}
+
 				Board b = board[x, y];
 				bool works = a.piece.pd.powerMatched(a.arrayRef[0], a.arrayRef[1], x, y, false, a.piece.pd, b.piece.pd);
 				if (!works)
 				{
-					GamePiece p = a.piece; a.piece = b.piece; b.piece = p;
+					GamePiece p = a.piece;
+					a.piece = b.piece;
+					b.piece = p;
 					works = HasMatchAt(a) || HasMatchAt(b);
-					p = a.piece; a.piece = b.piece; b.piece = p;
+					p = a.piece;
+					a.piece = b.piece;
+					b.piece = p;
 				}
-				if (!works) continue;
+				if (!works)
+				{
+					continue;
+				}
+
 				count++;
 				if (first != null && first.Count == 0)
 				{
@@ -1242,6 +1965,8 @@ public class GameManager : MonoBehaviour
 					first.Add(b.piece.thisPiece);
 				}
 			}
+		}
+
 		return count;
 	}
 
@@ -1258,7 +1983,11 @@ public class GameManager : MonoBehaviour
 
 	IEnumerator ShuffleThenSettle()
 	{
-		while (settling || swapping || shuffling) yield return null;
+		while (settling || swapping || shuffling)
+		{
+			yield return null;
+		}
+
 		yield return Shuffle(false);
 		RequestSettle();
 	}
@@ -1269,7 +1998,11 @@ public class GameManager : MonoBehaviour
 	{
 		shuffling = true;
 		GameManager1 g = gm1;
-		if (noMove && g != null && g.NoMatchItem != null) g.NoMatchItem.SetActive(true);
+		if (noMove && g.NoMatchItem != null)
+		{
+			g.NoMatchItem.SetActive(true);
+		}
+
 		yield return new WaitForSeconds(noMove ? 1f : 0.2f);
 		List<Board> cells = ShuffleCells();
 		while (cells.Count > 1)
@@ -1282,14 +2015,25 @@ public class GameManager : MonoBehaviour
 				c.piece.master = c;
 				pieces.RemoveAt(r);
 			}
-			if (Cells(HasMatchAt).Count == 0) break;
+			if (Cells(HasMatchAt).Count == 0)
+			{
+				break;
+			}
 		}
-		foreach (Board c in cells) ShowPiece(c.piece);
+		foreach (Board c in cells)
+		{
+			ShowPiece(c.piece);
+		}
+
 		new AtLeastOneSuggestedPieces().check(this, FindSuggestedPieces);
 		changes++;
 		yield return new WaitForSeconds(0.3f);
-		if (noMove && g != null && g.NoMatchItem != null) g.NoMatchItem.SetActive(false);
-		if (g != null) g.isShufflePlaying = false;
+		if (noMove && g.NoMatchItem != null)
+		{
+			g.NoMatchItem.SetActive(false);
+		}
+
+		g.isShufflePlaying = false;
 		shuffling = false;
 	}
 
@@ -1312,8 +2056,7 @@ public class GameManager : MonoBehaviour
 		isGameOver = false;
 		EndingEvent = false;
 		canMove = true;
-		GameManager1 g = gm1;
-		if (g != null) g.isBeeUpFailed = false;
+		gm1.isBeeUpFailed = false;
 		RequestSettle();
 	}
 
@@ -1327,21 +2070,35 @@ public class GameManager : MonoBehaviour
 	public void BombClick(int[] pos)
 	{
 		BoardPanel bp = board[pos[0], pos[1]].panel;
-		if (!(bp.pnd is BombPanel)) return;
+		if (!(bp.pnd is BombPanel))
+		{
+			return;
+		}
+
 		bp.pnd.onPanelDestroy(bp);
 		bp.setType(panelTypes[BASIC], 0);
-		GameManager1 g = gm1;
-		if (g != null) g.CameraShake();
+		gm1.CameraShake();
 		for (int dx = -1; dx <= 1; dx++)
+		{
 			for (int dy = -1; dy <= 1; dy++)
-				if (dx != 0 || dy != 0) HitCell(pos[0] + dx, pos[1] + dy, 0.15f);
+			{
+				if (dx != 0 || dy != 0)
+				{
+					HitCell(pos[0] + dx, pos[1] + dy, 0.15f);
+				}
+			}
+		}
 	}
 
 	// The level is lost: chocolate takes a free cell.
 	public void EndChocoCreate()
 	{
 		Board c = BasicPanelCheck();
-		if (c == null) return;
+		if (c == null)
+		{
+			return;
+		}
+
 		c.panel.setType(panelTypes[CHOCO], 0);
 		audioScript.playSound(PlayFx.CHOCOCREATE);
 	}
@@ -1365,25 +2122,46 @@ public class GameManager : MonoBehaviour
 	}
 
 	// The bosses hit back while they last: Heather webs a free cell, the Mayor freezes one.
-	public void HeatherAttack(BoardPanel bp) { BossAttack(WEB); }
-	public void MayorAttack(BoardPanel bp) { BossAttack(ICE); }
+	public void HeatherAttack(BoardPanel bp)
+	{
+		BossAttack(WEB);
+	}
+
+	public void MayorAttack(BoardPanel bp)
+	{
+		BossAttack(ICE);
+	}
 
 	void BossAttack(int lockKind)
 	{
 		Board c = BasicPanelCheck();
-		if (c == null) return;
+		if (c == null)
+		{
+			return;
+		}
+
 		c.panel.setType(panelTypes[lockKind], 0);
 		animScript.doAnim(animType.LOCKHIT, c.arrayRef[0], c.arrayRef[1]);
 	}
 
-	public void Heather_Out(BoardPanel bp) { BossOut(bp); }
-	public void Mayor_Out(BoardPanel bp) { BossOut(bp); }
+	public void Heather_Out(BoardPanel bp)
+	{
+		BossOut(bp);
+	}
+
+	public void Mayor_Out(BoardPanel bp)
+	{
+		BossOut(bp);
+	}
 
 	void BossOut(BoardPanel bp)
 	{
-		if (bp.frontPanel != null) LeanTween.scale(bp.frontPanel, Vector3.zero, 1f);
-		GameManager1 g = gm1;
-		if (g != null) g.CameraShake();
+		if (bp.frontPanel != null)
+		{
+			LeanTween.scale(bp.frontPanel, Vector3.zero, 1f);
+		}
+
+		gm1.CameraShake();
 		PanelDefinition boss = bp.pnd;
 		StartCoroutine(Hold(() => bp.pnd == boss, () => boss.onPanelDestroy(bp)));
 	}
@@ -1392,17 +2170,40 @@ public class GameManager : MonoBehaviour
 	internal IEnumerator Hold(Func<bool> playing, Action done = null)
 	{
 		busy++;
-		while (playing()) yield return null;
+		while (playing())
+		{
+			yield return null;
+		}
+
 		busy--;
-		if (done != null) done();
+		if (done != null)
+		{
+			done();
+		}
+
 		RequestSettle();
 	}
 
 	// The fire launchers: A shoots up the column, B down, C left along the row, D right.
-	public void FireA(int x, int y) { FireLine(x, y, 0, 1); }
-	public void FireB(int x, int y) { FireLine(x, y, 0, -1); }
-	public void FireC(int x, int y) { FireLine(x, y, -1, 0); }
-	public void FireD(int x, int y) { FireLine(x, y, 1, 0); }
+	public void FireA(int x, int y)
+	{
+		FireLine(x, y, 0, 1);
+	}
+
+	public void FireB(int x, int y)
+	{
+		FireLine(x, y, 0, -1);
+	}
+
+	public void FireC(int x, int y)
+	{
+		FireLine(x, y, -1, 0);
+	}
+
+	public void FireD(int x, int y)
+	{
+		FireLine(x, y, 1, 0);
+	}
 
 	void FireLine(int x, int y, int dx, int dy)
 	{
@@ -1426,7 +2227,11 @@ public class GameManager : MonoBehaviour
 		isGearDelay = true;
 		GearMoveEnd = false;
 		yield return new WaitForSeconds(0.5f);
-		while (!checkedPossibleMove) yield return new WaitForSeconds(0.2f);
+		while (!checkedPossibleMove)
+		{
+			yield return new WaitForSeconds(0.2f);
+		}
+
 		yield return new WaitForSeconds(1.5f);
 		if (--gearJobs == 0)
 		{

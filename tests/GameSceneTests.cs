@@ -4,9 +4,10 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// GameScene (J39, J42-J45, J68) and the host's view of the core (issue 8): a level is reached the real way, from
-// ThemeScene's level button and the pre-start Start (levels 1-16); levels past the grid are loaded as GameManager1
-// loads the next level (MainSystem.Level set, GameScene loaded). Played through the builders and typed commands.
+// GameScene (J39, J42-J45, J68), the match-3 core's rules (J40, J41) and the host's view of the core (issue 8): a level
+// is reached the real way, from ThemeScene's level button and the pre-start Start (levels 1-16); levels past the grid
+// are loaded as GameManager1 loads the next level (MainSystem.Level set, GameScene loaded). Played through the builders
+// and typed commands.
 public class GameSceneTests
 {
 	const string Goal0 = "PLAY/TOP/MISSION/MISSION_0/", Moves = "PLAY/TOP/MOVES/COUNT", Items = "PLAY/BOTTOM/ITEMS/", TopItems = "PLAY/TOP/TOP_ITEMS/";
@@ -126,7 +127,9 @@ public class GameSceneTests
 		ToGameScene(2);
 		Assert.True(Playable());
 		Assert.True(Play.Shown("GameManager/LEVEL2"));
+		string before = Play.Do("board");
 		Assert.Contains("went back", Play.Do("swap " + FindSwap(Grid(), false)));
+		Assert.Equal(before, Play.Do("board"));
 		Assert.Equal("26", Text(Moves));
 		Assert.Contains("stayed", Play.Do("swap " + FindSwap(Grid(), true)));
 		Assert.Equal("25", Text(Moves));
@@ -284,6 +287,28 @@ public class GameSceneTests
 		foreach (var c in cells) gm.board[c.x, c.y].createObject(gm.pieceTypes[c.kind], c.colour);
 		Assert.True(Playable());
 		Assert.False(AnyLine(Grid()));
+	}
+
+	[Fact]
+	public void Core_a_swap_that_lines_up_three_stays_the_three_go_and_the_pieces_above_fall()
+	{
+		ToGameScene(2);
+		Assert.True(Playable());
+		// Row 0 reads 1 1 3 with a 1 above the 3; (6, 5) leaves another swap after it, so no shuffle follows.
+		Deal((1, 0, 1, 0), (2, 1, 1, 0), (6, 5, 1, 0));
+		Assert.Contains("stayed", Play.Do("swap 2 1 2 0"));
+		string[,] g = Grid();
+		Assert.Equal(new[] { "ora", "gre", "ora" }, new[] { g[0, 0], g[1, 0], g[2, 0] });	// (2, 0) went up and fell back
+		Assert.DoesNotContain(g.Cast<string>(), t => t.StartsWith("."));	// new pieces came in at the top
+	}
+
+	[Fact]
+	public void Core_a_board_without_a_swap_is_shuffled()
+	{
+		ToGameScene(2);
+		Assert.True(Playable());
+		Deal();
+		Assert.NotNull(FindSwap(Grid(), true));
 	}
 
 	[Fact]
