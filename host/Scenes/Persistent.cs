@@ -55,20 +55,6 @@ namespace Host
 			BuildThemePopups(ms, go.transform);
 			BuildSystemPopups(ms, go.transform);
 			BuildGamePopups(ms, go.transform);
-
-			// What MainSystem.Awake and TitleSystem.Start reach before any popup opens, for a group not built yet:
-			// the shop's tab group and the loading screen.
-			if (ms.ShopObject == null)
-			{
-				ms.ShopObject = Make("ShopObject", go.transform);
-				Make("TAP_BUTTON", Make("MainObject", ms.ShopObject.transform).transform).AddComponent<tk2dUIToggleButtonGroup>();
-				ms.ShopObject.SetActive(false);
-			}
-			if (ms.pf_LoadingObject == null)
-			{
-				ms.pf_LoadingObject = Make("pf_LoadingObject", go.transform);
-				ms.pf_LoadingObject.SetActive(false);
-			}
 		}
 	}
 }
