@@ -510,7 +510,7 @@ public class GameManager : MonoBehaviour
 		}
 		GameManager1 g = gm1;
 		g.MissionCount1 = lm.MissionMatchCount != null ? (int[])lm.MissionMatchCount.Clone() : new int[4];
-		if (g.DesCount1 == null || g.DesCount1.Length == 0)
+		if (g.DesCount1.Length == 0)
 		{
 			g.DesCount1 = new int[4];
 		}
