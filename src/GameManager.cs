@@ -1020,6 +1020,7 @@ public class GameManager : MonoBehaviour
 
 				List<Board> same = Cells(o => o != c && o.piece != null && o.piece.slotNum == c.piece.slotNum && o.panel.pnd is BasicPanel);
 				List<Board> taken = new List<Board> { c };
+				Action<float, float>[] cheeses = { g.CheeseEvent, g.Cheese1Event, g.Cheese2Event, g.Cheese3Event, g.Cheese4Event };
 				while (taken.Count < 5 && same.Count > 0)
 				{
 					int r = Random.Range(0, same.Count);
@@ -1029,32 +1030,13 @@ public class GameManager : MonoBehaviour
 				for (int i = 0; i < taken.Count; i++)
 				{
 					Vector3 p = taken[i].position;
-					if (i == 0)
-					{
-						g.CheeseEvent(p.x, p.y);
-					}
-					else if (i == 1)
-					{
-						g.Cheese1Event(p.x, p.y);
-					}
-					else if (i == 2)
-					{
-						g.Cheese2Event(p.x, p.y);
-					}
-					else if (i == 3)
-					{
-						g.Cheese3Event(p.x, p.y);
-					}
-					else
-					{
-						g.Cheese4Event(p.x, p.y);
-					}
-
+					cheeses[i](p.x, p.y);
 					HitCell(taken[i].arrayRef[0], taken[i].arrayRef[1], 0.5f);
 				}
 				break;
 			case 3:
 				int[][] plus = { new[] { 0, 0 }, new[] { -1, 0 }, new[] { 1, 0 }, new[] { 0, 1 }, new[] { 0, -1 } };
+				Action<float, float>[] hammers = { g.ChristmasEvent, g.Christmas1Event, g.Christmas2Event, g.Christmas3Event, g.Christmas4Event };
 				for (int i = 0; i < plus.Length; i++)
 				{
 					if (!InBoard(x + plus[i][0], y + plus[i][1]))
@@ -1063,27 +1045,7 @@ public class GameManager : MonoBehaviour
 					}
 
 					Vector3 p = board[x + plus[i][0], y + plus[i][1]].position;
-					if (i == 0)
-					{
-						g.ChristmasEvent(p.x, p.y);
-					}
-					else if (i == 1)
-					{
-						g.Christmas1Event(p.x, p.y);
-					}
-					else if (i == 2)
-					{
-						g.Christmas2Event(p.x, p.y);
-					}
-					else if (i == 3)
-					{
-						g.Christmas3Event(p.x, p.y);
-					}
-					else
-					{
-						g.Christmas4Event(p.x, p.y);
-					}
-
+					hammers[i](p.x, p.y);
 					HitCell(x + plus[i][0], y + plus[i][1], 1f);
 				}
 				break;
