@@ -1420,7 +1420,11 @@ public class GameManager : MonoBehaviour
 				continue;
 			}
 
-			List<Board> line = Linked(c, 1, 0).Count >= 3 ? Linked(c, 1, 0) : Linked(c, 0, 1);
+			List<Board> line = Linked(c, 1, 0);
+			if (line.Count < 3)
+			{
+				line = Linked(c, 0, 1);
+			}
 			line.Add(c);
 			Board origin = line.Contains(movedA) ? movedA : line.Contains(movedB) ? movedB : null;
 			if (origin == null)
