@@ -497,7 +497,7 @@ public class GameManager : MonoBehaviour
 			List<Board> top = new List<Board>();
 			for (int x = 0; x < boardWidth; x++)
 			{
-				if (board[x, boardHeight - 1].piece != null && board[x, boardHeight - 1].panel.pnd is BasicPanel)
+				if (board[x, boardHeight - 1].piece != null && !(board[x, boardHeight - 1].piece.pd is TreasurePiece) && board[x, boardHeight - 1].panel.pnd is BasicPanel)
 				{
 					top.Add(board[x, boardHeight - 1]);
 				}

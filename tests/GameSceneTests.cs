@@ -278,6 +278,23 @@ public class GameSceneTests
 		Assert.Contains("does not take", Play.Do("swap 1 5 1 6"));
 	}
 
+	[Fact]
+	public void Core_each_treasure_goal_starts_with_its_own_treasure()
+	{
+		ToGameScene(2);
+		// Level 52 has two treasure goals, each dealt on one of the top row's eight cells; were the second dealt on the
+		// first's cell, a start in eight would hold one.
+		for (int i = 0; i < 24; i++)
+		{
+			Ms.Level = 52;
+			Application.LoadLevel("GameScene");
+			Assert.True(Play.Until(() => LevelManager.inst.Level() == 52 && Game.gm != null && Game.gm.board != null, 5f));
+			Play.Wait(0.1f);
+			var slots = Game.gm.board.Cast<Board>().Where(c => c.piece != null && c.piece.pd is TreasurePiece).Select(c => c.piece.slotNum);
+			Assert.Equal(2, slots.Distinct().Count());
+		}
+	}
+
 	// The board of level 2 dealt again by hand: colours that line up nothing and leave no swap, then the cells of one
 	// scenario; colour 6 (purple) is not among them.
 	static void Deal(params (int x, int y, int colour, int kind)[] cells)
