@@ -14,6 +14,8 @@ public class PermissionPopupManager : MonoBehaviour
 
 	private int PermissionOk;
 
+	private System.Action<List<AndroidPermissionRequestResult>> PermissionCallback;
+
 	void CheckPermissions()
 	{
 		// The popup and its backdrop stay visible until storage read access is granted.
@@ -38,8 +40,8 @@ public class PermissionPopupManager : MonoBehaviour
 		CheckPermissions();
 
 		// The handler is added after the first check, so a result that arrives synchronously
-		// during CheckPermissions would be missed. It is never removed.
-		AndroidBuddy.OnAndroidPermissionCallback +=  delegate(List<AndroidPermissionRequestResult> requestResult) 
+		// during CheckPermissions would be missed. OnDestroy removes it.
+		AndroidBuddy.OnAndroidPermissionCallback += PermissionCallback = delegate(List<AndroidPermissionRequestResult> requestResult) 
 		{
 			StringBuilder stringBuilder = new StringBuilder();
 			stringBuilder.Append("Results for premission request:");
@@ -79,6 +81,11 @@ public class PermissionPopupManager : MonoBehaviour
 				BlackBack.SetActive(false);
 			}
 		};
+	}
+
+	private void OnDestroy()
+	{
+		AndroidBuddy.OnAndroidPermissionCallback -= PermissionCallback;
 	}
 
 	void OKButton()

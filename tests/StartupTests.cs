@@ -140,4 +140,17 @@ public class StartupTests
 		Assert.True(Until(() => Play.Find("PermissionPopup") != null));
 		Assert.False(Play.Shown("PermissionPopup/MainObject"));
 	}
+
+	[Fact]
+	public void A_reloaded_splash_answers_a_permission_result_once()
+	{
+		Play.Start();
+		Assert.True(Until(() => Play.Shown("PermissionPopup/BlackBack")));
+		int toasts = Play.Do("permission deny").Split("toast:").Length;
+		// Half an hour in the background restarts the game from INITSCENE: a new splash asks again.
+		Play.Do("pause 1801");
+		Play.Wait(0.5f);
+		Assert.True(Until(() => Play.Shown("PermissionPopup/BlackBack")));
+		Assert.Equal(toasts, Play.Do("permission deny").Split("toast:").Length);
+	}
 }

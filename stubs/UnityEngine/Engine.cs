@@ -274,6 +274,7 @@ namespace UnityEngine
 			{
 				if (c is Behaviour b && b.live) { b.live = false; Send(b, "OnDisable"); }
 				if (c is MonoBehaviour mb) { StopRoutines(mb, null); invokes.RemoveAll(i => i.owner == mb); }
+				if (c is Behaviour a && a.awoken) Send(a, "OnDestroy");
 				c.destroyed = true;
 				c.go.components.Remove(c);
 			}
@@ -290,6 +291,7 @@ namespace UnityEngine
 			objects.Remove(go);
 			foreach (var c in go.components)
 			{
+				if (c is Behaviour b && b.awoken && !c.destroyed) Send(b, "OnDestroy");
 				c.destroyed = true;
 				if (c is MonoBehaviour mb) invokes.RemoveAll(i => i.owner == mb);
 			}
