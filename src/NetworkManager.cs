@@ -114,11 +114,11 @@ public class NetworkManager : MonoSingleton<NetworkManager> {
         {
             if (request.isDone)
             {
-                // A transport error is only logged, with no popup or callback, so the caller hears
-                // nothing back.
+                // A transport error offers retry or return to splash, as a failed result does.
                 if (string.IsNullOrEmpty(request.error) == false)
                 {
                     Debug.Log(request.error);
+                    OpenNetworkFailPopup(RetrySend, GoToSplash);
                 }
                 else
                 {

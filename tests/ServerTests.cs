@@ -120,6 +120,25 @@ public class ServerTests
 		}
 	}
 
+	[Fact]
+	public void Job2_a_request_that_cannot_reach_the_server_shows_the_fail_popup_and_retry_sends_it()
+	{
+		MainSystem ms = Started();
+		// A port that nothing listens on: the connection is refused.
+		var closed = new TcpListener(IPAddress.Loopback, 0);
+		closed.Start();
+		Environment.SetEnvironmentVariable("GAME_GAMESERVERURL", "http://127.0.0.1:" + ((IPEndPoint)closed.LocalEndpoint).Port + "/");
+		closed.Stop();
+		NetworkManager.NetworkProcess answered = null;
+		ms.SaveGoodsInfo(p => answered = p);
+		Assert.True(Play.Until(() => Play.Shown("NetworkManager/NetworkFailPopup/RetryButton")));
+
+		Environment.SetEnvironmentVariable("GAME_GAMESERVERURL", Play.ServerUrl + "/");
+		Play.Do("click NetworkManager/NetworkFailPopup/RetryButton");
+		Assert.True(Play.Until(() => answered != null));
+		Assert.False(Play.Shown("NetworkManager/NetworkFailPopup"));
+	}
+
 	static string Url64(string text)
 	{
 		return Convert.ToBase64String(Encoding.UTF8.GetBytes(text)).TrimEnd('=').Replace('+', '-').Replace('/', '_');
