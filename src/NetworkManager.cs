@@ -114,6 +114,8 @@ public class NetworkManager : MonoSingleton<NetworkManager> {
         {
             if (request.isDone)
             {
+                // Stored again, as another request may have replaced or cleared it meanwhile.
+                _lastProcess = process;
                 // A transport error offers retry or return to splash, as a failed result does.
                 if (string.IsNullOrEmpty(request.error) == false)
                 {
@@ -178,6 +180,7 @@ public class NetworkManager : MonoSingleton<NetworkManager> {
             if (tick >= process._timeOut)
             {
                 Debug.Log(string.Format("Network process timeout : {0}", tick));
+                _lastProcess = process;
                 // The first timeout retries silently once, with a 5 second limit; a second timeout
                 // shows the fail popup.
                 if (process._autoRetryCount == 0)
