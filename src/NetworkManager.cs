@@ -134,13 +134,13 @@ public class NetworkManager : MonoSingleton<NetworkManager> {
                         result = request.text;
                     }
                     Debug.Log(string.Format("Update Result : {0}", result));
-                    process._responseJson = JSON.JsonDecode(result) as Hashtable;
+                    process._responseJson = JSON.JsonDecode(result) as Hashtable ?? new Hashtable();
 
-                    // Expects "result" in the response; if it is missing or the text does not
-                    // decode to a table, this line throws.
-                    if (Convert.ToBoolean(process._responseJson["result"].ToString()) == false)
+                    // Expects "result" in the response; a reply without it, or text that does not
+                    // decode to a table, counts as a failure.
+                    if (Convert.ToBoolean(process._responseJson["result"]) == false)
                     {
-                        string failreason = process._responseJson["failreason"].ToString();
+                        string failreason = Convert.ToString(process._responseJson["failreason"]);
 
                         Debug.Log(string.Format("SendToServer return failed. {0}", failreason));
                         // Only this exact failreason string leads to the withdraw popup; any other
