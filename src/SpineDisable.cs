@@ -20,9 +20,10 @@ public class SpineDisable : MonoBehaviour {
 			_Spine = GetComponent<SkeletonAnimation>();
 		}
 		_Spine.state.SetAnimation(0, "animation", false);
-		// This handler is added again on every enable, so after n enables the End event calls
+		// Complete fires when the clip has played to its end (End only when it is replaced). This
+		// handler is added again on every enable, so after n enables the Complete event calls
 		// State_End n times.
-		_Spine.state.End += State_End;
+		_Spine.state.Complete += State_End;
 	}
 	
 	void State_End (Spine.TrackEntry trackEntry)

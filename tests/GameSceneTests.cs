@@ -198,6 +198,17 @@ public class GameSceneTests
 	}
 
 	[Fact]
+	public void Job4_the_ghosts_hide_once_their_animation_has_played()
+	{
+		ToGameScene(4, () => { PlayerPrefs.SetInt("TUTO_4", 1); PlayerPrefs.SetString("ITEMINFO", "0,0,1,0,0,0"); });
+		Assert.True(Playable());
+		Play.Do("click " + Items + "2");
+		Assert.Contains("used item 2", Play.Do("tap 3 3"));
+		Play.Wait(1f);
+		Assert.False(Play.Shown("GameManager1/GHOST0"));
+	}
+
+	[Fact]
 	public void Job5_shuffle_and_five_more_moves_with_stock_else_the_shop()
 	{
 		ToGameScene(4, () => { PlayerPrefs.SetInt("TUTO_4", 1); PlayerPrefs.SetInt("ShuffleItem", 1); PlayerPrefs.SetInt("MoveUpItem", 1); });

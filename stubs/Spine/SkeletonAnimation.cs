@@ -1,5 +1,6 @@
 // Stands in for the Spine runtime (Spine.Unity.SkeletonAnimation, Spine.AnimationState, Skeleton, TrackEntry):
-// animations are names with a length; tracks play them on the engine's clock and raise End.
+// animations are names with a length; tracks play them on the engine's clock and raise Complete (played to the end,
+// or through a loop) and End (replaced or cleared: a one-shot that has played holds its last frame until then).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -61,7 +62,7 @@ namespace Spine
 		internal readonly SkeletonAnimation owner;
 		readonly List<TrackEntry> tracks = new List<TrackEntry>();
 		public float TimeScale = 1f;
-		public event TrackEntryDelegate End;
+		public event TrackEntryDelegate Complete, End;
 
 		internal AnimationState(SkeletonAnimation owner) { this.owner = owner; }
 
@@ -118,7 +119,12 @@ namespace Spine
 			{
 				TrackEntry current = tracks[i];
 				if (current == null) continue;
+				float last = current.trackTime;
 				current.trackTime += delta;
+				// Complete: the animation has played to its end, or through one more loop.
+				if (Complete != null && current.duration > 0 && current.trackTime >= current.duration
+					&& (current.loop ? (int)(last / current.duration) < (int)(current.trackTime / current.duration) : last < current.duration))
+					Complete(current);
 				TrackEntry next = current.next;
 				if (next != null)
 				{
@@ -128,8 +134,6 @@ namespace Spine
 						SetCurrent(i, next);
 					}
 				}
-				else if (!current.loop && current.trackTime >= current.duration)
-					SetCurrent(i, null);   // a non-looping animation that has played to its end
 			}
 		}
 	}
