@@ -20,9 +20,9 @@ public class SpineDisable : MonoBehaviour {
 			_Spine = GetComponent<SkeletonAnimation>();
 		}
 		_Spine.state.SetAnimation(0, "animation", false);
-		// Complete fires when the clip has played to its end (End only when it is replaced). This
-		// handler is added again on every enable, so after n enables the Complete event calls
-		// State_End n times.
+		// Complete fires when the clip has played to its end (End only when it is replaced). The
+		// handler is removed before it is added, so it runs once however often the object is enabled.
+		_Spine.state.Complete -= State_End;
 		_Spine.state.Complete += State_End;
 	}
 	
