@@ -72,6 +72,7 @@ public class MatchEarth_OPTION : MonoBehaviour {
 			DAILY_NOTI.SetActive(true);
 			// Rotation is reset before the tween so a repeated call starts the spin from upright;
 			// setRepeat(-1) loops forever, so it must be cancelled by LeanTween.cancel on click.
+			LeanTween.cancel(DAILY_MARK);
 			DAILY_MARK.transform.localRotation = Quaternion.identity;
 			DAILY_MARK.SetActive(true);
 			// Estimated time keeps the mark spinning even when the game is paused with a zero time

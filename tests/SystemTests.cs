@@ -211,6 +211,18 @@ public class SystemTests
 	}
 
 	[Fact]
+	public void Job5_the_quest_mark_spins_from_upright_each_time_the_bar_shows()
+	{
+		Boot(prefs: () => { PlayerPrefs.SetString("themeState", "1,1,0,0,0,0,0,0,0,0"); PlayerPrefs.SetInt("iMaxScore", 3500); });
+		Transform mark = Play.Find(Bar + "DAILY/MARK").transform;
+		Assert.True(Play.Until(() => mark.localEulerAngles.z > 90f && mark.localEulerAngles.z < 270f, 2f));	// half a turn or so
+		GameObject bar = Play.Find("HUD/OPTION");
+		bar.SetActive(false); bar.SetActive(true);
+		Play.Wait(0.1f);
+		Assert.InRange(mark.localEulerAngles.z, 300f, 360f);	// a tenth of a turn from upright
+	}
+
+	[Fact]
 	public void Job6_credits_coming_soon_gimmick_and_video_error_open_and_close()
 	{
 		Boot();
