@@ -17,7 +17,8 @@ public static class StringBag
 			// Chinese, Japanese and Korean map to their attribute names; every other language uses
 			// "en".
 			string text = "en";
-			if (Application.systemLanguage == SystemLanguage.Chinese)
+			if (Application.systemLanguage == SystemLanguage.Chinese || Application.systemLanguage == SystemLanguage.ChineseSimplified
+				|| Application.systemLanguage == SystemLanguage.ChineseTraditional)
 			{
 				text = "cn";
 			}

@@ -294,6 +294,16 @@ public class SystemTests
 	}
 
 	[Fact]
+	public void Job8_the_string_bag_gives_a_chinese_device_its_chinese_texts()
+	{
+		using (new Settings("ChineseSimplified", null))
+		{
+			Play.Start(load: false);
+			Assert.Equal("加载中...", StringBag.GetString("loading"));
+		}
+	}
+
+	[Fact]
 	public void Job9_roulette_logs_a_hundred_weighted_rubies()
 	{
 		Play.Start(load: false);
