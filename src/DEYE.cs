@@ -35,5 +35,6 @@ public class DEYE : MonoBehaviour {
 
 	void OnDisable() {
 		isLoop = false;
+		StopCoroutine ( "Point" );
 	}
 }
