@@ -44,5 +44,6 @@ public class Feng_EyeTwinkle : MonoBehaviour
 	void OnDisable()
 	{
 		isLoop = false;
+		StopCoroutine("Point");
 	}
 }
