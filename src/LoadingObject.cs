@@ -11,6 +11,7 @@ public class LoadingObject : MonoBehaviour {
 	}
 
 	void OnDisable() {
+		StopCoroutine("Jumping");
 		if (Waiting.inst_noneCreate != null) Waiting.inst_noneCreate.Disable();
 	}
 
