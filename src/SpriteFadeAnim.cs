@@ -23,6 +23,7 @@ public class SpriteFadeAnim : MonoBehaviour
 		{
 			MainSprite = GetComponent<tk2dSprite>();
 		}
+		StopCoroutine ("HideAnimation");
 		StartCoroutine ("HideAnimation");
 	}	
 	IEnumerator HideAnimation()
