@@ -99,11 +99,11 @@ public class HeartSystem : MonoBehaviour
 
     void OnEnable()
     {
-        StartCoroutine(LifeSystemRoutine());
+        StartCoroutine("LifeSystemRoutine");
     }
     void OnDisable()
     {
-        StopCoroutine(LifeSystemRoutine());
+        StopCoroutine("LifeSystemRoutine");
     }
 
     /// <summary>
