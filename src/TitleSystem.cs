@@ -121,8 +121,7 @@ public class TitleSystem : MonoBehaviour
     }
 
     /// <summary>
-    /// With maxTime below 1 the alpha passes 1 early: for 20 steps at 0.5, step 10 gives
-    /// 10/(20*0.5) = 1 and the final step gives 2.
+    /// Alpha climbs by 1/FadeTime a step and reaches 1 at the last step, whatever maxTime is.
     /// </summary>
     IEnumerator FadeInEvent(tk2dSprite _sprite, int FadeTime, float maxTime = 1f)
     {
@@ -130,7 +129,7 @@ public class TitleSystem : MonoBehaviour
         while (iFadeOut < FadeTime)
         {
             iFadeOut += 1;
-            _sprite.color = Color.white.sA(iFadeOut / ((float)FadeTime * maxTime));
+            _sprite.color = Color.white.sA(iFadeOut / (float)FadeTime);
 
             // Each step waits maxTime / FadeTime, so 20 steps at 0.5 take about 0.5s.
             yield return new WaitForSeconds(maxTime / FadeTime);
