@@ -1453,6 +1453,7 @@ public class MainSystem : MonoSingleton<MainSystem>
     public void EXIT_CLICK()
     {
         LocalPushSetting();
+        PlayerPrefs.Save();
         System.Diagnostics.Process.GetCurrentProcess().Kill();
         Application.Quit();
     }
