@@ -81,9 +81,9 @@ public class MissionSystem : MonoBehaviour {
 				}
 			}
 			else{
-				// For themes not yet cleared, a quest flag of 1 sends the entry to the middle
+				// For themes not yet cleared, a quest flag of 0 sends the entry to the middle
 				// group, and any other value sends it to the bottom group.
-				if (MonoSingleton<MainSystem>.inst.pThemeQuest.Get(i)==1)
+				if (MonoSingleton<MainSystem>.inst.pThemeQuest.Get(i)==0)
 				{
 					PosArrayBottom.Add(pThemeMission[i]);
 				}
