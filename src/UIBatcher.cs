@@ -87,9 +87,9 @@ public class UIBatcher : MonoBehaviour
 				fdist_y/=scaleSize ;
 			}else{
 				GetComponent<SphereCollider>().radius *= scaleSize;
-				// For a sphere, the size is the scale factor itself, not the scaled radius.
-				mySize_x = scaleSize;
-				mySize_y = scaleSize;
+				// For a sphere, the size is the diameter of the scaled radius.
+				mySize_x = GetComponent<SphereCollider>().radius * 2f;
+				mySize_y = GetComponent<SphereCollider>().radius * 2f;
 			}
 		}
 		else if ( isBackScale )
@@ -103,8 +103,8 @@ public class UIBatcher : MonoBehaviour
 				mySize_y = myBox.size.y * scaleSize;
 			}else{
 				GetComponent<SphereCollider>().radius *= scaleSize;
-				mySize_x = scaleSize;
-				mySize_y = scaleSize;
+				mySize_x = GetComponent<SphereCollider>().radius * 2f;
+				mySize_y = GetComponent<SphereCollider>().radius * 2f;
 			}
 		}else{
 			if ( myBox != null ) {
