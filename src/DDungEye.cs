@@ -54,5 +54,6 @@ public class DDungEye : MonoBehaviour
 	void OnDisable()
 	{
 		isLoop = false;
+		StopCoroutine( "Point" );
 	}
 }

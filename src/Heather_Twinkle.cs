@@ -56,5 +56,6 @@ public class Heather_Twinkle : MonoBehaviour
     void OnDisable()
     {
         isLoop = false;
+        StopCoroutine("Point");
     }
 }  // class Heather_Twinkle

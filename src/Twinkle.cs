@@ -39,5 +39,6 @@ public class Twinkle : MonoBehaviour {
 
 	void OnDisable() {
 		isLoop = false;
+		StopCoroutine ( "Point" );
 	}
 }
