@@ -3809,10 +3809,11 @@ public class GameManager1 : MonoSingleton<GameManager1>
             // Maps the points still needed onto the 31 shield pieces, counting from the top. With
             // a max of 1000, a remaining score of 700 and nDestroyCount 20, the remainder is 500,
             // so 31*500/1000 = 15 and piece 30-15 = 15 is hidden. Integer division runs before the
-            // subtraction, so a small remainder gives 0 and hides nothing.
+            // subtraction, so a small remainder gives 0 and hides nothing; nothing paid yet gives 31,
+            // which hides nothing either.
             int nCheckNum = 31 * ( Current_Opening_Object_Score - nDestroyCount * 10 ) / Current_Object_Max_Score;
 
-            if ( nCheckNum > 0 )
+            if ( nCheckNum > 0 && nCheckNum < 31 )
             {
                 int nSetNum = 30 - nCheckNum;
                 THEME_SHIELD.transform.GetChild(nSetNum).gameObject.SetActive(false);

@@ -289,4 +289,18 @@ public class GameEndTests
 		Assert.False(Play.Shown(shield + paid));
 		Assert.True(Play.Shown(shield + "30"));
 	}
+
+	// A tap before any point is paid takes off no shield piece, and fails on nothing (the engine logs a failure).
+	[Fact]
+	public void A_tap_on_the_building_before_any_point_takes_off_nothing()
+	{
+		ToGame(1);
+		var errors = new System.IO.StringWriter();
+		System.IO.TextWriter old = Console.Error;
+		Console.SetError(errors);
+		try { Click(Result + "THEME_OBJECT_MAIN/TOUCH"); }
+		finally { Console.SetError(old); }
+		Assert.Equal("", errors.ToString());
+		Assert.True(Play.Shown(Result + "THEME_OBJECT_MAIN/THEME_SHIELD/30"));
+	}
 }
