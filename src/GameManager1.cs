@@ -2150,10 +2150,10 @@ public class GameManager1 : MonoSingleton<GameManager1>
             yield return new WaitForSeconds(0.3f);
         }
 
-		//if something is still playing, fail === opposite of success
+		//if something is still playing, the ending starts over, with the goals read again
 		if (isPlaying.Count > 0)
 		{
-			failed = false;
+			failed = GameEndMissionCheck();
 
 			StopCoroutine("GameEndingEvent");
 			StartCoroutine("GameEndingEvent");

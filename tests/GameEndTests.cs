@@ -165,6 +165,24 @@ public class GameEndTests
 		Assert.Equal(15000 - points, Ms.pThemeScore.GetThemeScore(0));
 	}
 
+	// A panel that goes off while the ending waits for the board to settle holds the ending, which still fails.
+	[Fact]
+	public void Job2_an_ending_held_by_a_panel_still_fails()
+	{
+		ToGame(34);
+		GameManager gm = Game.gm;
+		Game.m_moveCheck.MoveCount = 1;
+		SwapFor(NoGoal);
+		Assert.True(Play.Until(() => Game.nEndingState == EndState.EndingEvent, 10f));
+		foreach (int x in new[] { 3, 4, 5 }) gm.board[x, 7].createObject(gm.pieceTypes[0], Yellow);	// a line, not among the colours
+		Play.Wait(0.5f);
+		Assert.False(gm.checkedPossibleMove);
+		gm.board[1, 5].panel.durability = 0;
+		gm.board[1, 5].SplashDamage();	// the small feng goes off: one of its four goals
+		Assert.True(Play.Until(() => Ms.MovesUpPopup.activeSelf || Play.Shown(Result + "SUCCESS_PANEL"), 20f));
+		Assert.True(Ms.MovesUpPopup.activeSelf);
+	}
+
 	[Fact]
 	public void Job3_theme_building()
 	{
