@@ -9,14 +9,15 @@ public class HeatherPanel : PanelDefinition
     public GameManager gm { get { return JMFUtils.gm; } }
 
     /// <summary>
-    /// At 0 durability the hit starts the removal and returns false without decrementing. Any other
-    /// hit, negative durability included, loses one durability and returns true, and only hits
-    /// above 0 call HeatherAttack.
+    /// At 0 durability the hit starts the removal, takes durability below zero and returns false;
+    /// a hit during the removal's delay does nothing and returns false. Any other hit loses one
+    /// durability, calls HeatherAttack and returns true.
     /// </summary>
     public override bool splashDamage(BoardPanel bp)
     {
-        if (bp.durability == 0)
+        if (bp.durability <= 0)
         {
+            if (bp.durability-- < 0) return false;
             gm.Heather_Out(bp);
             StartCoroutine("HeatherDestroy", bp);
             return false;

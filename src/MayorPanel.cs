@@ -14,9 +14,10 @@ public class MayorPanel : PanelDefinition {
 
 	public override bool splashDamage( BoardPanel bp ) {
 	
-		// At zero the decrement is left to MayorDestroy, after its one-second delay, so this call
-		// returns false without changing durability.
-		if (bp.durability == 0){
+		// At zero the hit starts the defeat and takes durability below zero, so a hit during
+		// MayorDestroy's one-second delay does nothing; both return false.
+		if (bp.durability <= 0){
+			if (bp.durability-- < 0) return false;
 			gm.Mayor_Out(bp);
 			// The coroutine is started by name, so the string must match the method name exactly.
 			StartCoroutine("MayorDestroy",bp);
@@ -42,7 +43,7 @@ public class MayorPanel : PanelDefinition {
 		playAudioVisuals (bp);
 		yield return new WaitForSeconds (1f);
 		
-		// Durability goes from 0 to -1 here, once the delay has passed.
+		// Durability, already below zero since the hit, goes one lower here; the cells are reset below.
 		bp.durability--;
 
 		int i=bp.master.arrayRef[0];

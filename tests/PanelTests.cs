@@ -232,6 +232,20 @@ public class PanelTests
 	}
 
 	[Fact]
+	public void J64_a_boss_hit_again_as_it_leaves_is_defeated_once()
+	{
+		foreach (int level in new[] { 37, 43 })
+		{
+			ToLevel(level);
+			P(3, 5).durability = 0;
+			Gm.board[3, 5].SplashDamage();
+			Gm.board[3, 5].SplashDamage();	// again, within its one-second leave
+			Assert.Single(Gm.animScript.transform.Cast<Transform>(), t => t.name.EndsWith("LargeDie"));	// one defeat
+			Assert.True(Still());
+		}
+	}
+
+	[Fact]
 	public void J65_a_broken_spider_cave_webs_the_cells_around_and_raises_the_web_goal()
 	{
 		ToLevel(32);
