@@ -186,8 +186,11 @@ public class MouseSpineAnim : MonoBehaviour {
 
 		MonoSingleton<GameManager1>.inst.isPlaying.Remove(this);
 
-		// The source tile always returns to panelTypes[0], whether the mouse moved away or was
-		// destroyed.
-		_boardPanel.setType(_boardPanel.master.gm.panelTypes[0],0);
+		// The source tile returns to panelTypes[0] when the mouse moved away or was destroyed; a
+		// mouse that stayed on its own tile keeps it.
+		if (Select != _boardPanel.master || _boardPanel.durability < 0)
+		{
+			_boardPanel.setType(_boardPanel.master.gm.panelTypes[0],0);
+		}
 	}
 }

@@ -312,4 +312,16 @@ public class PanelTests
 		}
 		Assert.Equal(2, Goal(0));
 	}
+
+	[Fact]
+	public void J67_a_hit_mouse_with_no_free_cell_to_go_to_stays_a_point_less()
+	{
+		ToLevel(28);
+		P(5, 2).setType(Gm.panelTypes[0], 0);
+		foreach (Board c in Gm.board) if (Kind(c.arrayRef[0], c.arrayRef[1]) == 0) c.panel.setType(Gm.panelTypes[2], 0);	// all frozen
+		Assert.True(Still());
+		Gm.board[2, 2].SplashDamage();
+		Assert.True(Still());
+		Assert.Equal(".[mouse:1]", Cell(2, 2));
+	}
 }
