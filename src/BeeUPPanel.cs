@@ -121,6 +121,10 @@ public class BeeUPPanel : PanelDefinition {
                     StartCoroutine("BeeUpSuccess", bp);
                 }
             }
+            else
+            {
+                bp.frontPanel.GetComponent<BEEUP_Manager>().isDamage = false;
+            }
         }
     }
 

@@ -269,8 +269,8 @@ public class PanelTests
 		Assert.True(Still());
 	}
 
-	[Fact]
-	public void J66_a_bee_climbs_a_cell_each_move_and_at_the_top_the_level_is_lost()
+	// Level 41, its pieces dealt so as Turn needs.
+	static void ToBees()
 	{
 		ToLevel(41);
 		foreach (Board c in Gm.board)
@@ -279,6 +279,12 @@ public class PanelTests
 			if (c.piece != null) c.createObject(Gm.pieceTypes[0], new[] { (6, 4), (7, 3), (7, 5) }.Contains((x, y)) ? 6 : (x + 2 * y) % 5 + 1);
 		}
 		Assert.True(Still());
+	}
+
+	[Fact]
+	public void J66_a_bee_climbs_a_cell_each_move_and_at_the_top_the_level_is_lost()
+	{
+		ToBees();
 		int above = Gm.board[2, 1].piece.slotNum;
 		Turn();
 		Assert.Equal(".[beeup:1]", Cell(2, 1));
@@ -291,6 +297,18 @@ public class PanelTests
 		Assert.True(Play.Until(() => Play.Find("MainSystem/MOVESUP_POPUP") != null, 10f));	// lost: the offer of more moves
 		Assert.True(Game.isBeeUpFailed);
 		Assert.Equal("0", Play.Find("PLAY/TOP/MOVES/COUNT").GetComponent<tk2dTextMesh>().text);
+	}
+
+	[Fact]
+	public void J66_a_bee_hit_on_the_top_row_waits_a_move_then_gets_out()
+	{
+		ToBees();
+		P(5, 7).setType(Gm.panelTypes[59], 1);
+		Assert.True(Still());
+		Hit(5, 7);
+		Turn();
+		Assert.True(Play.Until(() => Play.Find("MainSystem/MOVESUP_POPUP") != null, 10f));
+		Assert.True(Game.isBeeUpFailed);
 	}
 
 	[Fact]
