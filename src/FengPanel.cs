@@ -133,15 +133,15 @@ public class FengPanel : PanelDefinition
         BRPanel.durability = -1;
 
 
-        // Child visuals are hidden before the 0.5 s wait so the tile looks gone while the blast
-        // plays.
+        // Child visuals are hidden before the wait, one step past the farthest column hit, so the
+        // tile looks gone while the blast plays.
         int cntCount = bp.master.panel.frontPanel.transform.childCount;
         for (int u = 0; u < cntCount; u++)
         {
             bp.master.panel.frontPanel.transform.GetChild(u).gameObject.SetActive(false);
         }        
 
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(delayPerPiece * bp.master.gm.boardWidth);
         LeanTween.cancel(bp.frontPanel.gameObject);
         bp.frontPanel.transform.localScale = OriginScale;
         MonoSingleton<GameManager1>.inst.isPlaying.Remove(this);

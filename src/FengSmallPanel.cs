@@ -139,14 +139,14 @@ public class FengSmallPanel : PanelDefinition
 
         int cntCount = bp.master.panel.frontPanel.transform.childCount;
         // Hides the tile's decorations before it is converted, so they do not show through during
-        // the 0.5 s wait.
+        // the wait.
         for (int i = 0; i < cntCount; ++i)
         {
             bp.master.panel.frontPanel.transform.GetChild(i).gameObject.SetActive(false);
         }
-        // The 0.5 s wait ends before the slower staggered hits finish, so cleanup runs while far
-        // cells are still pending.
-        yield return new WaitForSeconds(0.5f);
+        // The wait lasts one step past the farthest hit, so cleanup runs once every cell has been
+        // struck.
+        yield return new WaitForSeconds(delayPerPiece * bp.master.gm.boardWidth);
 
         LeanTween.cancel(bp.frontPanel.gameObject);
         bp.frontPanel.transform.localScale = OriginScale;

@@ -147,9 +147,9 @@ public class FengVPanel : PanelDefinition
             bp.master.panel.frontPanel.transform.GetChild(i).gameObject.SetActive(false);
         }
 
-        // The 0.5 s wait ends before the staggered column hits finish, so conversion runs while
-        // far cells are still pending.
-        yield return new WaitForSeconds(0.5f);
+        // The wait lasts one step past the farthest column hit, so conversion runs once every cell
+        // has been struck.
+        yield return new WaitForSeconds(delayPerPiece * bp.master.gm.boardHeight);
 
         LeanTween.cancel(bp.frontPanel.gameObject);
         bp.frontPanel.transform.localScale = OriginScale;

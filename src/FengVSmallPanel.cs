@@ -137,9 +137,9 @@ public class FengVSmallPanel : PanelDefinition
         {
             bp.master.panel.frontPanel.transform.GetChild(i).gameObject.SetActive(false);
         }
-        // The 0.5 s wait is shorter than the full stagger, so conversion can happen before distant
-        // cells are struck.
-        yield return new WaitForSeconds(0.5f);
+        // The wait lasts one step past the farthest strike, so conversion happens once every cell
+        // has been struck.
+        yield return new WaitForSeconds(delayPerPiece * bp.master.gm.boardHeight);
 
         LeanTween.cancel(bp.frontPanel.gameObject);
         bp.frontPanel.transform.localScale = OriginScale;

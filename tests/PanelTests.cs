@@ -112,6 +112,21 @@ public class PanelTests
 	}
 
 	[Fact]
+	public void J57_a_feng_frees_its_cells_once_its_sweep_is_over()
+	{
+		ToLevel(34);
+		foreach (var (x, y) in new[] { (1, 5), (6, 5), (1, 2), (6, 2) })
+		{
+			while (Kind(x, y) != 0 && P(x, y).durability > 0) Hit(x, y);
+			if (Kind(x, y) == 0) continue;	// (set off already by a fall or a sweep)
+			Gm.board[x, y].SplashDamage();
+			Assert.True(Play.Until(() => Kind(x, y) == 0, 5f));
+			Assert.DoesNotContain(Gm.board.Cast<Board>(), c => c.isBeingDelayed);	// no strike of its sweep still to land
+			Assert.True(Still());
+		}
+	}
+
+	[Fact]
 	public void J58_a_jam_bottle_takes_its_colour_from_above_and_counts_when_full()
 	{
 		ToLevel(38);
