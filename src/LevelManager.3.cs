@@ -135,15 +135,17 @@ public partial class LevelManager : ScriptableObject
 				}
 				// Direction 0 flips y to board space and then moves one cell further. For example,
 				// with BoardSize 9 and y = 2, the result is 9 - 1 - 2 - 1 = 5. Direction 1 moves
-				// one cell the other way (y = 7). Directions 2 and 3 shift x by one and leave y as
-				// read.
+				// one cell the other way (y = 7). Directions 2 and 3 flip y into board space too and
+				// shift x by one.
 				if (dir == 0) {	//아랫쪽
 					_StartPosition.y = levelInfo.BoardSize - 1 - _StartPosition.y - 1.0f;
 				} else if (dir == 1) { //위쪽
 					_StartPosition.y = levelInfo.BoardSize - 1 - _StartPosition.y + 1.0f;
 				} else if (dir == 2) { //왼쪽
+					_StartPosition.y = levelInfo.BoardSize - 1 - _StartPosition.y;
 					_StartPosition.x += 1.0f;
 				} else if (dir == 3) { //오른쪽
+					_StartPosition.y = levelInfo.BoardSize - 1 - _StartPosition.y;
 					_StartPosition.x -= 1.0f;
 				}
 
