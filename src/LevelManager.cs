@@ -578,7 +578,7 @@ public partial class LevelManager : ScriptableObject
         
         // 1-1, 1-2 이런 형식으로 바꿔달라는 기획 요청에 따라서 형식 바꿈.
         if( iLevel <= 340 )
-            sStageName = string.Format("stage{0}-{1}", ((iLevel - 1) / 68) + 1, (iLevel - 1) % 68);
+            sStageName = string.Format("stage{0}-{1}", ((iLevel - 1) / 68) + 1, (iLevel - 1) % 68 + 1);
         else
             sStageName = string.Format("stage{0}", iLevel);
         return sStageName;
