@@ -18,6 +18,7 @@ public class panelmanager : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		int[,] levelData = LevelManager.inst.GetLevelObjectList ();
+		int size = LevelManager.inst.GetBoardSize();
 
 		if(levelData != null && levelData.Length > 0 )
 		{
@@ -27,17 +28,17 @@ public class panelmanager : MonoBehaviour {
 			{
 				if(levelData[i, 0] == 1)
 				{
-					for(int k = 0; k < 8; k++)
+					for(int k = 0; k < size; k++)
 					{
 						if(levelData[i,1] == k)
 						{
-							for(int j = 0; j < 8; j++)
+							for(int j = 0; j < size; j++)
 							{
 								if(levelData[i,2] == j)
 								{
-									// The index assumes a board 8 wide, so (k, j) = (2, 3) becomes
-									// 26. It only matches BGPanel when the board size is 8.
-									BGPanel[k + j * 8].SetActive(false);
+									// The index runs row by row across the board, so on a board 8
+									// wide (k, j) = (2, 3) becomes 26.
+									BGPanel[k + j * size].SetActive(false);
 								}
 							}
 						}
