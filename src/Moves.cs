@@ -97,6 +97,7 @@ public class Moves : MonoBehaviour
 	public void Move2Plus()
 	{
 		MoveCount += 2;
+		CountSprite.SetText (MoveCount.ToString ());
 		LeanTween.scale (CountSprite.gameObject, Vector3.one * 1.5f, 0.3f).setLoopPingPong ().setRepeat(2).setUseEstimatedTime(true);
 	}
 
