@@ -179,11 +179,16 @@ public class GearPanel : PanelDefinition
                     break;
                 }
             }
-            // The flags stay set 1.1 s longer, covering the spins started above.
+            // The flags stay set 1.1 s longer, covering the spins started above; a cell queued
+            // meanwhile starts the next run.
             yield return new WaitForSeconds(1.1f);
 
             isPlay = false;
             GearPlay = false;
+            if (BPList.Count > 0)
+            {
+                StartCoroutine("BPPlay");
+            }
         }
     }
 
