@@ -116,9 +116,9 @@ public partial class LevelManager : ScriptableObject
 			}
 		}
 
-		// The goal row is set up when any mission slot is a treasure ("T" in GameType) or when the
-		// board has a SOCIAL_GOAL object.
-		if( GameType.Contains("T") || FindFishingGoal )
+		// The goal row is set up when any mission slot is a treasure ("T" in GameType, not the
+		// "InvalidGameType" of a level with no entry) or when the board has a SOCIAL_GOAL object.
+		if( (GameType.Contains("T") && GameType != "InvalidGameType") || FindFishingGoal )
 		{
 			int iBoardSize = GetBoardSize();
 			int tempGoalCount = GoalPosition.Count;
