@@ -452,8 +452,8 @@ public class ObjectInfoManager : MonoBehaviour {
 						break;
 					}
 				}
-				// Gears are checked before warps, so a level with both shows only the gear card on
-				// that entry.
+				// Gears are checked before warps, so a level with both shows the gear card on that
+				// entry and the warp card once the gear card has been seen.
 				if(SelectObject == 0)
 				{
 					if(LevelManager.inst.GearPosition.Count > 0)
@@ -468,7 +468,7 @@ public class ObjectInfoManager : MonoBehaviour {
 							SelectObject = 0;
 						}
 					}
-					else if(LevelManager.inst.WarpPosition != null)
+					if(SelectObject == 0 && LevelManager.inst.WarpPosition != null)
 					{
 						Debug.Log("WarpPosition.Length? : " + LevelManager.inst.WarpPosition.Length);
 						if(LevelManager.inst.WarpPosition.Length > 0)
