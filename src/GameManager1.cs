@@ -726,7 +726,7 @@ public class GameManager1 : MonoSingleton<GameManager1>
 	{
 		Spider2.SetActive(true);
 
-        Spider1Sound();
+        Spider2Sound();
 
         Spider2.GetComponent<tk2dSpriteAnimator>().Play("down");
 		Spider2.transform.position = new Vector3(Spider2Pos.x, 25, 60);
