@@ -3434,6 +3434,7 @@ public class GameManager1 : MonoSingleton<GameManager1>
 			// The camera is put back at its fixed place, z -200, before shaking so the shake
 			// always returns there.
 			Camera.main.transform.localPosition = new Vector3(0, 0, -200);
+			isShake = true;
 			StartCoroutine(Sheck_Camera());
 		}
 	}
