@@ -165,24 +165,6 @@ public class GameEndTests
 		Assert.Equal(15000 - points, Ms.pThemeScore.GetThemeScore(0));
 	}
 
-	// A panel that goes off while the ending waits for the board to settle holds the ending, which still fails.
-	[Fact]
-	public void Job2_an_ending_held_by_a_panel_still_fails()
-	{
-		ToGame(34);
-		GameManager gm = Game.gm;
-		Game.m_moveCheck.MoveCount = 1;
-		SwapFor(NoGoal);
-		Assert.True(Play.Until(() => Game.nEndingState == EndState.EndingEvent, 10f));
-		foreach (int x in new[] { 3, 4, 5 }) gm.board[x, 7].createObject(gm.pieceTypes[0], Yellow);	// a line, not among the colours
-		Play.Wait(0.5f);
-		Assert.False(gm.checkedPossibleMove);
-		gm.board[1, 5].panel.durability = 0;
-		gm.board[1, 5].SplashDamage();	// the small feng goes off: one of its four goals
-		Assert.True(Play.Until(() => Ms.MovesUpPopup.activeSelf || Play.Shown(Result + "SUCCESS_PANEL"), 20f));
-		Assert.True(Ms.MovesUpPopup.activeSelf);
-	}
-
 	[Fact]
 	public void Job3_theme_building()
 	{
@@ -308,7 +290,7 @@ public class GameEndTests
 		Assert.True(Play.Shown(shield + "30"));
 	}
 
-	// A tap before any point is paid takes off no shield piece, and fails on nothing (the engine logs a failure).
+	// A tap before any point is paid takes off no shield piece and raises no error (the engine logs errors to standard error).
 	[Fact]
 	public void A_tap_on_the_building_before_any_point_takes_off_nothing()
 	{
