@@ -15,9 +15,10 @@ public class HeatherPanel : PanelDefinition
     /// </summary>
     public override bool splashDamage(BoardPanel bp)
     {
-        if (bp.durability <= 0)
+        if (bp.durability < 0) return false;
+        if (bp.durability == 0)
         {
-            if (bp.durability-- < 0) return false;
+            bp.durability--;
             gm.Heather_Out(bp);
             StartCoroutine("HeatherDestroy", bp);
             return false;

@@ -16,8 +16,9 @@ public class MayorPanel : PanelDefinition {
 	
 		// At zero the hit starts the defeat and takes durability below zero, so a hit during
 		// MayorDestroy's one-second delay does nothing; both return false.
-		if (bp.durability <= 0){
-			if (bp.durability-- < 0) return false;
+		if (bp.durability < 0) return false;
+		if (bp.durability == 0){
+			bp.durability--;
 			gm.Mayor_Out(bp);
 			// The coroutine is started by name, so the string must match the method name exactly.
 			StartCoroutine("MayorDestroy",bp);
