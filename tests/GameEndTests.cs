@@ -295,12 +295,7 @@ public class GameEndTests
 	public void A_tap_on_the_building_before_any_point_takes_off_nothing()
 	{
 		ToGame(1);
-		var errors = new System.IO.StringWriter();
-		System.IO.TextWriter old = Console.Error;
-		Console.SetError(errors);
-		try { Click(Result + "THEME_OBJECT_MAIN/TOUCH"); }
-		finally { Console.SetError(old); }
-		Assert.Equal("", errors.ToString());
+		Assert.Equal("", Play.Errors(() => Click(Result + "THEME_OBJECT_MAIN/TOUCH")));
 		Assert.True(Play.Shown(Result + "THEME_OBJECT_MAIN/THEME_SHIELD/30"));
 	}
 }

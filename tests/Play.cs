@@ -58,6 +58,17 @@ static class Play
 		return output.ToString();
 	}
 
+	/// <summary>Runs the action and returns what the engine logged as errors (standard error) meanwhile.</summary>
+	public static string Errors(Action action)
+	{
+		var old = Console.Error;
+		var errors = new StringWriter();
+		Console.SetError(errors);
+		try { action(); }
+		finally { Console.SetError(old); }
+		return errors.ToString();
+	}
+
 	public static void Wait(float seconds) { Engine.Run(seconds); }
 
 	public static GameObject Find(string path) { return Host.Commands.FindPath(path); }

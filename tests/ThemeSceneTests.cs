@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -109,19 +108,15 @@ public class ThemeSceneTests
 
 		Play.Do("click THEME_SCROLL/BOTTOM/LEVELS/BOTTOM/1");
 		Play.Wait(2.2f);
-		var errors = new StringWriter();
-		var old = Console.Error;
-		Console.SetError(errors);
-		try
+		string errors = Play.Errors(() =>
 		{
 			Play.Do("click PRESTART/BOTTOM/StartButton");
 			Play.Wait(1.5f);
-		}
-		finally { Console.SetError(old); }
+		});
 		Assert.Equal(2, Ms.Level);
 		Assert.Equal(0, HeartSystem.HeartNum());
 		if (Application.CanStreamedLevelBeLoaded("GameScene")) Assert.Equal("GameScene", Application.loadedLevelName);
-		else Assert.Contains("Scene 'GameScene' couldn't be loaded", errors.ToString());
+		else Assert.Contains("Scene 'GameScene' couldn't be loaded", errors);
 	}
 
 	[Fact]
