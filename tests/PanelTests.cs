@@ -115,10 +115,13 @@ public class PanelTests
 	public void J57_a_feng_frees_its_cells_once_its_sweep_is_over()
 	{
 		ToLevel(34);
-		foreach (var (x, y) in new[] { (1, 5), (6, 5), (1, 2), (6, 2) })
+		var fengs = new[] { (1, 5), (6, 5), (1, 2), (6, 2) };
+		foreach (var (x, y) in fengs) P(x, y).durability = 9;	// out of reach of each other's sweeps, which set one off at 0
+		foreach (var (x, y) in fengs)
 		{
-			while (Kind(x, y) != 0 && P(x, y).durability > 0) Hit(x, y);
-			if (Kind(x, y) == 0) continue;	// (set off already by a fall or a sweep)
+			foreach (Board c in Gm.board) if (c.piece != null) c.createObject(Gm.pieceTypes[0], (c.arrayRef[0] + 2 * c.arrayRef[1]) % 5 + 1);	// no line, nor a special whose own hits outlast the sweep
+			Assert.True(Still());
+			P(x, y).durability = 0;
 			Gm.board[x, y].SplashDamage();
 			Assert.True(Play.Until(() => Kind(x, y) == 0, 5f));
 			Assert.DoesNotContain(Gm.board.Cast<Board>(), c => c.isBeingDelayed);	// no strike of its sweep still to land
