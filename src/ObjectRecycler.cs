@@ -44,10 +44,10 @@ public class ObjectRecycler
 		this.tParent = parent;
 		for (int i = 0; i < totalObjectAtStart; i++)
 		{
-			GameObject gameObject = MonoBehaviour.Instantiate<GameObject>(go);
-			gameObject.transform.parent = this.tParent;
-			gameObject.gameObject.SetActive(false);
-			this.listObject.Add(gameObject);
+			GameObject newObject = MonoBehaviour.Instantiate<GameObject>(go);
+			newObject.transform.parent = this.tParent;
+			newObject.gameObject.SetActive(false);
+			this.listObject.Add(newObject);
 		}
 	}
 	/// <summary>
@@ -84,28 +84,26 @@ public class ObjectRecycler
 			// When every pooled object is active, the pool grows by one instead of failing, so it
 			// is unbounded.
 			GameObject freeObject = this.listObject.Where((GameObject item) => !item.activeSelf).FirstOrDefault<GameObject>();
-			bool flag = freeObject == null;
-			GameObject gameObject = freeObject;
-			if (flag)
+			if (freeObject == null)
 			{
-				gameObject = MonoBehaviour.Instantiate<GameObject>(this.objectToRecycle);
-				gameObject.transform.parent = this.tParent;
-				this.listObject.Add(gameObject);
+				freeObject = MonoBehaviour.Instantiate<GameObject>(this.objectToRecycle);
+				freeObject.transform.parent = this.tParent;
+				this.listObject.Add(freeObject);
 			}
-			gameObject.SetActive(true);
-			return gameObject;
+			freeObject.SetActive(true);
+			return freeObject;
 		}
 	}
 	public void AwakeNext()
 	{
-		GameObject gameObject = this.listObject.Where((GameObject item) => !item.activeSelf).FirstOrDefault<GameObject>();
-		if (gameObject == null)
+		GameObject freeObject = this.listObject.Where((GameObject item) => !item.activeSelf).FirstOrDefault<GameObject>();
+		if (freeObject == null)
 		{
-			gameObject = UnityEngine.Object.Instantiate<GameObject>(this.objectToRecycle);
-			gameObject.transform.parent = this.tParent;
-			this.listObject.Add(gameObject);
+			freeObject = UnityEngine.Object.Instantiate<GameObject>(this.objectToRecycle);
+			freeObject.transform.parent = this.tParent;
+			this.listObject.Add(freeObject);
 		}
-		gameObject.SetActive(true);
+		freeObject.SetActive(true);
 	}
 	public void freeObject(GameObject objectToFree)
 	{
@@ -114,16 +112,15 @@ public class ObjectRecycler
 	}
 	public int GetAliveCount()
 	{
-		int num = 0;
+		int aliveCount = 0;
 		for (int i = 0; i < this.listObject.Count; i++)
 		{
-			bool flag = this.listObject[i].activeSelf;
-			if (flag)
+			if (this.listObject[i].activeSelf)
 			{
-				num++;
+				aliveCount++;
 			}
 		}
-		return num;
+		return aliveCount;
 	}
 	public List<GameObject> GetAllObject()
 	{
