@@ -13,8 +13,8 @@ public class AtLeastOneSuggestedPieces
     /// </summary>
     public void check(GameManager gameMgr, System.Func<List<GameObject>> findSuggestedPieces)
     {
-        List<GameObject> tempList = findSuggestedPieces();
-        if (0 < tempList.Count)
+        List<GameObject> suggested = findSuggestedPieces();
+        if (0 < suggested.Count)
             return;
 
         List<AtLeastOneSuggestedPiecesInfo> infos
@@ -24,11 +24,11 @@ public class AtLeastOneSuggestedPieces
     = new List<AtLeastOneSuggestedPiecesNotMatchInfo>();
 
         // The board is indexed [x, y], with x below boardWidth and y below boardHeight.
-        for (int loop = 0; loop < gameMgr.boardWidth; ++loop)
+        for (int x = 0; x < gameMgr.boardWidth; ++x)
         {
-            for (int loop2 = 0; loop2 < gameMgr.boardHeight; ++loop2)
+            for (int y = 0; y < gameMgr.boardHeight; ++y)
             {
-                Board board = gameMgr.board[loop, loop2];
+                Board board = gameMgr.board[x, y];
                 // The origin only needs to be filled and switchable. Every other cell in a pattern
                 // must also pass enableAtLeastMatch.
                 if (!board.isFilled || !board.panel.isSwitchable()) continue;
@@ -37,115 +37,115 @@ public class AtLeastOneSuggestedPieces
 
                 // Straight pattern of four cells in a line, going right. For example, from (2, 5)
                 // it uses (3, 5), (4, 5) and (5, 5), and it runs only if 5 < boardWidth.
-                int slotWidth = loop + 3;
-                int slotHeight = loop2;
-                if (slotWidth < gameMgr.boardWidth)
+                int dest_x = x + 3;
+                int dest_y = y;
+                if (dest_x < gameMgr.boardWidth)
                 {
-                    int next_x = loop + 1;
-                    int next_y = loop2;
+                    int next_x = x + 1;
+                    int next_y = y;
 
-                    int result_x = loop + 2;
-                    int result_y = loop2;
+                    int empty_x = x + 2;
+                    int empty_y = y;
 
-                    checkType1(gameMgr, type, loop, loop2,
+                    checkType1(gameMgr, type, x, y,
                         next_x, next_y,
-                        result_x, result_y,
-                        slotWidth, slotHeight,
+                        empty_x, empty_y,
+                        dest_x, dest_y,
                         infos, notMatchInfos);
                 }
 
-                // The same pattern mirrored to the left; loop - 3 must not be negative.
-                slotWidth = loop - 3;
-                slotHeight = loop2;
-                if (0 <= slotWidth)
+                // The same pattern mirrored to the left; x - 3 must not be negative.
+                dest_x = x - 3;
+                dest_y = y;
+                if (0 <= dest_x)
                 {
-                    int next_x = loop - 1;
-                    int next_y = loop2;
+                    int next_x = x - 1;
+                    int next_y = y;
 
-                    int result_x = loop - 2;
-                    int result_y = loop2;
+                    int empty_x = x - 2;
+                    int empty_y = y;
 
-                    checkType1(gameMgr, type, loop, loop2,
+                    checkType1(gameMgr, type, x, y,
                         next_x, next_y,
-                        result_x, result_y,
-                        slotWidth, slotHeight,
+                        empty_x, empty_y,
+                        dest_x, dest_y,
                         infos, notMatchInfos);
                 }
 
                 // The same pattern along y, first with y increasing and then with y decreasing.
-                slotWidth = loop;
-                slotHeight = loop2 + 3;
-                if (slotHeight < gameMgr.boardHeight)
+                dest_x = x;
+                dest_y = y + 3;
+                if (dest_y < gameMgr.boardHeight)
                 {
-                    int next_x = loop;
-                    int next_y = loop2 + 1;
+                    int next_x = x;
+                    int next_y = y + 1;
 
-                    int result_x = loop;
-                    int result_y = loop2 + 2;
+                    int empty_x = x;
+                    int empty_y = y + 2;
 
-                    checkType1(gameMgr, type, loop, loop2,
+                    checkType1(gameMgr, type, x, y,
                         next_x, next_y,
-                        result_x, result_y,
-                        slotWidth, slotHeight,
+                        empty_x, empty_y,
+                        dest_x, dest_y,
                         infos, notMatchInfos);
                 }
 
-                slotWidth = loop;
-                slotHeight = loop2 - 3;
-                if (0 <= slotHeight)
+                dest_x = x;
+                dest_y = y - 3;
+                if (0 <= dest_y)
                 {
-                    int next_x = loop;
-                    int next_y = loop2 - 1;
+                    int next_x = x;
+                    int next_y = y - 1;
 
-                    int result_x = loop;
-                    int result_y = loop2 - 2;
+                    int empty_x = x;
+                    int empty_y = y - 2;
 
-                    checkType1(gameMgr, type, loop, loop2,
+                    checkType1(gameMgr, type, x, y,
                         next_x, next_y,
-                        result_x, result_y,
-                        slotWidth, slotHeight,
+                        empty_x, empty_y,
+                        dest_x, dest_y,
                         infos, notMatchInfos);
                 }
 
                 // Gap pattern: the origin and the cell two steps to the right, plus a diagonal
                 // cell above or below the middle one. Swapping that diagonal cell into the middle
                 // makes three.
-                int temp_x = loop + 2;
-                int temp_y = loop2;
+                int far_x = x + 2;
+                int far_y = y;
 
-                if(temp_x < gameMgr.boardWidth)
+                if(far_x < gameMgr.boardWidth)
                 {
-                    Board temp = gameMgr.board[temp_x, temp_y];
-                    if (enableAtLeastMatch(temp))
+                    Board far = gameMgr.board[far_x, far_y];
+                    if (enableAtLeastMatch(far))
                     {
-                        int neighbor_x = loop + 1;
-                        int neighbor_y = loop2;
+                        int neighbor_x = x + 1;
+                        int neighbor_y = y;
 
                         Board neighbor = gameMgr.board[neighbor_x, neighbor_y];
 
                         if(enableAtLeastMatch(neighbor))
                         {
-                            // Only y needs a bounds check; x is in range because loop + 2 already
+                            // Only y needs a bounds check; x is in range because x + 2 already
                             // is.
-                            int slotPos = loop + 1;
-                            int slotPos2 = loop2 - 1;
+                            int side_x = x + 1;
+                            int side_y = y - 1;
 
-                            if (0 <= slotPos2)
+                            if (0 <= side_y)
                             {
-                                checkType2(gameMgr, type, loop, loop2,
-                                temp_x, temp_y,
-                                slotPos, slotPos2,
+                                checkType2(gameMgr, type, x, y,
+                                far_x, far_y,
+                                side_x, side_y,
                                 infos, notMatchInfos);
                             }
 
-                            slotPos = loop + 1;
-                            slotPos2 = loop2 + 1;
+                            side_x = x + 1;
+                            side_y = y + 1;
 
-                            if (slotPos2 < gameMgr.boardHeight)
+                            if (side_y < gameMgr.boardHeight)
                             {
-                                checkType2(gameMgr, type, loop, loop2,
-                                temp_x, temp_y,
-                                slotPos, slotPos2,
+                                checkType2(gameMgr, type, x, y,
+                                far_x, far_y,
+                                side_x, side_y,
                                 infos, notMatchInfos);
                             }
                         }
@@ -154,42 +154,42 @@ public class AtLeastOneSuggestedPieces
 
                 // The same gap pattern along y, with the diagonal cell to the left or right of the
                 // middle.
-                temp_x = loop;
-                temp_y = loop2 + 2;
+                far_x = x;
+                far_y = y + 2;
 
-                if (temp_y < gameMgr.boardHeight)
+                if (far_y < gameMgr.boardHeight)
                 {
-                    Board temp = gameMgr.board[temp_x, temp_y];
-                    if (enableAtLeastMatch(temp))
+                    Board far = gameMgr.board[far_x, far_y];
+                    if (enableAtLeastMatch(far))
                     {
-                        int neighbor_x = loop;
-                        int neighbor_y = loop2 + 1;
+                        int neighbor_x = x;
+                        int neighbor_y = y + 1;
 
                         Board neighbor = gameMgr.board[neighbor_x, neighbor_y];
 
                         if (enableAtLeastMatch(neighbor))
                         {
-                            // Only x needs a bounds check; y is in range because loop2 + 2 already
+                            // Only x needs a bounds check; y is in range because y + 2 already
                             // is.
-                            int slotPos = loop - 1;
-                            int slotPos2 = loop2 + 1;
+                            int side_x = x - 1;
+                            int side_y = y + 1;
 
-                            if(0 <= slotPos)
+                            if(0 <= side_x)
                             {
-                                checkType2(gameMgr, type, loop, loop2,
-                                temp_x, temp_y,
-                                slotPos, slotPos2,
+                                checkType2(gameMgr, type, x, y,
+                                far_x, far_y,
+                                side_x, side_y,
                                 infos, notMatchInfos);
                             }
 
-                            slotPos = loop + 1;
-                            slotPos2 = loop2 + 1;
+                            side_x = x + 1;
+                            side_y = y + 1;
 
-                            if (slotPos < gameMgr.boardWidth)
+                            if (side_x < gameMgr.boardWidth)
                             {
-                                checkType2(gameMgr, type, loop, loop2,
-                                temp_x, temp_y,
-                                slotPos, slotPos2,
+                                checkType2(gameMgr, type, x, y,
+                                far_x, far_y,
+                                side_x, side_y,
                                 infos, notMatchInfos);
                             }
                         }
@@ -298,12 +298,12 @@ public class AtLeastOneSuggestedPieces
                 List<AtLeastOneSuggestedPiecesNotMatchInfo> notMatchInfos)
     {
         Board neighbor = gameMgr.board[next_x, next_y];
-        Board temp_4 = gameMgr.board[dest_x, dest_y];
-        Board temp_5 = gameMgr.board[empty_x, empty_y];
+        Board dest = gameMgr.board[dest_x, dest_y];
+        Board empty = gameMgr.board[empty_x, empty_y];
 
         if(enableAtLeastMatch(neighbor)
-            && enableAtLeastMatch(temp_5)
-            && enableAtLeastMatch(temp_4))
+            && enableAtLeastMatch(empty)
+            && enableAtLeastMatch(dest))
         { 
             if (neighbor.piece.slotNum == slotNum)
             {
@@ -331,16 +331,16 @@ public class AtLeastOneSuggestedPieces
                 List<AtLeastOneSuggestedPiecesInfo> infos,
                 List<AtLeastOneSuggestedPiecesNotMatchInfo> notMatchInfos)
     {
-        Board temp = gameMgr.board[dest_x, dest_y];
+        Board dest = gameMgr.board[dest_x, dest_y];
         Board neighbor = gameMgr.board[next_x, next_y];
 
-        if(enableAtLeastMatch(temp))
+        if(enableAtLeastMatch(dest))
         { 
             if (neighbor.piece.slotNum == slotNum)
             {
                 infos.Add(new AtLeastOneSuggestedPiecesInfo(cur_x, cur_y, dest_x, dest_y, slotNum));
             }
-            else if (temp.piece.slotNum == slotNum)
+            else if (dest.piece.slotNum == slotNum)
             {
                 infos.Add(new AtLeastOneSuggestedPiecesInfo(cur_x, cur_y, next_x, next_y, slotNum));
             }
