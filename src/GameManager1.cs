@@ -57,7 +57,7 @@ public class GameManager1 : MonoSingleton<GameManager1>
     public GameObject[] MissionNumScaleObject;
 
 	public int[] DesCount1, MissionCount1;
-	private int[] CorrentCount1;
+	private int[] ArrivedCount1;
 
 
     public GameObject mouse, MouseEatEff, MouseRunEff;
@@ -588,11 +588,11 @@ public class GameManager1 : MonoSingleton<GameManager1>
 
 		// Shuffling is refused while any tile is delayed, falling or active, or while gears are
 		// still moving, so it never runs on a board that is still changing.
-		for (int aCheck = 0; aCheck < gm.boardWidth; aCheck++)
+		for (int x = 0; x < gm.boardWidth; x++)
 		{
-			for (int bCheck = 0; bCheck < gm.boardHeight; bCheck++)
+			for (int y = 0; y < gm.boardHeight; y++)
 			{
-				if (gm.board[aCheck, bCheck].isBeingDelayed || gm.board[aCheck, bCheck].isFalling || gm.board[aCheck, bCheck].isActive)
+				if (gm.board[x, y].isBeingDelayed || gm.board[x, y].isFalling || gm.board[x, y].isActive)
 				{
 					return;
 				}
@@ -1098,8 +1098,8 @@ public class GameManager1 : MonoSingleton<GameManager1>
 
 		EXP_FILL.Pos = true;
 		EXP_FILL.Value = fPercent / 100;
-		int fTempNo = (int)fPercent;
-		Extensions.SetText( EXP_TEXT , string.Format("{0:0}", fTempNo  ) );
+		int percentShown = (int)fPercent;
+		Extensions.SetText( EXP_TEXT , string.Format("{0:0}", percentShown  ) );
 		SUCCESS_THEME_MAIN = GameObject.Instantiate(Resources.Load(string.Format("THEME_{0}", nThemeIndex - 1))) as GameObject;
 		SUCCESS_THEME_MAIN.transform.parent = SUCCESS_THEME.transform;
 		SUCCESS_THEME_MAIN.transform.localScale = Vector3.one * 0.6f;
@@ -1165,7 +1165,7 @@ public class GameManager1 : MonoSingleton<GameManager1>
 		rc_Trophy = new ObjectRecycler(pf_Trophy, 15, null);
 		Time.timeScale = 1.0f;
 
-        CorrentCount1 = new int[4];
+        ArrivedCount1 = new int[4];
         DesCount1 = new int[4];
 
         Score_Init();
@@ -1225,11 +1225,11 @@ public class GameManager1 : MonoSingleton<GameManager1>
 	IEnumerator ObjectOff(GameObject target, float delaytime, int DesObjectNum)
 	{
 		// Waits slightly longer than the flight so the piece has landed before the counter
-		// updates. CorrentCount1 counts arrivals, while DesCount1 was already raised when the
+		// updates. ArrivedCount1 counts arrivals, while DesCount1 was already raised when the
 		// piece was collected.
 		yield return new WaitForSeconds(delaytime + 0.05f);
 
-		CorrentCount1[DesObjectNum] += 1;
+		ArrivedCount1[DesObjectNum] += 1;
 
 		switch (DesObjectNum)
 		{
@@ -1254,7 +1254,7 @@ public class GameManager1 : MonoSingleton<GameManager1>
 				{
 					// The label shows the goal minus the pieces that have arrived, so it counts
 					// down as each one lands.
-					Extensions.SetText( DesMissionCount01, ( MissionCount1[DesObjectNum] - CorrentCount1[DesObjectNum]).ToString() ) ;
+					Extensions.SetText( DesMissionCount01, ( MissionCount1[DesObjectNum] - ArrivedCount1[DesObjectNum]).ToString() ) ;
 					LeanTween.scale(MissionNumScaleObject[DesObjectNum], Vector3.one * 1.5f, 0.1f).setLoopPingPong().setRepeat(2);
 				}
 				break;
@@ -1275,7 +1275,7 @@ public class GameManager1 : MonoSingleton<GameManager1>
 				}
 				else
 				{
-					Extensions.SetText(DesMissionCount02, (MissionCount1[DesObjectNum] - CorrentCount1[DesObjectNum]).ToString());
+					Extensions.SetText(DesMissionCount02, (MissionCount1[DesObjectNum] - ArrivedCount1[DesObjectNum]).ToString());
 					LeanTween.scale(MissionNumScaleObject[DesObjectNum], Vector3.one * 1.5f, 0.1f).setLoopPingPong().setRepeat(2);
 				}
 				break;
@@ -1296,7 +1296,7 @@ public class GameManager1 : MonoSingleton<GameManager1>
 				}
 				else
 				{
-					Extensions.SetText( DesMissionCount03 , (MissionCount1[DesObjectNum] - CorrentCount1[DesObjectNum]).ToString() );
+					Extensions.SetText( DesMissionCount03 , (MissionCount1[DesObjectNum] - ArrivedCount1[DesObjectNum]).ToString() );
 					LeanTween.scale(MissionNumScaleObject[DesObjectNum], Vector3.one * 1.5f, 0.1f).setLoopPingPong().setRepeat(2);
 				}
 				break;
@@ -1317,7 +1317,7 @@ public class GameManager1 : MonoSingleton<GameManager1>
 				}
 				else
 				{
-					Extensions.SetText(DesMissionCount04, (MissionCount1[DesObjectNum] - CorrentCount1[DesObjectNum]).ToString());
+					Extensions.SetText(DesMissionCount04, (MissionCount1[DesObjectNum] - ArrivedCount1[DesObjectNum]).ToString());
 					LeanTween.scale(MissionNumScaleObject[DesObjectNum], Vector3.one * 1.5f, 0.1f).setLoopPingPong().setRepeat(2);
 				}
 				break;
@@ -1548,29 +1548,29 @@ public class GameManager1 : MonoSingleton<GameManager1>
 		for (int k = 0; k < LevelManager.inst.MissionObjectNum; k++)
 		{
 			// Only "D" slots are relabelled here, from the goal minus DesCount1. ObjectOff2 does
-			// not touch CorrentCount1.
+			// not touch ArrivedCount1.
 			if (LevelManager.inst.GameType.Substring(k, 1) == "D")
 			{
-				tk2dTextMesh _aDesMissionCount = null;
+				tk2dTextMesh countText = null;
 
 				int nCount = (int)(MissionCount1[k] - DesCount1[k]);
 
 				switch (k)
 				{
 					case 0:
-						_aDesMissionCount = DesMissionCount01;
+						countText = DesMissionCount01;
 						break;
 					case 1:
-						_aDesMissionCount = DesMissionCount02;
+						countText = DesMissionCount02;
 						break;
 					case 2:
-						_aDesMissionCount = DesMissionCount03;
+						countText = DesMissionCount03;
 						break;
 					case 3:
-						_aDesMissionCount = DesMissionCount04;
+						countText = DesMissionCount04;
 						break;
 				}
-				Extensions.SetText( _aDesMissionCount , nCount.ToString() );
+				Extensions.SetText( countText , nCount.ToString() );
 
 			}
 		}
@@ -1979,19 +1979,19 @@ public class GameManager1 : MonoSingleton<GameManager1>
 
                         if (levelObjectList[i, 0] == (int)LevelObject.BOMB)
                         {
-                            int j = levelObjectList[i, 1];
-                            int l = levelObjectList[i, 2];
+                            int bombX = levelObjectList[i, 1];
+                            int bombY = levelObjectList[i, 2];
 
                         // On the last move, a bomb whose durability reached 0 has not gone off
                         // yet. It is marked with -1 so it is triggered only once, it is detonated,
                         // and the method returns false so the result is decided after the blast.
-                        if ( gm.board[j,l].panel.pnd is BombPanel && gm.board[j, l].panel.durability == 0 )
+                        if ( gm.board[bombX,bombY].panel.pnd is BombPanel && gm.board[bombX, bombY].panel.durability == 0 )
                             {
 
-                                gm.board[j, l].panel.durability = -1;
+                                gm.board[bombX, bombY].panel.durability = -1;
                                 int[] dest = new int[2];
-                                dest[0] = j;
-                                dest[1] = l;
+                                dest[0] = bombX;
+                                dest[1] = bombY;
                                 gm.BombClick(dest);
                                 return false;
                             }
@@ -3006,13 +3006,13 @@ public class GameManager1 : MonoSingleton<GameManager1>
 
 					if (fPercent >= 100) { fPercent = 100; }
 
-					int fTempNo = (int)fPercent;
+					int percentShown = (int)fPercent;
 
 					EXP_FILL.Value = fPercent / 100;
 
-					Extensions.SetText(EXP_TEXT, string.Format("{0:0}", fTempNo));
+					Extensions.SetText(EXP_TEXT, string.Format("{0:0}", percentShown));
 
-					SHIELD_Update(fTempNo);
+					SHIELD_Update(percentShown);
 					yield return new WaitForSeconds(fWaitSecond);
 
 				}
@@ -3251,24 +3251,24 @@ public class GameManager1 : MonoSingleton<GameManager1>
                 gm.audioScript.playSound(PlayFx.SCOREUP);
             }
 				fPercent += fValue;
-				int fTempNo = (int)fPercent;
+				int percentShown = (int)fPercent;
 
 				EXP_FILL.Value = fPercent / 100;
 				// Keeps the label from showing 100 before the object is really complete, and from
 				// showing 0 once any progress exists.
 				if ( fPercent > 99 && fPercent < 100 )
 				{
-					fTempNo = 99;
+					percentShown = 99;
 				}
 
-				if (fTempNo < 1)
+				if (percentShown < 1)
 				{
-					fTempNo = 1;
+					percentShown = 1;
 				}
 
-				Extensions.SetText(EXP_TEXT, string.Format("{0:0}", fTempNo));
+				Extensions.SetText(EXP_TEXT, string.Format("{0:0}", percentShown));
 
-				SHIELD_Update(fTempNo);
+				SHIELD_Update(percentShown);
 				yield return new WaitForSeconds(fWaitSecond);
 			}
 
@@ -3887,33 +3887,33 @@ public class GameManager1 : MonoSingleton<GameManager1>
 
     public void ItemSelect()
     {
-        int nCount = 0;
+        int itemIndex = 0;
 
         MonoSingleton<AudioSystem>.inst.AudioPlayer(SoundFx.CLICK);
         ItemTutoPopup.SetActive(false);
         switch (MonoSingleton<MainSystem>.inst.Level)
         {
             case 7:
-                nCount = 0;
+                itemIndex = 0;
                 break;
             case 8:
-                nCount = 1;
+                itemIndex = 1;
                 break;
             case 9:
-                nCount = 2;
+                itemIndex = 2;
                 break;
             case 10:
-                nCount = 3;
+                itemIndex = 3;
                 break;
             case 11:
-                nCount = 4;
+                itemIndex = 4;
                 break;
             case 12:
-                nCount = 5;
+                itemIndex = 5;
                 break;
         }
 
-        MonoSingleton<ItemManager>.inst.ItemTuto(nCount);
+        MonoSingleton<ItemManager>.inst.ItemTuto(itemIndex);
     }
 
     IEnumerator TopItemTutoOpen()
