@@ -1553,7 +1553,7 @@ public class GameManager1 : MonoSingleton<GameManager1>
 			{
 				tk2dTextMesh countText = null;
 
-				int nCount = (int)(MissionCount1[k] - DesCount1[k]);
+				int nCount = MissionCount1[k] - DesCount1[k];
 
 				switch (k)
 				{
