@@ -3364,8 +3364,8 @@ public class GameManager1 : MonoSingleton<GameManager1>
 	{
 		// Data selects a block of ten levels and DDungNum the slot inside it, 0-based. For
 		// example, Data 2 and DDungNum 4 give level 25.
-		int _nLevelCount = (Data * 10) + DDungNum + 1;
-		LevelManager.inst.SetLevel(_nLevelCount, true);
+		int level = (Data * 10) + DDungNum + 1;
+		LevelManager.inst.SetLevel(level, true);
 		MissionBuyBoard.SetActive(true);
 		MissionBuyBoardBlack.SetActive(true);
 	}
