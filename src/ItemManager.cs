@@ -35,7 +35,7 @@ public class ItemManager : MonoSingleton<ItemManager>
         ItemCountCheck();
     }
 
-    void ItemManager_OnClickUIItem(tk2dUIItem obj)
+    void ItemManager_OnClickUIItem(tk2dUIItem clickedItem)
     {
 
         // Item clicks count only while the game is still being played (INIT).
@@ -45,7 +45,7 @@ public class ItemManager : MonoSingleton<ItemManager>
         MonoSingleton<AudioSystem>.inst.AudioPlayer(SoundFx.CLICK);
 
         // Button object names must be the item index as digits; any other name throws here.
-        int iValue = int.Parse(obj.name);
+        int itemIndex = int.Parse(clickedItem.name);
 
         // In tutorial mode the item is selected regardless of its count, and only when nothing is
         // already selected.
@@ -54,12 +54,12 @@ public class ItemManager : MonoSingleton<ItemManager>
             if (MonoSingleton<MainSystem>.inst.iSelectedItem != -1)
                 return;
 
-            MonoSingleton<MainSystem>.inst.iSelectedItem = iValue;
+            MonoSingleton<MainSystem>.inst.iSelectedItem = itemIndex;
 
-            ItemSelectMark.transform.position = obj.transform.position.pZ(-10f);
+            ItemSelectMark.transform.position = clickedItem.transform.position.pZ(-10f);
             ItemSelectMark.SetActive(true);
 
-            ITEM_INFO_ON(iValue);
+            ITEM_INFO_ON(itemIndex);
 
             ITEM_HELPER.SetActive(true);
             ITEM_EFFECT.SetActive(true);
@@ -100,7 +100,7 @@ public class ItemManager : MonoSingleton<ItemManager>
                 return;
             }
             // Clicking the selected item again deselects it.
-            if (MonoSingleton<MainSystem>.inst.iSelectedItem == iValue)
+            if (MonoSingleton<MainSystem>.inst.iSelectedItem == itemIndex)
             {
                 MonoSingleton<MainSystem>.inst.iSelectedItem = -1;
                 ITEM_HELPER.SetActive(false);
@@ -110,18 +110,18 @@ public class ItemManager : MonoSingleton<ItemManager>
             }
 
             // With none left, the shop opens on the item tab instead of selecting.
-            if (MonoSingleton<MainSystem>.inst.ItemInfo.GetCount(iValue) == 0)
+            if (MonoSingleton<MainSystem>.inst.ItemInfo.GetCount(itemIndex) == 0)
             {
                 MonoSingleton<MainSystem>.inst.ShopOpen(MainSystem.ShopTapType.eItem);
                 return;
             }
 
-            MonoSingleton<MainSystem>.inst.iSelectedItem = iValue;
+            MonoSingleton<MainSystem>.inst.iSelectedItem = itemIndex;
 
-            ItemSelectMark.transform.position = obj.transform.position.pZ(-10f);
+            ItemSelectMark.transform.position = clickedItem.transform.position.pZ(-10f);
             ItemSelectMark.SetActive(true);
 
-            ITEM_INFO_ON(iValue);
+            ITEM_INFO_ON(itemIndex);
 
             ITEM_HELPER.SetActive(true);
             ITEM_EFFECT.SetActive(true);
