@@ -148,7 +148,7 @@ public class MissionTest : MonoBehaviour
 		
 		int[] DestoryCount = new int[4];
 
-		int octpusNum = 0;
+		int treasureGoalsSeen = 0;
 		
 		// GameType holds one character per goal slot, so it must be at least MissionObjectNum
 		// characters long, or Substring throws.
@@ -194,9 +194,9 @@ public class MissionTest : MonoBehaviour
 					// The first "T" slot reads treasuresCollected[0] and any later "T" slot reads
 					// [1]. A second "T" slot therefore needs that array to hold at least two
 					// entries.
-					if(octpusNum == 0)	
+					if(treasureGoalsSeen == 0)	
 					{
-						octpusNum++;
+						treasureGoalsSeen++;
 						if(MonoSingleton<GameManager1>.inst.gm.GetComponent<WinningConditions>().treasuresCollected.Length > 0)
 						{
 							DestoryCount[i] = MonoSingleton<GameManager1>.inst.gm.GetComponent<WinningConditions>().treasuresCollected[0];
