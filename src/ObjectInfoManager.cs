@@ -500,11 +500,11 @@ public class ObjectInfoManager : MonoBehaviour {
 		else
 		{
 			// Card numbers are 1-based, while the arrays are 0-based; card 20 uses index 19.
-			int _spriteIndex = SelectObject - 1;
+			int _cardIndex = SelectObject - 1;
 			ObjectInfoText.CheckTextFontSizeChange(MonoSingleton<MainSystem>.inst.pXmlManager.Get_XmlString(string.Format("gimmick_{0}", SelectObject)));
-			GimmickList[_spriteIndex].SetActive(true);
-			ObjectHP_Text.CheckTextFontSizeChange(string.Format("X{0}", GimmickHP[_spriteIndex]));
-			if(GimmickHP[_spriteIndex] == 0)
+			GimmickList[_cardIndex].SetActive(true);
+			ObjectHP_Text.CheckTextFontSizeChange(string.Format("X{0}", GimmickHP[_cardIndex]));
+			if(GimmickHP[_cardIndex] == 0)
 				ObjectHP_Img.SetActive(false);
 			else
 				ObjectHP_Img.SetActive(true);
