@@ -2973,8 +2973,8 @@ public class GameManager1 : MonoSingleton<GameManager1>
                 gm.audioScript.playSound(PlayFx.SCOREUP);
                 while (fPercent < 100)
 				{
-					GameObject pfTrophyObject = rc_Trophy.nextFree;
-					pfTrophyObject.transform.position = Extensions.pZ(pf_Trophy.transform.position, -0.1f);
+					GameObject trophy = rc_Trophy.nextFree;
+					trophy.transform.position = Extensions.pZ(pf_Trophy.transform.position, -0.1f);
 
 					Vector3 _startPos = Extensions.pZ(pf_Trophy.transform.position, -1);
 					Vector3 _endPos = Extensions.sZ(EXP_TEXT.transform.position, pf_Trophy.transform.position.z - 1);
@@ -2991,9 +2991,9 @@ public class GameManager1 : MonoSingleton<GameManager1>
 
 					// Trophies come from the recycler and hide themselves when they arrive, so the
 					// pool is reused instead of growing.
-					LeanTween.move(pfTrophyObject, _vTrophyPos, 0.4f).setUseEstimatedTime(true).onComplete += () =>
+					LeanTween.move(trophy, _vTrophyPos, 0.4f).setUseEstimatedTime(true).onComplete += () =>
 					{
-						pfTrophyObject.SetActive(false);
+						trophy.SetActive(false);
 					};
 
 					if (Time.realtimeSinceStartup - fScoreSound > 0.2f)
@@ -3223,9 +3223,9 @@ public class GameManager1 : MonoSingleton<GameManager1>
 		}
 		while (fPercent < newfPercent)
             {
-			GameObject pfTrophyObject = rc_Trophy.nextFree;
+			GameObject trophy = rc_Trophy.nextFree;
 
-			pfTrophyObject.transform.position = pf_Trophy.transform.position.sZ(EXP_TEXT.transform.position.z);
+			trophy.transform.position = pf_Trophy.transform.position.sZ(EXP_TEXT.transform.position.z);
 
 
 			Vector3 _startPos = Extensions.pZ(pf_Trophy.transform.position, -1);
@@ -3240,9 +3240,9 @@ public class GameManager1 : MonoSingleton<GameManager1>
 						_endPos
 			};
 
-			LeanTween.move(pfTrophyObject, _vTrophyPos, 0.4f).setUseEstimatedTime(true).onComplete += () =>
+			LeanTween.move(trophy, _vTrophyPos, 0.4f).setUseEstimatedTime(true).onComplete += () =>
 			{
-				pfTrophyObject.SetActive(false);
+				trophy.SetActive(false);
 			};
 
             if (Time.realtimeSinceStartup - fScoreSound > 0.2f)
@@ -3765,8 +3765,8 @@ public class GameManager1 : MonoSingleton<GameManager1>
     {
         for (int i = 0; i < 10; i++)
         {
-            GameObject pfTrophyObject = rc_Trophy.nextFree;
-            pfTrophyObject.transform.position = pfGreatScoreObject.transform.position.pZ(-0.1f);
+            GameObject trophy = rc_Trophy.nextFree;
+            trophy.transform.position = pfGreatScoreObject.transform.position.pZ(-0.1f);
 
             Vector3 _startPos = pfGreatScoreObject.transform.position.pZ(-1);
             Vector3 _endPos = CurrentScore.transform.position.sZ(pfGreatScoreObject.transform.position.z - 1);
@@ -3780,9 +3780,9 @@ public class GameManager1 : MonoSingleton<GameManager1>
                         _endPos
             };
 
-            LeanTween.move(pfTrophyObject, _vTrophyPos, 0.4f).setUseEstimatedTime(true).onComplete += () =>
+            LeanTween.move(trophy, _vTrophyPos, 0.4f).setUseEstimatedTime(true).onComplete += () =>
             {
-                pfTrophyObject.SetActive(false);
+                trophy.SetActive(false);
             };
 
             yield return new WaitForSeconds(0.2f);
