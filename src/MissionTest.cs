@@ -146,7 +146,7 @@ public class MissionTest : MonoBehaviour
 		m_iMissionNum3 = LevelManager.inst.MissionMatchCount[2];
 		m_iMissionNum4 = LevelManager.inst.MissionMatchCount[3];
 		
-		int[] DestoryCount = new int[4];
+		int[] destroyCount = new int[4];
 
 		int treasureGoalsSeen = 0;
 		
@@ -161,18 +161,18 @@ public class MissionTest : MonoBehaviour
 				case "D":
 					// These goal kinds take the running tally directly; the others below work out
 					// progress as the goal total minus the pieces still on the board.
-					DestoryCount [i] = MonoSingleton<GameManager1>.inst.DesCount1 [i];
+					destroyCount [i] = MonoSingleton<GameManager1>.inst.DesCount1 [i];
 					break;
 				case "B":
 					// For example, a goal of 10 with 3 box panels left gives 7 destroyed.
-					DestoryCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.BoxPanelCount;
+					destroyCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.BoxPanelCount;
 					break; 
 				case "I":
-					DestoryCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.IcePanelCount;
+					destroyCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.IcePanelCount;
 					break;
 				case "W":
-					DestoryCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.WebPanelCount;
-					// Whatever is written to m_iDestroyNum here is replaced by DestoryCount after
+					destroyCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.WebPanelCount;
+					// Whatever is written to m_iDestroyNum here is replaced by destroyCount after
 					// the loop.
 					switch(i)
 					{
@@ -199,46 +199,46 @@ public class MissionTest : MonoBehaviour
 						treasureGoalsSeen++;
 						if(MonoSingleton<GameManager1>.inst.gm.GetComponent<WinningConditions>().treasuresCollected.Length > 0)
 						{
-							DestoryCount[i] = MonoSingleton<GameManager1>.inst.gm.GetComponent<WinningConditions>().treasuresCollected[0];
+							destroyCount[i] = MonoSingleton<GameManager1>.inst.gm.GetComponent<WinningConditions>().treasuresCollected[0];
 						}
 					}
 					else
 					{
 						if(MonoSingleton<GameManager1>.inst.gm.GetComponent<WinningConditions>().treasuresCollected.Length > 0)
 						{
-							DestoryCount[i] = MonoSingleton<GameManager1>.inst.gm.GetComponent<WinningConditions>().treasuresCollected[1];
+							destroyCount[i] = MonoSingleton<GameManager1>.inst.gm.GetComponent<WinningConditions>().treasuresCollected[1];
 						}
 					}
 					break;
 				case "U":
-					DestoryCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.WaterPanelCount;
+					destroyCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.WaterPanelCount;
 					break;
 				case "G":
 				case "F":
-					DestoryCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.StonePanelCount;
+					destroyCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.StonePanelCount;
 					break;	
 				case "M": 
-					DestoryCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.BombPanelCount;
+					destroyCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.BombPanelCount;
 					break;
 				case "H":
-					DestoryCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.MousePanelCount;
+					destroyCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.MousePanelCount;
 					break;
 				case "L":
-					DestoryCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.DungsPanelCount;
+					destroyCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.DungsPanelCount;
 					break;
 				case "5":
-					DestoryCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.GhostPanelCount;
+					destroyCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.GhostPanelCount;
 					break;
 				case "6": 
-					DestoryCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.IceBagPanelCount;
+					destroyCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.IceBagPanelCount;
 					break;
 				case "J":
-					DestoryCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.ChocoPanelCount;
+					destroyCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.ChocoPanelCount;
 					// More choco panels than the goal means the count went below zero. Progress is
 					// clamped to 0 and that slot's total is raised to the current choco count.
-					if(DestoryCount [i] < 0)
+					if(destroyCount [i] < 0)
 					{
-						DestoryCount [i] = 0;
+						destroyCount [i] = 0;
 						switch(i)
 						{
 							case 0:
@@ -257,57 +257,57 @@ public class MissionTest : MonoBehaviour
 					}
 					break;
 				case "%":
-					DestoryCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.SpiderCavePanelCount;
+					destroyCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.SpiderCavePanelCount;
 					break;
 				case "^":
-					DestoryCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.HoneyPanelCount;
+					destroyCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.HoneyPanelCount;
 					break;
 				case "?":
-					DestoryCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.FengPanelCount;
+					destroyCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.FengPanelCount;
 					break;
 				case "N":
-					DestoryCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.Ice2PanelCount;
+					destroyCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.Ice2PanelCount;
 					break;
 				case "f": 
-					DestoryCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.MayorSmallPanelCount;
+					destroyCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.MayorSmallPanelCount;
 					break;
 				case "g":
-					DestoryCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.MayorLargePanelCount;
+					destroyCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.MayorLargePanelCount;
 					break;
 				case "k":
-					DestoryCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.YellowJamPanelCount;
+					destroyCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.YellowJamPanelCount;
 					break;
 				case "l":
-					DestoryCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.BlueJamPanelCount;
+					destroyCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.BlueJamPanelCount;
 					break;
 				case "m":
-					DestoryCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.OrangeJamPanelCount;
+					destroyCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.OrangeJamPanelCount;
 					break;
 				case "n":
-					DestoryCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.GreenJamPanelCount;
+					destroyCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.GreenJamPanelCount;
 					break;
 				case "o":
-					DestoryCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.PinkJamPanelCount;
+					destroyCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.PinkJamPanelCount;
 					break;
 				case "p":
-					DestoryCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.PurpleJamPanelCount;
+					destroyCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.PurpleJamPanelCount;
 					break;
 				case "q":
-					DestoryCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.BeeUPPanelCount;
+					destroyCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.BeeUPPanelCount;
 					break;
 				case "s":
-					DestoryCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.HeatherSmallPanelCount;
+					destroyCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.HeatherSmallPanelCount;
 					break;
 				case "t":
-					DestoryCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.HeatherLargePanelCount;
+					destroyCount [i] = LevelManager.inst.MissionMatchCount[i] - MonoSingleton<GameManager1>.inst.HeatherLargePanelCount;
 					break;
 			}
 		}
 
-		m_iDestroyNum1 = DestoryCount[0];
-		m_iDestroyNum2 = DestoryCount[1];
-		m_iDestroyNum3 = DestoryCount[2];
-		m_iDestroyNum4 = DestoryCount[3];
+		m_iDestroyNum1 = destroyCount[0];
+		m_iDestroyNum2 = destroyCount[1];
+		m_iDestroyNum3 = destroyCount[2];
+		m_iDestroyNum4 = destroyCount[3];
 
 		// A goal is met when destroyed reaches the total. Unused slots show as met because both
 		// values are 0.
