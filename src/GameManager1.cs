@@ -722,15 +722,15 @@ public class GameManager1 : MonoSingleton<GameManager1>
 		Spider.SetActive(false);
 	}
 
-	public void Spider2Event(Vector2 Spider2Pos)
+	public void Spider2Event(Vector2 worldPos)
 	{
 		Spider2.SetActive(true);
 
         Spider2Sound();
 
         Spider2.GetComponent<tk2dSpriteAnimator>().Play("down");
-		Spider2.transform.position = new Vector3(Spider2Pos.x, 25, 60);
-		LeanTween.moveY(Spider2, Spider2Pos.y + 1, 0.25f).setEase(LeanTweenType.easeOutBack).setOnComplete(Spider2Event2);
+		Spider2.transform.position = new Vector3(worldPos.x, 25, 60);
+		LeanTween.moveY(Spider2, worldPos.y + 1, 0.25f).setEase(LeanTweenType.easeOutBack).setOnComplete(Spider2Event2);
 	}
 
 	public void Spider2Event2()
