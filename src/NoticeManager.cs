@@ -80,10 +80,10 @@ public class NoticeManager : ScriptableObject
 				this._eventImage = Convert.ToInt32(json["event"].ToString());
 			}
 			// Title and message arrive Base64Url-encoded UTF-8, so both keys must be present.
-			byte[] bytes = ZioUtils.Utils.Base64UrlDecode(json["title"].ToString());
-			this._title = Encoding.UTF8.GetString(bytes);
-			byte[] bytes2 = ZioUtils.Utils.Base64UrlDecode(json["message"].ToString());
-			this._content = Encoding.UTF8.GetString(bytes2);
+			byte[] titleBytes = ZioUtils.Utils.Base64UrlDecode(json["title"].ToString());
+			this._title = Encoding.UTF8.GetString(titleBytes);
+			byte[] messageBytes = ZioUtils.Utils.Base64UrlDecode(json["message"].ToString());
+			this._content = Encoding.UTF8.GetString(messageBytes);
 			// A title starting with one of these prefixes carries a server setting rather than
 			// display text; the first matching prefix wins, so order matters only where one prefix
 			// starts another.
@@ -91,16 +91,16 @@ public class NoticeManager : ScriptableObject
 			{
 				// 11 is the length of "theme_open:". Each comma-separated integer becomes one
 				// flag, nonzero meaning open; "1,0,1" gives three flags and a ThemeLock of 2.
-				string[] array = this._title.Substring(11).Split(new char[]
+				string[] themeFlags = this._title.Substring(11).Split(new char[]
 				{
 					','
 				});
-				MonoSingleton<MainSystem>.inst.bThemeOpen = new bool[array.Length];
+				MonoSingleton<MainSystem>.inst.bThemeOpen = new bool[themeFlags.Length];
 				MonoSingleton<MainSystem>.inst.ThemeLock = 0;
-				for (int i = 0; i < array.Length; i++)
+				for (int i = 0; i < themeFlags.Length; i++)
 				{
-					int obj = Convert.ToInt32(array[i]);
-					MonoSingleton<MainSystem>.inst.bThemeOpen[i] = Convert.ToBoolean(obj);
+					int flag = Convert.ToInt32(themeFlags[i]);
+					MonoSingleton<MainSystem>.inst.bThemeOpen[i] = Convert.ToBoolean(flag);
 					if (MonoSingleton<MainSystem>.inst.bThemeOpen[i])
 					{
 						MonoSingleton<MainSystem>.inst.ThemeLock++;
@@ -119,35 +119,35 @@ public class NoticeManager : ScriptableObject
 			{
 				// One character after the 14-character prefix; "0" turns the reward off, any other
 				// digit turns it on.
-				int obj2 = Convert.ToInt32(this._title.Substring(14, 1));
-				MonoSingleton<MainSystem>.inst.bInGameRewardUse = Convert.ToBoolean(obj2);
+				int rewardFlag = Convert.ToInt32(this._title.Substring(14, 1));
+				MonoSingleton<MainSystem>.inst.bInGameRewardUse = Convert.ToBoolean(rewardFlag);
 			}
 			else if (this._title.StartsWith("bomb_bonus:"))
 			{
 				// Takes exactly two characters, so a single-digit value must be zero-padded, as in
 				// "bomb_bonus:05".
-				int value = Convert.ToInt32(this._title.Substring(11, 2));
-				PlayerPrefs.SetInt("bomb_bonus", value);
+				int bombBonus = Convert.ToInt32(this._title.Substring(11, 2));
+				PlayerPrefs.SetInt("bomb_bonus", bombBonus);
 			}
 			else if (this._title.StartsWith("max_level:"))
 			{
 				// Takes exactly three characters after the prefix, for example "max_level:120".
-				int value2 = Convert.ToInt32(this._title.Substring(10, 3));
-				PlayerPrefs.SetInt("max_level", value2);
+				int maxLevel = Convert.ToInt32(this._title.Substring(10, 3));
+				PlayerPrefs.SetInt("max_level", maxLevel);
 			}
 			else if (this._title.StartsWith("ads_percent:"))
 			{
-				string[] array2 = this._title.Substring(12).Split(new char[]
+				string[] adsPercents = this._title.Substring(12).Split(new char[]
 				{
 					','
 				});
-				for (int j = 0; j < array2.Length; j++)
+				for (int j = 0; j < adsPercents.Length; j++)
 				{
 					// Values are stored under ads_value1, ads_value2 and so on, in the order they
 					// are listed.
-					int value3 = Convert.ToInt32(array2[j]);
+					int percent = Convert.ToInt32(adsPercents[j]);
 					string key = "ads_value" + (j + 1).ToString();
-					PlayerPrefs.SetInt(key, value3);
+					PlayerPrefs.SetInt(key, percent);
 				}
 			}
 			else if (this._title.StartsWith("theme1score"))
@@ -268,22 +268,22 @@ public class NoticeManager : ScriptableObject
 		// Read marks only last for the current UTC day. Saved marks from any other day are
 		// dropped, and the new day's code takes their place.
 		int dayCode = ZioUtils.Time.GetDayCode(DateTime.UtcNow);
-		string @string = PlayerPrefs.GetString("Notice", string.Empty);
-		if (@string != string.Empty)
+		string saved = PlayerPrefs.GetString("Notice", string.Empty);
+		if (saved != string.Empty)
 		{
-			Hashtable hashtable = ZioUtils.JSON.JsonDecode(@string) as Hashtable;
-			this._daycode = Convert.ToInt32(hashtable["daycode"].ToString());
+			Hashtable savedJson = ZioUtils.JSON.JsonDecode(saved) as Hashtable;
+			this._daycode = Convert.ToInt32(savedJson["daycode"].ToString());
 			if (this._daycode == dayCode)
 			{
-				string[] array = hashtable["checked"].ToString().Split(new char[]
+				string[] checkedIds = savedJson["checked"].ToString().Split(new char[]
 				{
 					','
 				});
-				for (int i = 0; i < array.Length; i++)
+				for (int i = 0; i < checkedIds.Length; i++)
 				{
 					// Each id is parsed as a 32-bit integer even though the stored type is long,
 					// so an index beyond the int range throws here.
-					this._checkedList.Add((long)Convert.ToInt32(array[i]));
+					this._checkedList.Add((long)Convert.ToInt32(checkedIds[i]));
 				}
 			}
 			else
@@ -305,30 +305,30 @@ public class NoticeManager : ScriptableObject
 			return;
 		}
 		this._show = true;
-		int num = 0;
+		int boardCount = 0;
 		if (!this._noticeshow)
 		{
 			Debug.Log("_notice Count? : " + this._noticeList.Count);
-			foreach (NoticeManager.NoticeInfo current in this._noticeList)
+			foreach (NoticeManager.NoticeInfo notice in this._noticeList)
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this._template);
+				GameObject board = UnityEngine.Object.Instantiate<GameObject>(this._template);
 				// Each board sits 0.5 units farther along z than the one before, starting at -50,
 				// so boards do not share a depth.
-				gameObject.transform.position = new Vector3(0f, Camera.main.transform.position.y, -50f - num++ * 0.5f);
-				gameObject.GetComponent<NoticeBoardScript>().Initialize(current);
-				gameObject.GetComponent<NoticeBoardScript>().Show();
-				this._noticeBoardStack.Push(gameObject);
+				board.transform.position = new Vector3(0f, Camera.main.transform.position.y, -50f - boardCount++ * 0.5f);
+				board.GetComponent<NoticeBoardScript>().Initialize(notice);
+				board.GetComponent<NoticeBoardScript>().Show();
+				this._noticeBoardStack.Push(board);
 			}
 		}
 		else
 		{
-			foreach (NoticeManager.NoticeInfo current2 in this._optionNoticeList)
+			foreach (NoticeManager.NoticeInfo notice in this._optionNoticeList)
 			{
-				GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(this._template);
-				gameObject2.transform.position = new Vector3(0f, Camera.main.transform.position.y, -50f - num++ * 0.5f);
-				gameObject2.GetComponent<NoticeBoardScript>().Initialize(current2);
-				gameObject2.GetComponent<NoticeBoardScript>().Show();
-				this._noticeBoardStack.Push(gameObject2);
+				GameObject board = UnityEngine.Object.Instantiate<GameObject>(this._template);
+				board.transform.position = new Vector3(0f, Camera.main.transform.position.y, -50f - boardCount++ * 0.5f);
+				board.GetComponent<NoticeBoardScript>().Initialize(notice);
+				board.GetComponent<NoticeBoardScript>().Show();
+				this._noticeBoardStack.Push(board);
 			}
 		}
 	}
@@ -346,10 +346,10 @@ public class NoticeManager : ScriptableObject
 	public void BackButtonClicked()
 	{
 		// Pop throws on an empty stack, so callers must check GetBoardCount first.
-		GameObject gameObject = this._noticeBoardStack.Pop();
-		if (gameObject != null)
+		GameObject board = this._noticeBoardStack.Pop();
+		if (board != null)
 		{
-			gameObject.GetComponent<NoticeBoardScript>().BackButtonClicked();
+			board.GetComponent<NoticeBoardScript>().BackButtonClicked();
 		}
 	}
 
@@ -360,11 +360,11 @@ public class NoticeManager : ScriptableObject
 		// out here.
 		this._noticeList.Clear();
 		this._optionNoticeList.Clear();
-		ArrayList arrayList = root["notice"] as ArrayList;
-		foreach (Hashtable current in arrayList)
+		ArrayList notices = root["notice"] as ArrayList;
+		foreach (Hashtable noticeJson in notices)
 		{
 			NoticeManager.NoticeInfo noticeInfo = new NoticeManager.NoticeInfo();
-			noticeInfo.Parse(current);
+			noticeInfo.Parse(noticeJson);
 			if (noticeInfo.Title.StartsWith(MonoSingleton<MainSystem>.inst.strNoticeLanguage) && !this._checkedList.Contains(noticeInfo.Index))
 			{
 				this._noticeList.Add(noticeInfo);
@@ -388,13 +388,13 @@ public class NoticeManager : ScriptableObject
 	{
 		if (this._noticeList.Count > 0)
 		{
-			foreach (NoticeManager.NoticeInfo current in this._noticeList)
+			foreach (NoticeManager.NoticeInfo notice in this._noticeList)
 			{
-				if (current.Index == index)
+				if (notice.Index == index)
 				{
 					// Breaking right after Remove is required, because continuing the foreach
 					// after changing the list would throw.
-					this._noticeList.Remove(current);
+					this._noticeList.Remove(notice);
 					break;
 				}
 			}
@@ -403,8 +403,8 @@ public class NoticeManager : ScriptableObject
 
 	public void Save()
 	{
-		Hashtable hashtable = new Hashtable();
-		hashtable.Add("daycode", this._daycode);
+		Hashtable savedJson = new Hashtable();
+		savedJson.Add("daycode", this._daycode);
 		int count = this._checkedList.Count;
 		StringBuilder stringBuilder = new StringBuilder(64);
 		for (int i = 0; i < count; i++)
@@ -420,7 +420,7 @@ public class NoticeManager : ScriptableObject
 				stringBuilder.Append(this._checkedList[i].ToString());
 			}
 		}
-		hashtable.Add("checked", stringBuilder.ToString());
-		PlayerPrefs.SetString("Notice", ZioUtils.JSON.JsonEncode(hashtable));
+		savedJson.Add("checked", stringBuilder.ToString());
+		PlayerPrefs.SetString("Notice", ZioUtils.JSON.JsonEncode(savedJson));
 	}
 }
