@@ -1110,11 +1110,11 @@ public class MainSystem : MonoSingleton<MainSystem>
 
     void SaveOption()
     {
-        int _bgm = CheckBool(isBGM_OFF);
-        int _soundfx = CheckBool(isSOUNDFX_OFF);
+        int bgmOff = CheckBool(isBGM_OFF);
+        int soundFxOff = CheckBool(isSOUNDFX_OFF);
 
-        PlayerPrefs.SetInt("BGM", _bgm);
-        PlayerPrefs.SetInt("SOUNDFX", _soundfx);
+        PlayerPrefs.SetInt("BGM", bgmOff);
+        PlayerPrefs.SetInt("SOUNDFX", soundFxOff);
 
         PlayerPrefs.Save();
     }
