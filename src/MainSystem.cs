@@ -150,7 +150,7 @@ public class MainSystem : MonoSingleton<MainSystem>
     [HideInInspector]
     public string strDailyDate;
     private int SelectCount;
-    private int itemNum;
+    private int cardIndex;
     private bool isSelected = false;
     public GameObject DailyBonusOKBtn;
     public GameObject CardSelectText;
@@ -476,16 +476,16 @@ public class MainSystem : MonoSingleton<MainSystem>
             {
                 for (int i = 0; i < 10; i++)
                 {
-                    string strString = "theme" + (i + 1).ToString() + "score";
+                    string key = "theme" + (i + 1).ToString() + "score";
 
-                    string value = PlayerPrefs.GetString(strString, string.Empty);
+                    string value = PlayerPrefs.GetString(key, string.Empty);
 
                     if(value == string.Empty)
                     {
                         ThemeData pThemeData;
-                        string temp = "theme_json/theme";
-                        temp += (i + 1).ToString();
-                        TextAsset text = (TextAsset)Resources.Load(temp);
+                        string path = "theme_json/theme";
+                        path += (i + 1).ToString();
+                        TextAsset text = (TextAsset)Resources.Load(path);
                         pThemeData = JsonUtility.FromJson<ThemeData>(text.ToString());
 
                         _ThemeScore[i] = pThemeData.Objects[0];
@@ -1284,11 +1284,11 @@ public class MainSystem : MonoSingleton<MainSystem>
         isSelected = true;
 
         // 이걸 직접 넣기 귀찬아서 item name으로 num 설정...
-        itemNum = int.Parse(_item.name.ToString());
+        cardIndex = int.Parse(_item.name.ToString());
 
         AudioSystem.inst.AudioPlayer(SoundFx.CLICK);
 
-        StartCoroutine(DailySelectReward(itemNum));
+        StartCoroutine(DailySelectReward(cardIndex));
     }
 
     private IEnumerator DailySelectReward(int CardNum)
@@ -1693,11 +1693,11 @@ public class MainSystem : MonoSingleton<MainSystem>
 
     public void VIDEO_ERROR_POPUP_OPEN(ERROR_TYPE _type)
     {
-        ClampContentText tagHandler = VIDEO_ERROR_POPUP.transform.Find("MainObject/ERROR_TEXT").GetComponent<ClampContentText>();
+        ClampContentText errorText = VIDEO_ERROR_POPUP.transform.Find("MainObject/ERROR_TEXT").GetComponent<ClampContentText>();
         if (_type == ERROR_TYPE.NETWORK_ERROR)
-            tagHandler.CheckTextFontSizeChange(pXmlManager.Get_XmlString("network_error"));
+            errorText.CheckTextFontSizeChange(pXmlManager.Get_XmlString("network_error"));
         else
-            tagHandler.CheckTextFontSizeChange(pXmlManager.Get_XmlString("video_error"));
+            errorText.CheckTextFontSizeChange(pXmlManager.Get_XmlString("video_error"));
         PopupTweenEvent(VIDEO_ERROR_POPUP);
     }
 
@@ -1734,8 +1734,8 @@ public class MainSystem : MonoSingleton<MainSystem>
 
     public void ADBALLOON_RETURN()
     {
-        LTDescr tempEvent = LeanTween.moveLocal(pADBALLOON, Vector3.zero.sXYZ(10f, 25f, 250), 2f).setUseEstimatedTime(true);
-        tempEvent.onComplete += () =>
+        LTDescr tween = LeanTween.moveLocal(pADBALLOON, Vector3.zero.sXYZ(10f, 25f, 250), 2f).setUseEstimatedTime(true);
+        tween.onComplete += () =>
         {
             pADBALLOON.SetActive(false);
         };
@@ -1814,25 +1814,25 @@ public class MainSystem : MonoSingleton<MainSystem>
 
         pUserData = process._responseJson["userdata"] as Hashtable;
 
-        int NowLevel = iLevel;
+        int localLevel = iLevel;
 
         if (pUserData["level"] != null)
         {
-            int nLevel = System.Convert.ToInt32(pUserData["level"].ToString());
-            if (NowLevel > nLevel)
+            int serverLevel = System.Convert.ToInt32(pUserData["level"].ToString());
+            if (localLevel > serverLevel)
             {
-                Level = NowLevel;
+                Level = localLevel;
                 bClientInfoLoad = true;
             }
             else
             {
-                Level = nLevel;
-                PlayerPrefs.SetInt("iLevel", nLevel);
+                Level = serverLevel;
+                PlayerPrefs.SetInt("iLevel", serverLevel);
             }
         }
         else
         {
-            Level = NowLevel;
+            Level = localLevel;
             bClientInfoLoad = true;
         }
 
@@ -1926,10 +1926,10 @@ public class MainSystem : MonoSingleton<MainSystem>
 
             if (pUserData["noad"] != null)
             {
-                int nAddNum = System.Convert.ToInt32(pUserData["noad"].ToString());
+                int noAdFlag = System.Convert.ToInt32(pUserData["noad"].ToString());
 
-                _noAdmob = CheckInt(nAddNum);
-                PlayerPrefs.SetInt("noad", nAddNum);
+                _noAdmob = CheckInt(noAdFlag);
+                PlayerPrefs.SetInt("noad", noAdFlag);
                 PlayerPrefs.Save();
             }
         }
@@ -1992,14 +1992,14 @@ public class MainSystem : MonoSingleton<MainSystem>
 
     public void SaveGoodsInfo(NetworkManager.NetworkProcessCallback callback = null)
     {
-        Hashtable HashValue = NetworkManager.CreatePacket(NetworkStringKeys.Common.userdata);
+        Hashtable packet = NetworkManager.CreatePacket(NetworkStringKeys.Common.userdata);
         Hashtable userdata = new Hashtable();
 
         userdata.Add("gold", _secureData.GetDataNum(GalsafenUtils.SecureDataType.eGold));
         userdata.Add("unlimited", strUnlimitedHeart);
 
-        HashValue.Add("userdata", userdata);
-        NetworkManager.NetworkProcess request = new NetworkManager.NetworkProcess("galsafen", HashValue, callback);
+        packet.Add("userdata", userdata);
+        NetworkManager.NetworkProcess request = new NetworkManager.NetworkProcess("galsafen", packet, callback);
 
         MonoSingleton<NetworkManager>.inst.StartProcess(request);
     }
