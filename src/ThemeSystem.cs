@@ -73,8 +73,8 @@ public class ThemeSystem : MonoSingleton<ThemeSystem>
 
 		ThemeObjectInfo[_selectedThemeNum].SelectedTheme();
 		
-		string str = "theme" + (_selectedThemeNum + 1) + "score";    
-		string data = PlayerPrefs.GetString(str, string.Empty);
+		string key = "theme" + (_selectedThemeNum + 1) + "score";    
+		string data = PlayerPrefs.GetString(key, string.Empty);
 
 		// With no saved "themeNscore" string, the bundled theme_json/themeN asset is read;
 		// otherwise the string is "count,id1,id2,..." and needs count + 1 fields or the loop
@@ -83,19 +83,19 @@ public class ThemeSystem : MonoSingleton<ThemeSystem>
 		{
 			string sourceFileName = "theme_json/theme";
 			sourceFileName += (_selectedThemeNum + 1);
-			TextAsset str2 = Resources.Load<TextAsset>(sourceFileName);
-            MonoSingleton<MainSystem>.inst.pThemeData = JsonUtility.FromJson<ThemeData>(str2.ToString());
+			TextAsset themeAsset = Resources.Load<TextAsset>(sourceFileName);
+            MonoSingleton<MainSystem>.inst.pThemeData = JsonUtility.FromJson<ThemeData>(themeAsset.ToString());
 		}
 		else
 		{
 			ThemeData jsonData = new ThemeData();
 			jsonData.ThemeIndex = _selectedThemeNum + 1;
-			string[] tempArray = data.Substring(0).Split(',');				
-			jsonData.ObjectCount = System.Convert.ToInt32(tempArray[0]);				
+			string[] fields = data.Substring(0).Split(',');				
+			jsonData.ObjectCount = System.Convert.ToInt32(fields[0]);				
 			jsonData.Objects = new int[jsonData.ObjectCount];
 			for (int i = 0; i < jsonData.ObjectCount; i++)
 			{
-				jsonData.Objects[i] = System.Convert.ToInt32(tempArray[i + 1]);
+				jsonData.Objects[i] = System.Convert.ToInt32(fields[i + 1]);
 			}
 			MonoSingleton<MainSystem>.inst.pThemeData = jsonData;
 		}
@@ -134,8 +134,8 @@ public class ThemeSystem : MonoSingleton<ThemeSystem>
 					THEME_SCROLL.contentContainer.transform.localPosition = THEME_SCROLL.contentContainer.transform.localPosition.sY(0f);
 				}
 				string _settingThemeName = string.Format("THEME_{0}", i);
-				string _str = MonoSingleton<MainSystem>.inst.pXmlManager.Get_XmlString(_settingThemeName);
-				TextThemeName.CheckTextFontSizeChange(_str);
+				string themeName = MonoSingleton<MainSystem>.inst.pXmlManager.Get_XmlString(_settingThemeName);
+				TextThemeName.CheckTextFontSizeChange(themeName);
 				StartCoroutine("THEME_EVENT");
 				break;
 			}
@@ -248,12 +248,12 @@ public class ThemeSystem : MonoSingleton<ThemeSystem>
         // Only vertical movement counts, since the list scrolls vertically.
         vThemeDownPos = vThemeDownPos.sX(0f);
 		vThemeUpPos = vThemeUpPos.sX(0f);
-        float fThemeDistance = Vector2.Distance(vThemeUpPos, vThemeDownPos);        
+        float dragDistance = Vector2.Distance(vThemeUpPos, vThemeDownPos);        
         float fTouchUpTime = Time.realtimeSinceStartup;
         float TouchTime = fTouchUpTime - fTouchDownTime;
         // A tap only selects when it is short (under 0.2 s) and moves less than 3 world units, so
         // swipes that scroll the list do not change the selection.
-        if (fThemeDistance < 3f && TouchTime < fTouchDelayTime)
+        if (dragDistance < 3f && TouchTime < fTouchDelayTime)
         {
             pf_ThemeCopyObject = Resources.Load(_item.transform.parent.name) as GameObject;
             SelectTheme(int.Parse(_item.transform.parent.name.ToString().Substring(6)));
@@ -456,24 +456,24 @@ public class ThemeSystem : MonoSingleton<ThemeSystem>
 			SelectImg  = tThemeObject.Find("Select").gameObject;
 			SelectEffect = SelectImg.transform.Find("Mark").gameObject;
 
-			string str = "theme"+(_iThemeNum+1)+"score";
-            string settingThemedata = PlayerPrefs.GetString(str, string.Empty);
+			string key = "theme"+(_iThemeNum+1)+"score";
+            string settingThemedata = PlayerPrefs.GetString(key, string.Empty);
 			ThemeData themeData;
 
             if (settingThemedata == string.Empty)
 			{
 				string sourceFileName = "theme_json/theme";
 				sourceFileName += (_iThemeNum + 1);
-				TextAsset str2 = Resources.Load<TextAsset>(sourceFileName);
-                themeData = JsonUtility.FromJson<ThemeData>(str2.ToString());
+				TextAsset themeAsset = Resources.Load<TextAsset>(sourceFileName);
+                themeData = JsonUtility.FromJson<ThemeData>(themeAsset.ToString());
 
 			}
 			else
 			{
 				themeData = new ThemeData();
 				themeData.ThemeIndex = _iThemeNum + 1;
-				string[] tempArray = settingThemedata.Substring(0).Split(',');
-				themeData.ObjectCount = System.Convert.ToInt32(tempArray[0]);
+				string[] fields = settingThemedata.Substring(0).Split(',');
+				themeData.ObjectCount = System.Convert.ToInt32(fields[0]);
 			}
             
             // Cleared count and total objects decide the "built/total" label and the cleared
