@@ -16,7 +16,7 @@ public class MissionFrameManager : MonoBehaviour {
 	void Start() {
 		MissionButton = new tk2dUIItem[16];
 		for(int i = 0; i < 16; i++){
-			GameObject _pf_Mission = (GameObject)Instantiate(pf_MissionTemplate, BOTTOM_OBJECT.transform);
+			GameObject _pf_Mission = Instantiate(pf_MissionTemplate, BOTTOM_OBJECT.transform);
 			_pf_Mission.name = i.ToString();
 			// Four columns and four rows, 4.6 units apart: i = 5 lands at column 1, row 1, so
 			// (-2.3, 1.1).

@@ -283,7 +283,7 @@ public class NoticeManager : ScriptableObject
 				{
 					// Each id is parsed as a 32-bit integer even though the stored type is long,
 					// so an index beyond the int range throws here.
-					this._checkedList.Add((long)Convert.ToInt32(checkedIds[i]));
+					this._checkedList.Add(Convert.ToInt32(checkedIds[i]));
 				}
 			}
 			else

@@ -273,7 +273,7 @@ public class ThemeSystem : MonoSingleton<ThemeSystem>
 		// under THEME_TOP; each starts at scale 0 and grows to 0.6 while spinning once.
 		if (rc_ThemeCopyObject == null)
 		{
-			rc_ThemeCopyObject = Instantiate(pf_ThemeCopyObject, THEME_TOP) as GameObject;
+			rc_ThemeCopyObject = Instantiate(pf_ThemeCopyObject, THEME_TOP);
 			rc_ThemeCopyObject.transform.localScale = Vector3.zero;
 			rc_ThemeCopyObject.transform.Find("SHADOW").gameObject.SetActive(false);
 			LeanTween.scale(rc_ThemeCopyObject, Vector3.one*0.6f, 1f).setUseEstimatedTime(true).setEase(LeanTweenType.easeOutSine);
@@ -283,7 +283,7 @@ public class ThemeSystem : MonoSingleton<ThemeSystem>
 		{
 			Destroy(rc_ThemeCopyObject);
 			rc_ThemeCopyObject = null;
-			rc_ThemeCopyObject = Instantiate(pf_ThemeCopyObject, THEME_TOP) as GameObject;
+			rc_ThemeCopyObject = Instantiate(pf_ThemeCopyObject, THEME_TOP);
 			rc_ThemeCopyObject.transform.Find("SHADOW").gameObject.SetActive(false);
 			rc_ThemeCopyObject.transform.localScale = Vector3.zero;
 			LeanTween.scale(rc_ThemeCopyObject, Vector3.one*0.6f, 1f).setUseEstimatedTime(true).setEase(LeanTweenType.easeOutSine);

@@ -35,7 +35,7 @@ public class UITouchPointEffect : MonoBehaviour
         touchEffects[0].SetActive(false);
         for (int i = 1; i < count; i++)
         {
-            touchEffects[i] = Instantiate(touchEffect) as GameObject;
+            touchEffects[i] = Instantiate(touchEffect);
             touchEffects[i].transform.parent = transform;
             touchEffects[i].transform.localScale = Vector3.one;
             touchEffects[i].SetActive(false);

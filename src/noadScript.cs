@@ -28,7 +28,7 @@ public class noadScript : MonoBehaviour {
 		text.gameObject.SetActive(false);
 		fontText.gameObject.SetActive(false);
 
-		cSysFontObject = Instantiate(cSysFontTemplate_) as GameObject;
+		cSysFontObject = Instantiate(cSysFontTemplate_);
 
 		cSysFontObject.transform.parent = transform;
 		// Each instance gets its own text object, placed at local offset (1.9, -1.0), showing the
