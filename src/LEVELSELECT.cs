@@ -20,7 +20,6 @@ public class LEVELSELECT : MonoBehaviour
 
     void OnInputOkBtnClicked()
     {
-        string sInput = sInput_;
         int nInput;
         // Text that does not parse gives 0, which the range check below rejects.
         int.TryParse(sInput_, out nInput);	//0000714 첫번째 수정, int.parse 에러로 인한 수정

@@ -19,7 +19,7 @@ public class UITouchPointEffect : MonoBehaviour
     /// </summary>
     public static void Init(Object prefab)
     {
-        GameObject go = Instantiate(prefab) as GameObject;
+        Instantiate(prefab);
     }
 
     void Awake()

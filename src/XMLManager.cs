@@ -32,7 +32,6 @@ public class XMLManager : MonoBehaviour
         {
             return string.Empty;
         }
-        string str = nodeList[0].InnerText;
-        return str;
+        return nodeList[0].InnerText;
     }
 }

@@ -35,10 +35,7 @@ public class noadScript : MonoBehaviour {
 		// loading message.
 		cSysFontObject.transform.localPosition = new Vector3(1.9f, -1.0f, 0);
 
-		string s = GalsafenUtils.Lang.GetLoadingMessage();
-
-
-		cSysFontObject.transform.Find("Text").GetComponent<SysFontText>().Text = s;
+		cSysFontObject.transform.Find("Text").GetComponent<SysFontText>().Text = GalsafenUtils.Lang.GetLoadingMessage();
 
 
 	}
