@@ -16,19 +16,19 @@ public static class StringBag
 		{
 			// Chinese, Japanese and Korean map to their attribute names; every other language uses
 			// "en".
-			string text = "en";
+			string langAttribute = "en";
 			if (Application.systemLanguage == SystemLanguage.Chinese || Application.systemLanguage == SystemLanguage.ChineseSimplified
 				|| Application.systemLanguage == SystemLanguage.ChineseTraditional)
 			{
-				text = "cn";
+				langAttribute = "cn";
 			}
 			else if (Application.systemLanguage == SystemLanguage.Japanese)
 			{
-				text = "jp";
+				langAttribute = "jp";
 			}
 			else if (Application.systemLanguage == SystemLanguage.Korean)
 			{
-				text = "kr";
+				langAttribute = "kr";
 			}
 			StringBag.key2string = new Dictionary<string, string>();
 			TextAsset textAsset = Resources.Load("stringBag") as TextAsset;
@@ -37,10 +37,10 @@ public static class StringBag
 			foreach (XmlElement xmlElement in xmlDocument.GetElementsByTagName("string"))
 			{
 				// Entries with no attribute for the current language fall back to their "en" text.
-				string name = (!xmlElement.HasAttribute(text)) ? "en" : text;
+				string attribute = (!xmlElement.HasAttribute(langAttribute)) ? "en" : langAttribute;
 				// Dictionary.Add throws on a duplicate key, so every key in the resource must be
 				// unique.
-				StringBag.key2string.Add(xmlElement.GetAttribute("key"), xmlElement.GetAttribute(name));
+				StringBag.key2string.Add(xmlElement.GetAttribute("key"), xmlElement.GetAttribute(attribute));
 			}
 			StringBag.isInitialized = true;
 		}
