@@ -24,7 +24,7 @@ public class AudioSystem : MonoSingleton<AudioSystem>
         _soundFxAudio = this.GetComponent<AudioSource>();
     }
 
-    public void AudioPlayer(SoundFx _clip)
+    public void AudioPlayer(SoundFx sound)
     {
         // The sound-effect toggle is read on every call, so switching it off silences the next
         // effect at once.
@@ -35,7 +35,7 @@ public class AudioSystem : MonoSingleton<AudioSystem>
 
         // A SoundFx value with no case here plays nothing, so a new value needs both a clip field
         // and a case.
-        switch (_clip)
+        switch (sound)
         {
             case SoundFx.CLICK:
                 // PlayOneShot lets effects overlap instead of cutting off the one already playing.
