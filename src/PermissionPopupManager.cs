@@ -19,9 +19,9 @@ public class PermissionPopupManager : MonoBehaviour
 	void CheckPermissions()
 	{
 		// The popup and its backdrop stay visible until storage read access is granted.
-		StatusResponse StatusResponse = AndroidBuddy.Instance.GetAndroidPermissionStatus("android.permission.READ_EXTERNAL_STORAGE");
+		StatusResponse storageStatus = AndroidBuddy.Instance.GetAndroidPermissionStatus("android.permission.READ_EXTERNAL_STORAGE");
 
-		if ( (int)StatusResponse == (int)NativeAndroidPermissionStatus.PERMISSION_GRANTED)
+		if ( (int)storageStatus == (int)NativeAndroidPermissionStatus.PERMISSION_GRANTED)
 		{
 			Mainobject.SetActive(false);
 			BlackBack.SetActive(false);
@@ -73,9 +73,9 @@ public class PermissionPopupManager : MonoBehaviour
 
 			// The status is checked again afterwards, because the result list may not include this
 			// permission.
-			StatusResponse Status = AndroidBuddy.Instance.GetAndroidPermissionStatus("android.permission.READ_EXTERNAL_STORAGE");
+			StatusResponse storageStatus = AndroidBuddy.Instance.GetAndroidPermissionStatus("android.permission.READ_EXTERNAL_STORAGE");
 
-			if ((int)Status == (int)NativeAndroidPermissionStatus.PERMISSION_GRANTED)
+			if ((int)storageStatus == (int)NativeAndroidPermissionStatus.PERMISSION_GRANTED)
 			{
 				Mainobject.SetActive(false);
 				BlackBack.SetActive(false);
