@@ -125,11 +125,11 @@ public class TitleSystem : MonoBehaviour
     /// </summary>
     IEnumerator FadeInEvent(tk2dSprite _sprite, int FadeTime, float maxTime = 1f)
     {
-        int iFadeOut = 0;
-        while (iFadeOut < FadeTime)
+        int step = 0;
+        while (step < FadeTime)
         {
-            iFadeOut += 1;
-            _sprite.color = Color.white.sA(iFadeOut / (float)FadeTime);
+            step += 1;
+            _sprite.color = Color.white.sA(step / (float)FadeTime);
 
             // Each step waits maxTime / FadeTime, so 20 steps at 0.5 take about 0.5s.
             yield return new WaitForSeconds(maxTime / FadeTime);
