@@ -119,13 +119,13 @@ public class THEME_ROTATION : MonoBehaviour {
 			return;
 		if (isRotate)
 		{
-			Vector2 vDownPos2 = (Vector2)vDownPos;
+			Vector2 downPos = vDownPos;
 			Vector2 _mousePos = Input.mousePosition.sY(0f);
-			Vector2 vDownPos20 = (Vector2)vDownScale;
-			Vector2 _mousePos0 = Input.mousePosition.sX(0f);
+			Vector2 downScalePos = vDownScale;
+			Vector2 scaleMousePos = Input.mousePosition.sX(0f);
 
-			float fTouchMove = Vector2.Distance(vDownPos2, _mousePos) * 2f;
-			float fTouchMove2 = Vector2.Distance(vDownPos20, _mousePos0);
+			float fTouchMove = Vector2.Distance(downPos, _mousePos) * 2f;
+			float scaleMove = Vector2.Distance(downScalePos, scaleMousePos);
 			// Repeating the same non-zero distance means the finger stopped; the anchor moves to
 			// the current point and rotation pauses until the finger moves again.
 			if (m_fCameraRotate == fTouchMove && fTouchMove != 0f)
@@ -148,9 +148,9 @@ public class THEME_ROTATION : MonoBehaviour {
 		else
 		{
 			Vector2 _mousePos = Input.mousePosition.sY(0f);
-			Vector2 _Touch = Input.mousePosition.sX(0f);
+			Vector2 scaleMousePos = Input.mousePosition.sX(0f);
 			float fTouchMove = Vector2.Distance(vDownPos, _mousePos);
-			float fTouchMove2 = Vector2.Distance(vDownScale, _Touch);
+			float scaleMove = Vector2.Distance(vDownScale, scaleMousePos);
 			if (m_fCameraRotate != fTouchMove)
 			{
 				isRotate = true;
