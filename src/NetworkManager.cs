@@ -55,12 +55,12 @@ public class NetworkManager : MonoSingleton<NetworkManager> {
 	/// fields to the returned table.
 	/// </summary>
 	public static Hashtable CreatePacket(string type) {
-		Hashtable hashtable = new Hashtable();
-		hashtable.Add("type", type);
-		hashtable.Add("KakaoID", Social.localUser.id);
-		hashtable.Add("KakaoToken", "ziotest");
-		hashtable.Add("UDID", SystemInfo.deviceUniqueIdentifier);
-		return hashtable;
+		Hashtable packet = new Hashtable();
+		packet.Add("type", type);
+		packet.Add("KakaoID", Social.localUser.id);
+		packet.Add("KakaoToken", "ziotest");
+		packet.Add("UDID", SystemInfo.deviceUniqueIdentifier);
+		return packet;
 	}
 
     void Awake() {
