@@ -248,8 +248,8 @@ public class MatchEarth_OPTION : MonoBehaviour {
 	/// after the change, so it follows the sound-effect setting.
 	/// </summary>
 	void BGM_Click() {
-		bool _state = MonoSingleton<MainSystem>.inst.ActionBGM_Btn();
-		if(!_state) {
+		bool bgmOff = MonoSingleton<MainSystem>.inst.ActionBGM_Btn();
+		if(!bgmOff) {
 			BGM_IMG.spriteId = BGM_IMG.GetSpriteIdByName("menu_sound_on");
 			BGM_AudioSource.volume = 1.0f;
 		} else {
@@ -263,8 +263,8 @@ public class MatchEarth_OPTION : MonoBehaviour {
 	/// Same convention as BGM_Click: a false return means effects are now on.
 	/// </summary>
 	void SOUNDFX_Click() {
-		bool _state = MonoSingleton<MainSystem>.inst.ActionSOUNDFX_Btn();
-		if(!_state) {
+		bool soundFxOff = MonoSingleton<MainSystem>.inst.ActionSOUNDFX_Btn();
+		if(!soundFxOff) {
 			SOUNDFX_IMG.spriteId = SOUNDFX_IMG.GetSpriteIdByName("menu_soundfx_on");
 		} else {
 			SOUNDFX_IMG.spriteId = SOUNDFX_IMG.GetSpriteIdByName("menu_soundfx_off");	
