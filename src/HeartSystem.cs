@@ -239,11 +239,11 @@ public class HeartSystem : MonoBehaviour
                 HeartUnlimitedImg.SetActive(true);
                 HeartCountText.SetText(string.Empty);
 
-                TimeSpan utcTime = local_heart_profile.unlimited_heart - DateTime.UtcNow;
+                TimeSpan unlimitedLeft = local_heart_profile.unlimited_heart - DateTime.UtcNow;
                 // Days are folded into hours, so 1 day, 3 h and 5 min shows "27:05".
-                int hour = utcTime.Hours + (utcTime.Days * 24);
+                int hour = unlimitedLeft.Hours + (unlimitedLeft.Days * 24);
 
-                HeartCoolTimeText.Text = string.Format("{0:00}:{1:00}", hour, utcTime.Minutes);
+                HeartCoolTimeText.Text = string.Format("{0:00}:{1:00}", hour, unlimitedLeft.Minutes);
 
                 bUnlimited = true;
                 HeartCoolTimeBoard.SetActive(true);
@@ -297,10 +297,10 @@ public class HeartSystem : MonoBehaviour
             if (local_heart_profile != null)
             {
                 int nLife = local_heart_profile["life"];
-                int lifeMax = ProjectParameters.main.lifes_limit - nLife;
+                int missingLives = ProjectParameters.main.lifes_limit - nLife;
                 TimeSpan timespan = local_heart_profile.next_life_time - DateTime.Now;
 
-                return (((lifeMax - 1) * 30 * 60) + ((int)timespan.TotalSeconds));
+                return (((missingLives - 1) * 30 * 60) + ((int)timespan.TotalSeconds));
             }
             else
             {
