@@ -6,7 +6,7 @@ public class RouletteTEST : MonoBehaviour
 	{
 		int rubycount = 0;
 		
-		int[] testtemp = new int[100];
+		int[] trialRubies = new int[100];
 
 		for (int i = 0; i < 100; i++)
 		{
@@ -44,17 +44,17 @@ public class RouletteTEST : MonoBehaviour
 
 			Debug.Log("GetRuby : " + rubycount);
 
-			testtemp[i] = rubycount;
+			trialRubies[i] = rubycount;
 		}
 
-		int tempsum = 0;
+		int rubySum = 0;
 
-		for (int i = 0; i < testtemp.Length; i++)
+		for (int i = 0; i < trialRubies.Length; i++)
 		{
-			tempsum += testtemp[i];
+			rubySum += trialRubies[i];
 		}
 
 		// Integer division drops the fraction of the 100-trial mean.
-		Debug.Log("ABS : " + tempsum / 100);
+		Debug.Log("ABS : " + rubySum / 100);
 	}
 }
