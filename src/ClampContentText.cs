@@ -21,12 +21,12 @@ public class ClampContentText : MonoBehaviour {
     }
 
     private RPGTextMesh textMesh;
-    private float currectFontSize = 1.0f;
+    private float originalFontSize = 1.0f;
 
     void Awake()
     {
         textMesh = GetComponent<RPGTextMesh>();
-        currectFontSize = textMesh.Size;
+        originalFontSize = textMesh.Size;
 
         if (NeedText != string.Empty)
         {
