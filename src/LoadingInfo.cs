@@ -18,9 +18,9 @@ public class LoadingInfo : MonoBehaviour
     {
         // The integer overload of Random.Range excludes the maximum, so the index is always
         // between 0 and Length minus 1.
-        int iRand = UnityEngine.Random.Range(0, infoString.Length);
-        InfoImg.spriteId = InfoImg.GetSpriteIdByName(infoImgString[iRand]);
-        InfoText.GetComponent<RPGTextMesh>().Text = GalsafenUtils.Lang.Get(infoString[iRand]);
+        int tipIndex = UnityEngine.Random.Range(0, infoString.Length);
+        InfoImg.spriteId = InfoImg.GetSpriteIdByName(infoImgString[tipIndex]);
+        InfoText.GetComponent<RPGTextMesh>().Text = GalsafenUtils.Lang.Get(infoString[tipIndex]);
 
         // Text size depends on the game language code; any code not listed keeps the size already
         // set on the text mesh.
