@@ -19,7 +19,7 @@ public class UITouchPointEffect : MonoBehaviour
     /// </summary>
     public static void Init(Object prefab)
     {
-        GameObject go = Instantiate(prefab) as GameObject;
+        Instantiate(prefab);
     }
 
     void Awake()
@@ -35,7 +35,7 @@ public class UITouchPointEffect : MonoBehaviour
         touchEffects[0].SetActive(false);
         for (int i = 1; i < count; i++)
         {
-            touchEffects[i] = Instantiate(touchEffect) as GameObject;
+            touchEffects[i] = Instantiate(touchEffect);
             touchEffects[i].transform.parent = transform;
             touchEffects[i].transform.localScale = Vector3.one;
             touchEffects[i].SetActive(false);

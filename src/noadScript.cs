@@ -28,17 +28,14 @@ public class noadScript : MonoBehaviour {
 		text.gameObject.SetActive(false);
 		fontText.gameObject.SetActive(false);
 
-		cSysFontObject = Instantiate(cSysFontTemplate_) as GameObject;
+		cSysFontObject = Instantiate(cSysFontTemplate_);
 
 		cSysFontObject.transform.parent = transform;
 		// Each instance gets its own text object, placed at local offset (1.9, -1.0), showing the
 		// loading message.
 		cSysFontObject.transform.localPosition = new Vector3(1.9f, -1.0f, 0);
 
-		string s = GalsafenUtils.Lang.GetLoadingMessage();
-
-
-		cSysFontObject.transform.Find("Text").GetComponent<SysFontText>().Text = s;
+		cSysFontObject.transform.Find("Text").GetComponent<SysFontText>().Text = GalsafenUtils.Lang.GetLoadingMessage();
 
 
 	}
