@@ -105,8 +105,8 @@ public partial class LevelManager : ScriptableObject
 				// Each gear record is a two-digit id followed by a single-digit x and y, kept
 				// unflipped. A repeated id makes Dictionary.Add throw.
 				_GearNumber =  Convert.ToInt32(sGearInfo.Substring(GearCount*4, 2));
-				_GearPosition.x = (int) Convert.ToInt32(sGearInfo.Substring(GearCount*4 +2, 1));
-				_GearPosition.y = (int) Convert.ToInt32(sGearInfo.Substring(GearCount*4 +3, 1));
+				_GearPosition.x = Convert.ToInt32(sGearInfo.Substring(GearCount*4 +2, 1));
+				_GearPosition.y = Convert.ToInt32(sGearInfo.Substring(GearCount*4 +3, 1));
 				this.GearPosition.Add(_GearNumber, _GearPosition);
 			}
 		}
@@ -123,8 +123,8 @@ public partial class LevelManager : ScriptableObject
 				// Each record is six characters: a two-digit id, then x and y as two digits each.
 				// A repeated id throws in Add.
 				_StartNumber = Convert.ToInt32(sStartInfo.Substring(StartCount * 6, 2));
-				_StartPosition.x = (int)Convert.ToInt32(sStartInfo.Substring(StartCount * 6 + 2, 2));
-				_StartPosition.y = (int)Convert.ToInt32(sStartInfo.Substring(StartCount * 6 + 4, 2));
+				_StartPosition.x = Convert.ToInt32(sStartInfo.Substring(StartCount * 6 + 2, 2));
+				_StartPosition.y = Convert.ToInt32(sStartInfo.Substring(StartCount * 6 + 4, 2));
 				// This finds the index of the spawn cell in the gravity string, which is laid out
 				// row by row with the top row first. That is why y is flipped. For example, with
 				// BoardSize 9, x = 3 and y = 2 give (9 - 2 - 1) * 9 + 3 = 57.
@@ -163,8 +163,8 @@ public partial class LevelManager : ScriptableObject
 				// The road id is read but not stored. The points keep file order and unflipped
 				// coordinates.
 				_RoadNumber = Convert.ToInt32(sRoadInfo.Substring(RoadCount * 6, 2));
-				_RoadPosition.x = (int)Convert.ToInt32(sRoadInfo.Substring(RoadCount * 6 + 2, 2));
-				_RoadPosition.y = (int)Convert.ToInt32(sRoadInfo.Substring(RoadCount * 6 + 4, 2));
+				_RoadPosition.x = Convert.ToInt32(sRoadInfo.Substring(RoadCount * 6 + 2, 2));
+				_RoadPosition.y = Convert.ToInt32(sRoadInfo.Substring(RoadCount * 6 + 4, 2));
 				this.RoadPosition.Add(_RoadPosition);
 			}
 		}
