@@ -70,8 +70,8 @@ public partial class LevelManager : ScriptableObject
 			for (int index = 0; index < 6; index++) {
 				// There are six fixed two-digit weights, indexed 0 to 5. The string must hold at
 				// least 12 characters, or Substring throws.
-				int _TernegerScore = Convert.ToInt32(sColorPercentInfo.Substring(index * 2, 2));
-				this.ColorPercentList.Add(index, _TernegerScore);
+				int colorPercent = Convert.ToInt32(sColorPercentInfo.Substring(index * 2, 2));
+				this.ColorPercentList.Add(index, colorPercent);
 			}
 		}
 	
@@ -177,9 +177,9 @@ public partial class LevelManager : ScriptableObject
 			// There are exactly three records of eight characters each: a two-digit star key and a
 			// six-digit score. The string needs at least 24 characters, and a repeated star key
 			// throws.
-			for (int RoadCount = 0; RoadCount < 3; RoadCount++) {
-				_iStarRange = Convert.ToInt32(sStarScoreInfo.Substring(RoadCount * 8, 2));
-				_iScoreRange = Convert.ToInt32(sStarScoreInfo.Substring(RoadCount * 8 + 2, 6));
+			for (int StarCount = 0; StarCount < 3; StarCount++) {
+				_iStarRange = Convert.ToInt32(sStarScoreInfo.Substring(StarCount * 8, 2));
+				_iScoreRange = Convert.ToInt32(sStarScoreInfo.Substring(StarCount * 8 + 2, 6));
 				this.StarScoreList.Add(_iStarRange, _iScoreRange);
 			}
 		}
@@ -562,10 +562,10 @@ public partial class LevelManager : ScriptableObject
 		// One row is allocated per collected piece, so a cell holding two layers takes two rows.
 		int[,] LevelData = new int[ConvertValue.Count, 3];
 		int Count = 0;
-		// This is a counting pass over type numbers 0..ObjectMaxList. It groups the rows by type
-		// with a stable order, instead of sorting. A type number above ObjectMaxList is never
+		// This is a counting pass over type numbers 0..MaxObjectType. It groups the rows by type
+		// with a stable order, instead of sorting. A type number above MaxObjectType is never
 		// copied into LevelData.
-		for (int iObjectNumber = 0; iObjectNumber <= this.ObjectMaxList; iObjectNumber++) {
+		for (int iObjectNumber = 0; iObjectNumber <= this.MaxObjectType; iObjectNumber++) {
 			foreach (Vector3 v in ConvertValue) {
 				if ((int)v.x == iObjectNumber) {
 					LevelData [Count, 0] = (int)v.x;

@@ -33,7 +33,7 @@ public partial class LevelManager : ScriptableObject
     private bool Spider;
     private int iBoardSize;                         //보드판 크기
     private int StarLevel;
-    private int ObjectMaxList = 67;                 //배열에서 사용할 오브젝트 최대 갯수
+    private int MaxObjectType = 67;                 //배열에서 사용할 오브젝트 최대 갯수
 
     public int[,] ObjectColorList = {               //아이템 컬러리스트
         { 6, 5, 2, 3, 4, 1}, { 1, 2, 3, 4, 5, 6}, { 2, 6, 1, 4, 3, 5}, { 3, 2, 6, 1, 4, 5}, { 4, 2, 3, 5, 1, 6}, 
