@@ -101,14 +101,14 @@ public partial class LevelManager : ScriptableObject
 
 		bool FindFishingGoal = false;
 		{
-			int[,] TempLevelObject = GetLevelObjectList();
-			if (TempLevelObject != null)
+			int[,] objectList = GetLevelObjectList();
+			if (objectList != null)
 			{
 				// Length divided by ELEMENT.MAX gives the row count of the object table, with one
 				// object per row.
-				for(int i=0; i < TempLevelObject.Length / (int)ELEMENT.MAX; i++)
+				for(int i=0; i < objectList.Length / (int)ELEMENT.MAX; i++)
 				{
-					if(TempLevelObject[i, (int)ELEMENT.TYPE] == (int)ITEM_TYPE.SOCIAL_GOAL)
+					if(objectList[i, (int)ELEMENT.TYPE] == (int)ITEM_TYPE.SOCIAL_GOAL)
 					{
 						FindFishingGoal = true;
 					}
@@ -121,11 +121,11 @@ public partial class LevelManager : ScriptableObject
 		if( (GameType.Contains("T") && GameType != "InvalidGameType") || FindFishingGoal )
 		{
 			int iBoardSize = GetBoardSize();
-			int tempGoalCount = GoalPosition.Count;
+			int goalCount = GoalPosition.Count;
 
 			// With no GoalPosition entries, the whole edge that iGravityType points to becomes the
 			// goal, one cell per column or row.
-			if(tempGoalCount <= 0)
+			if(goalCount <= 0)
 			{
 				TreasureGoal = new Vector2[iBoardSize];
                 switch(iGravityType)
@@ -171,8 +171,8 @@ public partial class LevelManager : ScriptableObject
 			}
 			else
 			{
-				TreasureGoal = new Vector2[tempGoalCount];
-				for(int i = 0; i < tempGoalCount; ++i)
+				TreasureGoal = new Vector2[goalCount];
+				for(int i = 0; i < goalCount; ++i)
 				{
 					TreasureGoal[i].x = GoalPosition[i].x;
 					TreasureGoal[i].y = GoalPosition[i].y;
@@ -237,7 +237,7 @@ public partial class LevelManager : ScriptableObject
 		
 		GalsafenDebug.Log("* Level Test Start");
 
-		int CurrStageNum = 1;					
+		int CurrLevelNum = 1;					
 		try
 		{
 			// Walks levels from 1 until SetLevel throws, and takes that throw as running past the
@@ -245,23 +245,23 @@ public partial class LevelManager : ScriptableObject
 			// short.
 			while (true)
 			{	
-				SetLevel( CurrStageNum, false );
+				SetLevel( CurrLevelNum, false );
 				
 				if( GameType == "InvalidGameType" )
 				{
-					GalsafenDebug.Log("! Invalid Game Type at " + CurrStageNum + " : " + GameType);
+					GalsafenDebug.Log("! Invalid Game Type at " + CurrLevelNum + " : " + GameType);
 				}
 				
-				CurrStageNum++;
+				CurrLevelNum++;
 			}
 		}
 		catch
 		{
 			// The throwing level is not counted, so the count is the last level that loaded.
-			CurrStageNum--;
+			CurrLevelNum--;
 		}
 
-		GalsafenDebug.Log("* Level Test Done : " + CurrStageNum + " Level");
+		GalsafenDebug.Log("* Level Test Done : " + CurrLevelNum + " Level");
 
 		// Puts the level that was loaded before the test back.
 		SetLevel( iLevelNumBackup, true );

@@ -353,7 +353,7 @@ public partial class LevelManager : ScriptableObject
         }
         info.Add("tiles", builder.ToString());
 
-        ArrayList array = new ArrayList();
+        ArrayList targets = new ArrayList();
         // Four mission slots match the four-element arrays made in Initialize. GetLevelInfo
         // therefore needs Initialize to have run first, or MissionMatchCount is null.
         for (int i = 0; i < 4; ++i)
@@ -413,10 +413,10 @@ public partial class LevelManager : ScriptableObject
                 Hashtable target = new Hashtable();
                 target.Add("type", type);
                 target.Add("count", count);
-                array.Add(target);
+                targets.Add(target);
             }
         }
-        info.Add("targets", array);
+        info.Add("targets", targets);
 
         List<int> _colors = new List<int>();
         List<int> _special = new List<int>();
