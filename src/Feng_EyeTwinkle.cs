@@ -32,11 +32,11 @@ public class Feng_EyeTwinkle : MonoBehaviour
             {
                 // Shown for 0.1 to 0.2 seconds, then hidden for 1 to 3 seconds.
                 GetComponent<Renderer>().enabled = true;
-                float CloseTime = Random.Range(0.1f, 0.2f);
-                yield return new WaitForSeconds(CloseTime);
+                float showTime = Random.Range(0.1f, 0.2f);
+                yield return new WaitForSeconds(showTime);
                 GetComponent<Renderer>().enabled = false;
-                float Showtime = Random.Range(1f, 3f);
-                yield return new WaitForSeconds(Showtime);
+                float hideTime = Random.Range(1f, 3f);
+                yield return new WaitForSeconds(hideTime);
             }
         }
 	}

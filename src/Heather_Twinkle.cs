@@ -40,15 +40,15 @@ public class Heather_Twinkle : MonoBehaviour
             {
                 GetComponent<Renderer>().enabled = true;
 
-                float CloseTime = 0.75f;
+                float showTime = 0.75f;
                 // Slow mode shows the animation for 0.75 seconds, then stays hidden for 1 to 3
                 // seconds before the next play.
                 HeatherAnim.PlayFrom(0);
-                yield return new WaitForSeconds(CloseTime);
+                yield return new WaitForSeconds(showTime);
 
                 GetComponent<Renderer>().enabled = false;
-                float Showtime = Random.Range(1f, 3.0f);
-                yield return new WaitForSeconds(Showtime);
+                float hideTime = Random.Range(1f, 3.0f);
+                yield return new WaitForSeconds(hideTime);
             }
         }
     }
