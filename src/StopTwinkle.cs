@@ -3,13 +3,13 @@ using UnityEngine;
 public class StopTwinkle : MonoBehaviour
 {
 	public float updateInterval = 1.0f;
-	private double lastInterval;
+	private double lastToggleTime;
 	private float  fps;
 
 
 	void Start()
 	{
-		lastInterval = Time.realtimeSinceStartup;
+		lastToggleTime = Time.realtimeSinceStartup;
 	}
 	/// <summary>
 	/// Toggles visibility once every updateInterval seconds of real time, so pausing timeScale does
@@ -18,9 +18,9 @@ public class StopTwinkle : MonoBehaviour
 	void Update()
 	{
 		float timeNow = Time.realtimeSinceStartup;
-		if (timeNow > lastInterval + updateInterval)
+		if (timeNow > lastToggleTime + updateInterval)
 		{
-			lastInterval = timeNow;
+			lastToggleTime = timeNow;
 			GetComponent<Renderer>().enabled = !(GetComponent<Renderer>().enabled);
 		}
 	}
