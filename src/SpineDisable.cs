@@ -22,11 +22,11 @@ public class SpineDisable : MonoBehaviour {
 		_Spine.state.SetAnimation(0, "animation", false);
 		// Complete fires when the clip has played to its end (End only when it is replaced). The
 		// handler is removed before it is added, so it runs once however often the object is enabled.
-		_Spine.state.Complete -= State_End;
-		_Spine.state.Complete += State_End;
+		_Spine.state.Complete -= State_Complete;
+		_Spine.state.Complete += State_Complete;
 	}
 	
-	void State_End (Spine.TrackEntry trackEntry)
+	void State_Complete (Spine.TrackEntry trackEntry)
 	{
 		this.gameObject.SetActive(false);
 	}
