@@ -102,7 +102,7 @@ public class BeeUPPanel : PanelDefinition {
                         {
                             bp.frontPanel.GetComponent<BEEUP_Manager>()._bpDurability = bp.durability;
                             bp.frontPanel.GetComponent<BEEUP_Manager>().isDamage = false;
-                            Coroutine GoalCheck = StartCoroutine("BeeChange", bp);
+                            StartCoroutine("BeeChange", bp);
                         }
                     }
                     else
