@@ -135,8 +135,8 @@ public class FengPanel : PanelDefinition
 
         // Child visuals are hidden before the wait, one step past the farthest column hit, so the
         // tile looks gone while the blast plays.
-        int cntCount = bp.master.panel.frontPanel.transform.childCount;
-        for (int u = 0; u < cntCount; u++)
+        int childCount = bp.master.panel.frontPanel.transform.childCount;
+        for (int u = 0; u < childCount; u++)
         {
             bp.master.panel.frontPanel.transform.GetChild(u).gameObject.SetActive(false);
         }        

@@ -137,10 +137,10 @@ public class FengSmallPanel : PanelDefinition
             }
         }
 
-        int cntCount = bp.master.panel.frontPanel.transform.childCount;
+        int childCount = bp.master.panel.frontPanel.transform.childCount;
         // Hides the tile's decorations before it is converted, so they do not show through during
         // the wait.
-        for (int i = 0; i < cntCount; ++i)
+        for (int i = 0; i < childCount; ++i)
         {
             bp.master.panel.frontPanel.transform.GetChild(i).gameObject.SetActive(false);
         }

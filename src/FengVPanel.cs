@@ -141,8 +141,8 @@ public class FengVPanel : PanelDefinition
         RPanel.durability = -1;
         BRPanel.durability = -1;
 
-        int cntCount = bp.master.panel.frontPanel.transform.childCount;
-        for (int i = 0; i < cntCount; ++i)
+        int childCount = bp.master.panel.frontPanel.transform.childCount;
+        for (int i = 0; i < childCount; ++i)
         {
             bp.master.panel.frontPanel.transform.GetChild(i).gameObject.SetActive(false);
         }

@@ -132,8 +132,8 @@ public class FengVSmallPanel : PanelDefinition
             }
         }
 
-        int cntCount = bp.master.panel.frontPanel.transform.childCount;
-        for (int i = 0; i < cntCount; ++i)
+        int childCount = bp.master.panel.frontPanel.transform.childCount;
+        for (int i = 0; i < childCount; ++i)
         {
             bp.master.panel.frontPanel.transform.GetChild(i).gameObject.SetActive(false);
         }
