@@ -17,15 +17,15 @@ public class AttackPanelD : PanelDefinition {
 
     private void Start()
     {
-        int[,] TempArray = LevelManager.inst.GetLevelObjectList();
-        if(TempArray != null)
+        int[,] levelObjectList = LevelManager.inst.GetLevelObjectList();
+        if(levelObjectList != null)
         {
             // The level list holds three ints per entry, so Length/3 is the entry count; entries
             // whose first value is 12 are counted as shooters.
-            for (int i = 0; i < TempArray.Length/3; i++)
+            for (int i = 0; i < levelObjectList.Length/3; i++)
             {
-                int Type = TempArray[i, 0];
-                if (Type == 12)
+                int type = levelObjectList[i, 0];
+                if (type == 12)
                 {
                     ShooterNum++;
                 }
@@ -35,7 +35,7 @@ public class AttackPanelD : PanelDefinition {
             // only filled correctly when that count matches the number of "ATTACK_D(Clone)"
             // children.
             _attackGauge = new tk2dUIProgressBar[ShooterNum];
-            int Shootercount = 0;
+            int gaugeCount = 0;
             Transform GM = MonoSingleton<GameManager1>.inst.gm.transform;
             for (int i = 0; i < GM.childCount; i++)
             {
@@ -43,9 +43,9 @@ public class AttackPanelD : PanelDefinition {
                 {
                     if (GM.GetChild(i).name == "ATTACK_D(Clone)")
                     {
-                        _attackGauge[Shootercount] = GM.GetChild(i).GetComponent<tk2dUIProgressBar>();
-                        OriginScale = _attackGauge[Shootercount].transform.localScale;
-                        Shootercount++;
+                        _attackGauge[gaugeCount] = GM.GetChild(i).GetComponent<tk2dUIProgressBar>();
+                        OriginScale = _attackGauge[gaugeCount].transform.localScale;
+                        gaugeCount++;
                     }
                 }
             }
@@ -94,13 +94,13 @@ public class AttackPanelD : PanelDefinition {
                     if (_attackGauge[i].Value == 0.8f)
                     {
                         _attackGauge[i].Value += 0.2f;
-                        Coroutine ObjectCorutine = StartCoroutine("AttackEvent", bp);
-                        if (!AttackCoroutineList.Contains(ObjectCorutine))
+                        Coroutine AttackCoroutine = StartCoroutine("AttackEvent", bp);
+                        if (!AttackCoroutineList.Contains(AttackCoroutine))
                         {
                             // Each started attack raises SpecialGimmickCount once, and AttackEvent
                             // lowers it once when it finishes, so these two must stay paired.
                             MonoSingleton<GameManager1>.inst.gm.SpecialGimmickCount++;
-                            AttackCoroutineList.Add(ObjectCorutine);
+                            AttackCoroutineList.Add(AttackCoroutine);
                         }
 
                     }
