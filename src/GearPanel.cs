@@ -17,7 +17,7 @@ public class GearPanel : PanelDefinition
     private List<BoardPanel> BPList = new List<BoardPanel>();
 
     /// <summary>
-    /// Makes one gauge slot per level object with key 13. It then fills the slots from the board's
+    /// Makes one gauge slot per level object of type 13. It then fills the slots from the board's
     /// children named "SpinGear(Clone)", in child order, so the two counts must agree.
     /// </summary>
     void Start()
@@ -29,11 +29,11 @@ public class GearPanel : PanelDefinition
         if (levelInfoBoardObj != null)
         {
             // The level list is read as rows of three ints, so Length / 3 is the row count. Column
-            // 0 holds the object key.
+            // 0 holds the object type.
             for (int i = 0; i < levelInfoBoardObj.Length / 3; i++)
             {
-                int Key = levelInfoBoardObj[i, 0];
-                if (Key == 13)
+                int type = levelInfoBoardObj[i, 0];
+                if (type == 13)
                 {
                     ShooterNum++;
                 }
@@ -41,16 +41,16 @@ public class GearPanel : PanelDefinition
 
             _attackGauge = new tk2dUIProgressBar[ShooterNum];
 
-            int AttackgaugeCount = 0;
-            Transform AttackGauge = MonoSingleton<GameManager1>.inst.gm.transform;
-            for (int i = 0; i < AttackGauge.childCount; i++)
+            int gaugeCount = 0;
+            Transform underBoard = MonoSingleton<GameManager1>.inst.gm.transform;
+            for (int i = 0; i < underBoard.childCount; i++)
             {
-                if(AttackGauge.GetChild(i).GetComponent<tk2dUIProgressBar>() != null)
+                if(underBoard.GetChild(i).GetComponent<tk2dUIProgressBar>() != null)
                 {
-                    if(AttackGauge.GetChild(i).name =="SpinGear(Clone)")
+                    if(underBoard.GetChild(i).name =="SpinGear(Clone)")
                     {
-                        _attackGauge[AttackgaugeCount] = AttackGauge.GetChild(i).GetComponent<tk2dUIProgressBar>();
-                        AttackgaugeCount++;
+                        _attackGauge[gaugeCount] = underBoard.GetChild(i).GetComponent<tk2dUIProgressBar>();
+                        gaugeCount++;
                     }
                 }
             }
