@@ -18,9 +18,9 @@ public class AttackPanelC : PanelDefinition {
 		{
 			// Level list is read as rows of three values with the panel type first; each type-8
 			// row is one gauge.
-			for (int i = 0; i < arr.Length / 3; i++)
+			for (int i = 0; i < arr.Length / (int)ELEMENT.MAX; i++)
 			{
-				int getPanelType = arr[i, 0];
+				int getPanelType = arr[i, (int)ELEMENT.TYPE];
 				if (getPanelType == 8)
 				{
 					ShooterNum++;

@@ -20,11 +20,11 @@ public class AttackPanelD : PanelDefinition {
         int[,] levelObjectList = LevelManager.inst.GetLevelObjectList();
         if(levelObjectList != null)
         {
-            // The level list holds three ints per entry, so Length/3 is the entry count; entries
-            // whose first value is 12 are counted as shooters.
-            for (int i = 0; i < levelObjectList.Length/3; i++)
+            // The level list holds three ints per entry, so Length / ELEMENT.MAX is the entry count;
+            // entries whose first value is 12 are counted as shooters.
+            for (int i = 0; i < levelObjectList.Length / (int)ELEMENT.MAX; i++)
             {
-                int type = levelObjectList[i, 0];
+                int type = levelObjectList[i, (int)ELEMENT.TYPE];
                 if (type == 12)
                 {
                     ShooterNum++;

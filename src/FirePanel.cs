@@ -25,15 +25,15 @@ public class FirePanel: PanelDefinition
 
   void Start()
   {
-    // The level object list has three columns per row, so Length / 3 is the row count and column 0
-    // holds the object type.
+    // The level object list has three columns per row, so Length / ELEMENT.MAX is the row count and
+    // column ELEMENT.TYPE holds the object type.
     int[,] levelObjectList = LevelManager.inst.GetLevelObjectList();
 
     if(levelObjectList != null)
     {
-      for(int i = 0; i < levelObjectList.Length / 3; i ++)
+      for(int i = 0; i < levelObjectList.Length / (int)ELEMENT.MAX; i ++)
       {
-        int type = levelObjectList[i, 0];
+        int type = levelObjectList[i, (int)ELEMENT.TYPE];
 
         if(type == (int)SwitchType.FIRE)
           ShooterNum++;

@@ -26,9 +26,9 @@ public class FirePanelA: PanelDefinition
     if(levelObjectList != null)
     {
       // Three columns per row in the level object list; column 0 is the type.
-      for(int i = 0; i < levelObjectList.Length / 3; i ++)
+      for(int i = 0; i < levelObjectList.Length / (int)ELEMENT.MAX; i ++)
       {
-        int type = levelObjectList[i, 0];
+        int type = levelObjectList[i, (int)ELEMENT.TYPE];
 
         if(type == (int)SwitchType.A_FIRE)
           ShooterNum++;

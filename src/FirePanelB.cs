@@ -24,9 +24,9 @@ public class FirePanelB: PanelDefinition
 
     if(levelObjectList != null)
     {
-      for(int i = 0; i < levelObjectList.Length / 3; i ++)
+      for(int i = 0; i < levelObjectList.Length / (int)ELEMENT.MAX; i ++)
       {
-        int type = levelObjectList[i, 0];
+        int type = levelObjectList[i, (int)ELEMENT.TYPE];
 
         if(type == (int)SwitchType.B_FIRE)
           ShooterNum++;

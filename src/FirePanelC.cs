@@ -23,9 +23,9 @@ public class FirePanelC: PanelDefinition
 
     if(levelObjectList != null)
     {
-      for(int i = 0; i < levelObjectList.Length / 3; i ++)
+      for(int i = 0; i < levelObjectList.Length / (int)ELEMENT.MAX; i ++)
       {
-        int type = levelObjectList[i, 0];
+        int type = levelObjectList[i, (int)ELEMENT.TYPE];
 
         if(type == (int)SwitchType.C_FIRE)
           ShooterNum++;

@@ -28,11 +28,11 @@ public class GearPanel : PanelDefinition
 
         if (levelInfoBoardObj != null)
         {
-            // The level list is read as rows of three ints, so Length / 3 is the row count. Column
-            // 0 holds the object type.
-            for (int i = 0; i < levelInfoBoardObj.Length / 3; i++)
+            // The level list is read as rows of three ints, so Length / ELEMENT.MAX is the row count.
+            // Column ELEMENT.TYPE holds the object type.
+            for (int i = 0; i < levelInfoBoardObj.Length / (int)ELEMENT.MAX; i++)
             {
-                int type = levelInfoBoardObj[i, 0];
+                int type = levelInfoBoardObj[i, (int)ELEMENT.TYPE];
                 if (type == 13)
                 {
                     ShooterNum++;

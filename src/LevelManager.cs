@@ -245,14 +245,14 @@ public partial class LevelManager : ScriptableObject
                     // several objects share a cell, the later row usually overwrites the earlier
                     // one.
                     string symbol = ".";
-                    // Each row of LevelObjectList holds the object kind, x and y, so Length / 3 is
-                    // the row count. Every cell scans all rows, so the cost is board cells times
-                    // objects.
-                    for (int i = 0; i < LevelObjectList.Length / 3; i++)
+                    // Each row of LevelObjectList holds the object kind, x and y, so
+                    // Length / ELEMENT.MAX is the row count. Every cell scans all rows, so the cost
+                    // is board cells times objects.
+                    for (int i = 0; i < LevelObjectList.Length / (int)ELEMENT.MAX; i++)
                     {
                         if (LevelObjectList[i, 1] == x && LevelObjectList[i, 2] == y)
                         {
-                            switch (LevelObjectList[i, 0])
+                            switch (LevelObjectList[i, (int)ELEMENT.TYPE])
                             {
                                 case 0: symbol = "B"; break;
                                 case 1: symbol = "X"; break;
