@@ -53,7 +53,7 @@ public class JamBluePanel : PanelDefinition {
 		float destroyDelay = 0.15f;
 		// The cell at y + 1 must exist on the board. Only a piece on a BasicPanel with a matching
 		// slotNum is taken in.
-		if ((bp.master.gm.board[x, y + 1].panel.pnd as BasicPanel) != null && bp.master.gm.board[x, y + 1].piece != null && bp.master.gm.board[x, y + 1].piece.slotNum==2){	
+		if ((bp.master.gm.board[x, y + 1].panel.pnd as BasicPanel) != null && bp.master.gm.board[x, y + 1].piece != null && bp.master.gm.board[x, y + 1].piece.slotNum==(int)C_TYPE.B){	
 			StartCoroutine(bp.master.gm.destroyInTime( x, y + 1, destroyDelay,10));
 			if(bp.durability>0){
 				bp.master.gm.animScript.doAnim( animType.BOTTLE_IN, x, y);

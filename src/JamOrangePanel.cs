@@ -52,7 +52,7 @@ public class JamOrangePanel : PanelDefinition {
 		int y = bp.master.arrayRef[1];
 		float destroyDelay = 0.15f;
 		// The cell at y + 1 must exist. The piece must sit on a BasicPanel and have slotNum 3.
-		if ((bp.master.gm.board[x, y + 1].panel.pnd as BasicPanel) != null && bp.master.gm.board[x, y + 1].piece != null && bp.master.gm.board[x, y + 1].piece.slotNum==3){	
+		if ((bp.master.gm.board[x, y + 1].panel.pnd as BasicPanel) != null && bp.master.gm.board[x, y + 1].piece != null && bp.master.gm.board[x, y + 1].piece.slotNum==(int)C_TYPE.O){	
 			StartCoroutine(bp.master.gm.destroyInTime( x, y + 1, destroyDelay,10));
 			if(bp.durability>0){
 				bp.master.gm.animScript.doAnim( animType.BOTTLE_IN, x, y);

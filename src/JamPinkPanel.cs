@@ -53,7 +53,7 @@ public class JamPinkPanel : PanelDefinition {
 		float destroyDelay = 0.15f;
 		// The cell at y + 1 must exist on the board. Only a slotNum 5 piece on a BasicPanel
 		// counts.
-		if ((bp.master.gm.board[x, y + 1].panel.pnd as BasicPanel) != null && bp.master.gm.board[x, y + 1].piece != null && bp.master.gm.board[x, y + 1].piece.slotNum==5){	
+		if ((bp.master.gm.board[x, y + 1].panel.pnd as BasicPanel) != null && bp.master.gm.board[x, y + 1].piece != null && bp.master.gm.board[x, y + 1].piece.slotNum==(int)C_TYPE.P){	
 			StartCoroutine(bp.master.gm.destroyInTime( x, y + 1, destroyDelay,10));
 			if(bp.durability>0){
 				bp.master.gm.animScript.doAnim( animType.BOTTLE_IN, x, y);

@@ -51,7 +51,7 @@ public class JamPurplePanel : PanelDefinition {
 		int y = bp.master.arrayRef[1];
 		float destroyDelay = 0.15f;
 		// The cell at y + 1 must exist. Only a slotNum 6 piece on a BasicPanel is taken in.
-		if ((bp.master.gm.board[x, y + 1].panel.pnd as BasicPanel) != null && bp.master.gm.board[x, y + 1].piece != null && bp.master.gm.board[x, y + 1].piece.slotNum==6){	
+		if ((bp.master.gm.board[x, y + 1].panel.pnd as BasicPanel) != null && bp.master.gm.board[x, y + 1].piece != null && bp.master.gm.board[x, y + 1].piece.slotNum==(int)C_TYPE.R){	
 			StartCoroutine(bp.master.gm.destroyInTime( x, y + 1, destroyDelay,10));
 			if(bp.durability>0){
 				bp.master.gm.animScript.doAnim( animType.BOTTLE_IN, x, y);
