@@ -91,16 +91,16 @@ public class FirePanel: PanelDefinition
           {
             _attackGauge[i].Value += 0.5f;
 
-            Coroutine _c = StartCoroutine("AttackEvent", bp);
+            Coroutine AttackCoroutine = StartCoroutine("AttackEvent", bp);
 
             bp.master.gm.animScript.doAnim(animType.FIRE_BASE, bp.master.arrayRef [0], bp.master.arrayRef [1]);
 
-            if (!AttackCoroutineList.Contains(_c))
+            if (!AttackCoroutineList.Contains(AttackCoroutine))
               {
                 // Each started attack raises SpecialGimmickCount once, and AttackEvent lowers it
                 // once at the end, so the count stays balanced.
                 MonoSingleton<GameManager1>.inst.gm.SpecialGimmickCount++;
-                AttackCoroutineList.Add(_c);
+                AttackCoroutineList.Add(AttackCoroutine);
               }
           }
           else

@@ -78,12 +78,12 @@ public class FirePanelA: PanelDefinition
           {
             _attackGauge[i].Value += FireGaugeUpPercent;
 
-            Coroutine _c = StartCoroutine("AttackEvent", bp);
+            Coroutine AttackCoroutine = StartCoroutine("AttackEvent", bp);
 
-            if(!AttackCoroutineList.Contains(_c))
+            if(!AttackCoroutineList.Contains(AttackCoroutine))
             {
               MonoSingleton<GameManager1>.inst.gm.SpecialGimmickCount++;
-              AttackCoroutineList.Add(_c);
+              AttackCoroutineList.Add(AttackCoroutine);
             }
           }
           else

@@ -74,12 +74,12 @@ public class FirePanelC: PanelDefinition
           {
             _attackGauge[i].Value += FireGaugeUpPercent;
 
-            Coroutine _c = StartCoroutine("AttackEvent", bp);
+            Coroutine AttackCoroutine = StartCoroutine("AttackEvent", bp);
 
-            if(!AttackCoroutineList.Contains(_c))
+            if(!AttackCoroutineList.Contains(AttackCoroutine))
             {
               MonoSingleton<GameManager1>.inst.gm.SpecialGimmickCount++;
-              AttackCoroutineList.Add(_c);
+              AttackCoroutineList.Add(AttackCoroutine);
             }
           }
           else
