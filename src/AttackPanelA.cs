@@ -18,8 +18,8 @@ public class AttackPanelA : PanelDefinition {
 			// row is one gauge.
 			for(int i=0; i<arr.Length / (int)ELEMENT.MAX; i++)
             {
-				int getPanelType = arr[i, (int)ELEMENT.TYPE];
-				if(getPanelType == 6)
+				int panelType = arr[i, (int)ELEMENT.TYPE];
+				if(panelType == 6)
                 {
 					ShooterNum++;
 

@@ -20,8 +20,8 @@ public class AttackPanelB : PanelDefinition
 			// row is one gauge.
 			for(int i =0; i < arr.Length / (int)ELEMENT.MAX; i++)
             {
-				int getPanelType = arr[i, (int)ELEMENT.TYPE];
-				if(getPanelType == 7)
+				int panelType = arr[i, (int)ELEMENT.TYPE];
+				if(panelType == 7)
                 {
 					ShooterNum++;
 

@@ -20,8 +20,8 @@ public class AttackPanelC : PanelDefinition {
 			// row is one gauge.
 			for (int i = 0; i < arr.Length / (int)ELEMENT.MAX; i++)
 			{
-				int getPanelType = arr[i, (int)ELEMENT.TYPE];
-				if (getPanelType == 8)
+				int panelType = arr[i, (int)ELEMENT.TYPE];
+				if (panelType == 8)
 				{
 					ShooterNum++;
 
