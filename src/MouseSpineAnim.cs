@@ -112,7 +112,7 @@ public class MouseSpineAnim : MonoBehaviour {
 
 	IEnumerator AttackAnim()
 	{
-		Board Select  =null;
+		Board target  =null;
 		
 		MonoSingleton<GameManager1>.inst.isPlaying.Add(this);
 
@@ -120,9 +120,9 @@ public class MouseSpineAnim : MonoBehaviour {
 		// on its own tile.
 		if (MonoSingleton<GameManager1>.inst.gm.SelectObjectCount() > 0)
 		{
-			Select = MonoSingleton<GameManager1>.inst.gm.BasicPanelCheck();
+			target = MonoSingleton<GameManager1>.inst.gm.BasicPanelCheck();
 		} else {
-			Select = _boardPanel.master;
+			target = _boardPanel.master;
 		}
 		
 		this.GetComponent<AudioSource> ().PlayOneShot (_mouseAudio);
@@ -133,18 +133,18 @@ public class MouseSpineAnim : MonoBehaviour {
 		{
 			yield return new WaitForSeconds(1f);
 
-			if (Select.arrayRef [0] > _boardPanel.master.arrayRef [0]) {
+			if (target.arrayRef [0] > _boardPanel.master.arrayRef [0]) {
 				MousePanel.transform.localScale = MousePanel.transform.localScale.sX (MousePanel.transform.localScale.y);
 			} else {
 				MousePanel.transform.localScale = MousePanel.transform.localScale.sX (-MousePanel.transform.localScale.y);
 			}
 
 			// The mouse does not move onto a tile holding a treasure piece.
-			if (Select.piece != null && Select.piece.pd is TreasurePiece) {
-				Select = _boardPanel.master;
+			if (target.piece != null && target.piece.pd is TreasurePiece) {
+				target = _boardPanel.master;
 			}
 
-			LeanTween.move (this.gameObject, Select.position.pZ (-0.1f), 0.5f).setUseEstimatedTime (true);
+			LeanTween.move (this.gameObject, target.position.pZ (-0.1f), 0.5f).setUseEstimatedTime (true);
 		}
 		
 		yield return new WaitForSeconds(0.5f);
@@ -156,7 +156,7 @@ public class MouseSpineAnim : MonoBehaviour {
 			_boardPanel.master.gm.audioScript.playSound(PlayFx.STAR);
 			// The target tile becomes a mouse panel (panelTypes[17]) with one less durability,
 			// which moves the obstacle there.
-			_boardPanel.master.gm.board[Select.arrayRef [0], Select.arrayRef [1]].panel.setType(_boardPanel.master.gm.panelTypes[17],_num-1);
+			_boardPanel.master.gm.board[target.arrayRef [0], target.arrayRef [1]].panel.setType(_boardPanel.master.gm.panelTypes[17],_num-1);
 
 			if (_boardPanel.master.piece != null)
 			{
@@ -188,7 +188,7 @@ public class MouseSpineAnim : MonoBehaviour {
 
 		// The source tile returns to panelTypes[0] when the mouse moved away or was destroyed; a
 		// mouse that stayed on its own tile keeps it.
-		if (Select != _boardPanel.master || _boardPanel.durability < 0)
+		if (target != _boardPanel.master || _boardPanel.durability < 0)
 		{
 			_boardPanel.setType(_boardPanel.master.gm.panelTypes[0],0);
 		}
