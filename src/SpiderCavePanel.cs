@@ -20,9 +20,9 @@ public class SpiderCavePanel : PanelDefinition {
 
 			// GameType holds one code character per mission slot. Only the first "%" slot gets the
 			// event.
-			for (int WX = 0; WX < LevelManager.inst.MissionObjectNum; WX++) {
-				if (LevelManager.inst.GameType.Substring (WX, 1) == "%") {
-					MonoSingleton<GameManager1> .inst.DesEventCount (96, WX, bp.master.position);
+			for (int slot = 0; slot < LevelManager.inst.MissionObjectNum; slot++) {
+				if (LevelManager.inst.GameType.Substring (slot, 1) == "%") {
+					MonoSingleton<GameManager1> .inst.DesEventCount (96, slot, bp.master.position);
 					break;
 				}
 			}
@@ -45,12 +45,12 @@ public class SpiderCavePanel : PanelDefinition {
 						if (LevelManager.inst.GameType.Contains ("W")) {
 							// Only the first four slots are searched, and only the first "W" slot
 							// is counted.
-							for (int WX = 0; WX < 4; WX++) {
-								if (LevelManager.inst.GameType.Substring (WX, 1) == "W") {
+							for (int slot = 0; slot < 4; slot++) {
+								if (LevelManager.inst.GameType.Substring (slot, 1) == "W") {
 
 									//試合の所
-									LevelManager.inst.MissionMatchCount [WX]++;
-									MonoSingleton<GameManager1> .inst.MissionCount1 [WX]++;
+									LevelManager.inst.MissionMatchCount [slot]++;
+									MonoSingleton<GameManager1> .inst.MissionCount1 [slot]++;
 									break;
 								}
 							}
@@ -62,12 +62,12 @@ public class SpiderCavePanel : PanelDefinition {
 			// The cave adds one more count for itself, so breaking it beside 3 ordinary tiles adds
 			// 4.
 			if (LevelManager.inst.GameType.Contains ("W")) {
-				for (int WX = 0; WX < 4; WX++) {
-					if (LevelManager.inst.GameType.Substring (WX, 1) == "W") {
+				for (int slot = 0; slot < 4; slot++) {
+					if (LevelManager.inst.GameType.Substring (slot, 1) == "W") {
 
 						//試合の所
-						LevelManager.inst.MissionMatchCount [WX]++;
-						MonoSingleton<GameManager1> .inst.MissionCount1 [WX]++;
+						LevelManager.inst.MissionMatchCount [slot]++;
+						MonoSingleton<GameManager1> .inst.MissionCount1 [slot]++;
 						break;
 					}
 				}
@@ -162,11 +162,11 @@ public class SpiderCavePanel : PanelDefinition {
 										if( bp.master.gm.board[x+j2, y+i2].panel.pnd is BasicPanel ){
 											bp.master.gm.board[x+j2, y+i2].panel.setType(bp.master.gm.panelTypes[3], 0);
 											if (LevelManager.inst.GameType.Contains ("W")) {
-												for (int WX = 0; WX < 4; WX++) {
-													if (LevelManager.inst.GameType.Substring (WX, 1) == "W") {
+												for (int slot = 0; slot < 4; slot++) {
+													if (LevelManager.inst.GameType.Substring (slot, 1) == "W") {
 
 														//試合の所
-														LevelManager.inst.MissionMatchCount [WX]++;
+														LevelManager.inst.MissionMatchCount [slot]++;
 														break;
 													}
 												}
@@ -183,11 +183,11 @@ public class SpiderCavePanel : PanelDefinition {
 					if (bp.master.gm.board [x + j, y + i].panel.pnd is BasicPanel) {
 						bp.master.gm.board [x + j, y + i].panel.setType (bp.master.gm.panelTypes [3], 0);
 						if (LevelManager.inst.GameType.Contains ("W")) {
-							for (int WX = 0; WX < 4; WX++) {
-								if (LevelManager.inst.GameType.Substring (WX, 1) == "W") {
+							for (int slot = 0; slot < 4; slot++) {
+								if (LevelManager.inst.GameType.Substring (slot, 1) == "W") {
 
 									//試合の所
-									LevelManager.inst.MissionMatchCount [WX]++;
+									LevelManager.inst.MissionMatchCount [slot]++;
 									break;
 								}
 							}
@@ -202,11 +202,11 @@ public class SpiderCavePanel : PanelDefinition {
 		bp.master.gm.isCheckingPossibleMoves = false; 
 
 		if (LevelManager.inst.GameType.Contains ("W")) {
-			for (int WX = 0; WX < 4; WX++) {
-				if (LevelManager.inst.GameType.Substring (WX, 1) == "W") {
+			for (int slot = 0; slot < 4; slot++) {
+				if (LevelManager.inst.GameType.Substring (slot, 1) == "W") {
 
 					//試合の所
-					LevelManager.inst.MissionMatchCount [WX]++;
+					LevelManager.inst.MissionMatchCount [slot]++;
 					break;
 				}
 			}
