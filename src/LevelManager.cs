@@ -480,8 +480,8 @@ public partial class LevelManager : ScriptableObject
     private int GetLevelValue(int nLevel)
     {
         int nTemp = MonoSingleton<MainSystem>.inst.nMaxLevel;
-        int nResultLevel = nLevel - nTemp;
-        if (nResultLevel <= 0)
+        int nOverMax = nLevel - nTemp;
+        if (nOverMax <= 0)
         {
             nTemp = nLevel;
         }
@@ -490,7 +490,7 @@ public partial class LevelManager : ScriptableObject
             // Levels past nMaxLevel wrap back in blocks of 100. With nMaxLevel = 600, level 601
             // maps to 501 and level 700 to 600 (both use nStep 100), while level 701 uses nStep
             // 200 and also maps to 501. Levels at or below nMaxLevel are returned as they are.
-            int nStep = ((nResultLevel - 1) / 100) * 100 + 100;
+            int nStep = ((nOverMax - 1) / 100) * 100 + 100;
             nTemp = nLevel - nStep;
         }
         return nTemp;
