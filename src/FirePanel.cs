@@ -25,15 +25,15 @@ public class FirePanel: PanelDefinition
 
   void Start()
   {
-    // The level object list has three columns per row, so Length / 3 is the row count and column 0
-    // holds the object type.
+    // The level object list has three columns per row, so Length / ELEMENT.MAX is the row count and
+    // column ELEMENT.TYPE holds the object type.
     int[,] levelObjectList = LevelManager.inst.GetLevelObjectList();
 
     if(levelObjectList != null)
     {
-      for(int i = 0; i < levelObjectList.Length / 3; i ++)
+      for(int i = 0; i < levelObjectList.Length / (int)ELEMENT.MAX; i ++)
       {
-        int type = levelObjectList[i, 0];
+        int type = levelObjectList[i, (int)ELEMENT.TYPE];
 
         if(type == (int)SwitchType.FIRE)
           ShooterNum++;
@@ -91,16 +91,16 @@ public class FirePanel: PanelDefinition
           {
             _attackGauge[i].Value += 0.5f;
 
-            Coroutine _c = StartCoroutine("AttackEvent", bp);
+            Coroutine AttackCoroutine = StartCoroutine("AttackEvent", bp);
 
             bp.master.gm.animScript.doAnim(animType.FIRE_BASE, bp.master.arrayRef [0], bp.master.arrayRef [1]);
 
-            if (!AttackCoroutineList.Contains(_c))
+            if (!AttackCoroutineList.Contains(AttackCoroutine))
               {
                 // Each started attack raises SpecialGimmickCount once, and AttackEvent lowers it
                 // once at the end, so the count stays balanced.
                 MonoSingleton<GameManager1>.inst.gm.SpecialGimmickCount++;
-                AttackCoroutineList.Add(_c);
+                AttackCoroutineList.Add(AttackCoroutine);
               }
           }
           else

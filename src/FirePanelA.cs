@@ -26,9 +26,9 @@ public class FirePanelA: PanelDefinition
     if(levelObjectList != null)
     {
       // Three columns per row in the level object list; column 0 is the type.
-      for(int i = 0; i < levelObjectList.Length / 3; i ++)
+      for(int i = 0; i < levelObjectList.Length / (int)ELEMENT.MAX; i ++)
       {
-        int type = levelObjectList[i, 0];
+        int type = levelObjectList[i, (int)ELEMENT.TYPE];
 
         if(type == (int)SwitchType.A_FIRE)
           ShooterNum++;
@@ -78,12 +78,12 @@ public class FirePanelA: PanelDefinition
           {
             _attackGauge[i].Value += FireGaugeUpPercent;
 
-            Coroutine _c = StartCoroutine("AttackEvent", bp);
+            Coroutine AttackCoroutine = StartCoroutine("AttackEvent", bp);
 
-            if(!AttackCoroutineList.Contains(_c))
+            if(!AttackCoroutineList.Contains(AttackCoroutine))
             {
               MonoSingleton<GameManager1>.inst.gm.SpecialGimmickCount++;
-              AttackCoroutineList.Add(_c);
+              AttackCoroutineList.Add(AttackCoroutine);
             }
           }
           else

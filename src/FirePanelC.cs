@@ -23,9 +23,9 @@ public class FirePanelC: PanelDefinition
 
     if(levelObjectList != null)
     {
-      for(int i = 0; i < levelObjectList.Length / 3; i ++)
+      for(int i = 0; i < levelObjectList.Length / (int)ELEMENT.MAX; i ++)
       {
-        int type = levelObjectList[i, 0];
+        int type = levelObjectList[i, (int)ELEMENT.TYPE];
 
         if(type == (int)SwitchType.C_FIRE)
           ShooterNum++;
@@ -74,12 +74,12 @@ public class FirePanelC: PanelDefinition
           {
             _attackGauge[i].Value += FireGaugeUpPercent;
 
-            Coroutine _c = StartCoroutine("AttackEvent", bp);
+            Coroutine AttackCoroutine = StartCoroutine("AttackEvent", bp);
 
-            if(!AttackCoroutineList.Contains(_c))
+            if(!AttackCoroutineList.Contains(AttackCoroutine))
             {
               MonoSingleton<GameManager1>.inst.gm.SpecialGimmickCount++;
-              AttackCoroutineList.Add(_c);
+              AttackCoroutineList.Add(AttackCoroutine);
             }
           }
           else

@@ -33,7 +33,7 @@ public partial class LevelManager : ScriptableObject
     private bool Spider;
     private int iBoardSize;                         //보드판 크기
     private int StarLevel;
-    private int ObjectMaxList = 67;                 //배열에서 사용할 오브젝트 최대 갯수
+    private int MaxObjectType = 67;                 //배열에서 사용할 오브젝트 최대 갯수
 
     public int[,] ObjectColorList = {               //아이템 컬러리스트
         { 6, 5, 2, 3, 4, 1}, { 1, 2, 3, 4, 5, 6}, { 2, 6, 1, 4, 3, 5}, { 3, 2, 6, 1, 4, 5}, { 4, 2, 3, 5, 1, 6}, 
@@ -245,14 +245,14 @@ public partial class LevelManager : ScriptableObject
                     // several objects share a cell, the later row usually overwrites the earlier
                     // one.
                     string symbol = ".";
-                    // Each row of LevelObjectList holds the object kind, x and y, so Length / 3 is
-                    // the row count. Every cell scans all rows, so the cost is board cells times
-                    // objects.
-                    for (int i = 0; i < LevelObjectList.Length / 3; i++)
+                    // Each row of LevelObjectList holds the object kind, x and y, so
+                    // Length / ELEMENT.MAX is the row count. Every cell scans all rows, so the cost
+                    // is board cells times objects.
+                    for (int i = 0; i < LevelObjectList.Length / (int)ELEMENT.MAX; i++)
                     {
                         if (LevelObjectList[i, 1] == x && LevelObjectList[i, 2] == y)
                         {
-                            switch (LevelObjectList[i, 0])
+                            switch (LevelObjectList[i, (int)ELEMENT.TYPE])
                             {
                                 case 0: symbol = "B"; break;
                                 case 1: symbol = "X"; break;
@@ -353,7 +353,7 @@ public partial class LevelManager : ScriptableObject
         }
         info.Add("tiles", builder.ToString());
 
-        ArrayList array = new ArrayList();
+        ArrayList targets = new ArrayList();
         // Four mission slots match the four-element arrays made in Initialize. GetLevelInfo
         // therefore needs Initialize to have run first, or MissionMatchCount is null.
         for (int i = 0; i < 4; ++i)
@@ -413,10 +413,10 @@ public partial class LevelManager : ScriptableObject
                 Hashtable target = new Hashtable();
                 target.Add("type", type);
                 target.Add("count", count);
-                array.Add(target);
+                targets.Add(target);
             }
         }
-        info.Add("targets", array);
+        info.Add("targets", targets);
 
         List<int> _colors = new List<int>();
         List<int> _special = new List<int>();
@@ -480,8 +480,8 @@ public partial class LevelManager : ScriptableObject
     private int GetLevelValue(int nLevel)
     {
         int nTemp = MonoSingleton<MainSystem>.inst.nMaxLevel;
-        int nResultLevel = nLevel - nTemp;
-        if (nResultLevel <= 0)
+        int nOverMax = nLevel - nTemp;
+        if (nOverMax <= 0)
         {
             nTemp = nLevel;
         }
@@ -490,7 +490,7 @@ public partial class LevelManager : ScriptableObject
             // Levels past nMaxLevel wrap back in blocks of 100. With nMaxLevel = 600, level 601
             // maps to 501 and level 700 to 600 (both use nStep 100), while level 701 uses nStep
             // 200 and also maps to 501. Levels at or below nMaxLevel are returned as they are.
-            int nStep = ((nResultLevel - 1) / 100) * 100 + 100;
+            int nStep = ((nOverMax - 1) / 100) * 100 + 100;
             nTemp = nLevel - nStep;
         }
         return nTemp;

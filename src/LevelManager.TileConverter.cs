@@ -70,8 +70,8 @@ public partial class LevelManager : ScriptableObject
 			for (int index = 0; index < 6; index++) {
 				// There are six fixed two-digit weights, indexed 0 to 5. The string must hold at
 				// least 12 characters, or Substring throws.
-				int _TernegerScore = Convert.ToInt32(sColorPercentInfo.Substring(index * 2, 2));
-				this.ColorPercentList.Add(index, _TernegerScore);
+				int colorPercent = Convert.ToInt32(sColorPercentInfo.Substring(index * 2, 2));
+				this.ColorPercentList.Add(index, colorPercent);
 			}
 		}
 	
@@ -105,8 +105,8 @@ public partial class LevelManager : ScriptableObject
 				// Each gear record is a two-digit id followed by a single-digit x and y, kept
 				// unflipped. A repeated id makes Dictionary.Add throw.
 				_GearNumber =  Convert.ToInt32(sGearInfo.Substring(GearCount*4, 2));
-				_GearPosition.x = (int) Convert.ToInt32(sGearInfo.Substring(GearCount*4 +2, 1));
-				_GearPosition.y = (int) Convert.ToInt32(sGearInfo.Substring(GearCount*4 +3, 1));
+				_GearPosition.x = Convert.ToInt32(sGearInfo.Substring(GearCount*4 +2, 1));
+				_GearPosition.y = Convert.ToInt32(sGearInfo.Substring(GearCount*4 +3, 1));
 				this.GearPosition.Add(_GearNumber, _GearPosition);
 			}
 		}
@@ -123,8 +123,8 @@ public partial class LevelManager : ScriptableObject
 				// Each record is six characters: a two-digit id, then x and y as two digits each.
 				// A repeated id throws in Add.
 				_StartNumber = Convert.ToInt32(sStartInfo.Substring(StartCount * 6, 2));
-				_StartPosition.x = (int)Convert.ToInt32(sStartInfo.Substring(StartCount * 6 + 2, 2));
-				_StartPosition.y = (int)Convert.ToInt32(sStartInfo.Substring(StartCount * 6 + 4, 2));
+				_StartPosition.x = Convert.ToInt32(sStartInfo.Substring(StartCount * 6 + 2, 2));
+				_StartPosition.y = Convert.ToInt32(sStartInfo.Substring(StartCount * 6 + 4, 2));
 				// This finds the index of the spawn cell in the gravity string, which is laid out
 				// row by row with the top row first. That is why y is flipped. For example, with
 				// BoardSize 9, x = 3 and y = 2 give (9 - 2 - 1) * 9 + 3 = 57.
@@ -163,8 +163,8 @@ public partial class LevelManager : ScriptableObject
 				// The road id is read but not stored. The points keep file order and unflipped
 				// coordinates.
 				_RoadNumber = Convert.ToInt32(sRoadInfo.Substring(RoadCount * 6, 2));
-				_RoadPosition.x = (int)Convert.ToInt32(sRoadInfo.Substring(RoadCount * 6 + 2, 2));
-				_RoadPosition.y = (int)Convert.ToInt32(sRoadInfo.Substring(RoadCount * 6 + 4, 2));
+				_RoadPosition.x = Convert.ToInt32(sRoadInfo.Substring(RoadCount * 6 + 2, 2));
+				_RoadPosition.y = Convert.ToInt32(sRoadInfo.Substring(RoadCount * 6 + 4, 2));
 				this.RoadPosition.Add(_RoadPosition);
 			}
 		}
@@ -177,9 +177,9 @@ public partial class LevelManager : ScriptableObject
 			// There are exactly three records of eight characters each: a two-digit star key and a
 			// six-digit score. The string needs at least 24 characters, and a repeated star key
 			// throws.
-			for (int RoadCount = 0; RoadCount < 3; RoadCount++) {
-				_iStarRange = Convert.ToInt32(sStarScoreInfo.Substring(RoadCount * 8, 2));
-				_iScoreRange = Convert.ToInt32(sStarScoreInfo.Substring(RoadCount * 8 + 2, 6));
+			for (int StarCount = 0; StarCount < 3; StarCount++) {
+				_iStarRange = Convert.ToInt32(sStarScoreInfo.Substring(StarCount * 8, 2));
+				_iScoreRange = Convert.ToInt32(sStarScoreInfo.Substring(StarCount * 8 + 2, 6));
 				this.StarScoreList.Add(_iStarRange, _iScoreRange);
 			}
 		}
@@ -562,10 +562,10 @@ public partial class LevelManager : ScriptableObject
 		// One row is allocated per collected piece, so a cell holding two layers takes two rows.
 		int[,] LevelData = new int[ConvertValue.Count, 3];
 		int Count = 0;
-		// This is a counting pass over type numbers 0..ObjectMaxList. It groups the rows by type
-		// with a stable order, instead of sorting. A type number above ObjectMaxList is never
+		// This is a counting pass over type numbers 0..MaxObjectType. It groups the rows by type
+		// with a stable order, instead of sorting. A type number above MaxObjectType is never
 		// copied into LevelData.
-		for (int iObjectNumber = 0; iObjectNumber <= this.ObjectMaxList; iObjectNumber++) {
+		for (int iObjectNumber = 0; iObjectNumber <= this.MaxObjectType; iObjectNumber++) {
 			foreach (Vector3 v in ConvertValue) {
 				if ((int)v.x == iObjectNumber) {
 					LevelData [Count, 0] = (int)v.x;
