@@ -119,7 +119,7 @@ public class AttackPanelA : PanelDefinition {
 						_attackGauge[i].Value = 0f;
 		}
 
-		bp.master.gm.pieceTypes[1].performPower(bpPos);
+		bp.master.gm.pieceTypes[GameManager.HORIZONTAL].performPower(bpPos);
 		Instantiate(Resources.Load("HorizontalMouse"), bp.master.gm.board[bpArrayRefX, bpArrayRefY].position.pZ(-15f), Quaternion.identity);
 		MonoSingleton<GameManager1>.inst.CameraShake();
 		yield return new WaitForSeconds(1.0f);

@@ -127,7 +127,7 @@ public class AttackPanelB : PanelDefinition
 
 		// Unlike A and C, the shake comes before the power.
 		MonoSingleton<GameManager1>.inst.CameraShake();
-		bp.master.gm.pieceTypes[2].performPower(bpPos);
+		bp.master.gm.pieceTypes[GameManager.VERTICAL].performPower(bpPos);
 		Instantiate(Resources.Load("VerticalMouse"), bp.master.gm.board[bpArrayRefX, bpArrayRefY].position.pZ(-15f), Quaternion.identity);
 		yield return new WaitForSeconds(1.0f);
 		

@@ -119,9 +119,9 @@ public class AttackPanelC : PanelDefinition {
 		}
 
 		// Both powers use the cell read after the wait, and one shake follows them.
-		bp.master.gm.pieceTypes[1].performPower(bpPos);
+		bp.master.gm.pieceTypes[GameManager.HORIZONTAL].performPower(bpPos);
 		Instantiate(Resources.Load("HorizontalMouse"), bp.master.gm.board[bpArrayRefX, bpArrayRefY].position.pZ(-15f), Quaternion.identity);
-		bp.master.gm.pieceTypes[2].performPower(bpPos);
+		bp.master.gm.pieceTypes[GameManager.VERTICAL].performPower(bpPos);
 		Instantiate(Resources.Load("VerticalMouse"), bp.master.gm.board[bpArrayRefX, bpArrayRefY].position.pZ(-15f), Quaternion.identity);
 		MonoSingleton<GameManager1>.inst.CameraShake();
 		yield return new WaitForSeconds(1.0f);

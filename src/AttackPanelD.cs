@@ -148,12 +148,12 @@ public class AttackPanelD : PanelDefinition {
                     _attackGauge[i].Value = 0;
                     if (_attackGauge[i].GetComponent<TurnPanelManager>().isHorizontal)
                     {
-                        bp.master.gm.pieceTypes[1].performPower(_bpPos);
+                        bp.master.gm.pieceTypes[GameManager.HORIZONTAL].performPower(_bpPos);
                         Instantiate(Resources.Load("HorizontalMissile"), bp.master.gm.board[x,y].position.pZ(-15), Quaternion.identity);
                     }
                     else
                     {
-                        bp.master.gm.pieceTypes[2].performPower(_bpPos);
+                        bp.master.gm.pieceTypes[GameManager.VERTICAL].performPower(_bpPos);
                         Instantiate(Resources.Load("VerticalMissile"), bp.master.gm.board[x, y].position.pZ(-15), Quaternion.identity);
                     }
 

@@ -145,7 +145,7 @@ public class BeeUPPanel : PanelDefinition {
             yield return new WaitForSeconds(0.5f);
             _bp.master.gm.audioScript.playSound((PlayFx.FIRE));
             StartCoroutine(JMFUtils.wc.noMoveGameOver());
-            _bp.master.gm.board[x, y].panel.setType(_bp.master.gm.panelTypes[0]);
+            _bp.master.gm.board[x, y].panel.setType(_bp.master.gm.panelTypes[GameManager.BASIC]);
         }
     }
 
@@ -179,8 +179,8 @@ public class BeeUPPanel : PanelDefinition {
             // moved across cells.
             _bp.master.gm.board[x, y].spawnNew_Justin(_piece.pd, _bp.master.gm.board[x, y].panel.master.position, 0, _piece.slotNum);
         }
-        _bp.master.gm.board[x, y].panel.setType(_bp.master.gm.panelTypes[0], -1);
-        _bp.master.gm.board[x, y+1].panel.setType(_bp.master.gm.panelTypes[59], durability);
+        _bp.master.gm.board[x, y].panel.setType(_bp.master.gm.panelTypes[GameManager.BASIC], -1);
+        _bp.master.gm.board[x, y+1].panel.setType(_bp.master.gm.panelTypes[GameManager.BEE_CLIMBED], durability);
         MonoSingleton<GameManager1>.inst.gm.canMove = true;
     }
 }

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The panel of one cell: its kind (pnd), durability and visual. Below durability 0 a panel that took
-/// a hit breaks and the cell becomes a plain tile (panelTypes[0]).
+/// a hit breaks and the cell becomes a plain tile (panelTypes[GameManager.BASIC]).
 /// </summary>
 public class BoardPanel
 {
@@ -64,6 +64,6 @@ public class BoardPanel
 		before.onPanelDestroy(this);
 		master.gm.ReportPanelGoal(before, master.position);
 		if (pnd == before)
-			setType(master.gm.panelTypes[0], 0);
+			setType(master.gm.panelTypes[GameManager.BASIC], 0);
 	}
 }

@@ -21,7 +21,7 @@ public class DungsManager : MonoBehaviour
 		yield return new WaitForSeconds(0.6f);
 		GameManager gm = bp.master.gm;
 		gm.ReportGoal('L', bp.master.position);
-		bp.setType(gm.panelTypes[0], 0);
+		bp.setType(gm.panelTypes[GameManager.BASIC], 0);
 		gm.SpecialGimmickCount--;
 		isPlay = false;
 	}

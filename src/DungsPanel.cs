@@ -18,7 +18,7 @@ public class DungsPanel : PanelDefinition
         {
             bp.master.gm.animScript.doAnim(animType.STONE, bp.master.arrayRef[0], bp.master.arrayRef[1]);
             bp.durability--;
-            bp.setType(bp.master.gm.panelTypes[18]);
+            bp.setType(bp.master.gm.panelTypes[GameManager.DUNGS_BROKEN]);
 
             // The isPlay check keeps the animation and the SpecialGimmickCount raise to one run at
             // a time.

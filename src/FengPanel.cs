@@ -150,10 +150,10 @@ public class FengPanel : PanelDefinition
 
         // The four cells become panel type 0 only after the pulse stops and the tile has left
         // isPlaying.
-        MPanel.setType(bp.master.gm.panelTypes[0], 0);
-        BPanel.setType(bp.master.gm.panelTypes[0], 0);
-        RPanel.setType(bp.master.gm.panelTypes[0], 0);
-        BRPanel.setType(bp.master.gm.panelTypes[0], 0);
+        MPanel.setType(bp.master.gm.panelTypes[GameManager.BASIC], 0);
+        BPanel.setType(bp.master.gm.panelTypes[GameManager.BASIC], 0);
+        RPanel.setType(bp.master.gm.panelTypes[GameManager.BASIC], 0);
+        BRPanel.setType(bp.master.gm.panelTypes[GameManager.BASIC], 0);
 
         MonoSingleton<GameManager1>.inst.gm.SpecialGimmickCount--;
     }
@@ -223,7 +223,7 @@ public class FengPanel : PanelDefinition
     {
         yield return new WaitForSeconds(_delay);
         gm.audioScript.playSound(PlayFx.ROCKP);
-        gm.board[_posX, _posY].panel.setType(gm.panelTypes[0]);
+        gm.board[_posX, _posY].panel.setType(gm.panelTypes[GameManager.BASIC]);
         gm.animScript.doAnim(animType.NBOXPANEL, _posX, _posY);
     }
 

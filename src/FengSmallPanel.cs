@@ -152,9 +152,9 @@ public class FengSmallPanel : PanelDefinition
         bp.frontPanel.transform.localScale = OriginScale;
         gm.isCheckingPossibleMoves = false;
         MonoSingleton<GameManager1>.inst.isPlaying.Remove(this);
-        // Converting to panelTypes[0] is what turns the tile plain; the gimmick count drops only
+        // Converting to panelTypes[GameManager.BASIC] is what turns the tile plain; the gimmick count drops only
         // afterwards.
-        bp.setType(bp.master.gm.panelTypes[0], 0);
+        bp.setType(bp.master.gm.panelTypes[GameManager.BASIC], 0);
         MonoSingleton<GameManager1>.inst.gm.SpecialGimmickCount--;
     }
 
@@ -209,7 +209,7 @@ public class FengSmallPanel : PanelDefinition
     IEnumerator _PanelChange(int _posX, int _posY, float _delay)
     {
         yield return new WaitForSeconds(_delay);
-        gm.board[_posX, _posY].panel.setType(gm.panelTypes[0], 0);
+        gm.board[_posX, _posY].panel.setType(gm.panelTypes[GameManager.BASIC], 0);
         gm.animScript.doAnim(animType.NBOXPANEL, _posX, _posY);
         gm.audioScript.playSound(PlayFx.ROCKP);
     }

@@ -156,11 +156,11 @@ public class FengVPanel : PanelDefinition
         MonoSingleton<GameManager1>.inst.isPlaying.Remove(this);
         gm.isCheckingPossibleMoves = false;
         
-        // All four footprint cells become panelTypes[0]; the gimmick count drops only after that.
-        MPanel.setType(bp.master.gm.panelTypes[0], 0);
-        BPanel.setType(bp.master.gm.panelTypes[0], 0);
-        RPanel.setType(bp.master.gm.panelTypes[0], 0);
-        BRPanel.setType(bp.master.gm.panelTypes[0], 0);
+        // All four footprint cells become panelTypes[GameManager.BASIC]; the gimmick count drops only after that.
+        MPanel.setType(bp.master.gm.panelTypes[GameManager.BASIC], 0);
+        BPanel.setType(bp.master.gm.panelTypes[GameManager.BASIC], 0);
+        RPanel.setType(bp.master.gm.panelTypes[GameManager.BASIC], 0);
+        BRPanel.setType(bp.master.gm.panelTypes[GameManager.BASIC], 0);
         MonoSingleton<GameManager1>.inst.gm.SpecialGimmickCount--;
     }
 
@@ -215,7 +215,7 @@ public class FengVPanel : PanelDefinition
     IEnumerator _PanelChange(int _posX, int _posY, float _delay)
     {
         yield return new WaitForSeconds(_delay);
-        gm.board[_posX, _posY].panel.setType(gm.panelTypes[0], 0);
+        gm.board[_posX, _posY].panel.setType(gm.panelTypes[GameManager.BASIC], 0);
         gm.animScript.doAnim(animType.NBOXPANEL, _posX, _posY);
         gm.audioScript.playSound(PlayFx.ROCKP);
     }

@@ -146,7 +146,7 @@ public class FengVSmallPanel : PanelDefinition
         gm.isCheckingPossibleMoves = false;
         MonoSingleton<GameManager1>.inst.isPlaying.Remove(this);
 
-        bp.setType(bp.master.gm.panelTypes[0], 0);
+        bp.setType(bp.master.gm.panelTypes[GameManager.BASIC], 0);
         MonoSingleton<GameManager1>.inst.gm.SpecialGimmickCount--;
     }
 
@@ -201,9 +201,9 @@ public class FengVSmallPanel : PanelDefinition
     IEnumerator _PanelChange(int _posX, int _posY, float _delay)
     {
         yield return new WaitForSeconds(_delay);
-        // Here the sound is played before the cell is converted to panelTypes[0].
+        // Here the sound is played before the cell is converted to panelTypes[GameManager.BASIC].
         gm.audioScript.playSound(PlayFx.ROCKP);
-        gm.board[_posX, _posY].panel.setType(gm.panelTypes[0], 0);
+        gm.board[_posX, _posY].panel.setType(gm.panelTypes[GameManager.BASIC], 0);
         gm.animScript.doAnim(animType.NBOXPANEL, _posX, _posY);
     }
 

@@ -22,7 +22,7 @@ public class GhostPanel : PanelDefinition
         {
             bp.master.gm.animScript.doAnim(animType.STONE, bp.master.arrayRef[0], bp.master.arrayRef[1]);
             bp.durability--;
-            bp.setType(bp.master.gm.panelTypes[23], 0);
+            bp.setType(bp.master.gm.panelTypes[GameManager.GHOST_BROKEN], 0);
             if (!bp.frontPanel.GetComponent<DDUNGGhostManager>().isPlay)
             {
                 MonoSingleton<GameManager1>.inst.gm.SpecialGimmickCount++;

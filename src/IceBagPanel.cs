@@ -87,9 +87,9 @@ public class IceBagPanel : PanelDefinition
         BoardPanel RPanel = bp.master.gm.board[x + 1, y].panel;
         BoardPanel BRPanel = bp.master.gm.board[x + 1, y - 1].panel;
 
-        BPanel.setType(bp.master.gm.panelTypes[0], 0);
-        RPanel.setType(bp.master.gm.panelTypes[0], 0);
-        BRPanel.setType(bp.master.gm.panelTypes[0], 0);
+        BPanel.setType(bp.master.gm.panelTypes[GameManager.BASIC], 0);
+        RPanel.setType(bp.master.gm.panelTypes[GameManager.BASIC], 0);
+        BRPanel.setType(bp.master.gm.panelTypes[GameManager.BASIC], 0);
     
 
         bp.durability = -1;

@@ -65,10 +65,10 @@ public class JamBluePanel : PanelDefinition {
 				bp.master.gm.audioScript.playSound(PlayFx.CHOCOCREATE);
 			}
 			else {
-				// Setting durability to -1 and resetting to panelTypes[0] turns the filled bottle
+				// Setting durability to -1 and resetting to panelTypes[GameManager.BASIC] turns the filled bottle
 				// into a plain cell.
 				bp.durability=-1;
-				bp.setType( bp.master.gm.panelTypes[0],0);
+				bp.setType( bp.master.gm.panelTypes[GameManager.BASIC],0);
 				bp.master.gm.animScript.doAnim( animType.BOTTLE_IN, x, y);
 				bp.master.gm.audioScript.playSound(PlayFx.CHOCOCREATE);
 				// Only the first mission slot whose GameType letter is "l" is counted; the loop

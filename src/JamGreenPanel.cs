@@ -64,10 +64,10 @@ public class JamGreenPanel : PanelDefinition {
 				bp.master.gm.audioScript.playSound(PlayFx.CHOCOCREATE);
 			}
 			else {
-				// With durability at -1 and type panelTypes[0], the cell becomes plain once the
+				// With durability at -1 and type panelTypes[GameManager.BASIC], the cell becomes plain once the
 				// bottle is full.
 				bp.durability=-1;
-				bp.setType( bp.master.gm.panelTypes[0],0);
+				bp.setType( bp.master.gm.panelTypes[GameManager.BASIC],0);
 				bp.master.gm.animScript.doAnim( animType.BOTTLE_IN, x, y);
 				bp.master.gm.audioScript.playSound(PlayFx.CHOCOCREATE);
 				// Only the first mission slot whose GameType letter is "n" is counted, after which

@@ -64,10 +64,10 @@ public class JamOrangePanel : PanelDefinition {
 				bp.master.gm.audioScript.playSound(PlayFx.CHOCOCREATE);
 			}
 			else {
-				// Setting durability to -1 and resetting to panelTypes[0] turns the full bottle
+				// Setting durability to -1 and resetting to panelTypes[GameManager.BASIC] turns the full bottle
 				// into a plain cell.
 				bp.durability=-1;
-				bp.setType( bp.master.gm.panelTypes[0],0);
+				bp.setType( bp.master.gm.panelTypes[GameManager.BASIC],0);
 				bp.master.gm.animScript.doAnim( animType.BOTTLE_IN, x, y);
 				bp.master.gm.audioScript.playSound(PlayFx.CHOCOCREATE);
 				// Only the first mission slot whose GameType letter is "m" is counted, and the

@@ -63,10 +63,10 @@ public class JamPurplePanel : PanelDefinition {
 				bp.master.gm.audioScript.playSound(PlayFx.CHOCOCREATE);
 			}
 			else {
-				// With durability at -1 and type panelTypes[0], the full bottle becomes a plain
+				// With durability at -1 and type panelTypes[GameManager.BASIC], the full bottle becomes a plain
 				// cell.
 				bp.durability=-1;
-				bp.setType( bp.master.gm.panelTypes[0],0);
+				bp.setType( bp.master.gm.panelTypes[GameManager.BASIC],0);
 				bp.master.gm.animScript.doAnim( animType.BOTTLE_IN, x, y);
 				bp.master.gm.audioScript.playSound(PlayFx.CHOCOCREATE);
 				// Only the first mission slot whose GameType letter is "p" is counted, and the

@@ -55,10 +55,10 @@ public class MayorPanel : PanelDefinition {
 		BoardPanel BRPanel=bp.master.gm.board[i+1,j-1].panel;
 		
 		// Each panel's type is reset first, and its durability is set to -1 afterwards.
-		Panel.setType(bp.master.gm.panelTypes[0],0);	//블록 비주얼 제거 
-		BPanel.setType(bp.master.gm.panelTypes[0],0);	//블록 비주얼 제거 
-		RPanel.setType(bp.master.gm.panelTypes[0],0);	//블록 비주얼 제거 
-		BRPanel.setType(bp.master.gm.panelTypes[0],0);	//블록 비주얼 제거 
+		Panel.setType(bp.master.gm.panelTypes[GameManager.BASIC],0);	//블록 비주얼 제거 
+		BPanel.setType(bp.master.gm.panelTypes[GameManager.BASIC],0);	//블록 비주얼 제거 
+		RPanel.setType(bp.master.gm.panelTypes[GameManager.BASIC],0);	//블록 비주얼 제거 
+		BRPanel.setType(bp.master.gm.panelTypes[GameManager.BASIC],0);	//블록 비주얼 제거 
 		
 		Panel.durability=-1;							//블록 제거 
 		BPanel.durability=-1;						//블록 제거 

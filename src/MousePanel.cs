@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Mouse (panelTypes[17]): each hit makes it jump to another tile with one durability less (its
+/// Mouse (panelTypes[GameManager.MOUSE]): each hit makes it jump to another tile with one durability less (its
 /// MouseSpineAnim does the jump); a hit at 0 removes it.
 /// </summary>
 [AddComponentMenu("JMF/Panels/MousePanel")]

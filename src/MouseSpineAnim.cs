@@ -154,9 +154,9 @@ public class MouseSpineAnim : MonoBehaviour {
 			_boardPanel.master.gm.animScript.doAnim(animType.BOMBPANELSMALL,_boardPanel.master.arrayRef[0],_boardPanel.master.arrayRef[1]);
 			_boardPanel.durability--;
 			_boardPanel.master.gm.audioScript.playSound(PlayFx.STAR);
-			// The target tile becomes a mouse panel (panelTypes[17]) with one less durability,
+			// The target tile becomes a mouse panel (panelTypes[GameManager.MOUSE]) with one less durability,
 			// which moves the obstacle there.
-			_boardPanel.master.gm.board[target.arrayRef [0], target.arrayRef [1]].panel.setType(_boardPanel.master.gm.panelTypes[17],_num-1);
+			_boardPanel.master.gm.board[target.arrayRef [0], target.arrayRef [1]].panel.setType(_boardPanel.master.gm.panelTypes[GameManager.MOUSE],_num-1);
 
 			if (_boardPanel.master.piece != null)
 			{
@@ -186,11 +186,11 @@ public class MouseSpineAnim : MonoBehaviour {
 
 		MonoSingleton<GameManager1>.inst.isPlaying.Remove(this);
 
-		// The source tile returns to panelTypes[0] when the mouse moved away or was destroyed; a
+		// The source tile returns to panelTypes[GameManager.BASIC] when the mouse moved away or was destroyed; a
 		// mouse that stayed on its own tile keeps it.
 		if (target != _boardPanel.master || _boardPanel.durability < 0)
 		{
-			_boardPanel.setType(_boardPanel.master.gm.panelTypes[0],0);
+			_boardPanel.setType(_boardPanel.master.gm.panelTypes[GameManager.BASIC],0);
 		}
 	}
 }

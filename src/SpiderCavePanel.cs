@@ -40,7 +40,7 @@ public class SpiderCavePanel : PanelDefinition {
 					// This scans the 3x3 block around the cave. The cave's own cell is not a
 					// BasicPanel, so only ordinary neighbours are converted.
 					if( bp.master.gm.board[x+j, y+i].panel.pnd is BasicPanel ){
-						bp.master.gm.board[x+j, y+i].panel.setType(bp.master.gm.panelTypes[3], 0);
+						bp.master.gm.board[x+j, y+i].panel.setType(bp.master.gm.panelTypes[GameManager.WEB], 0);
 
 						if (LevelManager.inst.GameType.Contains ("W")) {
 							// Only the first four slots are searched, and only the first "W" slot
@@ -160,7 +160,7 @@ public class SpiderCavePanel : PanelDefinition {
 										if(y + i2 < 0 || y + i2 >=  bp.master.gm.boardHeight) continue;
 
 										if( bp.master.gm.board[x+j2, y+i2].panel.pnd is BasicPanel ){
-											bp.master.gm.board[x+j2, y+i2].panel.setType(bp.master.gm.panelTypes[3], 0);
+											bp.master.gm.board[x+j2, y+i2].panel.setType(bp.master.gm.panelTypes[GameManager.WEB], 0);
 											if (LevelManager.inst.GameType.Contains ("W")) {
 												for (int slot = 0; slot < 4; slot++) {
 													if (LevelManager.inst.GameType.Substring (slot, 1) == "W") {
