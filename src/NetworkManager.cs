@@ -147,11 +147,8 @@ public class NetworkManager : MonoSingleton<NetworkManager> {
                         // failure offers retry or return to splash.
                         if (failreason == "rejoin block period")
                         {
-                            DateTime date = DateTime.Parse(process._responseJson["quitdate"].ToString());
-                            DateTime startdate = date;
-                            DateTime enddate = DateTime.Now;
-
-                            TimeSpan span = startdate - enddate;
+                            // Parsed only for its check: a missing or unreadable quitdate throws here.
+                            DateTime.Parse(process._responseJson["quitdate"].ToString());
 
                             OpenWithdrawDurationPopup(GoToSplash);
                         }
@@ -227,14 +224,6 @@ public class NetworkManager : MonoSingleton<NetworkManager> {
     }
 
     public void OnKakaoLogoutFailed(string status, string message) {
-        string error = string.Empty;
-        if (status != null) {
-            error += "Error Code : " + status;
-        }
-        if (message != null) {
-            error += "\n";
-            error += "Error Message : " + message;
-        }
         OpenWithdrawDurationPopup(GoToSplash);
     }
     #region [ NetworkFail Popup ]
