@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using System.Text;
 using Signalphire;
 using Signalphire.AndroidBuddyPermissions;
 
@@ -43,17 +42,9 @@ public class PermissionPopupManager : MonoBehaviour
 		// during CheckPermissions would be missed. OnDestroy removes it.
 		AndroidBuddy.OnAndroidPermissionCallback += PermissionCallback = delegate(List<AndroidPermissionRequestResult> requestResult) 
 		{
-			StringBuilder stringBuilder = new StringBuilder();
-			stringBuilder.Append("Results for premission request:");
-			
 			foreach (AndroidPermissionRequestResult current in requestResult)
 			{
-				stringBuilder.Append("\nPermission: " + current.Permission);
-				stringBuilder.Append(string.Format(", Result: {0} ({1})", current.Status.ToString(), current.RawStatus));
-				stringBuilder.Append(", CanNotAskAgain: " + current.NeverAskAgain);
-
-				NativeAndroidPermissionStatus status = current.Status;
-				if (status == NativeAndroidPermissionStatus.PERMISSION_DENIED)
+				if (current.Status == NativeAndroidPermissionStatus.PERMISSION_DENIED)
 				{
 					if (current.Permission == "android.permission.READ_EXTERNAL_STORAGE")
 					{
