@@ -1284,7 +1284,7 @@ public class MainSystem : MonoSingleton<MainSystem>
         isSelected = true;
 
         // 이걸 직접 넣기 귀찬아서 item name으로 num 설정...
-        cardIndex = int.Parse(_item.name.ToString());
+        cardIndex = int.Parse(_item.name);
 
         AudioSystem.inst.AudioPlayer(SoundFx.CLICK);
 

@@ -152,43 +152,43 @@ public class NoticeManager : ScriptableObject
 			}
 			else if (this._title.StartsWith("theme1score"))
 			{
-				PlayerPrefs.SetString("theme1score", this._content.ToString());
+				PlayerPrefs.SetString("theme1score", this._content);
 			}
 			else if (this._title.StartsWith("theme2score"))
 			{
-				PlayerPrefs.SetString("theme2score", this._content.ToString());
+				PlayerPrefs.SetString("theme2score", this._content);
 			}
 			else if (this._title.StartsWith("theme3score"))
 			{
-				PlayerPrefs.SetString("theme3score", this._content.ToString());
+				PlayerPrefs.SetString("theme3score", this._content);
 			}
 			else if (this._title.StartsWith("theme4score"))
 			{
-				PlayerPrefs.SetString("theme4score", this._content.ToString());
+				PlayerPrefs.SetString("theme4score", this._content);
 			}
 			else if (this._title.StartsWith("theme5score"))
 			{
-				PlayerPrefs.SetString("theme5score", this._content.ToString());
+				PlayerPrefs.SetString("theme5score", this._content);
 			}
 			else if (this._title.StartsWith("theme6score"))
 			{
-				PlayerPrefs.SetString("theme6score", this._content.ToString());
+				PlayerPrefs.SetString("theme6score", this._content);
 			}
 			else if (this._title.StartsWith("theme7score"))
 			{
-				PlayerPrefs.SetString("theme7score", this._content.ToString());
+				PlayerPrefs.SetString("theme7score", this._content);
 			}
 			else if (this._title.StartsWith("theme8score"))
 			{
-				PlayerPrefs.SetString("theme8score", this._content.ToString());
+				PlayerPrefs.SetString("theme8score", this._content);
 			}
 			else if (this._title.StartsWith("theme9score"))
 			{
-				PlayerPrefs.SetString("theme9score", this._content.ToString());
+				PlayerPrefs.SetString("theme9score", this._content);
 			}
 			else if (this._title.StartsWith("theme10score"))
 			{
-				PlayerPrefs.SetString("theme10score", this._content.ToString());
+				PlayerPrefs.SetString("theme10score", this._content);
 			}
 		}
 	}

@@ -205,7 +205,7 @@ public class ThemeSystem : MonoSingleton<ThemeSystem>
         MonoSingleton<AudioSystem>.inst.AudioPlayer(SoundFx.CLICK);
         // Theme numbers come from prefab names "THEME_n"; Substring(6) strips the "THEME_" prefix,
         // so "THEME_12" gives 12.
-        if (MonoSingleton<MainSystem>.inst.ThemeLock <= int.Parse(pf_ThemeCopyObject.name.ToString().Substring(6)))
+        if (MonoSingleton<MainSystem>.inst.ThemeLock <= int.Parse(pf_ThemeCopyObject.name.Substring(6)))
 		{
 			MonoSingleton<MainSystem>.inst.ComingSoonPopupOpen();
 		}
@@ -256,7 +256,7 @@ public class ThemeSystem : MonoSingleton<ThemeSystem>
         if (dragDistance < 3f && TouchTime < fTouchDelayTime)
         {
             pf_ThemeCopyObject = Resources.Load(_item.transform.parent.name) as GameObject;
-            SelectTheme(int.Parse(_item.transform.parent.name.ToString().Substring(6)));
+            SelectTheme(int.Parse(_item.transform.parent.name.Substring(6)));
 			TextThemeName.CheckTextFontSizeChange(MonoSingleton<MainSystem>.inst.pXmlManager.Get_XmlString(_item.transform.parent.name));
             StartCoroutine("THEME_EVENT");
         }
@@ -294,7 +294,7 @@ public class ThemeSystem : MonoSingleton<ThemeSystem>
         yield return new WaitForSeconds(1f);
         // State 1 is open, 2 is cleared, anything else is locked. An open theme shows the
         // lock-open button when ThemeLock is not above its number.
-        if (MonoSingleton<MainSystem>.inst.SelectThemeInfo(int.Parse(pf_ThemeCopyObject.name.ToString().Substring(6))) == 1)
+        if (MonoSingleton<MainSystem>.inst.SelectThemeInfo(int.Parse(pf_ThemeCopyObject.name.Substring(6))) == 1)
 		{
             // pThemeData was set by SelectTheme just before, so its 1-based ThemeIndex names the
             // same theme.
@@ -306,8 +306,8 @@ public class ThemeSystem : MonoSingleton<ThemeSystem>
             else
             {
 				Debug.Log("Theme Lock1 : " + MonoSingleton<MainSystem>.inst.ThemeLock);
-				Debug.Log("Theme Lock2 : " + int.Parse(pf_ThemeCopyObject.name.ToString().Substring(6)));
-				if (MonoSingleton<MainSystem>.inst.ThemeLock <= int.Parse(pf_ThemeCopyObject.name.ToString().Substring(6)))
+				Debug.Log("Theme Lock2 : " + int.Parse(pf_ThemeCopyObject.name.Substring(6)));
+				if (MonoSingleton<MainSystem>.inst.ThemeLock <= int.Parse(pf_ThemeCopyObject.name.Substring(6)))
 				{
 					ThemeLockOpenButton.SetActive(true);
 				}
@@ -317,7 +317,7 @@ public class ThemeSystem : MonoSingleton<ThemeSystem>
 				}
 			}
 		}
-		else if(MonoSingleton<MainSystem>.inst.SelectThemeInfo(int.Parse(pf_ThemeCopyObject.name.ToString().Substring(6))) == 2)
+		else if(MonoSingleton<MainSystem>.inst.SelectThemeInfo(int.Parse(pf_ThemeCopyObject.name.Substring(6))) == 2)
 		{
 			ThemeClearButton.SetActive(true);
 			ThemeStartButton.SetActive(false);

@@ -27,7 +27,7 @@ public class XMLManager : MonoBehaviour
     /// </summary>
     public string Get_XmlString(string strValue)
     {
-        XmlNodeList nodeList = xmldoc.GetElementsByTagName(strValue.ToString());
+        XmlNodeList nodeList = xmldoc.GetElementsByTagName(strValue);
         if (nodeList[0] == null)
         {
             return string.Empty;
