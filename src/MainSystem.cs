@@ -492,7 +492,7 @@ public class MainSystem : MonoSingleton<MainSystem>
                     }
                     else
                     {
-                        string[] Strs = value.Substring(0).Split(',');
+                        string[] Strs = value.Split(',');
 
                         _ThemeScore[i] = System.Convert.ToInt32(Strs[1]);
                     }

@@ -90,7 +90,7 @@ public class ThemeSystem : MonoSingleton<ThemeSystem>
 		{
 			ThemeData jsonData = new ThemeData();
 			jsonData.ThemeIndex = _selectedThemeNum + 1;
-			string[] fields = data.Substring(0).Split(',');				
+			string[] fields = data.Split(',');				
 			jsonData.ObjectCount = System.Convert.ToInt32(fields[0]);				
 			jsonData.Objects = new int[jsonData.ObjectCount];
 			for (int i = 0; i < jsonData.ObjectCount; i++)
@@ -472,7 +472,7 @@ public class ThemeSystem : MonoSingleton<ThemeSystem>
 			{
 				themeData = new ThemeData();
 				themeData.ThemeIndex = _iThemeNum + 1;
-				string[] fields = settingThemedata.Substring(0).Split(',');
+				string[] fields = settingThemedata.Split(',');
 				themeData.ObjectCount = System.Convert.ToInt32(fields[0]);
 			}
             
