@@ -418,7 +418,7 @@ public class MainSystem : MonoSingleton<MainSystem>
         {
             if (data == string.Empty || data == null)
             {
-                for (int i = 0; i < 10; i++)
+                for (int i = 0; i < nThemeIndexCount; i++)
                 {
                     _ThemeIndex[i] = 0;
                 }
@@ -427,10 +427,10 @@ public class MainSystem : MonoSingleton<MainSystem>
             {
                 string[] strs = data.Split(',');
 
-                if (strs.Length != 10)
+                if (strs.Length != nThemeIndexCount)
                     throw new System.InvalidOperationException(string.Format("Item count info is wrong : {0}", data));
 
-                for (int i = 0; i < 10; ++i)
+                for (int i = 0; i < nThemeIndexCount; ++i)
                     _ThemeIndex[i] = System.Convert.ToInt32(strs[i]);
             }
         }
@@ -474,7 +474,7 @@ public class MainSystem : MonoSingleton<MainSystem>
         {
             if (data == string.Empty || data == null)
             {
-                for (int i = 0; i < 10; i++)
+                for (int i = 0; i < nThemeScoreCount; i++)
                 {
                     string key = "theme" + (i + 1).ToString() + "score";
 
@@ -502,10 +502,10 @@ public class MainSystem : MonoSingleton<MainSystem>
             {
                 string[] strs = data.Split(',');
 
-                if (strs.Length != 10)
+                if (strs.Length != nThemeScoreCount)
                     throw new System.InvalidOperationException(string.Format("Item count info is wrong : {0}", data));
 
-                for (int i = 0; i < 10; ++i)
+                for (int i = 0; i < nThemeScoreCount; ++i)
                     _ThemeScore[i] = System.Convert.ToInt32(strs[i]);
             }
         }
@@ -549,7 +549,7 @@ public class MainSystem : MonoSingleton<MainSystem>
         {
             if (data == string.Empty || data == null)
             {
-                for (int i = 0; i < 10; i++)
+                for (int i = 0; i < nThemeStateCount; i++)
                 {
                     if (i == 0)
                         _ThemeState[i] = 1;
@@ -561,10 +561,10 @@ public class MainSystem : MonoSingleton<MainSystem>
             {
                 string[] strs = data.Split(',');
 
-                if (strs.Length != 10)
+                if (strs.Length != nThemeStateCount)
                     throw new System.InvalidOperationException(string.Format("Item count info is wrong : {0}", data));
 
-                for (int i = 0; i < 10; ++i)
+                for (int i = 0; i < nThemeStateCount; ++i)
                     _ThemeState[i] = System.Convert.ToInt32(strs[i]);
             }
         }
@@ -2079,7 +2079,7 @@ public class MainSystem : MonoSingleton<MainSystem>
         QuestCompleteNum = 0;
         int iMaxQuestNum = PlayerPrefs.GetInt("QuestCompleteNum", 0);
 
-        for (int i = 0; i < 10; ++i)
+        for (int i = 0; i < nThemeQuestCount; ++i)
         {
             if (MonoSingleton<MainSystem>.inst.SelectThemeInfo(i+1) == 1)
             {
