@@ -119,13 +119,9 @@ public class THEME_ROTATION : MonoBehaviour {
 			return;
 		if (isRotate)
 		{
-			Vector2 downPos = vDownPos;
 			Vector2 _mousePos = Input.mousePosition.sY(0f);
-			Vector2 downScalePos = vDownScale;
-			Vector2 scaleMousePos = Input.mousePosition.sX(0f);
 
-			float fTouchMove = Vector2.Distance(downPos, _mousePos) * 2f;
-			float scaleMove = Vector2.Distance(downScalePos, scaleMousePos);
+			float fTouchMove = Vector2.Distance(vDownPos, _mousePos) * 2f;
 			// Repeating the same non-zero distance means the finger stopped; the anchor moves to
 			// the current point and rotation pauses until the finger moves again.
 			if (m_fCameraRotate == fTouchMove && fTouchMove != 0f)
@@ -148,9 +144,7 @@ public class THEME_ROTATION : MonoBehaviour {
 		else
 		{
 			Vector2 _mousePos = Input.mousePosition.sY(0f);
-			Vector2 scaleMousePos = Input.mousePosition.sX(0f);
 			float fTouchMove = Vector2.Distance(vDownPos, _mousePos);
-			float scaleMove = Vector2.Distance(vDownScale, scaleMousePos);
 			if (m_fCameraRotate != fTouchMove)
 			{
 				isRotate = true;
