@@ -146,7 +146,7 @@ public class TitleSystem : MonoBehaviour
             iFadeOut--;
             // Alpha here depends only on the step count: 20 steps run from 19/20 down to 0,
             // whatever MaxTime is.
-            _sprite.color = Color.white.sA(iFadeOut / ((float)FadeTime * 1f));
+            _sprite.color = Color.white.sA(iFadeOut / (FadeTime * 1f));
 
             yield return new WaitForSeconds(MaxTime / FadeTime);
         }

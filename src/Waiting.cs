@@ -44,7 +44,7 @@ public class Waiting : MonoSingleton<Waiting>
 			cDotList_.Add( eachObject.gameObject );
 		}
 
-		cMainObject_.gameObject.SetActive( false );
+		cMainObject_.SetActive( false );
 
 		return;
 	}
