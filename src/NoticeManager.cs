@@ -80,10 +80,8 @@ public class NoticeManager : ScriptableObject
 				this._eventImage = Convert.ToInt32(json["event"].ToString());
 			}
 			// Title and message arrive Base64Url-encoded UTF-8, so both keys must be present.
-			byte[] titleBytes = ZioUtils.Utils.Base64UrlDecode(json["title"].ToString());
-			this._title = Encoding.UTF8.GetString(titleBytes);
-			byte[] messageBytes = ZioUtils.Utils.Base64UrlDecode(json["message"].ToString());
-			this._content = Encoding.UTF8.GetString(messageBytes);
+			this._title = Encoding.UTF8.GetString(ZioUtils.Utils.Base64UrlDecode(json["title"].ToString()));
+			this._content = Encoding.UTF8.GetString(ZioUtils.Utils.Base64UrlDecode(json["message"].ToString()));
 			// A title starting with one of these prefixes carries a server setting rather than
 			// display text; the first matching prefix wins, so order matters only where one prefix
 			// starts another.
@@ -99,8 +97,7 @@ public class NoticeManager : ScriptableObject
 				MonoSingleton<MainSystem>.inst.ThemeLock = 0;
 				for (int i = 0; i < themeFlags.Length; i++)
 				{
-					int flag = Convert.ToInt32(themeFlags[i]);
-					MonoSingleton<MainSystem>.inst.bThemeOpen[i] = Convert.ToBoolean(flag);
+					MonoSingleton<MainSystem>.inst.bThemeOpen[i] = Convert.ToBoolean(Convert.ToInt32(themeFlags[i]));
 					if (MonoSingleton<MainSystem>.inst.bThemeOpen[i])
 					{
 						MonoSingleton<MainSystem>.inst.ThemeLock++;
@@ -126,14 +123,12 @@ public class NoticeManager : ScriptableObject
 			{
 				// Takes exactly two characters, so a single-digit value must be zero-padded, as in
 				// "bomb_bonus:05".
-				int bombBonus = Convert.ToInt32(this._title.Substring(11, 2));
-				PlayerPrefs.SetInt("bomb_bonus", bombBonus);
+				PlayerPrefs.SetInt("bomb_bonus", Convert.ToInt32(this._title.Substring(11, 2)));
 			}
 			else if (this._title.StartsWith("max_level:"))
 			{
 				// Takes exactly three characters after the prefix, for example "max_level:120".
-				int maxLevel = Convert.ToInt32(this._title.Substring(10, 3));
-				PlayerPrefs.SetInt("max_level", maxLevel);
+				PlayerPrefs.SetInt("max_level", Convert.ToInt32(this._title.Substring(10, 3)));
 			}
 			else if (this._title.StartsWith("ads_percent:"))
 			{
@@ -145,9 +140,7 @@ public class NoticeManager : ScriptableObject
 				{
 					// Values are stored under ads_value1, ads_value2 and so on, in the order they
 					// are listed.
-					int percent = Convert.ToInt32(adsPercents[j]);
-					string key = "ads_value" + (j + 1).ToString();
-					PlayerPrefs.SetInt(key, percent);
+					PlayerPrefs.SetInt("ads_value" + (j + 1).ToString(), Convert.ToInt32(adsPercents[j]));
 				}
 			}
 			else if (this._title.StartsWith("theme1score"))
