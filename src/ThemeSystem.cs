@@ -133,9 +133,7 @@ public class ThemeSystem : MonoSingleton<ThemeSystem>
 				{
 					THEME_SCROLL.contentContainer.transform.localPosition = THEME_SCROLL.contentContainer.transform.localPosition.sY(0f);
 				}
-				string _settingThemeName = string.Format("THEME_{0}", i);
-				string themeName = MonoSingleton<MainSystem>.inst.pXmlManager.Get_XmlString(_settingThemeName);
-				TextThemeName.CheckTextFontSizeChange(themeName);
+				TextThemeName.CheckTextFontSizeChange(MonoSingleton<MainSystem>.inst.pXmlManager.Get_XmlString(string.Format("THEME_{0}", i)));
 				StartCoroutine("THEME_EVENT");
 				break;
 			}
