@@ -1945,8 +1945,7 @@ public class MainSystem : MonoSingleton<MainSystem>
     #region Spine Related
     public void SpineFadeOut(GameObject _spineObject)
     {
-        SkeletonAnimation sAni = _spineObject.GetComponent<SkeletonAnimation>();
-        StartCoroutine(SpineFadeOutAction(sAni));
+        StartCoroutine(SpineFadeOutAction(_spineObject.GetComponent<SkeletonAnimation>()));
     }
 
     private IEnumerator SpineFadeOutAction(SkeletonAnimation _spineAnim)
@@ -1961,8 +1960,7 @@ public class MainSystem : MonoSingleton<MainSystem>
 
     public void SpineFadeIn(GameObject _spineObject)
     {
-        SkeletonAnimation sAni = _spineObject.GetComponent<SkeletonAnimation>();
-        StartCoroutine(SpineFadeInAction(sAni));
+        StartCoroutine(SpineFadeInAction(_spineObject.GetComponent<SkeletonAnimation>()));
 
     }
 

@@ -91,8 +91,7 @@ public class TitleSystem : MonoBehaviour
 
     public void SpineFadeOut(GameObject _spineObject)
     {
-        Spine.Unity.SkeletonAnimation m_spineAnim = _spineObject.GetComponent<Spine.Unity.SkeletonAnimation>();
-        StartCoroutine(SpineFadeOutAction(m_spineAnim));
+        StartCoroutine(SpineFadeOutAction(_spineObject.GetComponent<Spine.Unity.SkeletonAnimation>()));
     }
 
     IEnumerator SpineFadeOutAction(Spine.Unity.SkeletonAnimation _spineAnim)
