@@ -16,15 +16,15 @@ public class MissionFrameManager : MonoBehaviour {
 	void Start() {
 		MissionButton = new tk2dUIItem[16];
 		for(int i = 0; i < 16; i++){
-			GameObject _pf_Mission = Instantiate(pf_MissionTemplate, BOTTOM_OBJECT.transform);
-			_pf_Mission.name = i.ToString();
+			GameObject missionObject = Instantiate(pf_MissionTemplate, BOTTOM_OBJECT.transform);
+			missionObject.name = i.ToString();
 			// Four columns and four rows, 4.6 units apart: i = 5 lands at column 1, row 1, so
 			// (-2.3, 1.1).
-			_pf_Mission.transform.localPosition = new Vector3(-6.9f + (i % 4) * 4.6f, 5.7f +(i / 4) * -4.6f, 0.0f);
-			_pf_Mission.SetActive(true);
+			missionObject.transform.localPosition = new Vector3(-6.9f + (i % 4) * 4.6f, 5.7f +(i / 4) * -4.6f, 0.0f);
+			missionObject.SetActive(true);
 			// The clone's name holds its zero-based index; MissionClick parses it back, so
 			// renaming the clones breaks selection.
-			MissionButton[i] = _pf_Mission.GetComponent<tk2dUIItem>();
+			MissionButton[i] = missionObject.GetComponent<tk2dUIItem>();
 			MissionButton[i].OnClickUIItem += MissionClick;
 		}
 	}	
