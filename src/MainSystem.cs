@@ -482,13 +482,13 @@ public class MainSystem : MonoSingleton<MainSystem>
 
                     if(value == string.Empty)
                     {
-                        ThemeData pThemeData;
+                        ThemeData themeData;
                         string path = "theme_json/theme";
                         path += (i + 1).ToString();
                         TextAsset text = (TextAsset)Resources.Load(path);
-                        pThemeData = JsonUtility.FromJson<ThemeData>(text.ToString());
+                        themeData = JsonUtility.FromJson<ThemeData>(text.ToString());
 
-                        _ThemeScore[i] = pThemeData.Objects[0];
+                        _ThemeScore[i] = themeData.Objects[0];
                     }
                     else
                     {
