@@ -12,22 +12,22 @@ public class TextImageChanger : MonoBehaviour
 		if (Image != null)
 		{
 			int iSpriteIndex_ = 0;
-			string name = Image.CurrentSprite.name;
-			name += "_zh_cn";
-			iSpriteIndex_ = Image.Collection.GetSpriteIdByName(name, -1);
+			string spriteName = Image.CurrentSprite.name;
+			spriteName += "_zh_cn";
+			iSpriteIndex_ = Image.Collection.GetSpriteIdByName(spriteName, -1);
 			if (iSpriteIndex_ == -1)
 			{
-				name = Image.CurrentSprite.name + "_zh";
+				spriteName = Image.CurrentSprite.name + "_zh";
 			}
-			iSpriteIndex_ = Image.Collection.GetSpriteIdByName(name, -1);
+			iSpriteIndex_ = Image.Collection.GetSpriteIdByName(spriteName, -1);
 			// If neither variant exists, the original sprite is left as is and only a log line is
 			// written.
 			if (iSpriteIndex_ == -1)
 			{
-				GalsafenDebug.Log(string.Format("[{0}] can't find sprite [{1}]", Image.gameObject.name, name));
+				GalsafenDebug.Log(string.Format("[{0}] can't find sprite [{1}]", Image.gameObject.name, spriteName));
 				return;
 			}
-			Image.spriteId = Image.GetSpriteIdByName(name);
+			Image.spriteId = Image.GetSpriteIdByName(spriteName);
 		}
 	}
 }
