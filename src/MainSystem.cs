@@ -1253,10 +1253,9 @@ public class MainSystem : MonoSingleton<MainSystem>
             DailyCard[i].localPosition = DailyCard[i].localPosition.sXZ(DailyCardNewPosX[i], -1f);
         }
 
-        DateTime pastTime = new DateTime();
         if (strDailyDate.Length > 0)
         {
-            pastTime = DateTime.FromBinary(Convert.ToInt64(strDailyDate));
+            DateTime pastTime = DateTime.FromBinary(Convert.ToInt64(strDailyDate));
             if (pastTime.Date <= DateTime.UtcNow.Date)
             {
                 isSelected = false;

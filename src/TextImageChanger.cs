@@ -11,10 +11,9 @@ public class TextImageChanger : MonoBehaviour
 		tk2dSprite Image = GetComponent<tk2dSprite>();
 		if (Image != null)
 		{
-			int iSpriteIndex_ = 0;
 			string spriteName = Image.CurrentSprite.name;
 			spriteName += "_zh_cn";
-			iSpriteIndex_ = Image.Collection.GetSpriteIdByName(spriteName, -1);
+			int iSpriteIndex_ = Image.Collection.GetSpriteIdByName(spriteName, -1);
 			if (iSpriteIndex_ == -1)
 			{
 				spriteName = Image.CurrentSprite.name + "_zh";

@@ -154,12 +154,11 @@ public class ThemeSystem : MonoSingleton<ThemeSystem>
 			yield return new WaitForEndOfFrame();
 		}
 		string _dailyDate = MonoSingleton<MainSystem>.inst.strDailyDate;
-		System.DateTime dailyTime = new System.DateTime();
 		if (_dailyDate.Length > 0)
 		{
 			// strDailyDate holds DateTime.ToBinary as text; a stored day on or before today's UTC
 			// date, or no stored value, opens the bonus.
-			dailyTime = System.DateTime.FromBinary(System.Int64.Parse(_dailyDate));
+			System.DateTime dailyTime = System.DateTime.FromBinary(System.Int64.Parse(_dailyDate));
 			if (dailyTime.Date <= System.DateTime.UtcNow.Date)
 			{
 				MonoSingleton<MainSystem>.inst.DailyBonusOn();

@@ -14,11 +14,11 @@ public partial class splash : MonoBehaviour {
 
 	void OpenMapErrorPopup() {
 		if ( MapErrorPopup != null ) {
-			string msg = "Failed to\nget map data\nfrom server.";
-			string button = "Confirm";
+			string msg;
+			string button;
 
 			// Korean and Japanese get their own text; every other system language falls back to
-			// the English strings set above.
+			// the English strings of the default case.
 			switch ( Application.systemLanguage ) {
 			case SystemLanguage.Korean:
 				msg = "맵 데이터를 받아오는데\n실패하였습니다.";
