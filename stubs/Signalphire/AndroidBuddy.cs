@@ -57,7 +57,7 @@ namespace Signalphire
 			var results = permissions.Select(p =>
 			{
 				var status = Read(p) == "granted" ? NativeAndroidPermissionStatus.PERMISSION_GRANTED : NativeAndroidPermissionStatus.PERMISSION_DENIED;
-				return new AndroidPermissionRequestResult { Permission = p, Status = status, RawStatus = (int)status, NeverAskAgain = Read(p) == "never" };
+				return new AndroidPermissionRequestResult { Permission = p, Status = status, NeverAskAgain = Read(p) == "never" };
 			}).ToList();
 			if (OnAndroidPermissionCallback != null) OnAndroidPermissionCallback(results);
 		}
@@ -91,7 +91,6 @@ namespace Signalphire.AndroidBuddyPermissions
 	{
 		public string Permission;
 		public NativeAndroidPermissionStatus Status;
-		public int RawStatus;
 		public bool NeverAskAgain;
 	}
 }
