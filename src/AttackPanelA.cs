@@ -54,10 +54,6 @@ public class AttackPanelA : PanelDefinition {
 
 	public override bool splashDamage(BoardPanel bp)
     {
-		int bpArrayRefX = bp.master.arrayRef[0];
-		int bpArrayRefY = bp.master.arrayRef[1];
-		int[] bpPos = { bpArrayRefX, bpArrayRefY };
-
 		{
 			{
 				for(int i=0; i<ShooterNum; i++)

@@ -56,10 +56,6 @@ public class AttackPanelD : PanelDefinition {
 
     public override void TurnGaugePanel(BoardPanel bp)
     {
-        int x = bp.master.arrayRef[0];
-        int y = bp.master.arrayRef[1];
-        int[] _bpPos = new int[] { x, y };
-
         // Gauges are matched to this panel by exact world position, so a gauge only responds when
         // it sits exactly on the panel.
         for (int i = 0; i < ShooterNum; i++)
@@ -78,10 +74,6 @@ public class AttackPanelD : PanelDefinition {
     /// starts the attack (0, 0.2, 0.4, 0.6, 0.8).
     /// </summary>
     public override bool splashDamage(BoardPanel bp) {
-        int x = bp.master.arrayRef[0];
-        int y = bp.master.arrayRef[1];
-        int[] _bpPos = new int[] { x, y };
-
         for (int i = 0; i < ShooterNum; i++)
         {
             if (bp.master.position.x == _attackGauge[i].transform.position.x)
