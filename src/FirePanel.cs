@@ -72,11 +72,6 @@ public class FirePanel: PanelDefinition
 
   public override bool splashDamage(BoardPanel bp)
   {
-    int bpPosx = bp.master.arrayRef[0];
-    int bpPosY = bp.master.arrayRef[1];
-
-    int[] _bpPos = new int[2] { bpPosx, bpPosY };
-
     for(int i = 0; i < ShooterNum; i ++)
     {
       // Position is compared with exact float equality; a gauge that is offset from its cell even
@@ -141,8 +136,6 @@ public class FirePanel: PanelDefinition
 
     int bpPosx = bp.master.arrayRef[0];
     int bpPosY = bp.master.arrayRef[1];
-
-    int[] _bpPos = new int[2] { bpPosx, bpPosY };
 
     float delayPerPiece = 0.15f;
 

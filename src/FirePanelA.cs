@@ -61,9 +61,6 @@ public class FirePanelA: PanelDefinition
 
   public override bool splashDamage(BoardPanel bp)
   {
-    int bpPosx = bp.master.arrayRef[0];
-    int bpPosY = bp.master.arrayRef[1];
-
     for(int i = 0; i < ShooterNum; i ++)
     {
       if(bp.master.position.x == _attackGauge[i].transform.position.x)
