@@ -66,7 +66,6 @@ public class GearPanel : PanelDefinition
     {
         int x = bp.master.arrayRef[0];
         int y = bp.master.arrayRef[1];
-        int[] bpPos = { x, y };
 
         for (int Num = 0; Num < ShooterNum; Num++)
         {
@@ -106,7 +105,6 @@ public class GearPanel : PanelDefinition
     {
         int x = bp.master.arrayRef[0];
         int y = bp.master.arrayRef[1];
-        int[] bpPos = { x, y };
 
         for (int Num = 0; Num < ShooterNum; Num++)
         {
@@ -203,10 +201,6 @@ public class GearPanel : PanelDefinition
             yield break;
         }
         yield return new WaitForSeconds(0.1f);
-
-        int x = bp.master.arrayRef[0];
-        int y = bp.master.arrayRef[1];
-        int[] _bpPos = { x, y };
 
         for (int _iNum = 0; _iNum < ShooterNum; _iNum++)
         {
