@@ -43,7 +43,6 @@ public partial class LevelManager : ScriptableObject
 		this.iTotalHeatherSmallInBoard = 0;
 		this.iTotalHeatherLargeInBoard = 0;
 
-		int GravityType = levelInfo.GravityType;
 		String sTileInfo = levelInfo.TileInfo;
 		String sWarpInfo = levelInfo.WarpInfo;
 		String sGravityInfo = levelInfo.GravityInfo;
