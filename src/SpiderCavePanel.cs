@@ -74,7 +74,7 @@ public class SpiderCavePanel : PanelDefinition {
 			}
 
 			// The cave takes the same panel type as the neighbours it converted.
-			bp.setType (bp.master.gm.panelTypes [3], 0);
+			bp.setType (bp.master.gm.panelTypes [GameManager.WEB], 0);
 
 			MonoSingleton<GameManager1> .inst.gm.SpecialGimmickCount--;
 		
@@ -181,7 +181,7 @@ public class SpiderCavePanel : PanelDefinition {
 				}else{
 					// If no web object is available, the neighbour is converted at once.
 					if (bp.master.gm.board [x + j, y + i].panel.pnd is BasicPanel) {
-						bp.master.gm.board [x + j, y + i].panel.setType (bp.master.gm.panelTypes [3], 0);
+						bp.master.gm.board [x + j, y + i].panel.setType (bp.master.gm.panelTypes [GameManager.WEB], 0);
 						if (LevelManager.inst.GameType.Contains ("W")) {
 							for (int slot = 0; slot < 4; slot++) {
 								if (LevelManager.inst.GameType.Substring (slot, 1) == "W") {
@@ -198,7 +198,7 @@ public class SpiderCavePanel : PanelDefinition {
 		}
 
 		// The cave changes type straight away, before any tween completes.
-		bp.setType (bp.master.gm.panelTypes [3], 0);
+		bp.setType (bp.master.gm.panelTypes [GameManager.WEB], 0);
 		bp.master.gm.isCheckingPossibleMoves = false; 
 
 		if (LevelManager.inst.GameType.Contains ("W")) {
