@@ -298,9 +298,8 @@ public partial class LevelManager : ScriptableObject
 				activeTargetCount++;
 
 				// A colour target adds "S" when that colour's special state is on and "O"
-				// otherwise. The special-state index is 1 to 6 in the same order as the colour
-				// cases.
-				GameTypeTemp += (levelInfo.GetSpecialState(1) ? "S" : "O");
+				// otherwise; the special state is looked up by the colour's C_TYPE.
+				GameTypeTemp += (levelInfo.GetSpecialState((int)C_TYPE.Y) ? "S" : "O");
 				break;
 
 			case LevelManager.TargetType.Blue:
@@ -308,7 +307,7 @@ public partial class LevelManager : ScriptableObject
 				MissionMatchCount[i] = targetInfo.Count;
 				activeTargetCount++;
 
-				GameTypeTemp += (levelInfo.GetSpecialState(2) ? "S" : "O");
+				GameTypeTemp += (levelInfo.GetSpecialState((int)C_TYPE.B) ? "S" : "O");
 				break;
 
 			case LevelManager.TargetType.Orange:
@@ -316,7 +315,7 @@ public partial class LevelManager : ScriptableObject
 				MissionMatchCount[i] = targetInfo.Count;
 				activeTargetCount++;
 
-				GameTypeTemp += (levelInfo.GetSpecialState(3) ? "S" : "O");
+				GameTypeTemp += (levelInfo.GetSpecialState((int)C_TYPE.O) ? "S" : "O");
 				break;
 
 			case LevelManager.TargetType.Green:
@@ -324,7 +323,7 @@ public partial class LevelManager : ScriptableObject
 				MissionMatchCount[i] = targetInfo.Count;
 				activeTargetCount++;
 
-				GameTypeTemp += (levelInfo.GetSpecialState(4) ? "S" : "O");
+				GameTypeTemp += (levelInfo.GetSpecialState((int)C_TYPE.G) ? "S" : "O");
 				break;
 
 			case LevelManager.TargetType.Pink:
@@ -332,7 +331,7 @@ public partial class LevelManager : ScriptableObject
 				MissionMatchCount[i] = targetInfo.Count;
 				activeTargetCount++;
 
-				GameTypeTemp += (levelInfo.GetSpecialState(5) ? "S" : "O");
+				GameTypeTemp += (levelInfo.GetSpecialState((int)C_TYPE.P) ? "S" : "O");
 				break;
 
 			case LevelManager.TargetType.Purple:
@@ -340,7 +339,7 @@ public partial class LevelManager : ScriptableObject
 				MissionMatchCount[i] = targetInfo.Count;
 				activeTargetCount++;
 
-				GameTypeTemp += (levelInfo.GetSpecialState(6) ? "S" : "O");
+				GameTypeTemp += (levelInfo.GetSpecialState((int)C_TYPE.R) ? "S" : "O");
 				break;
 
 			case LevelManager.TargetType.Box:
