@@ -9,17 +9,17 @@ public class SpiderCaveEye : MonoBehaviour
 	// Use this for initialization
 	void Start()
 	{
-		SpiderGaugeColor = transform.parent.transform.Find("GaugeColor");
+		SpiderGaugeColor = transform.parent.Find("GaugeColor");
 
 		// Board width sets the gauge height: -1.2 for widths up to 8, otherwise -1.07.
 		if (MonoSingleton<GameManager1>.inst.gm.boardWidth <= 8)
 		{
-			SpiderGaugeColor.transform.localPosition = SpiderGaugeColor.transform.localPosition.sY(-1.2f);
+			SpiderGaugeColor.localPosition = SpiderGaugeColor.localPosition.sY(-1.2f);
 		}
 
 		else
 		{
-			SpiderGaugeColor.transform.localPosition = SpiderGaugeColor.transform.localPosition.sY(-1.07f);
+			SpiderGaugeColor.localPosition = SpiderGaugeColor.localPosition.sY(-1.07f);
 		}
 
 
