@@ -13,14 +13,14 @@ public class AttackPanelB : PanelDefinition
 
 	private void Start()
     {
-		int[,] arr = LevelManager.inst.GetLevelObjectList();
-		if(arr != null)
+		int[,] levelObjectList = LevelManager.inst.GetLevelObjectList();
+		if(levelObjectList != null)
         {
 			// Level list is read as rows of three values with the panel type first; each type-7
 			// row is one gauge.
-			for(int i =0; i < arr.Length / (int)ELEMENT.MAX; i++)
+			for(int i =0; i < levelObjectList.Length / (int)ELEMENT.MAX; i++)
             {
-				int panelType = arr[i, (int)ELEMENT.TYPE];
+				int panelType = levelObjectList[i, (int)ELEMENT.TYPE];
 				if(panelType == 7)
                 {
 					ShooterNum++;
