@@ -67,21 +67,21 @@ public class GearPanel : PanelDefinition
         int x = bp.master.arrayRef[0];
         int y = bp.master.arrayRef[1];
 
-        for (int Num = 0; Num < ShooterNum; Num++)
+        for (int i = 0; i < ShooterNum; i++)
         {
             // Gauge and cell are paired only by exact equality of world x and y.
-            if(bp.master.position.x == _attackGauge[Num].transform.position.x)
+            if(bp.master.position.x == _attackGauge[i].transform.position.x)
             {
-                if(bp.master.position.y == _attackGauge[Num].transform.position.y)
+                if(bp.master.position.y == _attackGauge[i].transform.position.y)
                 {
-                    if(_attackGauge[Num].Value == 1f)
+                    if(_attackGauge[i].Value == 1f)
                     {
                         bp.master.gm.GearActionStart();
 
                         GearPlay = true;
-                        _attackGauge[Num].GetComponent<GearPanelManager>().x = x;
-                        _attackGauge[Num].GetComponent<GearPanelManager>().y = y;
-                        _attackGauge[Num].GetComponent<GearPanelManager>().isSpin = true;
+                        _attackGauge[i].GetComponent<GearPanelManager>().x = x;
+                        _attackGauge[i].GetComponent<GearPanelManager>().y = y;
+                        _attackGauge[i].GetComponent<GearPanelManager>().isSpin = true;
                         // Each cell is held at most once, however many hits land before the spin
                         // runs.
                         if(!BPList.Contains(bp))
@@ -106,23 +106,23 @@ public class GearPanel : PanelDefinition
         int x = bp.master.arrayRef[0];
         int y = bp.master.arrayRef[1];
 
-        for (int Num = 0; Num < ShooterNum; Num++)
+        for (int i = 0; i < ShooterNum; i++)
         {
-            if (bp.master.position.x == _attackGauge[Num].transform.position.x)
+            if (bp.master.position.x == _attackGauge[i].transform.position.x)
             {
-                if (bp.master.position.y == _attackGauge[Num].transform.position.y)
+                if (bp.master.position.y == _attackGauge[i].transform.position.y)
                 {
                     // Three hits give 0.35, 0.70 and 1.05. The spin starts only when Value then
                     // reads exactly 1f.
-                    _attackGauge[Num].Value += 0.35f;
+                    _attackGauge[i].Value += 0.35f;
 
-                    if (_attackGauge[Num].Value == 1f)
+                    if (_attackGauge[i].Value == 1f)
                     {
                         GearPlay = true;
                         bp.master.gm.GearActionStart();
-                        _attackGauge[Num].GetComponent<GearPanelManager>().x = x;
-                        _attackGauge[Num].GetComponent<GearPanelManager>().y = y;
-                        _attackGauge[Num].GetComponent<GearPanelManager>().isSpin = true;
+                        _attackGauge[i].GetComponent<GearPanelManager>().x = x;
+                        _attackGauge[i].GetComponent<GearPanelManager>().y = y;
+                        _attackGauge[i].GetComponent<GearPanelManager>().isSpin = true;
                         if (!BPList.Contains(bp))
                         {
                             BPList.Add(bp);
@@ -202,18 +202,18 @@ public class GearPanel : PanelDefinition
         }
         yield return new WaitForSeconds(0.1f);
 
-        for (int _iNum = 0; _iNum < ShooterNum; _iNum++)
+        for (int i = 0; i < ShooterNum; i++)
         {
-            if (bp.master.position.x == _attackGauge[_iNum].transform.position.x)
+            if (bp.master.position.x == _attackGauge[i].transform.position.x)
             {
-                 if (bp.master.position.y == _attackGauge[_iNum].transform.position.y )
+                 if (bp.master.position.y == _attackGauge[i].transform.position.y )
                 {
-                    if (_attackGauge[_iNum].Value == 1f)
+                    if (_attackGauge[i].Value == 1f)
                     {
                         yield return new WaitForSeconds(0.1f);
 
-                        _attackGauge[_iNum].GetComponent<GearPanelManager>().TurnChange();
-                        _attackGauge[_iNum].Value = 0;
+                        _attackGauge[i].GetComponent<GearPanelManager>().TurnChange();
+                        _attackGauge[i].Value = 0;
 
                         yield return new WaitForSeconds(1f);
                         break;
