@@ -52,61 +52,61 @@ public class FengPanel : PanelDefinition
         bp.master.gm.audioScript.playSound((PlayFx.PUMKINDESTROY));
         bp.master.gm.animScript.doAnim(animType.PUMKINLARGE2, bp.master.arrayRef[0], bp.master.arrayRef[1]);
 
-        int i = bp.master.arrayRef[0];
-        int j = bp.master.arrayRef[1];
+        int posX = bp.master.arrayRef[0];
+        int posY = bp.master.arrayRef[1];
 
         // The blast spreads at 0.2 s per column. For example, the cell 3 columns away is hit 0.6 s
         // after the start.
         float delayPerPiece = 0.2f;
-        for (int x = 0; x < bp.master.gm.boardWidth; x++)
+        for (int offset = 0; offset < bp.master.gm.boardWidth; offset++)
         {
             // y takes -1 and 0, so the blast covers the tile's own row and the row below.
             for(int y = -1; y < 1; y++)
             {
-                // Column x = 0 is visited by both the left and the right pass, so the tile's own
+                // Offset 0 is visited by both the left and the right pass, so the tile's own
                 // column is struck twice.
-                if (i - x >= 0)
+                if (posX - offset >= 0)
                 {
-                    if (gm.board[i - x, j + y].panel.pnd is BasicPanel)
+                    if (gm.board[posX - offset, posY + y].panel.pnd is BasicPanel)
                     {
-                        StartCoroutine(gm.destroyInTime(i - x, j + y, delayPerPiece * x, 10));
-                        StartCoroutine(_destroySound(delayPerPiece * x));
+                        StartCoroutine(gm.destroyInTime(posX - offset, posY + y, delayPerPiece * offset, 10));
+                        StartCoroutine(_destroySound(delayPerPiece * offset));
                     }
-                    else if ((gm.board[i - x, j + y].panel.pnd is LockedPanel) || (gm.board[i - x, j + y].panel.pnd is WaterPanel) || (gm.board[i - x, j + y].panel.pnd is StonePanel))
+                    else if ((gm.board[posX - offset, posY + y].panel.pnd is LockedPanel) || (gm.board[posX - offset, posY + y].panel.pnd is WaterPanel) || (gm.board[posX - offset, posY + y].panel.pnd is StonePanel))
                     {
-                        StartCoroutine(_PanelHit(i - x, j + y, delayPerPiece * x));
+                        StartCoroutine(_PanelHit(posX - offset, posY + y, delayPerPiece * offset));
                     }
-                    else if (gm.board[i - x, j + y].panel.pnd is BlockPanel)
+                    else if (gm.board[posX - offset, posY + y].panel.pnd is BlockPanel)
                     {
-                        StartCoroutine(_PanelChange(i - x, j + y, delayPerPiece * x));
+                        StartCoroutine(_PanelChange(posX - offset, posY + y, delayPerPiece * offset));
                     }
-                    else if (gm.board[i - x, j + y].panel.pnd is EmptyPanel)
+                    else if (gm.board[posX - offset, posY + y].panel.pnd is EmptyPanel)
                     {
                         //뻥  이미 Piece 로 변경된 판때기에 SplashDamge 를 하면 안됨
                     }
                     else
                     {
-                        StartCoroutine(_SplashDamage(i - x, j + y, delayPerPiece * x));
+                        StartCoroutine(_SplashDamage(posX - offset, posY + y, delayPerPiece * offset));
                     }
                 }
                 
                 // Traverse the right-row
-                if (i + x < bp.master.gm.boardWidth)
+                if (posX + offset < bp.master.gm.boardWidth)
                 {
-                    if (gm.board[i + x, j + y].panel.pnd is BasicPanel)
+                    if (gm.board[posX + offset, posY + y].panel.pnd is BasicPanel)
                     {
-                        StartCoroutine(gm.destroyInTime(i + x, j + y, delayPerPiece * x, 10));
-                        StartCoroutine(_destroySound(delayPerPiece * x));
+                        StartCoroutine(gm.destroyInTime(posX + offset, posY + y, delayPerPiece * offset, 10));
+                        StartCoroutine(_destroySound(delayPerPiece * offset));
                     }
-                    else if (gm.board[i + x, j + y].panel.pnd is LockedPanel || (gm.board[i + x, j + y].panel.pnd is WaterPanel) || (gm.board[i + x, j + y].panel.pnd is StonePanel))
+                    else if (gm.board[posX + offset, posY + y].panel.pnd is LockedPanel || (gm.board[posX + offset, posY + y].panel.pnd is WaterPanel) || (gm.board[posX + offset, posY + y].panel.pnd is StonePanel))
                     {
-                        StartCoroutine(_PanelHit(i + x, j + y, delayPerPiece * x));
+                        StartCoroutine(_PanelHit(posX + offset, posY + y, delayPerPiece * offset));
                     }
-                    else if (gm.board[i + x, j + y].panel.pnd is BlockPanel)
+                    else if (gm.board[posX + offset, posY + y].panel.pnd is BlockPanel)
                     {
-                        StartCoroutine(_PanelChange(i + x, j + y, delayPerPiece * x));
+                        StartCoroutine(_PanelChange(posX + offset, posY + y, delayPerPiece * offset));
                     }
-                    else if (gm.board[i + x, j + y].panel.pnd is EmptyPanel)
+                    else if (gm.board[posX + offset, posY + y].panel.pnd is EmptyPanel)
                     {
                         // This continue skips to the next y, unlike the empty branch on the left
                         // side, which only falls through.
@@ -114,7 +114,7 @@ public class FengPanel : PanelDefinition
                     }
                     else
                     {
-                        StartCoroutine(_SplashDamage(i + x, j + y, delayPerPiece * x));
+                        StartCoroutine(_SplashDamage(posX + offset, posY + y, delayPerPiece * offset));
                     }
                 }
             }
@@ -122,10 +122,10 @@ public class FengPanel : PanelDefinition
 
         // The tile fills a 2x2 block: its own cell, the one below, the one to the right and the
         // one below-right. This assumes those cells exist on the board.
-        BoardPanel MPanel = bp.master.gm.board[i, j].panel;
-        BoardPanel BPanel = bp.master.gm.board[i, j - 1].panel;
-        BoardPanel RPanel = bp.master.gm.board[i + 1, j].panel;
-        BoardPanel BRPanel = bp.master.gm.board[i + 1, j - 1].panel;
+        BoardPanel MPanel = bp.master.gm.board[posX, posY].panel;
+        BoardPanel BPanel = bp.master.gm.board[posX, posY - 1].panel;
+        BoardPanel RPanel = bp.master.gm.board[posX + 1, posY].panel;
+        BoardPanel BRPanel = bp.master.gm.board[posX + 1, posY - 1].panel;
 
         MPanel.durability = -1;
         BPanel.durability = -1;
