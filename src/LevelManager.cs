@@ -473,8 +473,7 @@ public partial class LevelManager : ScriptableObject
     {
         // A stage holds ten levels and iStageLevel counts from zero, so stage 2, slot 0 gives
         // level 21. Stage() and StageLevel() turn LevelNum back into these two parts.
-        int iLevel = iStageNum * 10 + (iStageLevel + 1);
-        SetLevel(iLevel);
+        SetLevel(iStageNum * 10 + (iStageLevel + 1));
     }
 
     private int GetLevelValue(int nLevel)
