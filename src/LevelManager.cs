@@ -365,46 +365,46 @@ public partial class LevelManager : ScriptableObject
             // with no case, such as 7 and 20, and code 0 all end as type 0 and are dropped below.
             switch (MissionMatchSprite[i])
             {
-                case 0: type = 0; break;
-                case 1: type = 1; break;
-                case 2: type = 2; break;
-                case 3: type = 3; break;
-                case 4: type = 4; break;
-                case 5: type = 5; break;
-                case 6: type = 6; break;
+                case 0: type = (int)TargetType.None; break;
+                case (int)S_TYPE.NORMAL + (int)C_TYPE.Y: type = (int)TargetType.Yellow; break;
+                case (int)S_TYPE.NORMAL + (int)C_TYPE.B: type = (int)TargetType.Blue; break;
+                case (int)S_TYPE.NORMAL + (int)C_TYPE.O: type = (int)TargetType.Orange; break;
+                case (int)S_TYPE.NORMAL + (int)C_TYPE.G: type = (int)TargetType.Green; break;
+                case (int)S_TYPE.NORMAL + (int)C_TYPE.P: type = (int)TargetType.Pink; break;
+                case (int)S_TYPE.NORMAL + (int)C_TYPE.R: type = (int)TargetType.Purple; break;
 
-                case 8: type = 24; break;
-                case 9: type = 7; break;
-                case 10: type = 8; break;
+                case (int)ITEM_TYPE.ICE: type = (int)TargetType.Oak; break;
+                case (int)ITEM_TYPE.BOX: type = (int)TargetType.Box; break;
+                case (int)ITEM_TYPE.WEB: type = (int)TargetType.Web; break;
 
-                case 11: type = 11; break;
-                case 12: type = 12; break;
-                case 13: type = 9; break;
-                case 14: type = 14; break;
-                case 15: type = 13; break;
-                case 16: type = 15; break;
+                case (int)ITEM_TYPE.FISHING_1: type = (int)TargetType.Treasure1; break;
+                case (int)ITEM_TYPE.FISHING_2: type = (int)TargetType.Treasure2; break;
+                case (int)ITEM_TYPE.TILE_DUST: type = (int)TargetType.Dust; break;
+                case (int)ITEM_TYPE.STONE: type = (int)TargetType.Stone; break;
+                case (int)ITEM_TYPE.WATER_TILE: type = (int)TargetType.Water; break;
+                case (int)ITEM_TYPE.BOMB_1: type = (int)TargetType.Bomb; break;
 				
-                case 17: type = 16; break;
-                case 18: type = 17; break;
-                case 19: type = 18; break;
-                case 21: type = 20; break;
-                case 22: type = 21; break;
-                case 23: type = 22; break;
-                case 24: type = 23; break;
+                case (int)ITEM_TYPE.MOUSE_PANEL: type = (int)TargetType.MousePanel; break;
+                case (int)ITEM_TYPE.DUNGS_PANEL: type = (int)TargetType.DungsPanel; break;
+                case (int)ITEM_TYPE.GHOST_PANEL: type = (int)TargetType.GhostPanel; break;
+                case (int)ITEM_TYPE.CHOCO: type = (int)TargetType.Choco; break;
+                case (int)ITEM_TYPE.SPIDER_CAVE: type = (int)TargetType.SpiderCave; break;
+                case (int)ITEM_TYPE.TILE_HONEY: type = (int)TargetType.honey; break;
+                case (int)ITEM_TYPE.FENG_PANEL: type = (int)TargetType.FengPanel; break;
 				
-                case 25:  type = 36; break;
-                case 26:  type = 25; break;
-                case 27:  type = 26; break;
-                case 28: type = 32; break;
-                case 29:  type = 27; break;
+                case (int)ITEM_TYPE.FROST: type = (int)TargetType.Ice; break;
+                case (int)ITEM_TYPE.MAYOR: type = (int)TargetType.mayorSmall; break;
+                case (int)ITEM_TYPE.MAYOR_16: type = (int)TargetType.mayorLarge; break;
+                case (int)ITEM_TYPE.JAM_YELLOW: type = (int)TargetType.YellowJam; break;
+                case (int)ITEM_TYPE.JAM_BLUE: type = (int)TargetType.BlueJam; break;
 
-                case 30:  type = 28; break;
-                case 31:  type = 29; break;
-                case 32:  type = 30; break;
-                case 33:  type = 31; break;
-                case 34:  type = 33; break;
-                case 35:  type = 34; break;
-                case 36:  type = 35; break;
+                case (int)ITEM_TYPE.JAM_ORANGE: type = (int)TargetType.OrangeJam; break;
+                case (int)ITEM_TYPE.JAM_GREEN: type = (int)TargetType.GreenJam; break;
+                case (int)ITEM_TYPE.JAM_PINK: type = (int)TargetType.PinkJam; break;
+                case (int)ITEM_TYPE.JAM_PURPLE: type = (int)TargetType.PurpleJam; break;
+                case (int)UNCOVERED_ITEM_TYPE.BEE: type = (int)TargetType.BeeUP; break;
+                case (int)UNCOVERED_ITEM_TYPE.HEATHER_S: type = (int)TargetType.HeatherSmall; break;
+                case (int)UNCOVERED_ITEM_TYPE.HEATHER_L: type = (int)TargetType.HeatherLarge; break;
                 default: break;
             }
 
