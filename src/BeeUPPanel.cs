@@ -130,7 +130,7 @@ public class BeeUPPanel : PanelDefinition {
 
     /// <summary>
     /// Sets the failed flag, plays the escape animation and starts the no-move game over, then
-    /// clears the tile to panel type 0.
+    /// clears the tile to panel type BASIC.
     /// </summary>
     IEnumerator BeeUpSuccess(BoardPanel _bp)
     {
@@ -151,7 +151,7 @@ public class BeeUPPanel : PanelDefinition {
 
     /// <summary>
     /// Swaps the tile with the piece above, animating both over 0.3 s, then rebuilds the panels:
-    /// the old cell becomes type 0 and the cell above becomes type 59 with the saved durability.
+    /// the old cell becomes type BASIC and the cell above becomes type BEE_CLIMBED with the saved durability.
     /// </summary>
     IEnumerator BeeChange(BoardPanel _bp)
     {        

@@ -148,7 +148,7 @@ public class FengPanel : PanelDefinition
         gm.isCheckingPossibleMoves = false;
 
 
-        // The four cells become panel type 0 only after the pulse stops and the tile has left
+        // The four cells become panel type BASIC only after the pulse stops and the tile has left
         // isPlaying.
         MPanel.setType(bp.master.gm.panelTypes[GameManager.BASIC], 0);
         BPanel.setType(bp.master.gm.panelTypes[GameManager.BASIC], 0);

@@ -6,7 +6,7 @@ public class GhostPanel : PanelDefinition
 
     /// <summary>
     /// Each hit plays the stone animation and takes one durability. The hit that reaches 0 turns
-    /// the cell into panel type 23 and starts the ghost animation, and later hits only start it
+    /// the cell into panel type GHOST_BROKEN and starts the ghost animation, and later hits only start it
     /// again. The isPlay check keeps SpecialGimmickCount from rising while an animation already
     /// runs. The method always returns false.
     /// </summary>

@@ -33,7 +33,7 @@ public class HeatherPanel : PanelDefinition
     }
 
     /// <summary>
-    /// After a 1 s animation, this resets a 2x2 block to panel type 0 with durability -1: this
+    /// After a 1 s animation, this resets a 2x2 block to panel type BASIC with durability -1: this
     /// cell, the one below, the one to the right and the one below-right. The cell must not sit on
     /// the last column or the bottom row, or the board lookup goes out of range.
     /// </summary>

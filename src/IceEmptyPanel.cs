@@ -64,7 +64,7 @@ public class IceEmptyPanel : PanelDefinition
     }
 
     /// <summary>
-    /// Clears the cells below, to the right and below-right to panel type 0, leaving this cell's
+    /// Clears the cells below, to the right and below-right to panel type BASIC, leaving this cell's
     /// type, and sets all four to durability -1. Unlike the ice bag, it reports no mission count on
     /// destruction. It needs a column to the right and a row below.
     /// </summary>
