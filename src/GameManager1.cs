@@ -1190,7 +1190,7 @@ public class GameManager1 : MonoSingleton<GameManager1>
 	#region 미션 도착
 	public void ObjectEvent(int spriteID, int DesObjectNum, Vector3 pos, float delay)
 	{
-		GameObject target = rc_Object.nextFree.gameObject;
+		GameObject target = rc_Object.nextFree;
 		target.GetComponent<tk2dSprite>().spriteId = spriteID;
 		// The piece is pulled 6 units toward the camera so it draws above the board during the
 		// flight.
@@ -1430,7 +1430,7 @@ public class GameManager1 : MonoSingleton<GameManager1>
 
 	public void ObjectEvent2(int spriteID, int DesObjectNum, Vector3 pos, float delay)
 	{
-		GameObject target = rc_Object.nextFree.gameObject;
+		GameObject target = rc_Object.nextFree;
 		target.GetComponent<tk2dSprite>().spriteId = spriteID;
 		target.transform.position = pos + Vector3.back * 6;
 
@@ -3624,7 +3624,7 @@ public class GameManager1 : MonoSingleton<GameManager1>
 		if (Time.realtimeSinceStartup - fScaleTime > 0.5f)
 		{
 			fScaleTime = Time.realtimeSinceStartup;
-			GameObject Effect = rc_SmallEffect.nextFree.gameObject;
+			GameObject Effect = rc_SmallEffect.nextFree;
 			Effect.transform.position = ThemeObject3D.transform.position.pXYZ(UnityEngine.Random.Range(-5, 5), UnityEngine.Random.Range(-5, 5), -40);
 			if (RotateAxisObject != null)
 			{

@@ -46,7 +46,7 @@ public class ObjectRecycler
 		{
 			GameObject newObject = MonoBehaviour.Instantiate<GameObject>(go);
 			newObject.transform.parent = this.tParent;
-			newObject.gameObject.SetActive(false);
+			newObject.SetActive(false);
 			this.listObject.Add(newObject);
 		}
 	}
@@ -63,7 +63,7 @@ public class ObjectRecycler
 		{
 			GameObject newObject = MonoBehaviour.Instantiate<GameObject>(go);
 			newObject.transform.parent = this.tParent;
-			newObject.gameObject.SetActive(false);
+			newObject.SetActive(false);
 			this.listObject.Add(newObject);
 			yield return null;
 		}
@@ -107,7 +107,7 @@ public class ObjectRecycler
 	}
 	public void freeObject(GameObject objectToFree)
 	{
-		objectToFree.gameObject.SetActive(false);
+		objectToFree.SetActive(false);
 		this.fireRecycledEvent();
 	}
 	public int GetAliveCount()
@@ -139,7 +139,7 @@ public class ObjectRecycler
 	{
 		for (int i = 0; i < this.listObject.Count; i++)
 		{
-			UnityEngine.Object.Destroy(this.listObject[i].gameObject);
+			UnityEngine.Object.Destroy(this.listObject[i]);
 			// Destroy is deferred until the end of the frame, and after this call the pool has no
 			// prefab, so nextFree can no longer grow it.
 			this.listObject[i] = null;
