@@ -2308,23 +2308,6 @@ public class GameManager1 : MonoSingleton<GameManager1>
 			yield break;
 		}
 
-		int iStarCount = 0;
-		// Stars come from the moves left: 6 or more gives 3, 3–5 gives 2, and fewer gives 1.
-		int nowMoves = m_moveCheck.MoveCount;
-
-		if (nowMoves >= 6) // 6~10
-		{
-			iStarCount = 3;
-		}
-		else if (nowMoves >= 3) // 3 ~ 5
-		{
-			iStarCount = 2;
-		}
-		else // 0 ~ 2
-		{
-			iStarCount = 1;
-		}
-
 		yield return new WaitForSeconds(0.1f);
 
 		StartCoroutine("StartLoading", "Store");
@@ -3345,8 +3328,6 @@ public class GameManager1 : MonoSingleton<GameManager1>
 			yield return new WaitForSeconds(1.0f);
 		}
 
-		// StageNum is the 0-based group of ten levels, so levels 1–10 give 0 and 11–20 give 1.
-		int StageNum = (LevelManager.inst.Level() - 1) / 10;
 		Starting = true;
 		StartCoroutine("StartLoading", "GameScene");
 
