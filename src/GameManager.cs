@@ -822,7 +822,7 @@ public class GameManager : MonoBehaviour
 		tk2dSprite sp = p.thisPiece.GetComponent<tk2dSprite>();
 		if (sp == null)
 		{
-			sp = AddSprite(p.thisPiece, spriteName);
+			AddSprite(p.thisPiece, spriteName);
 		}
 		else
 		{
