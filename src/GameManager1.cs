@@ -1972,12 +1972,12 @@ public class GameManager1 : MonoSingleton<GameManager1>
 				{
 					int[,] levelObjectList = LevelManager.inst.GetLevelObjectList();
 										
-					// The level object list is read as rows of three values: type, x, y. Length/3
-					// is the row count. For example, 12 entries make 4 rows.
-					for(int k = levelObjectList.Length, i=0; i< k/3 ; i++ )
+					// The level object list is read as rows of three values: type, x, y.
+					// Length/ELEMENT.MAX is the row count. For example, 12 entries make 4 rows.
+					for(int k = levelObjectList.Length, i=0; i< k/(int)ELEMENT.MAX ; i++ )
                     {
 
-                        if (levelObjectList[i, 0] == (int)LevelObject.BOMB)
+                        if (levelObjectList[i, (int)ELEMENT.TYPE] == (int)LevelObject.BOMB)
                         {
                             int bombX = levelObjectList[i, 1];
                             int bombY = levelObjectList[i, 2];

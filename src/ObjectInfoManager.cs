@@ -94,10 +94,10 @@ public class ObjectInfoManager : MonoBehaviour {
 		{
 			if(Level != null)
 			{
-				// Level.Length / 3 gives the row count because each row has three columns; column
-				// 0 holds the obstacle matching ID.
-				for(int i = 0 ; i < Level.Length / 3 ; i ++){
-					int _objectMatchingID = Level[i,0];
+				// Level.Length / ELEMENT.MAX gives the row count because each row has three
+				// columns; column ELEMENT.TYPE holds the obstacle matching ID.
+				for(int i = 0 ; i < Level.Length / (int)ELEMENT.MAX ; i ++){
+					int _objectMatchingID = Level[i, (int)ELEMENT.TYPE];
 
 					if(Level != null)
 					{

@@ -22,11 +22,11 @@ public class panelmanager : MonoBehaviour {
 
 		if(levelData != null && levelData.Length > 0 )
 		{
-			// Each row of levelData holds a flag and two cell coordinates, so the length divided
-			// by 3 gives the row count.
-			for(int i = 0; i < levelData.Length / 3; i++)
+			// Each row of levelData holds a type and two cell coordinates, so the length divided
+			// by ELEMENT.MAX gives the row count.
+			for(int i = 0; i < levelData.Length / (int)ELEMENT.MAX; i++)
 			{
-				if(levelData[i, 0] == 1)
+				if(levelData[i, (int)ELEMENT.TYPE] == 1)
 				{
 					for(int k = 0; k < size; k++)
 					{
