@@ -411,13 +411,13 @@ public class GameManager : MonoBehaviour
 				continue;
 			}
 
-			if (list[i, 0] == 4)
+			if (list[i, (int)ELEMENT.TYPE] == 4)
 			{
 				dust[x, y] = true;
 			}
 			else
 			{
-				kinds[x, y] = TileKind(list[i, 0], out durabilities[x, y]);
+				kinds[x, y] = TileKind(list[i, (int)ELEMENT.TYPE], out durabilities[x, y]);
 			}
 		}
 		// A 2x2 gimmick also covers the cells below it and to its right.
