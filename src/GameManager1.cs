@@ -1098,8 +1098,7 @@ public class GameManager1 : MonoSingleton<GameManager1>
 
 		EXP_FILL.Pos = true;
 		EXP_FILL.Value = fPercent / 100;
-		int percentShown = (int)fPercent;
-		Extensions.SetText( EXP_TEXT , string.Format("{0:0}", percentShown  ) );
+		Extensions.SetText( EXP_TEXT , string.Format("{0:0}", (int)fPercent  ) );
 		SUCCESS_THEME_MAIN = GameObject.Instantiate(Resources.Load(string.Format("THEME_{0}", nThemeIndex - 1))) as GameObject;
 		SUCCESS_THEME_MAIN.transform.parent = SUCCESS_THEME.transform;
 		SUCCESS_THEME_MAIN.transform.localScale = Vector3.one * 0.6f;
@@ -1155,10 +1154,9 @@ public class GameManager1 : MonoSingleton<GameManager1>
 
 	void Awake()
 	{
-		int _bgmIndex = MonoSingleton<MainSystem>.inst.InGameBGM();
 		// The music is chosen before Score_Init and the shield check, which need pThemeData loaded
 		// in MainSystem. Start relies on the recycler and the theme being ready.
-		GetComponent<AudioSource>().clip = bgm[ _bgmIndex ];
+		GetComponent<AudioSource>().clip = bgm[ MonoSingleton<MainSystem>.inst.InGameBGM() ];
 		GetComponent<AudioSource>().Play();
 		
 		// Time.timeScale is reset in case a previous scene left the game paused.
@@ -3797,8 +3795,7 @@ public class GameManager1 : MonoSingleton<GameManager1>
 
             if ( nCheckNum > 0 && nCheckNum < 31 )
             {
-                int nSetNum = 30 - nCheckNum;
-                THEME_SHIELD.transform.GetChild(nSetNum).gameObject.SetActive(false);
+                THEME_SHIELD.transform.GetChild(30 - nCheckNum).gameObject.SetActive(false);
             }
         }
     }
