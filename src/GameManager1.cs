@@ -832,15 +832,15 @@ public class GameManager1 : MonoSingleton<GameManager1>
 		hammer[0].SetActive(true);
 		if (MonoSingleton<MainSystem>.inst.isSOUNDFX_OFF == false)
 			hammer[0].GetComponent<AudioSource>().Play();
-		float tempY = 15.0f;
-		hammer[0].transform.position = new Vector3(25, tempY, 56.5f);
+		float startY = 15.0f;
+		hammer[0].transform.position = new Vector3(25, startY, 56.5f);
 
 		LeanTween.rotateAround(hammer[0], Vector3.forward, 360, 1);
 		// The hammer follows a four-point bezier path from off-screen at x 25, y 15 to just above
 		// the target. Each hammer uses its own z and its own control-point divisor, so hammers
 		// thrown together stay apart.
-		LeanTween.moveLocal(hammer[0], new Vector3[] { hammer[0].transform.position, new Vector3((25 - (posX + 1.3f)) / 3, (tempY - (posY + 0.7f)) / 3, 56.5f),
-	   new Vector3(posX + 9.3f, tempY - (posY + 0.7f), 56.5f),new Vector3(posX, posY - 0.3f, 56.5f)}, 1.0f).setOnComplete(ChristmasEvent2);
+		LeanTween.moveLocal(hammer[0], new Vector3[] { hammer[0].transform.position, new Vector3((25 - (posX + 1.3f)) / 3, (startY - (posY + 0.7f)) / 3, 56.5f),
+	   new Vector3(posX + 9.3f, startY - (posY + 0.7f), 56.5f),new Vector3(posX, posY - 0.3f, 56.5f)}, 1.0f).setOnComplete(ChristmasEvent2);
 	}
 	private void ChristmasEvent2()
 	{
@@ -873,12 +873,12 @@ public class GameManager1 : MonoSingleton<GameManager1>
 		hammer[1].SetActive(true);
         if (MonoSingleton<MainSystem>.inst.isSOUNDFX_OFF == false)
 			hammer[1].GetComponent<AudioSource>().Play();
-        float tempY = 15.0f;
-		hammer[1].transform.position = new Vector3(25, tempY, 57.5f);
+        float startY = 15.0f;
+		hammer[1].transform.position = new Vector3(25, startY, 57.5f);
 
 		LeanTween.rotateAround(hammer[1], Vector3.forward, 360, 1);
-		LeanTween.moveLocal(hammer[1], new Vector3[]{hammer[1].transform.position,new Vector3((25 - (posX + 1.3f)) / 4, (tempY - (posY + 0.7f)) / 4, 57.5f),
-				new Vector3( posX+2.3f ,tempY - (posY + 0.7f) , 57.5f),new Vector3(posX, posY - 0.3f, 57.5f)} , 1.0f).setOnComplete(Christmas1Event2);
+		LeanTween.moveLocal(hammer[1], new Vector3[]{hammer[1].transform.position,new Vector3((25 - (posX + 1.3f)) / 4, (startY - (posY + 0.7f)) / 4, 57.5f),
+				new Vector3( posX+2.3f ,startY - (posY + 0.7f) , 57.5f),new Vector3(posX, posY - 0.3f, 57.5f)} , 1.0f).setOnComplete(Christmas1Event2);
 	}
 	private void Christmas1Event2()
 	{
@@ -908,12 +908,12 @@ public class GameManager1 : MonoSingleton<GameManager1>
         
 		if (MonoSingleton<MainSystem>.inst.isSOUNDFX_OFF == false)
 			hammer[2].GetComponent<AudioSource>().Play();
-        float tempY = 15.0f;
-		hammer[2].transform.position = new Vector3(25, tempY, 57);
+        float startY = 15.0f;
+		hammer[2].transform.position = new Vector3(25, startY, 57);
 
 		LeanTween.rotateAround(hammer[2], Vector3.forward, 360, 1);
-		LeanTween.moveLocal(hammer[2], new Vector3[]{hammer[2].transform.position,new Vector3((25 - (posX + 1.3f)) / 2, (tempY - (posY + 0.7f)) / 2, 57),
-	   new Vector3(posX+5.3f ,tempY - (posY + 0.7f) , 57),new Vector3(posX, posY - 0.3f, 57)} , 1.0f).setOnComplete(Christmas2Event2);
+		LeanTween.moveLocal(hammer[2], new Vector3[]{hammer[2].transform.position,new Vector3((25 - (posX + 1.3f)) / 2, (startY - (posY + 0.7f)) / 2, 57),
+	   new Vector3(posX+5.3f ,startY - (posY + 0.7f) , 57),new Vector3(posX, posY - 0.3f, 57)} , 1.0f).setOnComplete(Christmas2Event2);
 	}
 	private void Christmas2Event2()
 	{
@@ -942,12 +942,12 @@ public class GameManager1 : MonoSingleton<GameManager1>
 
 		if (MonoSingleton<MainSystem>.inst.isSOUNDFX_OFF == false)
 			hammer[3].GetComponent<AudioSource>().Play();
-        float tempY = 15.0f;
-		hammer[3].transform.position = new Vector3(25, tempY, 58);
+        float startY = 15.0f;
+		hammer[3].transform.position = new Vector3(25, startY, 58);
 
 		LeanTween.rotateAround(hammer[3], Vector3.forward, 360, 1);
-		LeanTween.moveLocal(hammer[3], new Vector3[]{hammer[3].transform.position, new Vector3((25 - (posX + 1.3f)) / 3, (tempY - (posY + 0.7f)) / 3, 58),
-				new Vector3( posX+4.3f ,tempY - (posY + 0.7f),58) , new Vector3(posX,posY - 0.3f, 58)}, 1.0f).setOnComplete(Christmas3Event2);
+		LeanTween.moveLocal(hammer[3], new Vector3[]{hammer[3].transform.position, new Vector3((25 - (posX + 1.3f)) / 3, (startY - (posY + 0.7f)) / 3, 58),
+				new Vector3( posX+4.3f ,startY - (posY + 0.7f),58) , new Vector3(posX,posY - 0.3f, 58)}, 1.0f).setOnComplete(Christmas3Event2);
 	}
 	private void Christmas3Event2()
 	{
@@ -977,12 +977,12 @@ public class GameManager1 : MonoSingleton<GameManager1>
         
 		if (MonoSingleton<MainSystem>.inst.isSOUNDFX_OFF == false)
 			hammer[4].GetComponent<AudioSource>().Play();
-        float tempY = 15.0f;
-		hammer[4].transform.position = new Vector3(25, tempY, 56);
+        float startY = 15.0f;
+		hammer[4].transform.position = new Vector3(25, startY, 56);
 
 		LeanTween.rotateAround(hammer[4], Vector3.forward, 360, 1);
-		LeanTween.moveLocal(hammer[4], new Vector3[]{hammer[4].transform.position, new Vector3 ((25 - (posX + 1.3f))/2, (tempY - (posY+0.7f))/2, 56),
-	   new Vector3(posX+7.3f ,tempY - (posY + 0.7f) , 56), new Vector3(posX,posY - 0.3f, 56)} , 1.0f).setOnComplete(Christmas4Event2);
+		LeanTween.moveLocal(hammer[4], new Vector3[]{hammer[4].transform.position, new Vector3 ((25 - (posX + 1.3f))/2, (startY - (posY+0.7f))/2, 56),
+	   new Vector3(posX+7.3f ,startY - (posY + 0.7f) , 56), new Vector3(posX,posY - 0.3f, 56)} , 1.0f).setOnComplete(Christmas4Event2);
 	}
 
 	private void Christmas4Event2()
