@@ -1206,12 +1206,12 @@ public class GameManager1 : MonoSingleton<GameManager1>
 
 		// Every piece picks a random sideways offset of up to ±5 for the middle of the bezier
 		// path, so pieces spread out instead of stacking.
-		float tempRandom = UnityEngine.Random.Range(-5f, 5f);
+		float sideOffset = UnityEngine.Random.Range(-5f, 5f);
 		LeanTween.move(target, new Vector3[]
 		{
 			pos1,
-			new Vector3(pos2.x + tempRandom , (pos2.y - pos1.y) / 3, pos2.z - 15),
-			new Vector3(pos2.x + tempRandom/2 , (pos2.y - pos1.y) / 2, pos2.z - 15),
+			new Vector3(pos2.x + sideOffset , (pos2.y - pos1.y) / 3, pos2.z - 15),
+			new Vector3(pos2.x + sideOffset/2 , (pos2.y - pos1.y) / 2, pos2.z - 15),
 			pos2.pZ(-15)
 		}, time).setOrientToPath(false);
 
@@ -1440,12 +1440,12 @@ public class GameManager1 : MonoSingleton<GameManager1>
 		Vector3 pos2 = MissionObject[DesObjectNum].transform.position;
 
 
-		float tempRandom = UnityEngine.Random.Range(-5f, 5f);
+		float sideOffset = UnityEngine.Random.Range(-5f, 5f);
 		LeanTween.move(target, new Vector3[]
 		{
 			pos1,
-			new Vector3(pos2.x + tempRandom , (pos2.y - pos1.y) / 3, pos2.z - 15),
-			new Vector3(pos2.x + tempRandom/2 , (pos2.y - pos1.y) / 2, pos2.z - 15),
+			new Vector3(pos2.x + sideOffset , (pos2.y - pos1.y) / 3, pos2.z - 15),
+			new Vector3(pos2.x + sideOffset/2 , (pos2.y - pos1.y) / 2, pos2.z - 15),
 			pos2.pZ(-15)
 		}, time).setOrientToPath(false);
 		StartCoroutine(ObjectOff2(target, time, DesObjectNum));
