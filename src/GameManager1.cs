@@ -3800,12 +3800,12 @@ public class GameManager1 : MonoSingleton<GameManager1>
         }
     }
 
-    public void SHIELD_Update(int nScore)
+    public void SHIELD_Update(int nPercent)
     {
         // Turns a 0–100 percent into the index of a shield piece to hide. For example, 50% gives
         // 31*50/100 - 1 = 14. Results of 0 or below fall back to child 0, and 100% gives 30, the
         // last child. THEME_SHIELD must have at least 31 children.
-        int nCheckNum = 31 * nScore / 100 - 1;
+        int nCheckNum = 31 * nPercent / 100 - 1;
         if (nCheckNum <= 0)
         {
             THEME_SHIELD.transform.GetChild(0).gameObject.SetActive(false);
