@@ -1736,7 +1736,7 @@ public class GameManager1 : MonoSingleton<GameManager1>
 	bool GameEndMissionCheck()
 	{
 		bool isFailed = false;
-		int iCount = 0;
+		int treasureGoalsSeen = 0;
 		for (int i = 0; i < LevelManager.inst.MissionObjectNum; i++)
 		{
 			// Each character of GameType is the kind of goal for the matching mission slot.
@@ -1774,9 +1774,9 @@ public class GameManager1 : MonoSingleton<GameManager1>
 					var wc = gm.GetComponent<WinningConditions>();
 					// "T" missions count treasures. The first "T" in GameType uses treasure slot 0
 					// and any later one uses slot 1, so at most two treasure goals are supported.
-					int numTreasure = iCount == 0 ? wc.numOfTreasures[0] - wc.treasuresCollected[0]
+					int numTreasure = treasureGoalsSeen == 0 ? wc.numOfTreasures[0] - wc.treasuresCollected[0]
 													: wc.numOfTreasures[1] - wc.treasuresCollected[1];
-					iCount++;
+					treasureGoalsSeen++;
 					if (numTreasure > 0)
 					{
 						isFailed = true;
