@@ -2926,7 +2926,7 @@ public class GameManager1 : MonoSingleton<GameManager1>
 
 		EXP_BOARD.SetActive(true);
 
-		float fHammer = 1.0f;
+		float fFillTime = 1.0f;
 		float fWaitSecond = 0.03f;
 
 		SUCCESS_THEME_MAIN.SetActive(true);
@@ -2947,10 +2947,10 @@ public class GameManager1 : MonoSingleton<GameManager1>
 			{
 				nScore -= Current_Opening_Object_Score;
 
-				// This is the percent added per step so the bar fills in about fHammer seconds.
+				// This is the percent added per step so the bar fills in about fFillTime seconds.
 				// For example, from 40% the step is 60/(1/0.03) = 1.8 per 0.03 s wait, which takes
 				// about 33 steps.
-				float fValues = ((100 - fPercent) / (fHammer / fWaitSecond));
+				float fValues = ((100 - fPercent) / (fFillTime / fWaitSecond));
                 gm.audioScript.playSound(PlayFx.SCOREUP);
                 while (fPercent < 100)
 				{
@@ -3196,7 +3196,7 @@ public class GameManager1 : MonoSingleton<GameManager1>
 		float newfPercent = 100 - ((float)Current_Opening_Object_Score / (float)Current_Object_Max_Score) * 100;
 		// The step is rounded down to two decimals, and a step of zero or less is raised to 0.01
 		// so the while loop below always moves forward.
-		float fValue = Mathf.Floor(((newfPercent - fPercent) / (fHammer / fWaitSecond) * 100)) * 0.01f;
+		float fValue = Mathf.Floor(((newfPercent - fPercent) / (fFillTime / fWaitSecond) * 100)) * 0.01f;
         gm.audioScript.playSound(PlayFx.SCOREUP);
         if (fValue <= 0)
 		{
