@@ -12,7 +12,7 @@ public class ObjectInfoManager : MonoBehaviour {
 	/// </summary>
 	public GameObject[] GimmickList = new GameObject[31]; //order by index
 
-	private int[,] Level;
+	private int[,] levelObjects;
 	public GameObject MainObject;
 	public GameObject BlackObject;
 	public ClampContentText ObjectInfoText;
@@ -67,7 +67,7 @@ public class ObjectInfoManager : MonoBehaviour {
 			GimmickList[i].SetActive(false);
 		}
 
-		Level = LevelManager.inst.GetLevelObjectList();
+		levelObjects = LevelManager.inst.GetLevelObjectList();
 		// A "T" in the mission type string takes priority over board obstacles; once that card has
 		// been seen, SelectObject stays 0 and the level is checked normally.
 		for(int i = 0 ; i < LevelManager.inst.MissionObjectNum ; i ++)
@@ -92,14 +92,14 @@ public class ObjectInfoManager : MonoBehaviour {
 
 		if(SelectObject != 20)
 		{
-			if(Level != null)
+			if(levelObjects != null)
 			{
-				// Level.Length / ELEMENT.MAX gives the row count because each row has three
+				// levelObjects.Length / ELEMENT.MAX gives the row count because each row has three
 				// columns; column ELEMENT.TYPE holds the obstacle matching ID.
-				for(int i = 0 ; i < Level.Length / (int)ELEMENT.MAX ; i ++){
-					int _objectMatchingID = Level[i, (int)ELEMENT.TYPE];
+				for(int i = 0 ; i < levelObjects.Length / (int)ELEMENT.MAX ; i ++){
+					int _objectMatchingID = levelObjects[i, (int)ELEMENT.TYPE];
 
-					if(Level != null)
+					if(levelObjects != null)
 					{
 						// Several matching IDs share one card, e.g. 6-8 all map to card 8. IDs
 						// with no case, and 58, leave SelectObject unchanged and the scan moves
