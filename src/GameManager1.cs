@@ -2915,9 +2915,9 @@ public class GameManager1 : MonoSingleton<GameManager1>
 	{
 		// MaxScore is a best-per-level value at 10 points per destroyed piece. It is only raised
 		// and never lowered.
-		int _iScore = (MonoSingleton<GameManager1>.inst.nDestroyCount) * 10;
-		if (MonoSingleton<MainSystem>.inst.MaxScore <= _iScore)
-			MonoSingleton<MainSystem>.inst.MaxScore = _iScore;
+		int levelScore = (MonoSingleton<GameManager1>.inst.nDestroyCount) * 10;
+		if (MonoSingleton<MainSystem>.inst.MaxScore <= levelScore)
+			MonoSingleton<MainSystem>.inst.MaxScore = levelScore;
 
 
 		int nScore = TotalGetScore;
