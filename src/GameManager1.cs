@@ -3776,11 +3776,11 @@ public class GameManager1 : MonoSingleton<GameManager1>
     {
         Debug.Log("Current_Opening_object_score : " + Current_Opening_Object_Score + "   Current_Object_Max_Score : " + Current_Object_Max_Score);
 
-        // nTotalNum is the object's remaining score minus the points earned so far this level, at
+        // nRemaining is the object's remaining score minus the points earned so far this level, at
         // 10 per destroyed piece. Zero or less means the object is already paid off, so only the
         // last shield piece, child 30, is hidden.
-        int nTotalNum = Current_Opening_Object_Score - nDestroyCount * 10;
-        if (nTotalNum <= 0)
+        int nRemaining = Current_Opening_Object_Score - nDestroyCount * 10;
+        if (nRemaining <= 0)
         {
             THEME_SHIELD.transform.GetChild(30).gameObject.SetActive(false);
         }
