@@ -2950,7 +2950,7 @@ public class GameManager1 : MonoSingleton<GameManager1>
 				// This is the percent added per step so the bar fills in about fFillTime seconds.
 				// For example, from 40% the step is 60/(1/0.03) = 1.8 per 0.03 s wait, which takes
 				// about 33 steps.
-				float fValues = ((100 - fPercent) / (fFillTime / fWaitSecond));
+				float fFillStep = ((100 - fPercent) / (fFillTime / fWaitSecond));
                 gm.audioScript.playSound(PlayFx.SCOREUP);
                 while (fPercent < 100)
 				{
@@ -2983,7 +2983,7 @@ public class GameManager1 : MonoSingleton<GameManager1>
 						gm.audioScript.playSound(PlayFx.SCOREUP);
 					}
 
-					fPercent += fValues;
+					fPercent += fFillStep;
 
 					if (fPercent >= 100) { fPercent = 100; }
 
@@ -3196,11 +3196,11 @@ public class GameManager1 : MonoSingleton<GameManager1>
 		float newfPercent = 100 - ((float)Current_Opening_Object_Score / (float)Current_Object_Max_Score) * 100;
 		// The step is rounded down to two decimals, and a step of zero or less is raised to 0.01
 		// so the while loop below always moves forward.
-		float fValue = Mathf.Floor(((newfPercent - fPercent) / (fFillTime / fWaitSecond) * 100)) * 0.01f;
+		float fStep = Mathf.Floor(((newfPercent - fPercent) / (fFillTime / fWaitSecond) * 100)) * 0.01f;
         gm.audioScript.playSound(PlayFx.SCOREUP);
-        if (fValue <= 0)
+        if (fStep <= 0)
 		{
-			fValue = 0.01f;
+			fStep = 0.01f;
 		}
 		while (fPercent < newfPercent)
             {
@@ -3231,7 +3231,7 @@ public class GameManager1 : MonoSingleton<GameManager1>
                 fScoreSound = Time.realtimeSinceStartup;
                 gm.audioScript.playSound(PlayFx.SCOREUP);
             }
-				fPercent += fValue;
+				fPercent += fStep;
 				int percentShown = (int)fPercent;
 
 				EXP_FILL.Value = fPercent / 100;
