@@ -56,7 +56,7 @@ public class WinningConditions : MonoBehaviour
 			Board c = gm.BasicPanelCheck();
 			if (c != null)
 			{
-				c.convertToSpecial(gm.pieceTypes[Random.Range(1, 3)]);
+				c.convertToSpecial(gm.pieceTypes[Random.Range(GameManager.HORIZONTAL, GameManager.VERTICAL + 1)]);
 				GamePiece p = c.piece;
 				yield return new WaitForSeconds(0.2f);
 				if (p.master.piece == p) p.destroy(true);
