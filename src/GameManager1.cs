@@ -336,7 +336,7 @@ public class GameManager1 : MonoSingleton<GameManager1>
 					gm.transform.Find("TUTO_START").gameObject.SetActive(true);
 					PlayerPrefs.SetInt("TUTO_1", 1);
 					PlayerPrefs.Save();
-					gm.TutorialObject = gm.transform.Find(string.Format("LEVEL1")).gameObject;
+					gm.TutorialObject = gm.transform.Find("LEVEL1").gameObject;
 				}
 				else
 				{
@@ -349,7 +349,7 @@ public class GameManager1 : MonoSingleton<GameManager1>
 					Invoke("LoadingHide", 0.2f);
 					PlayerPrefs.SetInt("TUTO_2", 1);
 					PlayerPrefs.Save();
-					gm.TutorialObject = gm.transform.Find(string.Format("LEVEL2")).gameObject;
+					gm.TutorialObject = gm.transform.Find("LEVEL2").gameObject;
 				}
 				else
 				{
@@ -362,7 +362,7 @@ public class GameManager1 : MonoSingleton<GameManager1>
 					Invoke("LoadingHide", 0.2f);
 					PlayerPrefs.SetInt("TUTO_3", 1);
 					PlayerPrefs.Save();
-					gm.TutorialObject = gm.transform.Find(string.Format("LEVEL3")).gameObject;
+					gm.TutorialObject = gm.transform.Find("LEVEL3").gameObject;
 				}
 				else
 				{
@@ -375,7 +375,7 @@ public class GameManager1 : MonoSingleton<GameManager1>
 					Invoke("LoadingHide", 0.2f);
 					PlayerPrefs.SetInt("TUTO_4", 1);
 					PlayerPrefs.Save();
-					gm.TutorialObject = gm.transform.Find(string.Format("LEVEL4")).gameObject;
+					gm.TutorialObject = gm.transform.Find("LEVEL4").gameObject;
 				}
 				else
 				{
@@ -388,7 +388,7 @@ public class GameManager1 : MonoSingleton<GameManager1>
 					Invoke("LoadingHide", 0.2f);
 					PlayerPrefs.SetInt("TUTO_5", 1);
 					PlayerPrefs.Save();
-					gm.TutorialObject = gm.transform.Find(string.Format("LEVEL5")).gameObject;
+					gm.TutorialObject = gm.transform.Find("LEVEL5").gameObject;
 				}
 				else
 				{
@@ -401,7 +401,7 @@ public class GameManager1 : MonoSingleton<GameManager1>
 					Invoke("LoadingHide", 0.2f);
 					PlayerPrefs.SetInt("TUTO_6", 1);
 					PlayerPrefs.Save();
-					gm.TutorialObject = gm.transform.Find(string.Format("LEVEL6")).gameObject;
+					gm.TutorialObject = gm.transform.Find("LEVEL6").gameObject;
 				}
 				else
 				{
