@@ -411,13 +411,13 @@ public class GameManager : MonoBehaviour
 				continue;
 			}
 
-			if (list[i, 0] == 4)
+			if (list[i, (int)ELEMENT.TYPE] == 4)
 			{
 				dust[x, y] = true;
 			}
 			else
 			{
-				kinds[x, y] = TileKind(list[i, 0], out durabilities[x, y]);
+				kinds[x, y] = TileKind(list[i, (int)ELEMENT.TYPE], out durabilities[x, y]);
 			}
 		}
 		// A 2x2 gimmick also covers the cells below it and to its right.
@@ -822,7 +822,7 @@ public class GameManager : MonoBehaviour
 		tk2dSprite sp = p.thisPiece.GetComponent<tk2dSprite>();
 		if (sp == null)
 		{
-			sp = AddSprite(p.thisPiece, spriteName);
+			AddSprite(p.thisPiece, spriteName);
 		}
 		else
 		{

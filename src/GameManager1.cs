@@ -336,7 +336,7 @@ public class GameManager1 : MonoSingleton<GameManager1>
 					gm.transform.Find("TUTO_START").gameObject.SetActive(true);
 					PlayerPrefs.SetInt("TUTO_1", 1);
 					PlayerPrefs.Save();
-					gm.TutorialObject = gm.transform.Find(string.Format("LEVEL1")).gameObject;
+					gm.TutorialObject = gm.transform.Find("LEVEL1").gameObject;
 				}
 				else
 				{
@@ -349,7 +349,7 @@ public class GameManager1 : MonoSingleton<GameManager1>
 					Invoke("LoadingHide", 0.2f);
 					PlayerPrefs.SetInt("TUTO_2", 1);
 					PlayerPrefs.Save();
-					gm.TutorialObject = gm.transform.Find(string.Format("LEVEL2")).gameObject;
+					gm.TutorialObject = gm.transform.Find("LEVEL2").gameObject;
 				}
 				else
 				{
@@ -362,7 +362,7 @@ public class GameManager1 : MonoSingleton<GameManager1>
 					Invoke("LoadingHide", 0.2f);
 					PlayerPrefs.SetInt("TUTO_3", 1);
 					PlayerPrefs.Save();
-					gm.TutorialObject = gm.transform.Find(string.Format("LEVEL3")).gameObject;
+					gm.TutorialObject = gm.transform.Find("LEVEL3").gameObject;
 				}
 				else
 				{
@@ -375,7 +375,7 @@ public class GameManager1 : MonoSingleton<GameManager1>
 					Invoke("LoadingHide", 0.2f);
 					PlayerPrefs.SetInt("TUTO_4", 1);
 					PlayerPrefs.Save();
-					gm.TutorialObject = gm.transform.Find(string.Format("LEVEL4")).gameObject;
+					gm.TutorialObject = gm.transform.Find("LEVEL4").gameObject;
 				}
 				else
 				{
@@ -388,7 +388,7 @@ public class GameManager1 : MonoSingleton<GameManager1>
 					Invoke("LoadingHide", 0.2f);
 					PlayerPrefs.SetInt("TUTO_5", 1);
 					PlayerPrefs.Save();
-					gm.TutorialObject = gm.transform.Find(string.Format("LEVEL5")).gameObject;
+					gm.TutorialObject = gm.transform.Find("LEVEL5").gameObject;
 				}
 				else
 				{
@@ -401,7 +401,7 @@ public class GameManager1 : MonoSingleton<GameManager1>
 					Invoke("LoadingHide", 0.2f);
 					PlayerPrefs.SetInt("TUTO_6", 1);
 					PlayerPrefs.Save();
-					gm.TutorialObject = gm.transform.Find(string.Format("LEVEL6")).gameObject;
+					gm.TutorialObject = gm.transform.Find("LEVEL6").gameObject;
 				}
 				else
 				{
@@ -832,15 +832,15 @@ public class GameManager1 : MonoSingleton<GameManager1>
 		hammer[0].SetActive(true);
 		if (MonoSingleton<MainSystem>.inst.isSOUNDFX_OFF == false)
 			hammer[0].GetComponent<AudioSource>().Play();
-		float tempY = 15.0f;
-		hammer[0].transform.position = new Vector3(25, tempY, 56.5f);
+		float startY = 15.0f;
+		hammer[0].transform.position = new Vector3(25, startY, 56.5f);
 
 		LeanTween.rotateAround(hammer[0], Vector3.forward, 360, 1);
 		// The hammer follows a four-point bezier path from off-screen at x 25, y 15 to just above
 		// the target. Each hammer uses its own z and its own control-point divisor, so hammers
 		// thrown together stay apart.
-		LeanTween.moveLocal(hammer[0], new Vector3[] { hammer[0].transform.position, new Vector3((25 - (posX + 1.3f)) / 3, (tempY - (posY + 0.7f)) / 3, 56.5f),
-	   new Vector3(posX + 9.3f, tempY - (posY + 0.7f), 56.5f),new Vector3(posX, posY - 0.3f, 56.5f)}, 1.0f).setOnComplete(ChristmasEvent2);
+		LeanTween.moveLocal(hammer[0], new Vector3[] { hammer[0].transform.position, new Vector3((25 - (posX + 1.3f)) / 3, (startY - (posY + 0.7f)) / 3, 56.5f),
+	   new Vector3(posX + 9.3f, startY - (posY + 0.7f), 56.5f),new Vector3(posX, posY - 0.3f, 56.5f)}, 1.0f).setOnComplete(ChristmasEvent2);
 	}
 	private void ChristmasEvent2()
 	{
@@ -873,12 +873,12 @@ public class GameManager1 : MonoSingleton<GameManager1>
 		hammer[1].SetActive(true);
         if (MonoSingleton<MainSystem>.inst.isSOUNDFX_OFF == false)
 			hammer[1].GetComponent<AudioSource>().Play();
-        float tempY = 15.0f;
-		hammer[1].transform.position = new Vector3(25, tempY, 57.5f);
+        float startY = 15.0f;
+		hammer[1].transform.position = new Vector3(25, startY, 57.5f);
 
 		LeanTween.rotateAround(hammer[1], Vector3.forward, 360, 1);
-		LeanTween.moveLocal(hammer[1], new Vector3[]{hammer[1].transform.position,new Vector3((25 - (posX + 1.3f)) / 4, (tempY - (posY + 0.7f)) / 4, 57.5f),
-				new Vector3( posX+2.3f ,tempY - (posY + 0.7f) , 57.5f),new Vector3(posX, posY - 0.3f, 57.5f)} , 1.0f).setOnComplete(Christmas1Event2);
+		LeanTween.moveLocal(hammer[1], new Vector3[]{hammer[1].transform.position,new Vector3((25 - (posX + 1.3f)) / 4, (startY - (posY + 0.7f)) / 4, 57.5f),
+				new Vector3( posX+2.3f ,startY - (posY + 0.7f) , 57.5f),new Vector3(posX, posY - 0.3f, 57.5f)} , 1.0f).setOnComplete(Christmas1Event2);
 	}
 	private void Christmas1Event2()
 	{
@@ -908,12 +908,12 @@ public class GameManager1 : MonoSingleton<GameManager1>
         
 		if (MonoSingleton<MainSystem>.inst.isSOUNDFX_OFF == false)
 			hammer[2].GetComponent<AudioSource>().Play();
-        float tempY = 15.0f;
-		hammer[2].transform.position = new Vector3(25, tempY, 57);
+        float startY = 15.0f;
+		hammer[2].transform.position = new Vector3(25, startY, 57);
 
 		LeanTween.rotateAround(hammer[2], Vector3.forward, 360, 1);
-		LeanTween.moveLocal(hammer[2], new Vector3[]{hammer[2].transform.position,new Vector3((25 - (posX + 1.3f)) / 2, (tempY - (posY + 0.7f)) / 2, 57),
-	   new Vector3(posX+5.3f ,tempY - (posY + 0.7f) , 57),new Vector3(posX, posY - 0.3f, 57)} , 1.0f).setOnComplete(Christmas2Event2);
+		LeanTween.moveLocal(hammer[2], new Vector3[]{hammer[2].transform.position,new Vector3((25 - (posX + 1.3f)) / 2, (startY - (posY + 0.7f)) / 2, 57),
+	   new Vector3(posX+5.3f ,startY - (posY + 0.7f) , 57),new Vector3(posX, posY - 0.3f, 57)} , 1.0f).setOnComplete(Christmas2Event2);
 	}
 	private void Christmas2Event2()
 	{
@@ -942,12 +942,12 @@ public class GameManager1 : MonoSingleton<GameManager1>
 
 		if (MonoSingleton<MainSystem>.inst.isSOUNDFX_OFF == false)
 			hammer[3].GetComponent<AudioSource>().Play();
-        float tempY = 15.0f;
-		hammer[3].transform.position = new Vector3(25, tempY, 58);
+        float startY = 15.0f;
+		hammer[3].transform.position = new Vector3(25, startY, 58);
 
 		LeanTween.rotateAround(hammer[3], Vector3.forward, 360, 1);
-		LeanTween.moveLocal(hammer[3], new Vector3[]{hammer[3].transform.position, new Vector3((25 - (posX + 1.3f)) / 3, (tempY - (posY + 0.7f)) / 3, 58),
-				new Vector3( posX+4.3f ,tempY - (posY + 0.7f),58) , new Vector3(posX,posY - 0.3f, 58)}, 1.0f).setOnComplete(Christmas3Event2);
+		LeanTween.moveLocal(hammer[3], new Vector3[]{hammer[3].transform.position, new Vector3((25 - (posX + 1.3f)) / 3, (startY - (posY + 0.7f)) / 3, 58),
+				new Vector3( posX+4.3f ,startY - (posY + 0.7f),58) , new Vector3(posX,posY - 0.3f, 58)}, 1.0f).setOnComplete(Christmas3Event2);
 	}
 	private void Christmas3Event2()
 	{
@@ -977,12 +977,12 @@ public class GameManager1 : MonoSingleton<GameManager1>
         
 		if (MonoSingleton<MainSystem>.inst.isSOUNDFX_OFF == false)
 			hammer[4].GetComponent<AudioSource>().Play();
-        float tempY = 15.0f;
-		hammer[4].transform.position = new Vector3(25, tempY, 56);
+        float startY = 15.0f;
+		hammer[4].transform.position = new Vector3(25, startY, 56);
 
 		LeanTween.rotateAround(hammer[4], Vector3.forward, 360, 1);
-		LeanTween.moveLocal(hammer[4], new Vector3[]{hammer[4].transform.position, new Vector3 ((25 - (posX + 1.3f))/2, (tempY - (posY+0.7f))/2, 56),
-	   new Vector3(posX+7.3f ,tempY - (posY + 0.7f) , 56), new Vector3(posX,posY - 0.3f, 56)} , 1.0f).setOnComplete(Christmas4Event2);
+		LeanTween.moveLocal(hammer[4], new Vector3[]{hammer[4].transform.position, new Vector3 ((25 - (posX + 1.3f))/2, (startY - (posY+0.7f))/2, 56),
+	   new Vector3(posX+7.3f ,startY - (posY + 0.7f) , 56), new Vector3(posX,posY - 0.3f, 56)} , 1.0f).setOnComplete(Christmas4Event2);
 	}
 
 	private void Christmas4Event2()
@@ -1098,8 +1098,7 @@ public class GameManager1 : MonoSingleton<GameManager1>
 
 		EXP_FILL.Pos = true;
 		EXP_FILL.Value = fPercent / 100;
-		int percentShown = (int)fPercent;
-		Extensions.SetText( EXP_TEXT , string.Format("{0:0}", percentShown  ) );
+		Extensions.SetText( EXP_TEXT , string.Format("{0:0}", (int)fPercent  ) );
 		SUCCESS_THEME_MAIN = GameObject.Instantiate(Resources.Load(string.Format("THEME_{0}", nThemeIndex - 1))) as GameObject;
 		SUCCESS_THEME_MAIN.transform.parent = SUCCESS_THEME.transform;
 		SUCCESS_THEME_MAIN.transform.localScale = Vector3.one * 0.6f;
@@ -1155,10 +1154,9 @@ public class GameManager1 : MonoSingleton<GameManager1>
 
 	void Awake()
 	{
-		int _bgmIndex = MonoSingleton<MainSystem>.inst.InGameBGM();
 		// The music is chosen before Score_Init and the shield check, which need pThemeData loaded
 		// in MainSystem. Start relies on the recycler and the theme being ready.
-		GetComponent<AudioSource>().clip = bgm[ _bgmIndex ];
+		GetComponent<AudioSource>().clip = bgm[ MonoSingleton<MainSystem>.inst.InGameBGM() ];
 		GetComponent<AudioSource>().Play();
 		
 		// Time.timeScale is reset in case a previous scene left the game paused.
@@ -1190,7 +1188,7 @@ public class GameManager1 : MonoSingleton<GameManager1>
 	#region 미션 도착
 	public void ObjectEvent(int spriteID, int DesObjectNum, Vector3 pos, float delay)
 	{
-		GameObject target = rc_Object.nextFree.gameObject;
+		GameObject target = rc_Object.nextFree;
 		target.GetComponent<tk2dSprite>().spriteId = spriteID;
 		// The piece is pulled 6 units toward the camera so it draws above the board during the
 		// flight.
@@ -1208,12 +1206,12 @@ public class GameManager1 : MonoSingleton<GameManager1>
 
 		// Every piece picks a random sideways offset of up to ±5 for the middle of the bezier
 		// path, so pieces spread out instead of stacking.
-		float tempRandom = UnityEngine.Random.Range(-5f, 5f);
+		float sideOffset = UnityEngine.Random.Range(-5f, 5f);
 		LeanTween.move(target, new Vector3[]
 		{
 			pos1,
-			new Vector3(pos2.x + tempRandom , (pos2.y - pos1.y) / 3, pos2.z - 15),
-			new Vector3(pos2.x + tempRandom/2 , (pos2.y - pos1.y) / 2, pos2.z - 15),
+			new Vector3(pos2.x + sideOffset , (pos2.y - pos1.y) / 3, pos2.z - 15),
+			new Vector3(pos2.x + sideOffset/2 , (pos2.y - pos1.y) / 2, pos2.z - 15),
 			pos2.pZ(-15)
 		}, time).setOrientToPath(false);
 
@@ -1430,7 +1428,7 @@ public class GameManager1 : MonoSingleton<GameManager1>
 
 	public void ObjectEvent2(int spriteID, int DesObjectNum, Vector3 pos, float delay)
 	{
-		GameObject target = rc_Object.nextFree.gameObject;
+		GameObject target = rc_Object.nextFree;
 		target.GetComponent<tk2dSprite>().spriteId = spriteID;
 		target.transform.position = pos + Vector3.back * 6;
 
@@ -1442,12 +1440,12 @@ public class GameManager1 : MonoSingleton<GameManager1>
 		Vector3 pos2 = MissionObject[DesObjectNum].transform.position;
 
 
-		float tempRandom = UnityEngine.Random.Range(-5f, 5f);
+		float sideOffset = UnityEngine.Random.Range(-5f, 5f);
 		LeanTween.move(target, new Vector3[]
 		{
 			pos1,
-			new Vector3(pos2.x + tempRandom , (pos2.y - pos1.y) / 3, pos2.z - 15),
-			new Vector3(pos2.x + tempRandom/2 , (pos2.y - pos1.y) / 2, pos2.z - 15),
+			new Vector3(pos2.x + sideOffset , (pos2.y - pos1.y) / 3, pos2.z - 15),
+			new Vector3(pos2.x + sideOffset/2 , (pos2.y - pos1.y) / 2, pos2.z - 15),
 			pos2.pZ(-15)
 		}, time).setOrientToPath(false);
 		StartCoroutine(ObjectOff2(target, time, DesObjectNum));
@@ -1738,7 +1736,7 @@ public class GameManager1 : MonoSingleton<GameManager1>
 	bool GameEndMissionCheck()
 	{
 		bool isFailed = false;
-		int iCount = 0;
+		int treasureGoalsSeen = 0;
 		for (int i = 0; i < LevelManager.inst.MissionObjectNum; i++)
 		{
 			// Each character of GameType is the kind of goal for the matching mission slot.
@@ -1776,9 +1774,9 @@ public class GameManager1 : MonoSingleton<GameManager1>
 					var wc = gm.GetComponent<WinningConditions>();
 					// "T" missions count treasures. The first "T" in GameType uses treasure slot 0
 					// and any later one uses slot 1, so at most two treasure goals are supported.
-					int numTreasure = iCount == 0 ? wc.numOfTreasures[0] - wc.treasuresCollected[0]
+					int numTreasure = treasureGoalsSeen == 0 ? wc.numOfTreasures[0] - wc.treasuresCollected[0]
 													: wc.numOfTreasures[1] - wc.treasuresCollected[1];
-					iCount++;
+					treasureGoalsSeen++;
 					if (numTreasure > 0)
 					{
 						isFailed = true;
@@ -1972,12 +1970,12 @@ public class GameManager1 : MonoSingleton<GameManager1>
 				{
 					int[,] levelObjectList = LevelManager.inst.GetLevelObjectList();
 										
-					// The level object list is read as rows of three values: type, x, y. Length/3
-					// is the row count. For example, 12 entries make 4 rows.
-					for(int k = levelObjectList.Length, i=0; i< k/3 ; i++ )
+					// The level object list is read as rows of three values: type, x, y.
+					// Length/ELEMENT.MAX is the row count. For example, 12 entries make 4 rows.
+					for(int k = levelObjectList.Length, i=0; i< k/(int)ELEMENT.MAX ; i++ )
                     {
 
-                        if (levelObjectList[i, 0] == (int)LevelObject.BOMB)
+                        if (levelObjectList[i, (int)ELEMENT.TYPE] == (int)LevelObject.BOMB)
                         {
                             int bombX = levelObjectList[i, 1];
                             int bombY = levelObjectList[i, 2];
@@ -2306,23 +2304,6 @@ public class GameManager1 : MonoSingleton<GameManager1>
 		else
 		{
 			yield break;
-		}
-
-		int iStarCount = 0;
-		// Stars come from the moves left: 6 or more gives 3, 3–5 gives 2, and fewer gives 1.
-		int nowMoves = m_moveCheck.MoveCount;
-
-		if (nowMoves >= 6) // 6~10
-		{
-			iStarCount = 3;
-		}
-		else if (nowMoves >= 3) // 3 ~ 5
-		{
-			iStarCount = 2;
-		}
-		else // 0 ~ 2
-		{
-			iStarCount = 1;
 		}
 
 		yield return new WaitForSeconds(0.1f);
@@ -2934,9 +2915,9 @@ public class GameManager1 : MonoSingleton<GameManager1>
 	{
 		// MaxScore is a best-per-level value at 10 points per destroyed piece. It is only raised
 		// and never lowered.
-		int _iScore = (MonoSingleton<GameManager1>.inst.nDestroyCount) * 10;
-		if (MonoSingleton<MainSystem>.inst.MaxScore <= _iScore)
-			MonoSingleton<MainSystem>.inst.MaxScore = _iScore;
+		int levelScore = (MonoSingleton<GameManager1>.inst.nDestroyCount) * 10;
+		if (MonoSingleton<MainSystem>.inst.MaxScore <= levelScore)
+			MonoSingleton<MainSystem>.inst.MaxScore = levelScore;
 
 
 		int nScore = TotalGetScore;
@@ -2945,7 +2926,7 @@ public class GameManager1 : MonoSingleton<GameManager1>
 
 		EXP_BOARD.SetActive(true);
 
-		float fHammer = 1.0f;
+		float fFillTime = 1.0f;
 		float fWaitSecond = 0.03f;
 
 		SUCCESS_THEME_MAIN.SetActive(true);
@@ -2966,10 +2947,10 @@ public class GameManager1 : MonoSingleton<GameManager1>
 			{
 				nScore -= Current_Opening_Object_Score;
 
-				// This is the percent added per step so the bar fills in about fHammer seconds.
+				// This is the percent added per step so the bar fills in about fFillTime seconds.
 				// For example, from 40% the step is 60/(1/0.03) = 1.8 per 0.03 s wait, which takes
 				// about 33 steps.
-				float fValues = ((100 - fPercent) / (fHammer / fWaitSecond));
+				float fFillStep = ((100 - fPercent) / (fFillTime / fWaitSecond));
                 gm.audioScript.playSound(PlayFx.SCOREUP);
                 while (fPercent < 100)
 				{
@@ -3002,7 +2983,7 @@ public class GameManager1 : MonoSingleton<GameManager1>
 						gm.audioScript.playSound(PlayFx.SCOREUP);
 					}
 
-					fPercent += fValues;
+					fPercent += fFillStep;
 
 					if (fPercent >= 100) { fPercent = 100; }
 
@@ -3215,11 +3196,11 @@ public class GameManager1 : MonoSingleton<GameManager1>
 		float newfPercent = 100 - ((float)Current_Opening_Object_Score / (float)Current_Object_Max_Score) * 100;
 		// The step is rounded down to two decimals, and a step of zero or less is raised to 0.01
 		// so the while loop below always moves forward.
-		float fValue = Mathf.Floor(((newfPercent - fPercent) / (fHammer / fWaitSecond) * 100)) * 0.01f;
+		float fStep = Mathf.Floor(((newfPercent - fPercent) / (fFillTime / fWaitSecond) * 100)) * 0.01f;
         gm.audioScript.playSound(PlayFx.SCOREUP);
-        if (fValue <= 0)
+        if (fStep <= 0)
 		{
-			fValue = 0.01f;
+			fStep = 0.01f;
 		}
 		while (fPercent < newfPercent)
             {
@@ -3250,7 +3231,7 @@ public class GameManager1 : MonoSingleton<GameManager1>
                 fScoreSound = Time.realtimeSinceStartup;
                 gm.audioScript.playSound(PlayFx.SCOREUP);
             }
-				fPercent += fValue;
+				fPercent += fStep;
 				int percentShown = (int)fPercent;
 
 				EXP_FILL.Value = fPercent / 100;
@@ -3345,8 +3326,6 @@ public class GameManager1 : MonoSingleton<GameManager1>
 			yield return new WaitForSeconds(1.0f);
 		}
 
-		// StageNum is the 0-based group of ten levels, so levels 1–10 give 0 and 11–20 give 1.
-		int StageNum = (LevelManager.inst.Level() - 1) / 10;
 		Starting = true;
 		StartCoroutine("StartLoading", "GameScene");
 
@@ -3624,7 +3603,7 @@ public class GameManager1 : MonoSingleton<GameManager1>
 		if (Time.realtimeSinceStartup - fScaleTime > 0.5f)
 		{
 			fScaleTime = Time.realtimeSinceStartup;
-			GameObject Effect = rc_SmallEffect.nextFree.gameObject;
+			GameObject Effect = rc_SmallEffect.nextFree;
 			Effect.transform.position = ThemeObject3D.transform.position.pXYZ(UnityEngine.Random.Range(-5, 5), UnityEngine.Random.Range(-5, 5), -40);
 			if (RotateAxisObject != null)
 			{
@@ -3797,11 +3776,11 @@ public class GameManager1 : MonoSingleton<GameManager1>
     {
         Debug.Log("Current_Opening_object_score : " + Current_Opening_Object_Score + "   Current_Object_Max_Score : " + Current_Object_Max_Score);
 
-        // nTotalNum is the object's remaining score minus the points earned so far this level, at
+        // nRemaining is the object's remaining score minus the points earned so far this level, at
         // 10 per destroyed piece. Zero or less means the object is already paid off, so only the
         // last shield piece, child 30, is hidden.
-        int nTotalNum = Current_Opening_Object_Score - nDestroyCount * 10;
-        if (nTotalNum <= 0)
+        int nRemaining = Current_Opening_Object_Score - nDestroyCount * 10;
+        if (nRemaining <= 0)
         {
             THEME_SHIELD.transform.GetChild(30).gameObject.SetActive(false);
         }
@@ -3816,18 +3795,17 @@ public class GameManager1 : MonoSingleton<GameManager1>
 
             if ( nCheckNum > 0 && nCheckNum < 31 )
             {
-                int nSetNum = 30 - nCheckNum;
-                THEME_SHIELD.transform.GetChild(nSetNum).gameObject.SetActive(false);
+                THEME_SHIELD.transform.GetChild(30 - nCheckNum).gameObject.SetActive(false);
             }
         }
     }
 
-    public void SHIELD_Update(int nScore)
+    public void SHIELD_Update(int nPercent)
     {
         // Turns a 0–100 percent into the index of a shield piece to hide. For example, 50% gives
         // 31*50/100 - 1 = 14. Results of 0 or below fall back to child 0, and 100% gives 30, the
         // last child. THEME_SHIELD must have at least 31 children.
-        int nCheckNum = 31 * nScore / 100 - 1;
+        int nCheckNum = 31 * nPercent / 100 - 1;
         if (nCheckNum <= 0)
         {
             THEME_SHIELD.transform.GetChild(0).gameObject.SetActive(false);
