@@ -25,7 +25,7 @@ public class FirePanelA: PanelDefinition
 
     if(levelObjectList != null)
     {
-      // Three columns per row in the level object list; column 0 is the type.
+      // Three columns (ELEMENT.MAX) per row in the level object list; column ELEMENT.TYPE is the type.
       for(int i = 0; i < levelObjectList.Length / (int)ELEMENT.MAX; i ++)
       {
         int type = levelObjectList[i, (int)ELEMENT.TYPE];

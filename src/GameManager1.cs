@@ -2306,6 +2306,23 @@ public class GameManager1 : MonoSingleton<GameManager1>
 			yield break;
 		}
 
+		int iStarCount = 0;
+		// Stars come from the moves left: 6 or more gives 3, 3–5 gives 2, and fewer gives 1.
+		int nowMoves = m_moveCheck.MoveCount;
+
+		if (nowMoves >= 6) // 6~10
+		{
+			iStarCount = 3;
+		}
+		else if (nowMoves >= 3) // 3 ~ 5
+		{
+			iStarCount = 2;
+		}
+		else // 0 ~ 2
+		{
+			iStarCount = 1;
+		}
+
 		yield return new WaitForSeconds(0.1f);
 
 		StartCoroutine("StartLoading", "Store");
