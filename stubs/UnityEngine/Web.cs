@@ -17,6 +17,8 @@ namespace UnityEngine
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 		volatile bool done;
 		string body = "", failure;
+		// As in Unity, the player loop takes an answer up between frames: a request is never done in the frame that made it.
+		readonly long frameMade = Engine.frame;
 		// Requests still waiting for their answer: the clock waits for real time to pass while there are any.
 		internal static int inFlight;
 
@@ -39,8 +41,9 @@ namespace UnityEngine
 			});
 		}
 
-		public bool isDone { get { return done; } }
-		public string text { get { return done ? body : ""; } }
-		public string error { get { return done ? failure : null; } }
+		bool over { get { return done && Engine.frame > frameMade; } }
+		public bool isDone { get { return over; } }
+		public string text { get { return over ? body : ""; } }
+		public string error { get { return over ? failure : null; } }
 	}
 }
