@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -10,7 +11,7 @@ public class GameEndTests
 	const string Result = "RESULT/";
 	static MainSystem Ms { get { return MonoSingleton<MainSystem>.inst; } }
 	static GameManager1 Game { get { return MonoSingleton<GameManager1>.inst; } }
-	const int Yellow = 1, Blue = 2;	// the goals of levels 1 and 2
+	const int Yellow = 1, Blue = 2, Orange = 3;	// the goals of levels 1 and 2, and a colour of neither
 
 	// A device that has seen the story, the welcome, the daily bonus and the level tutorials goes from ThemeScene's
 	// Start button into GameScene at this level, and waits for the board to settle.
@@ -59,6 +60,20 @@ public class GameEndTests
 		Assert.Fail("no swap left");
 	}
 
+	// Deals, on a still board, plain pieces in no line with one swap only, at the top of column 0: (1, top - 2) swapped
+	// to the left lines up the only three of `colour`. The three pieces that then fall into the column can line up
+	// only when two of them come alike, so the goals move by that line and not by a chain of chance cascades.
+	static void Deal(int colour)
+	{
+		GameManager gm = Game.gm;
+		Assert.True(Play.Until(() => gm.checkedPossibleMove && gm.LastCheck(), 10f));
+		int[] others = Enumerable.Range(1, 6).Where(c => c != colour).ToArray();
+		foreach (Board c in gm.board) if (c.piece != null) c.createObject(gm.pieceTypes[0], others[(c.arrayRef[0] + 2 * c.arrayRef[1]) % 5]);
+		int top = gm.boardHeight - 1;
+		foreach (int y in new[] { top, top - 1 }) gm.board[0, y].createObject(gm.pieceTypes[0], colour);
+		gm.board[1, top - 2].createObject(gm.pieceTypes[0], colour);
+	}
+
 	// The colour of a line of three that swapping the two cells would make, or 0.
 	static int Lines(GameManager gm, int x1, int y1, int x2, int y2)
 	{
@@ -87,7 +102,11 @@ public class GameEndTests
 	// Plays yellow lines until every goal is met; then leaves one move for the bonus, and waits for the success board.
 	static void Win()
 	{
-		for (int i = 0; i < 20 && Game.DesCount1[0] < Game.MissionCount1[0]; i++) SwapFor(c => c == Yellow);
+		for (int i = 0; i < 20 && Game.DesCount1[0] < Game.MissionCount1[0]; i++)
+		{
+			Deal(Yellow);
+			SwapFor(c => c == Yellow);
+		}
 		Assert.True(Game.DesCount1[0] >= Game.MissionCount1[0]);
 		Game.m_moveCheck.MoveCount = Math.Min(1, Game.m_moveCheck.MoveCount);
 		Assert.True(Play.Until(() => Play.Shown(Result + "SUCCESS_PANEL"), 30f));
@@ -99,6 +118,7 @@ public class GameEndTests
 	static void RunOut()
 	{
 		Game.m_moveCheck.MoveCount = 1;
+		Deal(Orange);
 		SwapFor(NoGoal);
 		Assert.True(Play.Until(() => Ms.MovesUpPopup.activeSelf, 20f));
 	}
@@ -145,6 +165,7 @@ public class GameEndTests
 		Assert.False(Ms.MovesUpPopup.activeSelf);
 		Assert.Equal(5, Game.m_moveCheck.MoveCount);
 		Assert.Equal(0, PlayerPrefs.GetInt("MoveUpItem"));
+		Deal(Orange);
 		SwapFor(NoGoal);		// play goes on
 		Assert.Equal(4, Game.m_moveCheck.MoveCount);
 
